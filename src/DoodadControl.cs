@@ -1,0 +1,11 @@
+using UnityEngine;
+
+[System.Serializable]
+public class DoodadControl : MonoBehaviour {
+	public bool checkTile, smallDoodad;
+
+	public DoodadControl () {}
+
+	public void Start () {
+	}
+}
