@@ -26,9 +26,14 @@ public class CustomVideoSlider {
 
 	public bool roundToTenth;
 
+	public bool multiplier;
+
+	public SubMenuItem mySubItem;
+
 	//Function for instantly importing slider display elements
 	public virtual void Setup ()
 	{
+		if (mySubItem != null) sliderScript = (SliderControl)mySubItem.gameObject.GetComponent(typeof(SliderControl));
 		titleDisplay = sliderScript.titleDisplay;
 		valueDisplay = sliderScript.valueDisplay;
 		barDisplay = sliderScript.barDisplay;

@@ -41,7 +41,7 @@ public partial class GodControl : MonoBehaviour {
 				GodControl.overdrive = false;
 				jg.resetTimer = 0;
 				// The palette tint finishes before anything else in the level is set up.
-				yield return jg.StartCoroutine(jg.TintPalette());
+				yield return jg.StartCoroutine(new ColorPickingRoutine(jg).GetEnumerator());
 
 				// With no current level, a fallback campaign is created with six buildings
 				// completed and a 17x17 floor, so the scene can run on its own.
@@ -518,8 +518,8 @@ public partial class GodControl : MonoBehaviour {
 					// their walls as given.
 					if (GodControl.endingLevel == 2) yield return jg.StartCoroutine(jg.makeBossPermawalls());
 					else if (!usesPresetMap) {
-						if (!mirrored) yield return jg.StartCoroutine(jg.makePermawalls((int)jg.numberOfWalls));
-						else yield return jg.StartCoroutine(jg.makeMirroredPermawalls((int)jg.numberOfWalls, vertical));
+						if (!mirrored) yield return jg.StartCoroutine(new WallRoutine((int)jg.numberOfWalls, jg).GetEnumerator());
+						else yield return jg.StartCoroutine(new MirroredWallRoutine((int)jg.numberOfWalls, vertical, jg).GetEnumerator());
 					}
 				}
 
@@ -969,7 +969,7 @@ public partial class GodControl : MonoBehaviour {
 					}
 					EnemyLayout enemyLayout = new EnemyLayout();
 					enemyLayout.myPositions = placements;
-					enemyLayout.tileTraps = tileTraps;
+					enemyLayout.tileTraps = (int)tileTraps;
 					enemyLayout.fitness = 0;
 					enemyLayout.elevatorPressure = 0;
 					int pairs = 0;
@@ -1332,7 +1332,7 @@ public partial class GodControl : MonoBehaviour {
 							openIndex = GodControl.openTiles.IndexOf(pos);
 						}
 						else break;
-						Upgrade upgrade;
+						UpgradeBox upgrade;
 						if (LevelControl.gameType == "tutorial") upgrade = jg.upgrades[0];
 						else upgrade = jg.upgrades[Random.Range(0, jg.upgrades.Length)];
 						if (attempts < 20 || LevelControl.gameType == "tutorial") {

@@ -433,7 +433,7 @@ public partial class GodControl : MonoBehaviour
 		// The palette is tinted between two zero waits, so tinting starts and finishes on fresh
 		// frames.
 		yield return new WaitForSeconds(0);
-		yield return StartCoroutine(TintPalette());
+		yield return StartCoroutine(new ColorPickingRoutine(this).GetEnumerator());
 		yield return new WaitForSeconds(0);
 		// The level number goes up here. From this point currentLevel is the floor being built,
 		// and its seed is stored under the previous number.
@@ -498,7 +498,7 @@ public partial class GodControl : MonoBehaviour
 			storyLevel = true;
 			// Ending floors turn off the upgrade prompt, apply the red filter and swap every floor
 			// texture for the thief tiles.
-			if (endingLevel == 1 || (LevelControl.gameType == "story" && LevelControl.cStory == 19) || (LevelControl.gameType == "campaign" && LevelControl.cBuilding.number == 6))
+			if (endingLevel == 1 || (LevelControl.gameType == "story" && LevelControl.cStory == 19) || (LevelControl.gameType == "campaign" && LevelControl.cCampaign.buildingsCompleted == 6))
 			{
 				GameObject.Find("Upgrade Click Prompt").SetActive(false);
 				System.GC.Collect();

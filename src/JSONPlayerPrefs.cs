@@ -19,7 +19,7 @@ public class JSONPlayerPrefs : MonoBehaviour {
 
 
     //called before the game boots
-    public override void Awake () 
+    public virtual void Awake () 
     {
         //look for a previous instance of this node
         if (instance == null) 
@@ -174,5 +174,5 @@ public class JSONPlayerPrefs : MonoBehaviour {
         return (int)saveData.GetNumber(key);
     }
 
-    public override void Main () {}
+    public virtual void Main () {}
 }

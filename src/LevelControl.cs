@@ -16,6 +16,20 @@ public class LevelControl : MonoBehaviour
 
     public static LevelControl myScript;
 
+    // The run's floor counter: 1 while the first floor is set up (GodControl.AwakeCoroutine counts it up).
+    public static int currentLevel = 1;
+
+    public static Dictionary<int, int> levelSeeds = new Dictionary<int, int>();
+
+    public static int cStory;
+
+    public static bool curLevelCompleted;
+
+    public static bool skip;
+
+    // The second endless mode is told by its game type.
+    public static bool endless2 { get { return gameType == "endless2"; } }
+
     public virtual void Start()
     {
         // The static methods call through myScript, so they need Start to have run first.

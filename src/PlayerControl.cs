@@ -301,6 +301,7 @@ public class PlayerControl : MonoBehaviour
 
 	[NonSerialized]
 	public static int invisibility;
+	public static bool chairMode; public enum invisMode { none, shield } // invisibility 0 and 1 (the standing "invisible")
 
 	[NonSerialized]
 	public static bool freebieTeleport;

@@ -1,0 +1,226 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// The game's start code. No scene files exist, so each scene the code loads is composed here:
+/// the GameObjects the scripts find by name or tag, holding the components the scripts read,
+/// with art as blank placeholders and data in its plainest working form. Application.LoadLevel
+/// calls Compose through Engine.SceneComposer; a name with no scene returns false.
+/// </summary>
+public static partial class SceneComposer
+{
+	public static void Install()
+	{
+		Engine.SceneComposer = Compose;
+	}
+
+	public static bool Compose(string scene)
+	{
+		made = new List<Component>();
+		switch (scene)
+		{
+			case "splash screen": SplashScreen(); break;
+			case "game": Game(); break;
+			case "menu": Menu(); break;
+			case "little bird": LittleBird(); break;
+			case "intermission": Intermission(); break;
+			case "stats": Stats(); break;
+			case "ending": Ending(); break;
+			case "congrats": Congrats(); break;
+			default: return false;
+		}
+		// what the inspector holds for every script placed above
+		for (int i = 0; i < made.Count; i++) Inspector(made[i]);
+		made = null;
+		return true;
+	}
+
+	// ---- the objects every scene starts with ----
+
+	/// <summary>
+	/// The persistent singletons (save file, music, Kongregate hook) come with the first scene
+	/// played; later scenes skip the ones already alive. Every scene has its own camera,
+	/// transition overlay, Steam hook and input setup.
+	/// </summary>
+	static void Boot()
+	{
+		if (JSONPlayerPrefs.instance == null) Add<JSONPlayerPrefs>("JSONPlayerPrefs");
+		if (MusicControl.instance == null) Music();
+		if (GameObject.Find("Kongregate API") == null) Add<KongAPIControl>("Kongregate API");
+		Add<SteamAPIControl>("Steam API");
+		Add<ControllerControl>("Controller Setup");
+		Transition();
+	}
+
+	static void Music()
+	{
+		MusicControl music = Add<MusicControl>("Music");
+		music.stems = new List<MusicStem> { Stem("sneak"), Stem("caution"), Stem("engage") };
+		music.bossStems = new List<MusicStem> { Stem("boss sneak", "sneak"), Stem("boss caution", "caution"), Stem("boss engage", "engage") };
+		music.trackPrefab = Prefab("Track", typeof(AudioSource));
+	}
+
+	static MusicStem Stem(string name, string tag = null)
+	{
+		MusicStem stem = new MusicStem();
+		stem.name = name;
+		stem.tags = new List<string> { tag ?? name };
+		stem.blacklist = new List<string>();
+		return stem;
+	}
+
+	static TransitionControl Transition()
+	{
+		TransitionControl transition = Add<TransitionControl>("Transition");
+		transition.transitionSpeed = 1f;
+		return transition;
+	}
+
+	static Camera MainCamera(string name = "Main Camera")
+	{
+		Camera camera = Add<Camera>(name, null, "MainCamera");
+		Add<AudioListener>(camera.gameObject);
+		return camera;
+	}
+
+	/// <summary>The tables built once from code (challenges, unlocks, experience).</summary>
+	static void Tables()
+	{
+		GameObject tables = Obj("Game Tables");
+		Add<ChallengeControl>(tables);
+		Add<UnlockControl>(tables);
+		Add<ProgressControl>(tables);
+	}
+
+	// ---- helpers ----
+
+	static List<Component> made;
+
+	static GameObject Obj(string name, Transform parent = null, string tag = null)
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null) go.transform.parent = parent;
+		if (tag != null) go.tag = tag;
+		return go;
+	}
+
+	static T Add<T>(string name, Transform parent = null, string tag = null) where T : Component
+	{
+		return Add<T>(Obj(name, parent, tag));
+	}
+
+	static T Add<T>(GameObject go) where T : Component
+	{
+		T c = go.AddComponent<T>();
+		if (c is MonoBehaviour && !(c.GetType().Assembly == typeof(GameObject).Assembly)) made.Add(c);
+		if (c is AudioSource) ((AudioSource)(object)c).clip = new AudioClip();
+		return c;
+	}
+
+	/// <summary>A blank prefab (a template outside the scene) holding the given components.</summary>
+	static GameObject Prefab(string name, params Type[] components)
+	{
+		GameObject go = Engine.MakePrefab(name);
+		foreach (Type t in components)
+		{
+			Component c = go.AddComponent(t);
+			if (c is MonoBehaviour && c.GetType().Assembly != typeof(GameObject).Assembly) made.Add(c);
+			if (c is AudioSource) ((AudioSource)c).clip = new AudioClip();
+		}
+		return go;
+	}
+
+	static T Text<T>(string name, Transform parent, string text = null) where T : blindGUIText
+	{
+		T t = Add<T>(name, parent);
+		if (text != null) t.m_text = text;
+		return t;
+	}
+
+	static blindGUIText Text(string name, Transform parent, string text = null) { return Text<blindGUIText>(name, parent, text); }
+
+	static T Element<T>(string name, Transform parent, float alpha = 1f) where T : blindGUIParentElement
+	{
+		T e = Add<T>(name, parent);
+		e.m_alpha = alpha;
+		return e;
+	}
+
+	static blindGUILayer Layer(string name, Transform parent, float alpha = 1f) { return Element<blindGUILayer>(name, parent, alpha); }
+
+	/// <summary>The root of the scene's blindGUI elements.</summary>
+	static Transform GUIRoot(string tag = null)
+	{
+		return Add<blindGUIController>("GUI", null, tag).transform;
+	}
+
+	// ---- the inspector ----
+
+	static readonly Assembly engineAssembly = typeof(GameObject).Assembly;
+
+	/// <summary>
+	/// What a scene file gives a script besides what the code above sets: the serializer's
+	/// values (empty strings, arrays and lists; a new GUIStyle, curve or data object) and, for
+	/// every art slot left unset, a blank placeholder: a texture, material, clip or font, a
+	/// prefab with no parts, and a child object for a sound, light, particle or GUI element.
+	/// Slots the designer can't set ([HideInInspector]) and references to other scripts,
+	/// transforms or cameras are left as they are.
+	/// </summary>
+	static void Inspector(object target)
+	{
+		Inspector(target, target as Component, 0);
+	}
+
+	static void Inspector(object target, Component owner, int depth)
+	{
+		for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+		{
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+			{
+				if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
+				if (f.GetValue(target) != null) continue;
+				object value = Placeholder(f.FieldType, f.Name, owner, depth, f.IsDefined(typeof(HideInInspector), false));
+				if (value != null) f.SetValue(target, value);
+			}
+		}
+	}
+
+	static object Placeholder(Type type, string name, Component owner, int depth, bool hidden)
+	{
+		if (type == typeof(string)) return string.Empty;
+		if (type.IsArray) return type.GetArrayRank() == 1 ? Array.CreateInstance(type.GetElementType(), 0) : null;
+		if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
+		if (type == typeof(GUIStyle)) return new GUIStyle();
+		if (type == typeof(AnimationCurve)) return AnimationCurve.Linear(0, 0, 1, 1);
+		if (typeof(Delegate).IsAssignableFrom(type)) return null;
+		if (!typeof(UnityEngine.Object).IsAssignableFrom(type))
+		{
+			// a data object of the game's own: the serializer makes it, with its own fields filled alike
+			if (depth >= 7 || type.Assembly == typeof(object).Assembly || !type.IsSerializable || type.IsAbstract) return null;
+			if (type.GetConstructor(Type.EmptyTypes) == null) return null;
+			object data = Activator.CreateInstance(type);
+			Inspector(data, owner, depth + 1);
+			return data;
+		}
+		if (hidden) return null;
+		if (type == typeof(Texture) || type == typeof(Texture2D)) return new Texture2D(1, 1);
+		if (type == typeof(Material)) return new Material(Shader.Find("Unlit/Texture"));
+		if (type == typeof(Shader)) return Shader.Find("Unlit/Texture");
+		if (type == typeof(AudioClip)) return new AudioClip();
+		if (type == typeof(Font)) return new Font();
+		if (type == typeof(GameObject)) return Prefab(name);
+		if (owner == null) return null;
+		if (type == typeof(AudioSource) || type == typeof(Light) || type == typeof(ParticleSystem)
+			|| type == typeof(AudioHighPassFilter) || type == typeof(AudioLowPassFilter)
+			|| (typeof(blindGUIParentElement).IsAssignableFrom(type) && type.Assembly == engineAssembly))
+		{
+			Component part = Obj(name, owner.transform).AddComponent(type);
+			if (part is AudioSource) ((AudioSource)part).clip = new AudioClip();
+			return part;
+		}
+		return null;
+	}
+}

@@ -1,0 +1,67 @@
+// Stand-in for UnityEngine's Input, written for this project: key state per frame, set by the host through Engine.SetKey.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public static class Input
+    {
+        internal static readonly List<KeyValuePair<KeyCode, bool>> s_Events = new List<KeyValuePair<KeyCode, bool>>();
+        static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
+
+        internal static void Reset()
+        {
+            s_Events.Clear();
+            s_Held.Clear();
+            s_Down.Clear();
+            s_Up.Clear();
+        }
+
+        // presses and releases since the last frame, in order; a key pressed and released in between still counts as down this frame
+        internal static void BeginFrame()
+        {
+            s_Down.Clear();
+            s_Up.Clear();
+            foreach (KeyValuePair<KeyCode, bool> e in s_Events)
+            {
+                if (e.Value && s_Held.Add(e.Key)) s_Down.Add(e.Key);
+                else if (!e.Value && s_Held.Remove(e.Key)) s_Up.Add(e.Key);
+            }
+            s_Events.Clear();
+        }
+
+        public static bool GetKey(KeyCode key) { return s_Held.Contains(key) || s_Down.Contains(key); }
+
+        public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
+
+        public static bool anyKey { get { return s_Held.Count > 0 || s_Down.Count > 0; } }
+
+        public static bool anyKeyDown { get { return s_Down.Count > 0; } }
+
+        // buttons 0, 1, 2 are the keys Mouse0, Mouse1, Mouse2
+        public static bool GetMouseButtonUp(int button) { return s_Up.Contains(KeyCode.Mouse0 + button); }
+
+        // no pointer here
+        public static Vector3 mousePosition { get { return Vector3.zero; } }
+
+        // the engine's default axes, digital: arrows and WASD; any other axis (mouse, joystick) rests at 0
+        public static float GetAxis(string axisName)
+        {
+            switch (axisName)
+            {
+                case "Horizontal": return Axis(KeyCode.RightArrow, KeyCode.D, KeyCode.LeftArrow, KeyCode.A);
+                case "Vertical": return Axis(KeyCode.UpArrow, KeyCode.W, KeyCode.DownArrow, KeyCode.S);
+                default: return 0f;
+            }
+        }
+
+        static float Axis(KeyCode plus, KeyCode plus2, KeyCode minus, KeyCode minus2)
+        {
+            float v = 0f;
+            if (GetKey(plus) || GetKey(plus2)) v += 1f;
+            if (GetKey(minus) || GetKey(minus2)) v -= 1f;
+            return v;
+        }
+    }
+}

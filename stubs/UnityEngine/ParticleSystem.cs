@@ -1,0 +1,27 @@
+// Stand-in for UnityEngine's ParticleSystem, written for this project: settings are held and emitted particles are
+// only counted; nothing is simulated or drawn.
+namespace UnityEngine
+{
+    public class ParticleSystem : Component
+    {
+        public float startSpeed = 5f;
+        public Color startColor = Color.white;
+        public float emissionRate = 10f;
+        public bool enableEmission = true;
+        bool m_Playing;
+        int m_Emitted;
+
+        public ParticleSystem() { }
+
+        public bool isPlaying { get { return m_Playing; } }
+        public int particleCount { get { return m_Emitted; } }
+
+        public void Emit(int count)
+        {
+            if (count > 0) m_Emitted += count;
+        }
+
+        public void Play() { m_Playing = true; }
+        public void Stop() { m_Playing = false; }
+    }
+}

@@ -1,0 +1,36 @@
+// Stand-in for the blindGUI package's text elements (blindGUIText, blindGUITextField); nothing is drawn.
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>A line or block of text.</summary>
+public class blindGUIText : blindGUIParentElement
+{
+	public string m_text = string.Empty;
+	public Color m_fontColor = Color.white;
+
+	/// <summary>
+	/// For the host's screen print: every text on a live, active object, enabled, whose own alpha
+	/// and every parent element's alpha are above zero.
+	/// </summary>
+	public static IEnumerable<blindGUIText> Visible()
+	{
+		foreach (GameObject go in Engine.Objects)
+		{
+			blindGUIText text = go.GetComponent(typeof(blindGUIText)) as blindGUIText;
+			if (text == null || !text.enabled) continue;
+			bool shown = true;
+			for (Transform t = go.transform; t != null && shown; t = t.parent)
+			{
+				if (!t.gameObject.activeSelf) shown = false;
+				blindGUIParentElement e = t.GetComponent(typeof(blindGUIParentElement)) as blindGUIParentElement;
+				if (e != null && e.m_alpha <= 0f) shown = false;
+			}
+			if (shown) yield return text;
+		}
+	}
+}
+
+/// <summary>A text the player can type into.</summary>
+public class blindGUITextField : blindGUIText
+{
+}
