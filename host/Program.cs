@@ -1,7 +1,10 @@
-// The start: plays the engine's part. Composes the first scene, runs the frames at the fixed step,
-// presses the keys given, and prints each scene load, the game's log lines and, at the end, the screen as text.
-//   dotnet run --project host -- [scene] [--frames N] [--keys "FRAME:Key FRAME:Key+ FRAME:Key-"] [--data DIR] [--seed N]
-// Key is a KeyCode name (Space, Return, UpArrow, LeftShift, A...): "Key" presses it for one frame, "Key+" holds it, "Key-" lets go.
+// The start: plays the engine's part. Composes the first scene, runs the frames at the fixed step, presses the
+// keys given, and prints each scene load, the game's log lines and what is on screen as text.
+//   dotnet run --project host -- [scene] [--frames N] [--keys "FRAME:Key FRAME:Key+ FRAME:Key-"] [--data DIR] [--seed N] [--trace]
+// scene: the first scene (default "splash screen"). --frames: how many frames to run (default 600, 30 per second).
+// --keys: Key is a KeyCode name (Space, Return, UpArrow, LeftShift, W...): "Key" presses it for one frame, "Key+" holds
+// it down, "Key-" lets it go. --data: the folder of the save file (default ./data). --seed: the random seed (default:
+// the clock; it is printed, so a run can be repeated). --trace: print where each exception is thrown, with its stack.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -24,6 +27,7 @@ static class Program
 			if (a == "--frames") frames = int.Parse(args[++i]);
 			else if (a == "--data") data = Path.GetFullPath(args[++i]);
 			else if (a == "--seed") seed = int.Parse(args[++i]);
+			else if (a == "--trace") Trace();
 			else if (a == "--keys")
 			{
 				foreach (string k in args[++i].Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries))
@@ -46,7 +50,22 @@ static class Program
 		UnityEngine.Random.seed = seed ?? Environment.TickCount;
 		Console.WriteLine("seed: " + UnityEngine.Random.seed + "  data: " + data);
 		SceneComposer.Install();
-		Engine.LevelLoaded += name => Console.WriteLine("== scene: " + name + "  (frame " + Time.frameCount + ")");
+
+		// each scene load is printed as it starts (after what was on screen in the frame before)
+		List<string> lastScreen = new List<string>();
+		string lastScene = null;
+		Func<string, bool> compose = Engine.SceneComposer;
+		Engine.SceneComposer = name =>
+		{
+			if (lastScene != null)
+			{
+				foreach (string line in lastScreen) Console.WriteLine("   " + line);
+				if (lastScene == "splash screen") Console.WriteLine("   " + Intro());
+			}
+			Console.WriteLine("== scene: " + name + "  (frame " + Time.frameCount + ")");
+			lastScene = name;
+			return compose(name);
+		};
 		Engine.Start(scene);
 
 		int f = 0;
@@ -56,10 +75,13 @@ static class Program
 			if (keys.TryGetValue(f, out presses))
 				foreach (KeyValuePair<KeyCode, bool> p in presses) Engine.SetKey(p.Key, p.Value);
 			Engine.Step();
+			lastScreen = ScreenLines();
 		}
 
 		Console.WriteLine("== end: " + f + " frames, scene \"" + Application.loadedLevelName + "\"" + (Engine.QuitRequested ? ", quit" : ""));
-		PrintScreen();
+		foreach (string line in ScreenLines()) Console.WriteLine("   " + line);
+		if (Application.loadedLevelName == "splash screen") Console.WriteLine("   " + Intro());
+		if (Application.loadedLevelName == "game" && GodControl.map != null) PrintMap();
 		return 0;
 	}
 
@@ -69,33 +91,82 @@ static class Program
 		keys[frame].Add(new KeyValuePair<KeyCode, bool>(key, down));
 	}
 
-	static void PrintScreen()
+	static void Trace()
 	{
-		Console.WriteLine("== screen");
-		foreach (blindGUIText text in blindGUIText.Visible())
+		Exception last = null;
+		AppDomain.CurrentDomain.FirstChanceException += (o, e) =>
 		{
-			if (string.IsNullOrEmpty(text.m_text)) continue;
-			Console.WriteLine("[" + text.name + "] " + text.m_text.Replace("\n", " / "));
-		}
-		if (TransitionControl.transitionAlpha > 0f && TransitionControl.loadingText != string.Empty)
-			Console.WriteLine("[transition " + TransitionControl.transitionAlpha.ToString("0.00") + "] " + TransitionControl.loadingText);
-		if (Application.loadedLevelName == "game" && GodControl.map != null) PrintMap();
+			if (e.Exception == last) return;
+			last = e.Exception;
+			Console.WriteLine("  (trace) " + e.Exception.GetType().Name + ": " + e.Exception.Message + "\n" + new System.Diagnostics.StackTrace(1, true));
+		};
 	}
 
-	// the level's tiles as characters, north at the top
+	// ---- the screen as text ----
+
+	// the visible texts, the buttons that can be pressed, and the transition overlay's caption
+	static List<string> ScreenLines()
+	{
+		var lines = new List<string>();
+		foreach (blindGUIText text in blindGUIText.Visible())
+			if (!string.IsNullOrEmpty(text.m_text)) lines.Add("[" + text.name + "] " + text.m_text.Replace("\n", " / "));
+		var buttons = Engine.Objects.Select(go => go.GetComponent<blindGUIButton>())
+			.Where(b => b != null && b.m_enabled && b.m_buttonClickDelegate != null && Shown(b)).Select(b => b.name).ToList();
+		if (buttons.Count > 0) lines.Add("buttons: " + string.Join(", ", buttons));
+		if (TransitionControl.transitionAlpha > 0f && !string.IsNullOrEmpty(TransitionControl.loadingText))
+			lines.Add("[transition " + TransitionControl.transitionAlpha.ToString("0.00") + "] " + TransitionControl.loadingText);
+		return lines;
+	}
+
+	// shown as blindGUIText.Visible() counts it: active, and no element on the way up fully transparent
+	static bool Shown(Component c)
+	{
+		for (Transform t = c.transform; t != null; t = t.parent)
+		{
+			if (!t.gameObject.activeSelf) return false;
+			var e = t.GetComponent<blindGUIParentElement>();
+			if (e != null && e.m_alpha <= 0f) return false;
+		}
+		return true;
+	}
+
+	// the splash screen's pick, as it saved it
+	static string Intro()
+	{
+		if (JSONPlayerPrefs.saveData == null || !JSONPlayerPrefs.HasKey("last_intro_type")) return "intro: (none yet)";
+		string[] types = { "scissors", "hammer", "nunchucks" };
+		string[] variants = { "last_scissor_intro", "last_hammer_intro", "last_nunchuck_intro" };
+		int type = JSONPlayerPrefs.GetInt("last_intro_type");
+		return "intro: " + types[type] + " " + JSONPlayerPrefs.GetInt(variants[type]);
+	}
+
+	// ---- the level ----
+
 	static readonly Dictionary<string, char> Legend = new Dictionary<string, char>
 	{
 		{ "outside", ' ' }, { "air", '.' }, { "roomless", ',' }, { "permawall", '#' }, { "door", 'D' },
-		{ "low wall", 'l' }, { "high wall", 'h' }, { "double wall", 'H' }, { "player", '@' }, { "enemy", 'E' },
+		{ "low wall", 'l' }, { "high wall", 'h' }, { "double wall", 'H' }, { "player", 'p' }, { "enemy", 'e' },
 		{ "trap", '^' }, { "sequence", 's' }, { "key", 'k' }, { "gadget", 'g' }, { "health", '+' },
 		{ "inventory", 'i' }, { "scanner", 'S' }, { "multiplier", 'x' }, { "gate", 'G' }, { "oven", 'O' },
 	};
 
+	// GodControl.map as characters, north at the top, with the hero (@) and the enemies (E) where they stand now
 	static void PrintMap()
 	{
 		string[,] map = GodControl.map;
 		int w = map.GetLength(0), h = map.GetLength(1);
-		Console.WriteLine("== map " + w + "x" + h);
+		var movers = new Dictionary<int, char>();
+		string hero = "";
+		foreach (GameObject go in Engine.Objects)
+		{
+			char c = go.tag == "Player" ? '@' : go.tag == "Guard" || go.tag == "Thief" ? 'E' : '\0';
+			if (c == '\0' || go.transform.parent != null) continue;
+			Vector3 p = go.transform.position;
+			int tx = (int)Math.Floor(p.x), ty = (int)Math.Floor(p.z);
+			if (tx >= 0 && tx < w && ty >= 0 && ty < h) movers[tx * h + ty] = c;
+			if (c == '@') hero = "  hero at (" + p.x.ToString("0.0") + ", " + p.z.ToString("0.0") + ")";
+		}
+		Console.WriteLine("== map " + w + "x" + h + hero);
 		var seen = new SortedSet<string>();
 		for (int y = h - 1; y >= 0; y--)
 		{
@@ -103,13 +174,14 @@ static class Program
 			for (int x = 0; x < w; x++)
 			{
 				string tile = map[x, y] ?? "";
+				seen.Add(tile);
 				char c;
 				if (!Legend.TryGetValue(tile, out c)) c = '?';
-				row[x] = c;
-				seen.Add(tile);
+				row[x] = movers.TryGetValue(x * h + y, out char m) ? m : c;
 			}
-			Console.WriteLine(new string(row).TrimEnd());
+			Console.WriteLine("   " + new string(row));
 		}
-		Console.WriteLine("legend: " + string.Join("  ", seen.Select(t => "'" + (Legend.ContainsKey(t) ? Legend[t] : '?') + "' " + (t == "" ? "(none)" : t))));
+		Console.WriteLine("legend: " + string.Join("  ", seen.Select(t => "'" + (Legend.ContainsKey(t) ? Legend[t] : '?') + "' " + (t == "" ? "(none)" : t)))
+			+ (movers.Count > 0 ? "  '@' hero  'E' enemy now" : ""));
 	}
 }

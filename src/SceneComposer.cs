@@ -41,18 +41,23 @@ public static partial class SceneComposer
 	// ---- the objects every scene starts with ----
 
 	/// <summary>
-	/// The persistent singletons (save file, music, Kongregate hook) come with the first scene
-	/// played; later scenes skip the ones already alive. Every scene has its own camera,
-	/// transition overlay, Steam hook and input setup.
+	/// The persistent singletons (save file with the audio and video options, music, Kongregate
+	/// hook) come with the first scene played; later scenes skip the ones already alive. Every
+	/// scene has its own Steam hook and input setup.
 	/// </summary>
 	static void Boot()
 	{
-		if (JSONPlayerPrefs.instance == null) Add<JSONPlayerPrefs>("JSONPlayerPrefs");
+		if (JSONPlayerPrefs.instance == null)
+		{
+			GameObject save = Obj("JSONPlayerPrefs");
+			Add<JSONPlayerPrefs>(save);
+			Add<AudioOptionsControl>(save);
+			Add<VideoOptionsControl>(save);
+		}
 		if (MusicControl.instance == null) Music();
 		if (GameObject.Find("Kongregate API") == null) Add<KongAPIControl>("Kongregate API");
 		Add<SteamAPIControl>("Steam API");
 		Add<ControllerControl>("Controller Setup");
-		Transition();
 	}
 
 	static void Music()
@@ -72,6 +77,10 @@ public static partial class SceneComposer
 		return stem;
 	}
 
+	/// <summary>
+	/// The fade between scenes, in every scene after the splash screen (which fades itself and
+	/// leaves its "Initializing..." caption for the next scene's overlay).
+	/// </summary>
 	static TransitionControl Transition()
 	{
 		TransitionControl transition = Add<TransitionControl>("Transition");
@@ -82,17 +91,18 @@ public static partial class SceneComposer
 	static Camera MainCamera(string name = "Main Camera")
 	{
 		Camera camera = Add<Camera>(name, null, "MainCamera");
-		Add<AudioListener>(camera.gameObject);
+		Add<AudioListenerControl>(camera.gameObject).myAudioListener = Add<AudioListener>(camera.gameObject);
 		return camera;
 	}
 
-	/// <summary>The tables built once from code (challenges, unlocks, experience).</summary>
-	static void Tables()
+	/// <summary>The tables built from code (challenges, unlocks, experience, tutorial topics).</summary>
+	static TutorialControl Tables()
 	{
 		GameObject tables = Obj("Game Tables");
 		Add<ChallengeControl>(tables);
 		Add<UnlockControl>(tables);
 		Add<ProgressControl>(tables);
+		return Add<TutorialControl>(tables);
 	}
 
 	// ---- helpers ----
@@ -149,12 +159,48 @@ public static partial class SceneComposer
 		return e;
 	}
 
+	/// <summary>A button; buttons of one screen sit in a column, one row apart, for the keyboard navigation.</summary>
+	static blindGUIButton Button(string name, Transform parent, int row = 0)
+	{
+		blindGUIButton button = Add<blindGUIButton>(name, parent);
+		button.m_offset = new Vector2(0f, 60f * row);
+		button.m_size = new Vector2(300f, 50f);
+		return button;
+	}
+
+	static Texture[] Textures(int count)
+	{
+		var list = new Texture[count];
+		for (int i = 0; i < count; i++) list[i] = new Texture2D(1, 1);
+		return list;
+	}
+
 	static blindGUILayer Layer(string name, Transform parent, float alpha = 1f) { return Element<blindGUILayer>(name, parent, alpha); }
 
-	/// <summary>The root of the scene's blindGUI elements.</summary>
+	/// <summary>
+	/// The root of the scene's blindGUI elements ("GUI Container", where achievement windows
+	/// show up over everything else).
+	/// </summary>
 	static Transform GUIRoot(string tag = null)
 	{
-		return Add<blindGUIController>("GUI", null, tag).transform;
+		Transform gui = Add<blindGUIController>("GUI Container", null, tag).transform;
+		AchievementManagerControl achievements = Add<AchievementManagerControl>(gui.gameObject);
+		achievements.myLayer = Layer("Achievement Layer", gui);
+		GameObject window = Prefab("Achievement Window", typeof(blindGUITexturedContainer), typeof(AchievementWindowControl));
+		window.GetComponent<AchievementWindowControl>().myWindow = window.GetComponent<blindGUITexturedContainer>();
+		achievements.windowPrefab = window;
+		return gui;
+	}
+
+	/// <summary>Keyboard and gamepad navigation of the scene's buttons.</summary>
+	static MenuControllerControl Navigator(Transform gui)
+	{
+		MenuControllerControl navigator = Add<MenuControllerControl>(gui.gameObject);
+		navigator.arrowIcon = Element<blindGUITexturedContainer>("Arrow Icon", gui);
+		navigator.instantIcon = Element<blindGUITexturedContainer>("Instant Icon", gui);
+		navigator.bounceSpeed = 6f;
+		navigator.bounceDistance = 30f;
+		return navigator;
 	}
 
 	// ---- the inspector ----

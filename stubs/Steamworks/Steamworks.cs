@@ -41,12 +41,13 @@ namespace SteamworksManaged
 	}
 
 	/// <summary>
-	/// The Steam session: whether it started, and the user's cloud files. A cloud file holds one
-	/// string per line and lives in the game's data folder under "Steam Cloud".
+	/// The Steam session: whether it started, and the user's cloud files. No Steam client runs
+	/// beside this build, so the session never starts. A cloud file holds one string per line and
+	/// lives in the game's data folder under "Steam Cloud".
 	/// </summary>
 	public static class SteamManager
 	{
-		public static bool Initialized = true;
+		public static bool Initialized = false;
 
 		public static string CloudFolder
 		{

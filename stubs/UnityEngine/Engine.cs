@@ -357,7 +357,7 @@ namespace UnityEngine
         {
             c.m_Destroyed = true;
             var mb = c as MonoBehaviour;
-            if (mb == null) return;
+            if ((object)mb == null) return;
             StopCoroutines(mb);
             if (mb.m_EnabledState)
             {
