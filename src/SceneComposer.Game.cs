@@ -32,6 +32,11 @@ public static partial class SceneComposer
 		Hud(gui);
 		Navigator(gui);
 
+		// the floor traps of the level switch on and off together, glowing in three heats
+		TileTrapControl traps = Add<TileTrapControl>("Floor Traps");
+		traps.outerHeatColors = new Color[] { Color.white, Color.white, Color.white };
+		traps.switchTime = 2f;
+
 		CameraControl rig = CameraRig();
 		GodControl god = God(level, rig);
 		Add<Pathfinding>(god.gameObject).godScript = god;
@@ -103,6 +108,7 @@ public static partial class SceneComposer
 		god.levelScript = level;
 		god.cameraScript = rig;
 		god.cam = rig.cam;
+		// the starting items (unlock level 0)
 		god.unlockedItems = new string[] { "sprint", "dig", "blocks", "invisible" };
 		god.currentItems = new List<string>();
 		god.buildingWallHeight = 3.5f;
@@ -127,11 +133,31 @@ public static partial class SceneComposer
 		god.bgDoodads = Blanks("Background Doodad");
 		god.groundTiles = Blanks("Ground Tile");
 		god.distantBuildingPrefabs = Blanks("Distant Building");
+		// the wall pieces of the three furniture sets: lone, line, corner, T and cross; walls can be flung, which reads their mesh
+		foreach (string set in new string[] { "", "2", "3" })
+			foreach (string piece in new string[] { "permawallPrefab", "permawallLinePrefab", "permawallCornerPrefab", "permawallTPrefab", "permawallCrossPrefab" })
+			{
+				GameObject wall = Prefab(piece + set);
+				Mesh(wall);
+				typeof(GodControl).GetField(piece + set).SetValue(god, wall);
+			}
 
-		god.heroPrefab = HeroPrefab();
+		GameObject bomb = Prefab("Bomb", typeof(BombControl), typeof(Rigidbody));
+		Mesh(bomb);
+		bomb.GetComponent<BombControl>().spawnEffect = Effect("Bomb Spawn").gameObject;
+		god.heroPrefab = HeroPrefab(bomb);
 		god.startPrefab = ElevatorPrefab();
-		god.guardPrefab = GuardPrefab();
+		god.guardPrefab = GuardPrefab(bomb);
 		god.thiefPrefab = ThiefPrefab();
+		god.laserPrefab = LaserPrefab();
+		god.slidingWallPrefab = SlidingWallPrefab();
+		god.spotlightPrefab = SpotlightPrefab();
+		god.endingGatePrefab = EndingGatePrefab();
+		god.bossPrefab = BossPrefab();
+		god.healthPackPrefab = Prefab("Health Pack");
+		Mesh(god.healthPackPrefab);
+		god.tileTrapPrefab = Prefab("Floor Trap");
+		Mesh(god.tileTrapPrefab);
 		god.gadgetBoxPrefab = GadgetBoxPrefab();
 		god.blockPrefab = BlockPrefab();
 		god.teleportBlockPrefab = Prefab("Teleport Block", typeof(TeleportBlockControl));
@@ -162,6 +188,7 @@ public static partial class SceneComposer
 		piece.value = piece.tiles.Length;
 		piece.height = height;
 		piece.graphic = Prefab(name);
+		Mesh(piece.graphic);
 		return piece;
 	}
 
@@ -170,6 +197,7 @@ public static partial class SceneComposer
 		UpgradeBox box = new UpgradeBox();
 		box.type = type;
 		box.myPrefab = Prefab("Upgrade " + type);
+		Mesh(box.myPrefab);
 		Scanner(box.myPrefab);
 		return box;
 	}
@@ -191,52 +219,28 @@ public static partial class SceneComposer
 		return scanner;
 	}
 
-	// ---- prefab parts ----
-
-	static T Part<T>(GameObject parent, string name) where T : Component
-	{
-		return Add<T>(name, parent.transform);
-	}
-
-	static Transform Child(GameObject parent, string name, string tag = null)
-	{
-		return Obj(name, parent.transform, tag).transform;
-	}
-
-	static Renderer Rend(GameObject parent, string name, int materials = 1)
-	{
-		MeshRenderer r = Part<MeshRenderer>(parent, name);
-		var list = new Material[materials];
-		for (int i = 0; i < materials; i++) list[i] = new Material(Shader.Find("Unlit/Texture"));
-		r.sharedMaterials = list;
-		return r;
-	}
-
 	// ---- prefabs ----
 
 	static GameObject TooltipPrefab()
 	{
 		GameObject prefab = Prefab("Tooltip", typeof(TooltipTextControl));
 		TooltipTextControl text = prefab.GetComponent<TooltipTextControl>();
-		Renderer label = Rend(prefab, "Text", 2);
+		Renderer label = Mesh(Obj("Text", prefab.transform), 2);
 		text.myText = Add<TextMesh>(label.gameObject);
-		text.myOutline = Rend(prefab, "Outline");
+		text.myOutline = Mesh(Obj("Outline", prefab.transform));
 		return prefab;
 	}
 
-	static GameObject HeroPrefab()
+	static GameObject HeroPrefab(GameObject bomb)
 	{
 		GameObject hero = Prefab("Hero", typeof(PlayerControl), typeof(Rigidbody));
 		hero.tag = "Player";
 		PlayerControl player = hero.GetComponent<PlayerControl>();
 		player.myCollider = Add<CapsuleCollider>(hero);
-		player.heroGraphic = Part<Animation>(hero, "Hero Graphic").transform;
-		player.armature = Child(hero, "Armature");
-		player.rollyBall = Child(hero, "Rolly Ball");
-		Child(hero, "Head", "PlayerHead");
-		player.teleportX = Rend(hero, "Teleport X").gameObject;
-		player.eatSounds = new AudioSource[] { Part<AudioSource>(hero, "Eat Sound") };
-		player.spawnAudioFilter = Add<AudioChorusFilter>(hero);
+		player.heroGraphic = Add<Animation>("Hero Graphic", hero.transform).transform;
+		Parts(player, "armature", "rollyBall", "teleportX", "eatSounds", "spawnAudioFilter");
+		Mesh(player.teleportX);
+		Obj("Head", hero.transform, "PlayerHead");
 		AudioListenerControl ears = Add<AudioListenerControl>(hero);
 		ears.myAudioListener = Add<AudioListener>(hero);
 		player.doneLightCurve = AnimationCurve.Linear(0, 0, 1, 2);
@@ -245,7 +249,7 @@ public static partial class SceneComposer
 		player.accel = player.sprintAccel = player.spawnAccel = 1f;
 		player.damping = 0.9f;
 		player.trapPrefab = Prefab("Stun Trap", typeof(TrapControl));
-		player.bombPrefab = Prefab("Bomb", typeof(BombControl), typeof(Rigidbody));
+		player.bombPrefab = bomb;
 		return hero;
 	}
 
@@ -253,24 +257,22 @@ public static partial class SceneComposer
 	{
 		GameObject prefab = Prefab("Elevator", typeof(ElevatorControl));
 		ElevatorControl elevator = prefab.GetComponent<ElevatorControl>();
-		elevator.platformGraphic = Child(prefab, "Platform");
-		elevator.sheathGraphics = new Transform[] { Child(prefab, "Sheath") };
-		elevator.lights = new GameObject[] { Rend(prefab, "Light").gameObject };
+		Parts(elevator, "platformGraphic", "sheathGraphics", "lights");
+		Mesh(elevator.lights[0]);
 		elevator.glassShaders = new Shader[] { Shader.Find("Unlit/Texture"), Shader.Find("Unlit/Texture") };
 		elevator.springForce = elevator.exitSpringForce = elevator.sheathSpringForce = 1f;
 		elevator.springDamp = elevator.sheathSpringDamp = 0.8f;
 		return prefab;
 	}
 
-	static GameObject GuardPrefab()
+	static GameObject GuardPrefab(GameObject bomb)
 	{
 		GameObject prefab = Prefab("Guard", typeof(GuardControl));
 		prefab.tag = "Guard";
 		GuardControl guard = prefab.GetComponent<GuardControl>();
-		guard.bodyGraphic = Part<Animation>(prefab, "Body").transform;
-		guard.upperTurret = Child(prefab, "Upper Turret");
-		guard.lowerTurret = Child(prefab, "Lower Turret");
-		guard.barRenderer = Rend(prefab, "Bar");
+		guard.bodyGraphic = Add<Animation>("Body", prefab.transform).transform;
+		Parts(guard, "upperTurret", "lowerTurret", "barRenderer");
+		guard.bombPrefab = bomb;
 		guard.brownianElasticDivisor = 1f;
 		return prefab;
 	}
@@ -280,9 +282,56 @@ public static partial class SceneComposer
 		GameObject prefab = Prefab("Thief", typeof(ThiefControl));
 		prefab.tag = "Thief";
 		ThiefControl thief = prefab.GetComponent<ThiefControl>();
-		thief.bodyGraphic = Child(prefab, "Body");
-		thief.barRenderer = Rend(prefab, "Bar");
+		Parts(thief, "bodyGraphic", "barRenderer");
 		thief.brownianElasticDivisor = 1f;
+		return prefab;
+	}
+
+	/// <summary>Two beams (low and high), each with its sparks, flare, light and sound.</summary>
+	static GameObject LaserPrefab()
+	{
+		GameObject prefab = Prefab("Laser", typeof(LaserControl));
+		Parts(prefab.GetComponent<LaserControl>(), "sparks:2", "flares:2", "damageSounds:2", "humSounds:2", "deferredLights:2");
+		return prefab;
+	}
+
+	/// <summary>Two wall halves; a colour for each of the three super levels, and light colours for easy, hard and each super level.</summary>
+	static GameObject SlidingWallPrefab()
+	{
+		GameObject prefab = Prefab("Sliding Wall", typeof(SlidingWallControl));
+		SlidingWallControl wall = prefab.GetComponent<SlidingWallControl>();
+		Parts(wall, "wall1", "wall2", "wall1Renderer", "wall2Renderer", "wallColliders:2", "barColliders:2", "barRenderers:2", "wallsMain:2");
+		wall.superColors = new Color[] { Color.white, Color.white, Color.white };
+		wall.lightColors = new Color[] { Color.white, Color.white, Color.white, Color.white, Color.white };
+		return prefab;
+	}
+
+	static GameObject SpotlightPrefab()
+	{
+		GameObject prefab = Prefab("Spotlight", typeof(SpotlightControl), typeof(Rigidbody));
+		Parts(prefab.GetComponent<SpotlightControl>(), "myRenderer");
+		return prefab;
+	}
+
+	static GameObject EndingGatePrefab()
+	{
+		GameObject prefab = Prefab("Ending Gate", typeof(EndingGateControl));
+		Parts(prefab.GetComponent<EndingGateControl>(), "beamGraphics", "topGraphic", "lights", "itemBlockedEffects");
+		return prefab;
+	}
+
+	/// <summary>The boss: vacuum, mower and oven, each with its parts.</summary>
+	static GameObject BossPrefab()
+	{
+		GameObject prefab = Prefab("Boss", typeof(BossControl), typeof(Rigidbody));
+		BossControl boss = prefab.GetComponent<BossControl>();
+		Parts(boss, "vacuumTubeRenderer", "oven", "ovenPivotContainer", "ovenDoorPivotContainer", "mowerBladeBlurs", "ovenHeat", "ovenDoor",
+			"mowerBlade", "armature", "bones", "ovenWindow", "ovenChildren", "tires:4", "ovenFire", "partsDestroyedWithOven", "normalCollider",
+			"ovenColliders", "ovenClosedCollider", "mowerSmashFurnitureSounds", "laserSounds", "smallExplosionSounds",
+			"vacuumEffect", "vacuumSmokeEffect", "vacuumSparkEffect", "mowerSmokeEffect", "ovenLight");
+		boss.vacuumSegments = 8;
+		boss.vacuumTubeRenderer.myPoints = new Vector3[boss.vacuumSegments];
+		boss.vacuumTubeRenderer.meshFilter = Add<MeshFilter>(boss.vacuumTubeRenderer.gameObject);
 		return prefab;
 	}
 
@@ -290,8 +339,8 @@ public static partial class SceneComposer
 	{
 		GameObject prefab = Prefab("Gadget Box", typeof(GadgetBoxControl), typeof(AudioSource), typeof(BoxCollider));
 		GadgetBoxControl box = prefab.GetComponent<GadgetBoxControl>();
-		box.myGraphic = Child(prefab, "Graphic");
-		box.itemDisplay = Rend(prefab, "Item Display");
+		box.myGraphic = Obj("Graphic", prefab.transform).transform;
+		box.itemDisplay = Mesh(Obj("Item Display", prefab.transform));
 		Scanner(prefab);
 		return prefab;
 	}
@@ -300,7 +349,7 @@ public static partial class SceneComposer
 	{
 		GameObject prefab = Prefab("Block", typeof(BlockControl), typeof(BoxCollider));
 		BlockControl block = prefab.GetComponent<BlockControl>();
-		block.myGraphic = Rend(prefab, "Graphic").transform;
+		block.myGraphic = Mesh(Obj("Graphic", prefab.transform)).transform;
 		return prefab;
 	}
 
@@ -308,7 +357,7 @@ public static partial class SceneComposer
 	{
 		GameObject prefab = Prefab("Split Floor", typeof(SplitFloorControl));
 		var panels = new Transform[4];
-		for (int i = 0; i < 4; i++) panels[i] = Child(prefab, "Panel " + (i + 1));
+		for (int i = 0; i < 4; i++) panels[i] = Obj("Panel " + (i + 1), prefab.transform).transform;
 		prefab.GetComponent<SplitFloorControl>().floorPanels = panels;
 		return prefab;
 	}

@@ -43,7 +43,7 @@ public static partial class SceneComposer
 
 		blindGUILayer custom = Layer("Custom Level Layer", gui, 0f);
 		menu.customLevelLayer = custom;
-		menu.titleBox = Text<blindGUITextField>("Title Entry Box", custom.transform);
+		menu.titleBox = Add<blindGUITextField>("Title Entry Box", custom.transform);
 		menu.titleBoxButton = Button("Title Entry Button", custom.transform, 0);
 		menu.enemySelectButton = Button("Enemies Entry Button", custom.transform, 1);
 		menu.enemySelectText = Text("Enemies Entry Text", menu.enemySelectButton.transform);

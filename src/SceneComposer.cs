@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -124,9 +123,15 @@ public static partial class SceneComposer
 
 	static T Add<T>(GameObject go) where T : Component
 	{
-		T c = go.AddComponent<T>();
-		if (c is MonoBehaviour && !(c.GetType().Assembly == typeof(GameObject).Assembly)) made.Add(c);
-		if (c is AudioSource) ((AudioSource)(object)c).clip = new AudioClip();
+		return (T)Attach(go, typeof(T));
+	}
+
+	/// <summary>A component on an object; the game's own scripts get their inspector values at the end, a sound its clip.</summary>
+	static Component Attach(GameObject go, Type type)
+	{
+		Component c = go.AddComponent(type);
+		if (c is MonoBehaviour && type.Assembly != engineAssembly) made.Add(c);
+		if (c is AudioSource) ((AudioSource)c).clip = new AudioClip();
 		return c;
 	}
 
@@ -134,23 +139,11 @@ public static partial class SceneComposer
 	static GameObject Prefab(string name, params Type[] components)
 	{
 		GameObject go = Engine.MakePrefab(name);
-		foreach (Type t in components)
-		{
-			Component c = go.AddComponent(t);
-			if (c is MonoBehaviour && c.GetType().Assembly != typeof(GameObject).Assembly) made.Add(c);
-			if (c is AudioSource) ((AudioSource)c).clip = new AudioClip();
-		}
+		foreach (Type t in components) Attach(go, t);
 		return go;
 	}
 
-	static T Text<T>(string name, Transform parent, string text = null) where T : blindGUIText
-	{
-		T t = Add<T>(name, parent);
-		if (text != null) t.m_text = text;
-		return t;
-	}
-
-	static blindGUIText Text(string name, Transform parent, string text = null) { return Text<blindGUIText>(name, parent, text); }
+	static blindGUIText Text(string name, Transform parent) { return Add<blindGUIText>(name, parent); }
 
 	static T Element<T>(string name, Transform parent, float alpha = 1f) where T : blindGUIParentElement
 	{
@@ -166,6 +159,50 @@ public static partial class SceneComposer
 		button.m_offset = new Vector2(0f, 60f * row);
 		button.m_size = new Vector2(300f, 50f);
 		return button;
+	}
+
+	/// <summary>
+	/// The parts of a prefab that its script holds in the named fields, each a child object named
+	/// after its field: a Transform or GameObject is a plain child; a Renderer a child with a
+	/// MeshRenderer; a Collider a child with a BoxCollider; any other component type a child
+	/// holding it. An array field gets one part, or as many as "name:count" says.
+	/// </summary>
+	static void Parts(Component script, params string[] fields)
+	{
+		foreach (string spec in fields)
+		{
+			string[] bits = spec.Split(':');
+			FieldInfo f = script.GetType().GetField(bits[0]);
+			if (f.FieldType.IsArray)
+			{
+				int count = bits.Length > 1 ? int.Parse(bits[1]) : 1;
+				Array parts = Array.CreateInstance(f.FieldType.GetElementType(), count);
+				for (int i = 0; i < count; i++) parts.SetValue(Part(script.gameObject, f.FieldType.GetElementType(), bits[0] + " " + (i + 1)), i);
+				f.SetValue(script, parts);
+			}
+			else f.SetValue(script, Part(script.gameObject, f.FieldType, bits[0]));
+		}
+	}
+
+	static object Part(GameObject parent, Type type, string name)
+	{
+		GameObject child = Obj(name, parent.transform);
+		if (type == typeof(GameObject)) return child;
+		if (type == typeof(Transform)) return child.transform;
+		if (type == typeof(Renderer)) return Mesh(child);
+		if (type == typeof(Collider)) return Add<BoxCollider>(child);
+		return Attach(child, type);
+	}
+
+	/// <summary>A drawn mesh on the object: its filter and renderer, with blank materials.</summary>
+	static Renderer Mesh(GameObject go, int materials = 1)
+	{
+		Add<MeshFilter>(go);
+		MeshRenderer r = Add<MeshRenderer>(go);
+		var list = new Material[materials];
+		for (int i = 0; i < materials; i++) list[i] = new Material(Shader.Find("Unlit/Texture"));
+		r.sharedMaterials = list;
+		return r;
 	}
 
 	static Texture[] Textures(int count)
@@ -262,11 +299,7 @@ public static partial class SceneComposer
 		if (type == typeof(AudioSource) || type == typeof(Light) || type == typeof(ParticleSystem)
 			|| type == typeof(AudioHighPassFilter) || type == typeof(AudioLowPassFilter)
 			|| (typeof(blindGUIParentElement).IsAssignableFrom(type) && type.Assembly == engineAssembly))
-		{
-			Component part = Obj(name, owner.transform).AddComponent(type);
-			if (part is AudioSource) ((AudioSource)part).clip = new AudioClip();
-			return part;
-		}
+			return Attach(Obj(name, owner.transform), type);
 		return null;
 	}
 }
