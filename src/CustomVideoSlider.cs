@@ -28,7 +28,7 @@ public class CustomVideoSlider {
 
 	public bool multiplier;
 
-	public SubMenuItem mySubItem;
+	[System.NonSerialized] public SubMenuItem mySubItem;
 
 	//Function for instantly importing slider display elements
 	public virtual void Setup ()

@@ -1282,7 +1282,7 @@ public partial class GodControl : MonoBehaviour {
 						if (!replaying) {
 							if (GodControl.endingLevel == 1) {
 								if (i < endingHealthTiles.Length) pos = endingHealthTiles[i];
-								GodControl.openTiles.RemoveAt(GodControl.openTiles.IndexOf(pos));
+								GodControl.openTiles.Remove(pos);
 							}
 							else pos = TakeRandomOpenTile();
 						}

@@ -253,6 +253,7 @@ public partial class GodControl : MonoBehaviour
 		}
 		else
 		{
+			if (a.fitness > b.fitness) return 1;
 			return 0;
 		}
 	}

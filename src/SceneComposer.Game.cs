@@ -133,17 +133,12 @@ public static partial class SceneComposer
 		god.bgDoodads = Blanks("Background Doodad");
 		god.groundTiles = Blanks("Ground Tile");
 		god.distantBuildingPrefabs = Blanks("Distant Building");
-		// the wall pieces of the three furniture sets: lone, line, corner, T and cross; walls can be flung, which reads their mesh
+		// the wall pieces of the three sets (lone, line, corner, T, cross); a flung wall's mesh is read
 		foreach (string set in new string[] { "", "2", "3" })
 			foreach (string piece in new string[] { "permawallPrefab", "permawallLinePrefab", "permawallCornerPrefab", "permawallTPrefab", "permawallCrossPrefab" })
-			{
-				GameObject wall = Prefab(piece + set);
-				Mesh(wall);
-				typeof(GodControl).GetField(piece + set).SetValue(god, wall);
-			}
+				typeof(GodControl).GetField(piece + set).SetValue(god, Reachable(Solid(piece + set), 2f, "Permawall"));
 
-		GameObject bomb = Prefab("Bomb", typeof(BombControl), typeof(Rigidbody));
-		Mesh(bomb);
+		GameObject bomb = Solid("Bomb", typeof(BombControl), typeof(Rigidbody));
 		bomb.GetComponent<BombControl>().spawnEffect = Effect("Bomb Spawn").gameObject;
 		god.heroPrefab = HeroPrefab(bomb);
 		god.startPrefab = ElevatorPrefab();
@@ -154,10 +149,8 @@ public static partial class SceneComposer
 		god.spotlightPrefab = SpotlightPrefab();
 		god.endingGatePrefab = EndingGatePrefab();
 		god.bossPrefab = BossPrefab();
-		god.healthPackPrefab = Prefab("Health Pack");
-		Mesh(god.healthPackPrefab);
-		god.tileTrapPrefab = Prefab("Floor Trap");
-		Mesh(god.tileTrapPrefab);
+		god.healthPackPrefab = Reachable(Solid("Health Pack"), 1f);
+		god.tileTrapPrefab = Solid("Floor Trap");
 		god.gadgetBoxPrefab = GadgetBoxPrefab();
 		god.blockPrefab = BlockPrefab();
 		god.teleportBlockPrefab = Prefab("Teleport Block", typeof(TeleportBlockControl));
@@ -187,8 +180,7 @@ public static partial class SceneComposer
 		for (int i = 0; i < piece.stackableTiles.Length; i++) piece.stackableTiles[i] = stackable;
 		piece.value = piece.tiles.Length;
 		piece.height = height;
-		piece.graphic = Prefab(name);
-		Mesh(piece.graphic);
+		piece.graphic = Reachable(Solid(name), height);
 		return piece;
 	}
 
@@ -196,10 +188,32 @@ public static partial class SceneComposer
 	{
 		UpgradeBox box = new UpgradeBox();
 		box.type = type;
-		box.myPrefab = Prefab("Upgrade " + type);
-		Mesh(box.myPrefab);
+		box.myPrefab = Reachable(Solid("Upgrade " + type), 1f);
 		Scanner(box.myPrefab);
 		return box;
+	}
+
+	/// <summary>A prefab that is drawn: a mesh on its root.</summary>
+	static GameObject Solid(string name, params Type[] components)
+	{
+		GameObject prefab = Prefab(name, components);
+		Mesh(prefab);
+		return prefab;
+	}
+
+	/// <summary>
+	/// A thing the hero reaches for (furniture, pickups, walls to dig): a one-tile box collider of the
+	/// given height standing on the floor (the prefab is placed with its middle half a unit up), on the
+	/// obstacle layer (8) that the hero's reach looks at.
+	/// </summary>
+	static GameObject Reachable(GameObject prefab, float height, string tag = null)
+	{
+		BoxCollider box = Add<BoxCollider>(prefab);
+		box.size = new Vector3(1f, height, 1f);
+		box.center = new Vector3(0f, height * 0.5f - 0.5f, 0f);
+		prefab.layer = 8;
+		if (tag != null) prefab.tag = tag;
+		return prefab;
 	}
 
 	static GameObject[] Blanks(string name)
@@ -337,7 +351,7 @@ public static partial class SceneComposer
 
 	static GameObject GadgetBoxPrefab()
 	{
-		GameObject prefab = Prefab("Gadget Box", typeof(GadgetBoxControl), typeof(AudioSource), typeof(BoxCollider));
+		GameObject prefab = Reachable(Prefab("Gadget Box", typeof(GadgetBoxControl), typeof(AudioSource)), 1f);
 		GadgetBoxControl box = prefab.GetComponent<GadgetBoxControl>();
 		box.myGraphic = Obj("Graphic", prefab.transform).transform;
 		box.itemDisplay = Mesh(Obj("Item Display", prefab.transform));

@@ -40,6 +40,9 @@ public static partial class SceneComposer
 		menu.menuButtons = new blindGUIButton[] { menu.campaignButton, menu.operationsButton, menu.challengesButton, menu.customButton,
 			menu.storyButton, menu.optionsButton, menu.creditsButton, menu.quitButton, menu.fullGameButton };
 		menu.backButton = Button("Back Button", container.transform, 9);
+		// the menu raises its buttons and rows from below the screen: they are placed from the bottom edge
+		foreach (blindGUIButton b in menu.menuButtons) b.m_verticalAlign = blindGUIParentElement.VALIGN.Bottom;
+		menu.backButton.m_verticalAlign = blindGUIParentElement.VALIGN.Bottom;
 
 		blindGUILayer custom = Layer("Custom Level Layer", gui, 0f);
 		menu.customLevelLayer = custom;
@@ -69,13 +72,18 @@ public static partial class SceneComposer
 		GameObject sliderRow = Prefab("Slider Sub Item", typeof(blindGUIText));
 		Slider(sliderRow);
 		menu.sliderSubItemPrefab = sliderRow;
+		foreach (GameObject row in new GameObject[] { menu.titleSubItemPrefab, menu.textSubItemPrefab, challengeRow, menu.buttonSubItemPrefab, customRow, sliderRow })
+			row.GetComponent<blindGUIParentElement>().m_verticalAlign = blindGUIParentElement.VALIGN.Bottom;
 
 		menu.challengePopupPrefab = ChallengePopup("Challenge Popup");
 		menu.operationPopupPrefab = ChallengePopup("Operation Popup");
 		menu.enemyPickerPrefab = EnemyPicker();
 		menu.itemPickerPrefab = ItemPicker();
 		menu.mapDrawToolPrefab = MapDrawTool();
-		menu.importExportToolPrefab = Window<ImportExportToolControl>("Import Export Tool").gameObject;
+		ImportExportToolControl io = Window<ImportExportToolControl>("Import Export Tool");
+		io.importButton = Button("Import Button", io.transform, 1);
+		io.exportButton = Button("Export Button", io.transform, 2);
+		menu.importExportToolPrefab = io.gameObject;
 		menu.optionsMenu = OptionsMenuPrefab();
 		menu.storyWindow = StoryWindowPrefab();
 	}
@@ -111,6 +119,7 @@ public static partial class SceneComposer
 	static GameObject ChallengePopup(string name)
 	{
 		ChallengePopupControl popup = Window<ChallengePopupControl>(name);
+		popup.myContainer.m_verticalAlign = blindGUIParentElement.VALIGN.Bottom;
 		popup.myPlayButton = Button("Play Challenge Button", popup.transform);
 		return popup.gameObject;
 	}
@@ -145,8 +154,9 @@ public static partial class SceneComposer
 		{
 			rows[i] = Text(names[i] + " Row", parent);
 			rows[i].m_offset = new Vector2(0f, 60f * i);
-			Button("Plus Button", rows[i].transform);
-			Button("Minus Button", rows[i].transform, 1);
+			// "[-] 2 Sentries [+]": the minus before the row's text, the plus after it
+			Button("Plus Button", rows[i].transform).m_offset = new Vector2(320f, 0f);
+			Button("Minus Button", rows[i].transform).m_offset = new Vector2(-80f, 0f);
 		}
 		return rows;
 	}

@@ -372,12 +372,12 @@ public class TransitionControl : MonoBehaviour
 								JSONPlayerPrefs.Save();
 							}
 						}
-					}
 					else
 					{
 						// Alpha is pinned below 1 until the load condition passes, so the rising
 						// branch keeps being entered.
 						transitionAlpha = 0.999f;
+					}
 					}
 				}
 			}

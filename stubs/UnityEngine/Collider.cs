@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's Collider, BoxCollider and CapsuleCollider, written for this project.
 // Nothing collides; `bounds` is the world box around the collider's shape (from its transform), since the game
-// lays things out by comparing bounds.
+// lays things out by comparing bounds (and Physics.SphereCastAll sweeps against it).
 namespace UnityEngine
 {
     public class Collider : Component
@@ -8,7 +8,9 @@ namespace UnityEngine
         bool m_Enabled = true;
         public bool isTrigger;
 
-        public Collider() { }
+        internal static readonly System.Collections.Generic.List<Collider> s_All = new System.Collections.Generic.List<Collider>();
+
+        public Collider() { s_All.Add(this); }
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 

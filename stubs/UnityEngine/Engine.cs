@@ -17,6 +17,10 @@ namespace UnityEngine
         public static bool QuitRequested;
         // fired after a scene is composed and woken
         public static event Action<string> LevelLoaded;
+        // the system clipboard: Ctrl+V (or Cmd+V) pastes it at the end of the IMGUI text field drawn in that frame
+        public static string Clipboard = "";
+        // the texts the immediate-mode GUI drew in the last frame (boxes, labels, text fields), for the host's screen print
+        public static readonly List<string> GUITexts = new List<string>();
 
         internal static readonly List<GameObject> s_Objects = new List<GameObject>();
         static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
@@ -70,6 +74,8 @@ namespace UnityEngine
             s_FirstLoadDone = false;
             s_FixedTime = 0;
             QuitRequested = false;
+            Clipboard = "";
+            GUITexts.Clear();
             Time.Reset();
             Input.Reset();
             Random.seed = 0;
@@ -78,6 +84,8 @@ namespace UnityEngine
             Application.loadedLevelName = "";
             PlayerPrefs.s_Prefs = null;
             Resources.s_Cache.Clear();
+            Rigidbody.s_Bodies.Clear();
+            Collider.s_All.Clear();
         }
 
         public static void Start(string scene)
@@ -92,6 +100,18 @@ namespace UnityEngine
         }
 
         public static void SetKey(KeyCode key, bool down) { Input.s_Events.Add(new KeyValuePair<KeyCode, bool>(key, down)); }
+
+        internal static string Drawn(string text)
+        {
+            if (!string.IsNullOrEmpty(text)) GUITexts.Add(text);
+            return text;
+        }
+
+        internal static string Pasted(string text)
+        {
+            bool ctrl = Input.GetKey(KeyCode.LeftControl) || Input.GetKey(KeyCode.RightControl) || Input.GetKey(KeyCode.LeftCommand) || Input.GetKey(KeyCode.RightCommand);
+            return ctrl && Input.GetKeyDown(KeyCode.V) ? text + Clipboard : text;
+        }
 
         // one frame
         public static void Step()
@@ -113,6 +133,7 @@ namespace UnityEngine
                     Time.s_InFixed = true;
                     RunStarts();
                     RunMessage(Messages.FixedUpdateIndex);
+                    Rigidbody.Integrate(fdt);
                     Time.s_InFixed = false;
                 }
             }
@@ -120,6 +141,7 @@ namespace UnityEngine
             RunMessage(Messages.UpdateIndex);
             RunCoroutines();
             RunMessage(Messages.LateUpdateIndex);
+            GUITexts.Clear();
             RunMessage(Messages.OnGUIIndex);
             DestroyPending();
             LoadPending();

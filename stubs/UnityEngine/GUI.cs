@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine's immediate-mode GUI (GUI, GUILayout, GUILayoutOption, GUIUtility, TextEditor, Event,
 // EventType), written for this project. Nothing is drawn and no control is ever clicked: buttons return false,
-// text fields and sliders return the value passed in; GUI.color/depth/matrix are held.
+// sliders return the value passed in, text fields too unless Ctrl+V pastes Engine.Clipboard; GUI.color/depth/matrix
+// are held. The texts drawn (boxes, labels, text fields) are kept for one frame in Engine.GUITexts.
 using System;
 using System.Collections.Generic;
 
@@ -45,11 +46,11 @@ namespace UnityEngine
         public static Matrix4x4 matrix { get { return s_matrix; } set { s_matrix = value; } }
         public static int depth { get { return s_depth; } set { s_depth = value; } }
 
-        public static void Box(Rect position, string text, GUIStyle style) { }
-        public static void Label(Rect position, string text) { }
+        public static void Box(Rect position, string text, GUIStyle style) { Engine.Drawn(text); }
+        public static void Label(Rect position, string text) { Engine.Drawn(text); }
 
-        public static string TextField(Rect position, string text, GUIStyle style) { return text; }
-        public static string TextArea(Rect position, string text, GUIStyle style) { return text; }
+        public static string TextField(Rect position, string text, GUIStyle style) { return Engine.Drawn(Engine.Pasted(text)); }
+        public static string TextArea(Rect position, string text, GUIStyle style) { return Engine.Drawn(Engine.Pasted(text)); }
 
         public static void SetNextControlName(string name) { s_nextControlName = name; }
         public static void FocusControl(string name) { s_focusedControl = name; }

@@ -23,7 +23,7 @@ namespace UnityEngine
     {
         Vector3 m_Point;
         float m_Distance;
-        Collider m_Collider;
+        internal Collider m_Collider;
 
         public Vector3 point { get { return m_Point; } set { m_Point = value; } }
         public float distance { get { return m_Distance; } set { m_Distance = value; } }

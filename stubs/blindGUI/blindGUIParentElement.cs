@@ -16,7 +16,9 @@ public class blindGUIParentElement : MonoBehaviour
 	public enum VALIGN
 	{
 		Top,
-		Center
+		Center,
+		/// <summary>Placed from the bottom edge, the offset's y counting upward.</summary>
+		Bottom
 	}
 
 	public HALIGN m_horizontalAlign;
@@ -33,7 +35,7 @@ public class blindGUIParentElement : MonoBehaviour
 
 	/// <summary>
 	/// The element's top-left corner in its parent's area, in pixels (y down). A layer or a
-	/// parentless element is placed in the whole screen.
+	/// parentless element is placed in the whole screen; a text's child from the text's corner.
 	/// </summary>
 	public Vector2 anchorPointOnScreen()
 	{
@@ -48,7 +50,11 @@ public class blindGUIParentElement : MonoBehaviour
 		float x = m_horizontalAlign == HALIGN.Center ? areaW / 2f : 0f;
 		float y = m_verticalAlign == VALIGN.Center ? areaH / 2f : 0f;
 		x += (m_offset.x - m_anchorPoint.x * m_size.x) * m_scale;
-		y += (m_offset.y - m_anchorPoint.y * m_size.y) * m_scale;
+		if (m_verticalAlign == VALIGN.Bottom) y = areaH - (m_offset.y + (1f - m_anchorPoint.y) * m_size.y) * m_scale;
+		else y += (m_offset.y - m_anchorPoint.y * m_size.y) * m_scale;
+		// a text's children are placed from the text's own spot; a container's children are
+		// measured in the container (callers add the container's point themselves)
+		if (parent is blindGUIText) return parent.anchorPointOnScreen() + new Vector2(x, y);
 		return new Vector2(x, y);
 	}
 }
