@@ -1,10 +1,14 @@
 // The start: plays the engine's part. Composes the first scene, runs the frames at the fixed step, presses the
 // keys given, and prints each scene load, the game's log lines and what is on screen as text.
-//   dotnet run --project host -- [scene] [--frames N] [--keys "FRAME:Key FRAME:Key+ FRAME:Key-"] [--data DIR] [--seed N] [--trace]
+//   dotnet run --project host -- [scene] [--frames N] [--keys "FRAME:Key FRAME:Key+ FRAME:Key-"] [--click "FRAME:Button Name"]
+//                                [--clipboard TEXT] [--data DIR] [--seed N] [--trace]
 // scene: the first scene (default "splash screen"). --frames: how many frames to run (default 600, 30 per second).
 // --keys: Key is a KeyCode name (Space, Return, UpArrow, LeftShift, W...): "Key" presses it for one frame, "Key+" holds
 // it down, "Key-" lets it go. --data: the folder of the save file (default ./data). --seed: the random seed (default:
 // the clock; it is printed, so a run can be repeated). --trace: print where each exception is thrown, with its stack.
+// --click: a mouse click at that frame on the shown button of that name, or else on the GUI button with that caption
+// (may be given more than once). --clipboard: the text on the system clipboard, which Ctrl+V (e.g. --keys
+// "9:LeftControl+ 10:V 11:LeftControl-") pastes into the text field on screen.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -20,6 +24,7 @@ static class Program
 		string data = Path.Combine(Environment.CurrentDirectory, "data");
 		int? seed = null;
 		var keys = new SortedDictionary<int, List<KeyValuePair<KeyCode, bool>>>();
+		var clicks = new List<KeyValuePair<int, string>>();
 
 		for (int i = 0; i < args.Length; i++)
 		{
@@ -28,6 +33,13 @@ static class Program
 			else if (a == "--data") data = Path.GetFullPath(args[++i]);
 			else if (a == "--seed") seed = int.Parse(args[++i]);
 			else if (a == "--trace") Trace();
+			else if (a == "--clipboard") Engine.Clipboard = args[++i];
+			else if (a == "--click")
+			{
+				string c = args[++i];
+				int colon = c.IndexOf(':');
+				clicks.Add(new KeyValuePair<int, string>(int.Parse(c.Substring(0, colon)), c.Substring(colon + 1)));
+			}
 			else if (a == "--keys")
 			{
 				foreach (string k in args[++i].Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries))
@@ -46,7 +58,9 @@ static class Program
 			else scene = a;
 		}
 
+		string clipboard = Engine.Clipboard;
 		Engine.Reset(data);
+		Engine.Clipboard = clipboard;
 		UnityEngine.Random.seed = seed ?? Environment.TickCount;
 		Console.WriteLine("seed: " + UnityEngine.Random.seed + "  data: " + data);
 		SceneComposer.Install();
@@ -74,6 +88,8 @@ static class Program
 			List<KeyValuePair<KeyCode, bool>> presses;
 			if (keys.TryGetValue(f, out presses))
 				foreach (KeyValuePair<KeyCode, bool> p in presses) Engine.SetKey(p.Key, p.Value);
+			foreach (KeyValuePair<int, string> c in clicks)
+				if (c.Key == f) Click(c.Value);
 			Engine.Step();
 			lastScreen = ScreenLines();
 		}
@@ -89,6 +105,16 @@ static class Program
 	{
 		if (!keys.ContainsKey(frame)) keys[frame] = new List<KeyValuePair<KeyCode, bool>>();
 		keys[frame].Add(new KeyValuePair<KeyCode, bool>(key, down));
+	}
+
+	// a mouse click on the first shown, enabled button of that name, else on the immediate-mode GUI button with that caption
+	static void Click(string name)
+	{
+		blindGUIButton button = Engine.Objects.Select(go => go.GetComponent<blindGUIButton>())
+			.FirstOrDefault(b => b != null && b.name == name && b.m_enabled && Shown(b));
+		Console.WriteLine("(click) " + name);
+		if (button != null) button.Press();
+		else Engine.ClickGUI(name);
 	}
 
 	static void Trace()
@@ -113,6 +139,7 @@ static class Program
 		var buttons = Engine.Objects.Select(go => go.GetComponent<blindGUIButton>())
 			.Where(b => b != null && b.m_enabled && b.m_buttonClickDelegate != null && Shown(b)).Select(b => b.name).ToList();
 		if (buttons.Count > 0) lines.Add("buttons: " + string.Join(", ", buttons));
+		foreach (string text in Engine.GUITexts) lines.Add("[gui] " + text.Replace("\n", " / "));
 		if (TransitionControl.transitionAlpha > 0f && !string.IsNullOrEmpty(TransitionControl.loadingText))
 			lines.Add("[transition " + TransitionControl.transitionAlpha.ToString("0.00") + "] " + TransitionControl.loadingText);
 		return lines;

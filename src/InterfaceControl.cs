@@ -281,6 +281,12 @@ public class InterfaceControl : MonoBehaviour
 			wasPaused = false;
 			pauseLayer.m_alpha = Mathf.Max(0, pauseLayer.m_alpha - GodControl.realDeltaTime * 2);
 		}
+		// A campaign can be left between buildings and continued later: on a building's first
+		// floor, while the hero still waits in the elevator, holding Crouch saves and quits.
+		// GodControl counts the hold, and clears the permission each frame.
+		if (LevelControl.gameType == "campaign" && LevelControl.cBuilding != null && LevelControl.cBuilding.currentFloor == 0
+			&& GodControl.levelStatus == "elevator arrive" && !PlayerControl.spawned && !GodControl.paused)
+			GodControl.allowSaveAndQuit = true;
 		restartButton.m_alpha = CanRestart() ? 1 : 0;
 		restartButton.m_enabled = CanRestart();
 		forfeitConfirmButton.m_alpha = forfeitConfirming ? 1 : 0;

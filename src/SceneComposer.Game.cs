@@ -91,7 +91,10 @@ public static partial class SceneComposer
 		rig.fpsCam.gameObject.SetActive(false);
 		rig.tutorialCam = Add<Camera>("Tutorial Camera", rig.transform);
 		rig.isoAngle = 45f;
-		rig.movementDivisor = rig.spinDivisor = 1f;
+		// springs toward the hero and toward its turn: about a tile behind a running hero, settled within a second
+		rig.movementDivisor = rig.spinDivisor = 0.25f;
+		rig.movementDamping = rig.spinDamp = 0.7f;
+		rig.camDist = 10f;
 		return rig;
 	}
 
@@ -103,6 +106,8 @@ public static partial class SceneComposer
 		Add<SerializePermawalls>(godObject);
 		Add<PreassetizeGod>(godObject);
 		Add<CampusGroundsControl>(godObject);
+		// the story entries a story pedestal unlocks (the window itself is only shown in the menu)
+		Add<StoryWindowControl>(godObject);
 		Add<AudioListener>(godObject);
 
 		god.levelScript = level;
@@ -288,6 +293,28 @@ public static partial class SceneComposer
 		Parts(guard, "upperTurret", "lowerTurret", "barRenderer");
 		guard.bombPrefab = bomb;
 		guard.brownianElasticDivisor = 1f;
+		// walks about 2 tiles a second on patrol and 4 when alerted; sees 45 degrees to each side
+		guard.movementAccel = 20f;
+		guard.aggroMovementAccel = 40f;
+		guard.movementDamping = 0.85f;
+		guard.spinDivisor = 10f;
+		guard.spinAggroDivisor = 5f;
+		guard.spinDamp = 0.8f;
+		guard.turretSmooth = guard.brownianLookSmooth = 5f;
+		guard.brownianDamping = 0.9f;
+		guard.lineOfSightAngle = 45f;
+		guard.farLOSAngle = 30f;
+		guard.lineOfSightDist = 8f;
+		guard.lineOfSightTheftMult = 1.5f;
+		guard.LOSSmooth = 1f;
+		guard.touchDist = 1f;
+		guard.spottedCounterDamping = 0.9f;
+		guard.spottedThreshold = 5f;
+		guard.overdriveTime = 5f;
+		guard.questionMarkTime = 3f;
+		guard.gunFireRate = 0.5f;
+		guard.gunDamage = 10f;
+		guard.maxAccuracyDist = 10f;
 		return prefab;
 	}
 

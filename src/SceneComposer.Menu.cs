@@ -18,6 +18,17 @@ public static partial class SceneComposer
 		Transform gui = GUIRoot();
 		Navigator(gui);
 
+		// the backdrop: a grid of blocks the camera drifts over, one cell at a time
+		CampusControl campus = Add<CampusControl>("Campus");
+		GameObject block = Prefab("Campus Block");
+		Mesh(block);
+		campus.buildingPrefabs = new GameObject[] { block };
+		campus.buildingSpacing = 50f;
+		campus.campusSize = 16;
+		campus.cameraSpringForce = 0.002f;
+		campus.cameraYForce = 0.01f;
+		campus.cameraSpringDamp = 0.95f;
+
 		GameObject godObject = Obj("Menu", null, "God");
 		blindMenuControl menu = Add<blindMenuControl>(godObject);
 		menu.levelScript = Add<LevelControl>(godObject);
@@ -111,8 +122,11 @@ public static partial class SceneComposer
 	{
 		GameObject prefab = Prefab(name, typeof(blindGUITexturedContainer), typeof(T));
 		T script = prefab.GetComponent<T>();
-		typeof(T).GetField("myContainer").SetValue(script, prefab.GetComponent<blindGUITexturedContainer>());
-		if (typeof(T).GetField("closeButton") != null) typeof(T).GetField("closeButton").SetValue(script, Button("Done Button", prefab.transform));
+		blindGUITexturedContainer frame = prefab.GetComponent<blindGUITexturedContainer>();
+		frame.m_horizontalAlign = blindGUIParentElement.HALIGN.Center;   // a window in the middle of the screen
+		frame.m_verticalAlign = blindGUIParentElement.VALIGN.Center;
+		typeof(T).GetField("myContainer").SetValue(script, frame);
+		if (typeof(T).GetField("closeButton") != null) typeof(T).GetField("closeButton").SetValue(script, Button("Done Button", prefab.transform, 5));   // at the bottom
 		return script;
 	}
 
@@ -132,7 +146,7 @@ public static partial class SceneComposer
 		picker.enemyNames = new string[] { "Sentry", "Laser", "Floor Trap", "Sliding Wall", "Spotlight", "Sensor Bomb" };
 		picker.enemyPluralNames = new string[] { "Sentries", "Lasers", "Floor Traps", "Sliding Walls", "Spotlights", "Sensor Bombs" };
 		picker.enemyValueMultipliers = new int[] { 1, 1, 1, 1, 1, 1 };
-		picker.elements = PickerRows(picker.transform, picker.enemyNames);
+		picker.elements = PickerRows(picker.transform, picker.enemyNames, 320f);
 		return picker.gameObject;
 	}
 
@@ -143,20 +157,20 @@ public static partial class SceneComposer
 		picker.itemShorthands = new string[] { "i", "I", "s", "S", "b", "B", "t", "T", "d", "D", "x", "f", "F", "q", "Q", "a", "r" };
 		picker.itemNames = new string[] { "invisible", "invisible+", "sprint", "sprint+", "blocks", "blocks+", "teleport", "teleport+",
 			"dig", "dig+", "stun", "freebie", "freebie+", "quickcharge", "quickcharge+", "armor", "random" };
-		picker.elements = PickerRows(picker.transform, picker.itemNames);
+		picker.elements = PickerRows(picker.transform, picker.itemNames, 140f);
 		return picker.gameObject;
 	}
 
-	static blindGUIText[] PickerRows(Transform parent, string[] names)
+	static blindGUIText[] PickerRows(Transform parent, string[] names, float plusX)
 	{
 		var rows = new blindGUIText[names.Length];
 		for (int i = 0; i < names.Length; i++)
 		{
 			rows[i] = Text(names[i] + " Row", parent);
 			rows[i].m_offset = new Vector2(0f, 60f * i);
-			// "[-] 2 Sentries [+]": the minus before the row's text, the plus after it
-			Button("Plus Button", rows[i].transform).m_offset = new Vector2(320f, 0f);
-			Button("Minus Button", rows[i].transform).m_offset = new Vector2(-80f, 0f);
+			// "[-] 2 Sentries [+]": the minus before the row's text, the plus after it (the item rows are narrower, two columns)
+			Button("Plus Button", rows[i].transform).m_offset = new Vector2(plusX, 0f);
+			Button("Minus Button", rows[i].transform).m_offset = new Vector2(-60f, 0f);
 		}
 		return rows;
 	}
@@ -224,8 +238,10 @@ public static partial class SceneComposer
 		GameObject rebinder = Prefab("Rebinder", typeof(blindGUIText), typeof(RebinderControl));
 		RebinderControl rebind = rebinder.GetComponent<RebinderControl>();
 		rebind.titleDisplay = rebinder.GetComponent<blindGUIText>();
+		// a control's two keys side by side on its row (the rows are 60 apart)
 		rebind.primaryButton = Button("Primary Button", rebinder.transform, 0);
-		rebind.secondaryButton = Button("Secondary Button", rebinder.transform, 1);
+		rebind.secondaryButton = Button("Secondary Button", rebinder.transform, 0);
+		rebind.secondaryButton.m_offset.x = 350f;
 		options.rebinderPrefab = rebinder;
 
 		// the video slider names are VideoOptionsControl's option names

@@ -96,6 +96,34 @@ public static partial class SceneComposer
 		ending.skipButton = Button("Skip Button", gui);
 	}
 
+	/// <summary>
+	/// The developers' subtitle timing tool: a voice clip on a track from x -10 to 10, a scrubber
+	/// marking the playhead, and a mark (selectable on layer 8) for each cue.
+	/// </summary>
+	static void SubtitleTool()
+	{
+		Camera camera = MainCamera();
+		camera.transform.position = new Vector3(0f, 10f, 0f);
+		camera.transform.eulerAngles = new Vector3(90f, 0f, 0f);
+		SubtitleUtility tool = Add<SubtitleUtility>("Subtitle Utility");
+		tool.audioSource = Add<AudioSource>("Voice", tool.transform);
+		tool.audioSource.clip = AudioClip.Create("voice entry", 44100 * 20, 1, 44100, false, false);
+		tool.scrubber = Obj("Scrubber").transform;
+		GameObject mark = Prefab("Track Mark");
+		Mesh(mark);
+		Add<BoxCollider>(mark);
+		mark.layer = 8;
+		tool.trackMarkPrefab = mark;
+		tool.subtitles = new List<Subtitle>();
+		foreach (int seconds in new int[] { 1, 6 })
+		{
+			Subtitle cue = new Subtitle();
+			cue.position = 44100 * seconds;
+			cue.text = "cue at " + seconds + " s";
+			tool.subtitles.Add(cue);
+		}
+	}
+
 	/// <summary>The prize screen.</summary>
 	static void Congrats()
 	{

@@ -14,6 +14,7 @@ public static partial class SceneComposer
 	public static void Install()
 	{
 		Engine.SceneComposer = Compose;
+		Engine.ResourceComposer = Resource;
 	}
 
 	public static bool Compose(string scene)
@@ -29,6 +30,7 @@ public static partial class SceneComposer
 			case "stats": Stats(); break;
 			case "ending": Ending(); break;
 			case "congrats": Congrats(); break;
+			case "subtitle utility": SubtitleTool(); break;   // the developers' cue editor (no code loads it; the host can)
 			default: return false;
 		}
 		// what the inspector holds for every script placed above

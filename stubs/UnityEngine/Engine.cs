@@ -11,6 +11,8 @@ namespace UnityEngine
     {
         // set by the game's start code; builds the named scene's GameObjects; false = no such scene
         public static Func<string, bool> SceneComposer;
+        // set by the game's start code: makes the asset at a Resources path (a prefab with its parts); null = a blank one
+        public static Func<string, Object> ResourceComposer;
         // fixed step per frame (scaled by Time.timeScale for deltaTime)
         public static float FrameTime = 1f / 30f;
         // Application.Quit was called
@@ -21,6 +23,13 @@ namespace UnityEngine
         public static string Clipboard = "";
         // the texts the immediate-mode GUI drew in the last frame (boxes, labels, text fields), for the host's screen print
         public static readonly List<string> GUITexts = new List<string>();
+        static readonly List<string> s_GUIClicks = new List<string>();
+        static readonly List<string> s_GUIClicking = new List<string>();
+
+        // a mouse click on the immediate-mode GUI button with this caption, in the next frame's OnGUI pass
+        public static void ClickGUI(string caption) { s_GUIClicks.Add(caption); }
+
+        internal static bool GUIClicked(string caption) { return s_GUIClicking.Remove(caption); }
 
         internal static readonly List<GameObject> s_Objects = new List<GameObject>();
         static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
@@ -76,6 +85,8 @@ namespace UnityEngine
             QuitRequested = false;
             Clipboard = "";
             GUITexts.Clear();
+            s_GUIClicks.Clear();
+            s_GUIClicking.Clear();
             Time.Reset();
             Input.Reset();
             Random.seed = 0;
@@ -142,7 +153,10 @@ namespace UnityEngine
             RunCoroutines();
             RunMessage(Messages.LateUpdateIndex);
             GUITexts.Clear();
+            s_GUIClicking.AddRange(s_GUIClicks);
+            s_GUIClicks.Clear();
             RunMessage(Messages.OnGUIIndex);
+            s_GUIClicking.Clear();
             DestroyPending();
             LoadPending();
             Compact();

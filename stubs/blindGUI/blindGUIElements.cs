@@ -19,7 +19,7 @@ public class blindGUILayer : blindGUITexturedContainer
 }
 
 /// <summary>A clickable element. A click on an enabled button calls m_buttonClickDelegate.</summary>
-public class blindGUIButton : blindGUITexturedContainer
+public class blindGUIButton : blindGUIParentElement
 {
 	public delegate void ButtonClickDelegate(blindGUIButton sender);
 

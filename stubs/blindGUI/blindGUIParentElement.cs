@@ -35,7 +35,7 @@ public class blindGUIParentElement : MonoBehaviour
 
 	/// <summary>
 	/// The element's top-left corner in its parent's area, in pixels (y down). A layer or a
-	/// parentless element is placed in the whole screen; a text's child from the text's corner.
+	/// parentless element is placed in the whole screen; a text's or a button's child from its corner.
 	/// </summary>
 	public Vector2 anchorPointOnScreen()
 	{
@@ -52,9 +52,18 @@ public class blindGUIParentElement : MonoBehaviour
 		x += (m_offset.x - m_anchorPoint.x * m_size.x) * m_scale;
 		if (m_verticalAlign == VALIGN.Bottom) y = areaH - (m_offset.y + (1f - m_anchorPoint.y) * m_size.y) * m_scale;
 		else y += (m_offset.y - m_anchorPoint.y * m_size.y) * m_scale;
-		// a text's children are placed from the text's own spot; a container's children are
-		// measured in the container (callers add the container's point themselves)
-		if (parent is blindGUIText) return parent.anchorPointOnScreen() + new Vector2(x, y);
+		// the children of a text or a button are placed from its own spot; a container's children
+		// are measured in the container (callers add the container's point themselves)
+		if (parent != null && !(parent is blindGUITexturedContainer)) return parent.ScreenPoint() + new Vector2(x, y);
 		return new Vector2(x, y);
+	}
+
+	// the element's corner on the whole screen: inside a container (not a layer), the container's corner is added
+	Vector2 ScreenPoint()
+	{
+		Vector2 p = anchorPointOnScreen();
+		blindGUITexturedContainer container = transform.parent != null ? transform.parent.GetComponent(typeof(blindGUITexturedContainer)) as blindGUITexturedContainer : null;
+		if (container != null && !(container is blindGUILayer)) p += container.ScreenPoint();
+		return p;
 	}
 }

@@ -5,8 +5,10 @@ using UnityEngine;
 
 /// <summary>
 /// Actions ("Steal", "MoveLeft") each have a primary and a secondary key, named as KeyCode names
-/// ("Space", "Mouse0"); an axis is a pair of actions (negative, positive). Bindings live for the
-/// run. ChangeKey starts a scan: the next key pressed in a later frame becomes the binding.
+/// ("Space", "Mouse0"); an axis is a pair of actions (negative, positive). ChangeKey starts a scan:
+/// the next key pressed in a later frame becomes the binding. As the package does, the bindings
+/// are kept in PlayerPrefs (one "cInput_" + action + "_1" and "_2" string each) whenever they change,
+/// and SetKey takes an action's saved keys over its defaults, so a rebinding outlives the run.
 /// </summary>
 public static class cInput
 {
@@ -46,6 +48,11 @@ public static class cInput
 		}
 		_defaultPrimary[i] = _axisPrimary[i] = primary;
 		_defaultSecondary[i] = _axisSecondary[i] = string.Empty;
+		if (PlayerPrefs.HasKey("cInput_" + action + "_1"))
+		{
+			_axisPrimary[i] = PlayerPrefs.GetString("cInput_" + action + "_1");
+			_axisSecondary[i] = PlayerPrefs.GetString("cInput_" + action + "_2");
+		}
 	}
 
 	public static void SetAxis(string axis, string negativeAction, string positiveAction)
@@ -75,6 +82,16 @@ public static class cInput
 		{
 			_axisPrimary[i] = _defaultPrimary[i];
 			_axisSecondary[i] = _defaultSecondary[i];
+		}
+		SaveInputs();
+	}
+
+	private static void SaveInputs()
+	{
+		for (int i = 0; i < _inputLength; i++)
+		{
+			PlayerPrefs.SetString("cInput_" + _inputName[i] + "_1", _axisPrimary[i]);
+			PlayerPrefs.SetString("cInput_" + _inputName[i] + "_2", _axisSecondary[i]);
 		}
 	}
 
@@ -193,6 +210,7 @@ public static class cInput
 			if (_scanSlot == 1) _axisPrimary[_scanIndex] = name;
 			else _axisSecondary[_scanIndex] = name;
 			_scanning = false;
+			SaveInputs();
 			return;
 		}
 	}

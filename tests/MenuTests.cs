@@ -1,0 +1,482 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// J4-J14: the little bird, the main menu and its keyboard, campaign, challenges, operations, the custom level with its
+// pickers, map tool and import/export, and the old debug menu; then the rules they rest on.
+public class MenuTests : Harness, System.IDisposable
+{
+    // the tests after these find the menu's statics as a new start of the program would
+    void System.IDisposable.Dispose()
+    {
+        NewRun();
+        Dispose();
+    }
+
+    // a custom level as the export writes it: 16 fields split by backticks, the map last
+    const string Vault = "12`6`0`0.30`-1`150`3`0.50`1`0`0`2`The Vault`sl`sSr`||||||||||||\n|=---------|\n|----||----|\n|----||----|\n|----------|\n||||||||||||";
+
+    // ---- the jobs ----
+
+    [Fact]
+    public void J4_FirstRunMeetsTheLittleBirdOnceAndKeysLeadBackToTheMenu()
+    {
+        NewRun();
+        Engine.Start("menu");
+        Assert.True(RunUntil(() => Application.loadedLevelName == "little bird", 10) > 0);
+        Engine.Step();
+        Assert.StartsWith("\"Oh, hello there.", Find<LittleBirdControl>().birdText.m_text);
+
+        for (int i = 0; i < 12 && Application.loadedLevelName == "little bird"; i++) { Press(KeyCode.Space); Run(50); }
+        Assert.Equal("menu", Application.loadedLevelName);
+        Run(5);
+        Assert.Equal("menu", Application.loadedLevelName);
+        Assert.Equal(1, JSONPlayerPrefs.GetInt("shownStartupBird"));
+    }
+
+    [Fact]
+    public void J5_MainMenuShowsWhatTheSaveUnlockedAndQuitEndsTheProgram()
+    {
+        OpenMenu(190f, "CLASSIC: Normal");
+        Assert.Equal(new[] { "Campaign Button", "Operations Button", "Challenges Button", "Custom Button", "Options Button", "Credits Button", "Quit Button" }, Entries());
+        Assert.Equal("Not the Robots", blindMenuControl.myScript.titleBar.m_text);
+
+        Press(KeyCode.UpArrow);              // the list wraps from the top to Quit
+        Press(KeyCode.Return);
+        Assert.Equal("quit", TransitionControl.transitionAction);
+        Assert.True(RunUntil(() => Engine.QuitRequested, 200) > 0);
+    }
+
+    [Fact]
+    public void J6_SecretCodeRenamesTheGameOnTheMainPageAndWakesTheBirdInTheCredits()
+    {
+        OpenMenu(10f);
+        Konami();
+        Assert.Equal("Roboburglary", blindMenuControl.myScript.titleBar.m_text);
+
+        Choose("Credits Button");
+        Run(60);
+        Konami();
+        Assert.True(RunUntil(() => Application.loadedLevelName == "little bird", 200) > 0);
+        Engine.Step();
+        Assert.Equal("secrets", LittleBirdControl.@event);
+        Assert.Equal("\"...\"\n|", Find<LittleBirdControl>().birdText.m_text);
+    }
+
+    [Fact]
+    public void J7_CampaignContinuesTheSavedBuildingOnce()
+    {
+        PlayerPrefs.SetInt("SavedGameExists", 1);
+        PlayerPrefs.SetInt("SG_buildingsCompleted", 2);
+        PlayerPrefs.SetInt("SG_currentFloor", 1);
+        PlayerPrefs.SetFloat("SG_currentDifficulty", 0.5f);
+        PlayerPrefs.SetFloat("SG_multiplier", 1.5f);
+        OpenMenu(10f);
+        Press(KeyCode.Return);
+        Run(30);
+        Assert.Contains("Continue from\nBuilding 3, Floor 2...", Texts());
+
+        Press(KeyCode.Return);               // CONTINUE is the first entry
+        Assert.Equal(2, LevelControl.cCampaign.buildingsCompleted);
+        Assert.Equal(1, LevelControl.cBuilding.currentFloor);
+        Assert.Equal(1.5f, LevelControl.cCampaign.multiplier);
+        Assert.False(PlayerPrefs.HasKey("SavedGameExists"));
+        Assert.True(PlayedFloor("campaign"));
+    }
+
+    [Fact]
+    public void J8_ArrowKeysAndReturnStartTheFirstChallenge()
+    {
+        OpenMenu(10f);
+        Assert.Equal(new[] { "Campaign Button", "Challenges Button", "Options Button", "Credits Button", "Quit Button" }, Entries());
+        Press(KeyCode.DownArrow);
+        Press(KeyCode.Return);
+        Run(30);
+        Press(KeyCode.Return);               // the first row opens its popup
+        Run(30);
+        Assert.Equal("Young Lava", ChallengeControl.selectedChallenge.title);
+        Press(KeyCode.Return);               // and its play button
+        Assert.True(PlayedFloor("challenge"));
+        Assert.Equal(ChallengeControl.selectedChallenge.levelWidth, GodControl.map.GetLength(0));
+    }
+
+    [Fact]
+    public void J9_ArrowKeysAndReturnStartAnUnlockedOperation()
+    {
+        OpenMenu(0f, "CLASSIC: Normal");
+        Assert.Equal(new[] { "Campaign Button", "Operations Button", "Options Button", "Quit Button" }, Entries());
+        Press(KeyCode.DownArrow);
+        Press(KeyCode.Return);
+        Run(30);
+        Assert.Equal("1. CLASSIC: Normal", Rows()[0]);
+        Assert.Equal("2.  ???", Rows()[1]);
+        Press(KeyCode.Return);
+        Run(30);
+        Press(KeyCode.Return);
+        Assert.Equal(1.2f, LevelControl.cCampaign.multiplier);
+        Assert.True(PlayedFloor("operation"));
+        Assert.Equal(0, ChallengeControl.selectedOperation.cLevelIndex);
+    }
+
+    [Fact]
+    public void J10_CustomLevelWithNoTitleGetsAMadeUpOneAndStarts()
+    {
+        OpenMenu(190f);
+        Choose("Custom Button");
+        Run(30);
+        Go();
+        string[] words = ChallengeControl.selectedChallenge.title.Split(' ');
+        Assert.Contains(words[0], new[] { "The", "A", "Undeniably", "My" });    // "A Sorta" takes two words
+        Assert.Contains(words[words.Length - 1], new[] { "Level", "Floor", "Creation", "Attempt", "Thing", "Masterpiece" });
+        Assert.Equal("sequence", ChallengeControl.selectedChallenge.objective);
+        Assert.True(PlayedFloor("single"));
+        Assert.Equal(16, GodControl.map.GetLength(0));
+    }
+
+    [Fact]
+    public void J11_PickersCountEnemiesAndItemsIntoTheLevelStrings()
+    {
+        OpenMenu(190f);
+        Choose("Custom Button");
+        Run(30);
+        Press(KeyCode.Return);               // "SELECT ENEMIES" is the first entry
+        Run(40);
+        Press(KeyCode.RightArrow);           // from the Sentries' minus to their plus
+        Press(KeyCode.Return);
+        Press(KeyCode.DownArrow);            // the Lasers' plus
+        Press(KeyCode.Return);
+        Press(KeyCode.Escape);               // back closes the picker
+        Run(60);
+        Assert.Equal("sssll", blindMenuControl.customEnemyValue);
+        Assert.Equal("SELECT ENEMIES (5)", blindMenuControl.myScript.enemySelectText.m_text);
+
+        Choose("Items Entry Button");
+        Run(40);
+        Press(KeyCode.RightArrow);           // the first item's plus, pressed past its cap of 5
+        for (int i = 0; i < 7; i++) Press(KeyCode.Return);
+        Press(KeyCode.Escape);
+        Run(60);
+        Assert.Equal("iiiiirr", blindMenuControl.customItemValue);
+    }
+
+    [Fact]
+    public void J12_MapToolScrollsTheMapAroundAndHandsItBackOnClose()
+    {
+        OpenMenu(190f);
+        Choose("Custom Button");
+        Run(30);
+        Import(Vault);
+        Choose("Draw Map Button");
+        Run(40);
+        MapDrawToolControl tool = Find<MapDrawToolControl>();
+        tool.scrollButtons[3].Press();       // right: the last column comes round to the first
+        tool.scrollButtons[1].Press();       // down
+        Press(KeyCode.Escape);
+        Run(60);
+        Assert.Null(Find<MapDrawToolControl>());
+        Assert.StartsWith("||=---------\n||----||----\n", blindMenuControl.customMapValue);
+        Assert.EndsWith("\n||||||||||||", blindMenuControl.customMapValue);
+    }
+
+    [Fact]
+    public void J13_ImportedLevelStartsAndABadStringShowsTheError()
+    {
+        OpenMenu(190f);
+        Choose("Custom Button");
+        Run(30);
+        ImportExportToolControl tool = OpenIO();
+        Paste("16`16`1`x`-1`100`2`0.75`0`0`0`0`Nope`s`r`");
+        tool.importButton.Press();
+        Run(2);
+        Assert.Contains("Error - bad data!  Please copy/paste again", Engine.GUITexts);
+        Assert.Equal(16, blindMenuControl.widthValue);
+        Press(KeyCode.Escape);
+        Run(60);
+
+        Import(Vault);
+        Assert.Equal("The Vault", blindMenuControl.myScript.titleBox.m_text);
+        Assert.Contains("150%", Texts());
+        Assert.Contains("Custom", Texts());  // a drawn map stands for the walls
+        OpenIO().exportButton.Press();
+        Run(2);
+        Assert.Contains(Vault, Engine.GUITexts);
+        Press(KeyCode.Escape);
+        Run(40);
+        Go();
+        Assert.True(PlayedFloor("single"));
+        Assert.Equal("The Vault", ChallengeControl.selectedChallenge.title);
+        Assert.Equal(new[] { 12, 6 }, new[] { GodControl.map.GetLength(0), GodControl.map.GetLength(1) });
+    }
+
+    [Theory]
+    [InlineData("Tutorial", "tutorial", 4)]
+    [InlineData("Single Building", "building", 3)]
+    public void J14_DebugMenuStartsTheTutorialOrABuilding(string choice, string mode, int floors)
+    {
+        OpenMenu(0f);
+        new GameObject("Debug Menu").AddComponent<MenuControl>().levelScript = LevelControl.myScript;
+        Engine.ClickGUI(choice);
+        Engine.Step();
+        if (mode == "building")
+        {
+            Engine.ClickGUI("START");
+            Engine.Step();
+        }
+        Assert.Equal("game", TransitionControl.transitionAction);
+        Assert.Equal(floors, LevelControl.cBuilding.floors);
+        Assert.True(PlayedFloor(mode));
+        Assert.Equal(12, GodControl.map.GetLength(0));
+    }
+
+    // ---- the rules ----
+
+    // unlock levels come from the experience in the save: challenge sets at levels 2, 6, 10, 15 and 20, custom at 21;
+    // a locked row opens a popup with nothing to play
+    [Theory]
+    [InlineData(0f, 0, false)]
+    [InlineData(10f, 4, false)]
+    [InlineData(49f, 8, false)]
+    [InlineData(189f, 20, false)]
+    [InlineData(190f, 20, true)]
+    public void ExperienceUnlocksChallengeSetsAndTheCustomLevel(float xp, int challenges, bool custom)
+    {
+        OpenMenu(xp);
+        Assert.Equal(challenges > 0, Entries().Contains("Challenges Button"));
+        Assert.Equal(custom, Entries().Contains("Custom Button"));
+        if (challenges == 0) return;
+        Choose("Challenges Button");
+        Run(30);
+        List<string> rows = Rows();
+        Assert.Equal(20, rows.Count);
+        Assert.Equal(challenges, rows.Count(r => !r.EndsWith("???")));
+        if (challenges == 20) return;
+        Choose("Challenge List Button", challenges);
+        Run(5);
+        Assert.DoesNotContain("Play Challenge Button", Entries());
+    }
+
+    // with no difficulty unlocked the campaign starts at once; later the slider goes as far as the unlocks allow, and
+    // the chosen difficulty sets the start and the score multiplier
+    [Theory]
+    [InlineData(0f, 0.1f, 1f)]
+    [InlineData(10f, 0.475f, 1.6f)]
+    [InlineData(190f, 1f, 3f)]
+    public void CampaignDifficultyIsCappedByTheUnlocks(float xp, float start, float multiplier)
+    {
+        OpenMenu(xp);
+        Press(KeyCode.Return);
+        if (xp > 0f)
+        {
+            Run(40);
+            Press(KeyCode.UpArrow);          // from GO to the difficulty slider
+            Engine.SetKey(KeyCode.RightArrow, true);
+            Run(90);
+            Engine.SetKey(KeyCode.RightArrow, false);
+            Press(KeyCode.DownArrow);
+            Press(KeyCode.Return);
+        }
+        Assert.Equal("game", TransitionControl.transitionAction);
+        Assert.Equal(start, LevelControl.cCampaign.startingDifficulty, 3);
+        Assert.Equal(multiplier, LevelControl.cCampaign.multiplier, 3);
+    }
+
+    // operations: only the unlocked are named; the secret code in the list unlocks the one that cheating skips, and all
+    // fifteen add a prize row that leads to the congratulations
+    [Fact]
+    public void SecretCodeCompletesTheOperationsAndThePrizeRowAppears()
+    {
+        OpenMenu(0f, "CLASSIC: Normal");
+        UnlockControl.UnlockAllOperations();
+        Choose("Operations Button");
+        Run(30);
+        Assert.Equal(15, Rows().Count);
+        Assert.Equal("12.  ???", Rows()[11]);
+        Konami();
+        Assert.Equal("12. ODDITY: Mashy Smashy Bomber Bot", Rows()[11]);
+        Assert.Equal(1, JSONPlayerPrefs.GetInt("operation_unlocked_ODDITY: Mashy Smashy Bomber Bot"));
+
+        Run(60);
+        Press(KeyCode.Escape);
+        Run(30);
+        Choose("Operations Button");
+        Run(30);
+        Assert.Equal("A Prize", Rows()[15]);
+        Choose("Challenge List Button", 15);
+        Assert.Equal("congrats", TransitionControl.transitionAction);
+    }
+
+    // an import is all or nothing: 16 fields, whole numbers, decimals and 0/1 flags where the export writes them
+    [Theory]
+    [InlineData("12`6`0`0.30`-1`150`3`0.50`1`0`0`2`T`s`r")]            // 15 fields
+    [InlineData("12.5`6`0`0.30`-1`150`3`0.50`1`0`0`2`T`s`r`")]         // width not whole
+    [InlineData("12`6`0`lots`-1`150`3`0.50`1`0`0`2`T`s`r`")]           // furniture not a number
+    [InlineData("12`6`0`0.30`-1`150`3`0.50`1`yes`0`2`T`s`r`")]         // a flag not 0 or 1
+    [InlineData("12`6`0`0.30`-1`150`3`0.50`1`0`0``T`s`r`")]            // health packs empty
+    public void ImportRejectsABadFieldAndChangesNothing(string data)
+    {
+        OpenMenu(190f);
+        Choose("Custom Button");
+        Run(30);
+        Assert.False(OpenIO().Import(data));
+        Assert.Equal(new[] { 16, 16, 1, 100, 0 }, new[] { blindMenuControl.widthValue, blindMenuControl.heightValue,
+            blindMenuControl.objectiveValue, blindMenuControl.healthValue, blindMenuControl.healthPacksValue });
+        Assert.Equal("", blindMenuControl.myScript.titleBox.m_text);
+    }
+
+    // a map needs somewhere to stand (open '-' or start '='), all of it reachable; no map at all is fine (an error
+    // already shown stays as it was)
+    [Theory]
+    [InlineData("", true, MapError.NoOpenTiles)]
+    [InlineData("||||", false, MapError.NoOpenTiles)]
+    [InlineData("|=--", true, MapError.NoOpenTiles)]
+    [InlineData("|-|-", false, MapError.DisconnectedTiles)]
+    [InlineData("=+--", false, MapError.DisconnectedTiles)]
+    public void MapVerificationNeedsAReachableOpenTile(string rows, bool ok, MapError error)
+    {
+        MapDrawToolControl.latestError = MapError.NoOpenTiles;
+        // the rows cover a 4-wide strip; the rest of the 16x16 map is wall
+        string map = rows == "" ? "" : string.Join("\n", Enumerable.Range(0, 16).Select(y => (y < 4 ? rows : "||||") + new string('|', 12)));
+        blindMenuControl.widthValue = 16;
+        blindMenuControl.heightValue = 16;
+        blindMenuControl.customMapValue = map == "" ? "" : MapDrawToolControl.RepairMapString(map);   // as GO does
+        Assert.Equal(ok, MapDrawToolControl.VerifyMap());
+        Assert.Equal(error, MapDrawToolControl.latestError);
+    }
+
+    // GO with a map that fails the check opens the map tool instead of the level, and the tool keeps it until it is mended
+    [Fact]
+    public void CustomLevelWithUnreachableTilesOpensTheMapToolInstead()
+    {
+        OpenMenu(190f);
+        Choose("Custom Button");
+        Run(30);
+        Import(Vault.Replace("|----------|", "|---------|-"));   // a lone open tile walled off in a corner
+        Go();
+        Run(2);
+        Assert.Equal("", TransitionControl.transitionAction);
+        Assert.NotNull(Find<MapDrawToolControl>());
+        Assert.Contains("MAP ERROR:\nUnreachable\ntiles found!", Engine.GUITexts);
+        Press(KeyCode.Escape);               // and will not close on a bad map
+        Run(60);
+        Assert.NotNull(Find<MapDrawToolControl>());
+    }
+
+    // ---- helpers ----
+
+    // what a new start of the program finds, for the statics the menu reads: the main page, the custom level's
+    // defaults still to be set, no progress, and the tables still to be built from the save
+    static void NewRun()
+    {
+        blindMenuControl.menuState = "main";
+        blindMenuControl.customTitleValue = null;
+        blindMenuControl.widthValue = 16;
+        blindMenuControl.heightValue = 16;
+        blindMenuControl.objectiveValue = 1;
+        blindMenuControl.healthValue = 100;
+        blindMenuControl.healthPacksValue = 0;
+        blindMenuControl.alternateChallenges = false;
+        blindMenuControl.cTitle = 0;
+        UnlockControl.allUnlockLevels = null;
+        UnlockControl.currentLevel = 0;
+        UnlockControl.storiesFound = 0;
+        ProgressControl.experiencePoints = 0f;
+        ChallengeControl.allChallenges = null;
+        ChallengeControl.allOperations = null;
+        ChallengeControl.selectedChallenge = null;
+        ChallengeControl.selectedOperation = null;
+        LevelControl.infiniteCampaign = false;
+        LevelControl.gameType = null;
+        LittleBirdControl.@event = null;
+        MenuControl.menuState = "main";
+        MenuControllerControl.showArrow = false;
+    }
+
+    // a save as a player this far along would have it (the keys the game reads), then the menu, ready for keys
+    void OpenMenu(float xp, params string[] operations)
+    {
+        NewRun();
+        new GameObject("save").AddComponent<JSONPlayerPrefs>();
+        JSONPlayerPrefs.SetInt("shownStartupBird", 1);
+        JSONPlayerPrefs.SetFloat("Experience Points", xp);
+        foreach (string op in operations) JSONPlayerPrefs.SetInt("operation_unlocked_" + op, 1);
+        JSONPlayerPrefs.Save();
+        Engine.Reset(dataPath);
+        Engine.Start("menu");
+        Run(90);
+        Press(KeyCode.LeftArrow);            // the first key only shows the menu's arrow
+    }
+
+    static void Run(int frames) { Engine.Run(frames); }
+
+    static void Press(KeyCode key)
+    {
+        Engine.SetKey(key, true);
+        Engine.Step();
+        Engine.SetKey(key, false);
+        Engine.Step();
+    }
+
+    static void Konami()
+    {
+        foreach (KeyCode k in new[] { KeyCode.UpArrow, KeyCode.UpArrow, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.LeftArrow,
+            KeyCode.RightArrow, KeyCode.LeftArrow, KeyCode.RightArrow, KeyCode.LeftShift, KeyCode.Space, KeyCode.Escape })
+            Press(k);
+        Engine.Step();
+    }
+
+    // the entries the keyboard can reach now
+    static List<string> Entries() { return MenuControllerControl.currentButtons.Select(b => b.name).ToList(); }
+
+    // presses an entry (the n-th of that name) as the keyboard's Return does: its delegate
+    static void Choose(string entry, int n = 0)
+    {
+        blindGUIButton b = (blindGUIButton)MenuControllerControl.currentButtons.Where(e => e.name == entry).ElementAt(n);
+        b.m_buttonClickDelegate(b);
+    }
+
+    // the custom level's GO
+    static void Go() { Choose("Custom Button Sub Item(Clone)"); }
+
+    static List<string> Texts() { return blindGUIText.Visible().Select(t => t.m_text).ToList(); }
+
+    // the rows of the challenge or operation list
+    static List<string> Rows() { return blindMenuControl.buttonTexts.Where(t => t != null).Select(t => t.m_text).ToList(); }
+
+    // the custom level's import/export window, faded in far enough to show its text box
+    static ImportExportToolControl OpenIO()
+    {
+        Choose("I/O Button");
+        Run(40);
+        return Find<ImportExportToolControl>();
+    }
+
+    // Ctrl+V into the text box
+    static void Paste(string text)
+    {
+        Engine.Clipboard = text;
+        Engine.SetKey(KeyCode.LeftControl, true);
+        Press(KeyCode.V);
+        Engine.SetKey(KeyCode.LeftControl, false);
+        Engine.Step();
+    }
+
+    // a custom level string pasted and imported, the window closed again
+    static void Import(string data)
+    {
+        ImportExportToolControl tool = OpenIO();
+        Paste(data);
+        tool.importButton.Press();
+        Press(KeyCode.Escape);
+        Run(60);
+    }
+
+    // the game scene loaded in that mode, its floor built
+    static bool PlayedFloor(string mode)
+    {
+        if (RunUntil(() => Application.loadedLevelName == "game", 200) < 0) return false;
+        Engine.Step();
+        RunUntil(() => !GodControl.initializing, 400);
+        return LevelControl.gameType == mode && !GodControl.initializing && GodControl.map != null;
+    }
+}
