@@ -170,7 +170,8 @@ public static partial class SceneComposer
 
 	// ---- level data ----
 
-	/// <summary>Four furniture pieces: one tile low, one tile high, two tiles low, one tile low stackable.</summary>
+	/// <summary>Four furniture pieces: one tile low, one tile high, two tiles low, one tile low stackable. Only the
+	/// one-tile low pieces may stand on another (a topper takes one tile), so the others are floored.</summary>
 	static Obstacle[] Furniture(string set)
 	{
 		return new Obstacle[] {
@@ -185,6 +186,7 @@ public static partial class SceneComposer
 		for (int i = 0; i < piece.stackableTiles.Length; i++) piece.stackableTiles[i] = stackable;
 		piece.value = piece.tiles.Length;
 		piece.height = height;
+		piece.floored = height > 1 || second.HasValue;
 		piece.graphic = Reachable(Solid(name), height);
 		return piece;
 	}

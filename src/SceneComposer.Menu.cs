@@ -224,6 +224,9 @@ public static partial class SceneComposer
 			Button("Sparse Button", video, 2), Button("Simple Button", video, 3), Button("Standard Button", video, 4), Button("Stellar Button", video, 5) };
 		options.controlGroupButtons = new blindGUIButton[] {
 			Button("Movement Button", controls, 0), Button("Actions Button", controls, 1), Button("Camera Button", controls, 2), Button("Misc Button", controls, 3) };
+		// the group buttons, the rebinder rows and Back below them are placed from the screen's middle (the code moves them to -155, -40...)
+		foreach (blindGUIButton group in options.controlGroupButtons) group.m_verticalAlign = blindGUIParentElement.VALIGN.Center;
+		options.backButton.m_verticalAlign = blindGUIParentElement.VALIGN.Center;
 		options.defaultControlsButton = Button("Defaults Button", controls, 4);
 		options.eraseProgressButton = Button("Erase Progress", progress, 0);
 		options.progressConfirm = Text("Progress Confirm", progress);
@@ -238,6 +241,7 @@ public static partial class SceneComposer
 		GameObject rebinder = Prefab("Rebinder", typeof(blindGUIText), typeof(RebinderControl));
 		RebinderControl rebind = rebinder.GetComponent<RebinderControl>();
 		rebind.titleDisplay = rebinder.GetComponent<blindGUIText>();
+		rebind.titleDisplay.m_verticalAlign = blindGUIParentElement.VALIGN.Center;
 		// a control's two keys side by side on its row (the rows are 60 apart)
 		rebind.primaryButton = Button("Primary Button", rebinder.transform, 0);
 		rebind.secondaryButton = Button("Secondary Button", rebinder.transform, 0);

@@ -131,6 +131,8 @@ public static partial class SceneComposer
 		Transition();
 		MainCamera();
 		Transform gui = GUIRoot();
-		Add<CongratsControl>("Congrats").congratsText = Text("Congrats Text", gui);
+		CongratsControl congrats = Add<CongratsControl>("Congrats");
+		congrats.congratsText = Text("Congrats Text", gui);
+		congrats.congratsText.m_text = "CONGRATULATIONS";
 	}
 }

@@ -129,24 +129,34 @@ public class LevelBuildTests : Harness
         Assert.Equal(90f, pieces[new Vector2(1, 6)].transform.eulerAngles.y, 1);
     }
 
-    // a custom floor with no map is always mirrored, across its longer side
+    // the wall routines: a plain layout on a seeded building floor, and on a custom floor without a map a mirrored
+    // one (always), across the floor's longer side; wall tiles leave the open tiles, so no furniture covers them
     [Theory]
-    [InlineData(19, 12)]
-    [InlineData(12, 20)]
-    public void ACustomFloorMirrorsItsWallsAcrossItsLongerSide(int width, int height)
+    [InlineData("building", 16, 20)]
+    [InlineData("custom", 19, 12)]
+    [InlineData("custom", 12, 20)]
+    public void WallLayoutsKeepTheirTilesAndMirrorAcrossTheLongerSide(string mode, int width, int height)
     {
         Menu();
-        MakeCustom("", width, height, 6);
+        if (mode == "building")
+        {
+            LevelControl.gameType = "building";
+            LevelControl.myScript.MakeBuilding(width, height, 0.5f, 0.5f, 2);
+            LevelControl.cBuilding.chunkSeed = 3;
+        }
+        else MakeCustom("", width, height, 6);
         Assert.True(Build() >= 0);
 
         string[,] map = GodControl.map;
         List<Vector2> walls = Tiles(map, "permawall");
-        Assert.NotEmpty(walls);
-        foreach (Vector2 w in walls)
-        {
-            if (width > height) Assert.Equal("permawall", map[width - 1 - (int)w.x, (int)w.y]);
-            else Assert.Equal("permawall", map[(int)w.x, height - 1 - (int)w.y]);
-        }
+        Assert.True(walls.Count > 4);
+        Assert.Equal(walls, WallPieces().Keys.OrderBy(t => t.x).ThenBy(t => t.y));
+        if (mode == "custom")
+            foreach (Vector2 w in walls)
+            {
+                if (width > height) Assert.Equal("permawall", map[width - 1 - (int)w.x, (int)w.y]);
+                else Assert.Equal("permawall", map[(int)w.x, height - 1 - (int)w.y]);
+            }
     }
 
     [Fact]

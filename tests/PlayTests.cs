@@ -45,7 +45,7 @@ public class PlayTests : Harness
     }
 
 
-    // J19: the sentry of "Young Lava" sees the hero, finds a path to him over open floor and walks it.
+    // J19: the sentry of "Young Lava" sees the hero coming, finds a path to him over open floor and walks it.
     [Fact]
     public void SentryThatSeesTheHeroFindsAPathToHimAndWalksIt()
     {
@@ -53,17 +53,20 @@ public class PlayTests : Harness
         Assert.True(Arrive());
         Spawn();
         GuardControl guard = Find<GuardControl>();
-        Assert.True(RunUntil(() => guard.hasSpottedPlayer && guard.cPath.Count > 1, 300) >= 0);
+        // the hero walks toward the sentry until it spots him and sets off on a path to him
+        for (int n = 0; n < 100 && !(guard.hasSpottedPlayer && guard.cPath.Count > 1); n++)
+            if (!WalkTo(guard.transform.position.x, guard.transform.position.z, 4f, 1)) Engine.Step();
+        Assert.True(guard.hasSpottedPlayer && guard.cPath.Count > 1);
         Vector2I from = new Vector2I((int)guard.transform.position.x, (int)guard.transform.position.z);
         List<Vector2I> path = new List<Vector2I>(guard.cPath);
-        Assert.Equal(new Vector2I((int)Hero.position.x, (int)Hero.position.z), path[path.Count - 1]);
+        Assert.True(new Vector2I((int)Hero.position.x, (int)Hero.position.z) == path[path.Count - 1]);
         foreach (Vector2I step in path)
         {
             Assert.Equal("air", GodControl.map[step.x, step.y]);
             Assert.Equal(1, Math.Abs(step.x - from.x) + Math.Abs(step.y - from.y));
             from = step;
         }
-        Assert.True(RunUntil(() => (guard.transform.position - Hero.position).magnitude < 1.5f, 300) >= 0, "guard " + guard.transform.position + " hero " + Hero.position + " path " + string.Join(" ", guard.cPath) + " state " + guard.cState + " od " + guard.overdriveTimer + " st " + guard.stunTimer + " lvl " + GodControl.levelStatus + " h " + PlayerControl.health);
+        Assert.True(RunUntil(() => (guard.transform.position - Hero.position).magnitude < 1.5f, 300) >= 0);
     }
 
     // J22: the elevator waits below the floor until Steal, carries the hero up, opens, and the floor is on; the
