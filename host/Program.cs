@@ -1,14 +1,15 @@
 // The start: plays the engine's part. Composes the first scene, runs the frames at the fixed step, presses the
 // keys given, and prints each scene load, the game's log lines and what is on screen as text.
 //   dotnet run --project host -- [scene] [--frames N] [--keys "FRAME:Key FRAME:Key+ FRAME:Key-"] [--click "FRAME:Button Name"]
-//                                [--clipboard TEXT] [--data DIR] [--seed N] [--trace]
+//                                [--mouse "FRAME:X,Y"] [--clipboard TEXT] [--data DIR] [--seed N] [--trace]
 // scene: the first scene (default "splash screen"). --frames: how many frames to run (default 600, 30 per second).
 // --keys: Key is a KeyCode name (Space, Return, UpArrow, LeftShift, W...): "Key" presses it for one frame, "Key+" holds
 // it down, "Key-" lets it go. --data: the folder of the save file (default ./data). --seed: the random seed (default:
 // the clock; it is printed, so a run can be repeated). --trace: print where each exception is thrown, with its stack.
 // --click: a mouse click at that frame on the shown button of that name, or else on the GUI button with that caption
 // (may be given more than once). --clipboard: the text on the system clipboard, which Ctrl+V (e.g. --keys
-// "9:LeftControl+ 10:V 11:LeftControl-") pastes into the text field on screen.
+// "9:LeftControl+ 10:V 11:LeftControl-") pastes into the text field on screen. --mouse: the pointer moves to X,Y at that
+// frame (screen pixels of the 1280x720 screen from its bottom left; with "Mouse0+" in --keys it drags or paints).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -25,6 +26,7 @@ static class Program
 		int? seed = null;
 		var keys = new SortedDictionary<int, List<KeyValuePair<KeyCode, bool>>>();
 		var clicks = new List<KeyValuePair<int, string>>();
+		var mouse = new Dictionary<int, Vector2>();
 
 		for (int i = 0; i < args.Length; i++)
 		{
@@ -39,6 +41,11 @@ static class Program
 				string c = args[++i];
 				int colon = c.IndexOf(':');
 				clicks.Add(new KeyValuePair<int, string>(int.Parse(c.Substring(0, colon)), c.Substring(colon + 1)));
+			}
+			else if (a == "--mouse")
+			{
+				string[] m = args[++i].Split(':', ',');
+				mouse[int.Parse(m[0])] = new Vector2(float.Parse(m[1]), float.Parse(m[2]));
 			}
 			else if (a == "--keys")
 			{
@@ -88,6 +95,8 @@ static class Program
 			List<KeyValuePair<KeyCode, bool>> presses;
 			if (keys.TryGetValue(f, out presses))
 				foreach (KeyValuePair<KeyCode, bool> p in presses) Engine.SetKey(p.Key, p.Value);
+			Vector2 pointer;
+			if (mouse.TryGetValue(f, out pointer)) Engine.SetMouse(pointer.x, pointer.y);
 			foreach (KeyValuePair<int, string> c in clicks)
 				if (c.Key == f) Click(c.Value);
 			Engine.Step();

@@ -119,9 +119,8 @@ public class LevelControl : MonoBehaviour
             PlayerControl.loadedGadgetCharges = new List<float>();
             PlayerControl.inventorySlots = ((int)(PlayerPrefs.GetInt("SG_inventorySlots")));
             {
-                // Reads one entry per slot, not per saved gadget. Slots past the saved inventory
-                // get PlayerPrefs defaults.
-                for (i = 0; (i < PlayerControl.inventorySlots); ++i)
+                // Reads one entry per saved gadget, at most one per slot.
+                for (i = 0; (i < PlayerControl.inventorySlots) && PlayerPrefs.HasKey((("SG_inventoryType" + i) as string)); ++i)
                 {
                     PlayerControl.loadedGadgets.Add(((string)(PlayerPrefs.GetString((("SG_inventoryType" + i) as string)))));
                     PlayerControl.loadedGadgetCharges.Add(((float)(PlayerPrefs.GetFloat((("SG_inventoryCharge" + i) as string)))));

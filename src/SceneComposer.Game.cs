@@ -36,6 +36,8 @@ public static partial class SceneComposer
 		TileTrapControl traps = Add<TileTrapControl>("Floor Traps");
 		traps.outerHeatColors = new Color[] { Color.white, Color.white, Color.white };
 		traps.switchTime = 2f;
+		// a hero standing on a hot trap loses a bar of health in two seconds
+		traps.damagePerSecond = 0.5f;
 
 		CameraControl rig = CameraRig();
 		GodControl god = God(level, rig);
@@ -155,6 +157,7 @@ public static partial class SceneComposer
 		god.endingGatePrefab = EndingGatePrefab();
 		god.bossPrefab = BossPrefab();
 		god.healthPackPrefab = Reachable(Solid("Health Pack"), 1f);
+		god.healthPackValue = 0.25f;
 		god.tileTrapPrefab = Solid("Floor Trap");
 		god.gadgetBoxPrefab = GadgetBoxPrefab();
 		god.blockPrefab = BlockPrefab();
@@ -265,11 +268,23 @@ public static partial class SceneComposer
 		AudioListenerControl ears = Add<AudioListenerControl>(hero);
 		ears.myAudioListener = Add<AudioListener>(hero);
 		player.doneLightCurve = AnimationCurve.Linear(0, 0, 1, 2);
-		player.startingHealth = player.hardStartingHealth = 100f;
-		player.maxHealth = player.hardMaxHealth = 200f;
-		player.accel = player.sprintAccel = player.spawnAccel = 1f;
+		// health is counted in whole bars (a freebie revives at a quarter); hard campaigns start and top out lower
+		player.startingHealth = 1f;
+		player.hardStartingHealth = 0.5f;
+		player.maxHealth = 1.5f;
+		player.hardMaxHealth = 1f;
+		player.accel = player.spawnAccel = 1f;
+		player.sprintAccel = 1.6f;
+		player.crouchSpeedMultiplier = 0.5f;
 		player.damping = 0.9f;
+		// a tile of furniture eaten gives 10 charge (scaled by the gadget's own speed); the tips' times and reach
+		player.globalChargeSpeed = 10f;
+		player.invisibleTime = player.sprintTime = 10f;
+		player.dropGadgetTime = 1f;
+		player.teleportDistance = 4f;
 		player.trapPrefab = Prefab("Stun Trap", typeof(TrapControl));
+		Parts(player.trapPrefab.GetComponent<TrapControl>(), "myShield");
+		Mesh(player.trapPrefab.GetComponent<TrapControl>().myShield.gameObject);
 		player.bombPrefab = bomb;
 		return hero;
 	}
@@ -327,6 +342,14 @@ public static partial class SceneComposer
 		ThiefControl thief = prefab.GetComponent<ThiefControl>();
 		Parts(thief, "bodyGraphic", "barRenderer");
 		thief.brownianElasticDivisor = 1f;
+		// like a sentry's pace (faster in super mode); it bursts on the hero within a tile
+		thief.movementAccel = 20f;
+		thief.aggroMovementAccel = 40f;
+		thief.superMovementAccel = 60f;
+		thief.movementDamping = 0.85f;
+		thief.brownianDamping = 0.9f;
+		thief.brownianLookSmooth = thief.colorSmooth = 5f;
+		thief.touchDist = 1f;
 		return prefab;
 	}
 
@@ -366,14 +389,16 @@ public static partial class SceneComposer
 	/// <summary>The boss: vacuum, mower and oven, each with its parts.</summary>
 	static GameObject BossPrefab()
 	{
-		GameObject prefab = Prefab("Boss", typeof(BossControl), typeof(Rigidbody));
+		GameObject prefab = Prefab("Boss", typeof(BossControl), typeof(Rigidbody), typeof(Animation));
 		BossControl boss = prefab.GetComponent<BossControl>();
 		Parts(boss, "vacuumTubeRenderer", "oven", "ovenPivotContainer", "ovenDoorPivotContainer", "mowerBladeBlurs", "ovenHeat", "ovenDoor",
 			"mowerBlade", "armature", "bones", "ovenWindow", "ovenChildren", "tires:4", "ovenFire", "partsDestroyedWithOven", "normalCollider",
 			"ovenColliders", "ovenClosedCollider", "mowerSmashFurnitureSounds", "laserSounds", "smallExplosionSounds",
 			"vacuumEffect", "vacuumSmokeEffect", "vacuumSparkEffect", "mowerSmokeEffect", "ovenLight");
 		boss.vacuumSegments = 8;
-		boss.vacuumTubeRenderer.myPoints = new Vector3[boss.vacuumSegments];
+		// the tube sizes its points by its own segment count when it wakes
+		boss.vacuumTubeRenderer.numberOfSegments = boss.vacuumSegments;
+		boss.ovenHeatColors = new Color[] { Color.red, Color.white };
 		boss.vacuumTubeRenderer.meshFilter = Add<MeshFilter>(boss.vacuumTubeRenderer.gameObject);
 		return prefab;
 	}
@@ -388,11 +413,12 @@ public static partial class SceneComposer
 		return prefab;
 	}
 
+	/// <summary>The blocks gadget's block: it settles into a two-high wall the hero can eat again (on a fresh tap).</summary>
 	static GameObject BlockPrefab()
 	{
-		GameObject prefab = Prefab("Block", typeof(BlockControl), typeof(BoxCollider));
+		GameObject prefab = Reachable(Prefab("Block", typeof(BlockControl)), 2f, "PlacedBlock");
 		BlockControl block = prefab.GetComponent<BlockControl>();
-		block.myGraphic = Mesh(Obj("Graphic", prefab.transform)).transform;
+		block.myGraphic = Mesh(Obj("Graphic", prefab.transform, "PlacedBlock")).transform;
 		return prefab;
 	}
 

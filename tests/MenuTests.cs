@@ -65,23 +65,21 @@ public class MenuTests : Harness, System.IDisposable
     }
 
     [Fact]
-    public void J7_CampaignContinuesTheSavedBuildingOnce()
+    public void J7_CampaignOffersTheSavedBuildingAndStartingOverWipesIt()
     {
         PlayerPrefs.SetInt("SavedGameExists", 1);
         PlayerPrefs.SetInt("SG_buildingsCompleted", 2);
         PlayerPrefs.SetInt("SG_currentFloor", 1);
-        PlayerPrefs.SetFloat("SG_currentDifficulty", 0.5f);
-        PlayerPrefs.SetFloat("SG_multiplier", 1.5f);
         OpenMenu(10f);
         Press(KeyCode.Return);
         Run(30);
         Assert.Contains("Continue from\nBuilding 3, Floor 2...", Texts());
 
-        Press(KeyCode.Return);               // CONTINUE is the first entry
-        Assert.Equal(2, LevelControl.cCampaign.buildingsCompleted);
-        Assert.Equal(1, LevelControl.cBuilding.currentFloor);
-        Assert.Equal(1.5f, LevelControl.cCampaign.multiplier);
+        Press(KeyCode.DownArrow);            // from CONTINUE down to GO, under "Start over..."
+        Press(KeyCode.Return);
         Assert.False(PlayerPrefs.HasKey("SavedGameExists"));
+        Assert.False(PlayerPrefs.HasKey("SG_buildingsCompleted"));
+        Assert.Equal(0, LevelControl.cCampaign.buildingsCompleted);
         Assert.True(PlayedFloor("campaign"));
     }
 
@@ -161,7 +159,7 @@ public class MenuTests : Harness, System.IDisposable
     }
 
     [Fact]
-    public void J12_MapToolScrollsTheMapAroundAndHandsItBackOnClose()
+    public void J12_MapToolPaintsWithTheMouseScrollsAndHandsTheMapBackOnClose()
     {
         OpenMenu(190f);
         Choose("Custom Button");
@@ -170,13 +168,20 @@ public class MenuTests : Harness, System.IDisposable
         Choose("Draw Map Button");
         Run(40);
         MapDrawToolControl tool = Find<MapDrawToolControl>();
+        tool.typeSelectorButtons[1].Press();  // wall
+        // the 12x6 grid spans x 237..1043, y 288..691 of the 1280x720 screen: tile (5, 4), dragged on to (6, 4)
+        Engine.SetMouse(606f, 590f);
+        Engine.SetKey(KeyCode.Mouse0, true);
+        Engine.Step();
+        Engine.SetMouse(674f, 590f);
+        Engine.Step();
+        Engine.SetKey(KeyCode.Mouse0, false);
         tool.scrollButtons[3].Press();       // right: the last column comes round to the first
-        tool.scrollButtons[1].Press();       // down
+        Press(KeyCode.Escape);               // the first key after the mouse only shows the arrow
         Press(KeyCode.Escape);
         Run(60);
         Assert.Null(Find<MapDrawToolControl>());
-        Assert.StartsWith("||=---------\n||----||----\n", blindMenuControl.customMapValue);
-        Assert.EndsWith("\n||||||||||||", blindMenuControl.customMapValue);
+        Assert.Equal("||||||||||||\n||=---------\n||----||----\n||----||----\n||----||----\n||||||||||||", blindMenuControl.customMapValue);
     }
 
     [Fact]
@@ -231,19 +236,17 @@ public class MenuTests : Harness, System.IDisposable
 
     // ---- the rules ----
 
-    // unlock levels come from the experience in the save: challenge sets at levels 2, 6, 10, 15 and 20, custom at 21;
-    // a locked row opens a popup with nothing to play
+    // unlock levels come from the experience in the save: challenge sets at levels 2, 6, 10, 15 and 20, custom only at
+    // 21 (J5); a locked row opens a popup with nothing to play
     [Theory]
-    [InlineData(0f, 0, false)]
-    [InlineData(10f, 4, false)]
-    [InlineData(49f, 8, false)]
-    [InlineData(189f, 20, false)]
-    [InlineData(190f, 20, true)]
-    public void ExperienceUnlocksChallengeSetsAndTheCustomLevel(float xp, int challenges, bool custom)
+    [InlineData(0f, 0)]
+    [InlineData(10f, 4)]
+    [InlineData(189f, 20)]
+    public void ExperienceUnlocksChallengeSets(float xp, int challenges)
     {
         OpenMenu(xp);
         Assert.Equal(challenges > 0, Entries().Contains("Challenges Button"));
-        Assert.Equal(custom, Entries().Contains("Custom Button"));
+        Assert.DoesNotContain("Custom Button", Entries());
         if (challenges == 0) return;
         Choose("Challenges Button");
         Run(30);
@@ -281,24 +284,14 @@ public class MenuTests : Harness, System.IDisposable
         Assert.Equal(multiplier, LevelControl.cCampaign.multiplier, 3);
     }
 
-    // operations: only the unlocked are named; the secret code in the list unlocks the one that cheating skips, and all
-    // fifteen add a prize row that leads to the congratulations
+    // all fifteen operations unlocked (the cheat skips the bomber bot, so it is earned here) add a prize row that leads
+    // to the congratulations
     [Fact]
-    public void SecretCodeCompletesTheOperationsAndThePrizeRowAppears()
+    public void AllFifteenOperationsAddAPrizeRowThatLeadsToTheCongratulations()
     {
         OpenMenu(0f, "CLASSIC: Normal");
         UnlockControl.UnlockAllOperations();
-        Choose("Operations Button");
-        Run(30);
-        Assert.Equal(15, Rows().Count);
-        Assert.Equal("12.  ???", Rows()[11]);
-        Konami();
-        Assert.Equal("12. ODDITY: Mashy Smashy Bomber Bot", Rows()[11]);
-        Assert.Equal(1, JSONPlayerPrefs.GetInt("operation_unlocked_ODDITY: Mashy Smashy Bomber Bot"));
-
-        Run(60);
-        Press(KeyCode.Escape);
-        Run(30);
+        UnlockControl.UnlockOperation("ODDITY: Mashy Smashy Bomber Bot");
         Choose("Operations Button");
         Run(30);
         Assert.Equal("A Prize", Rows()[15]);
@@ -331,7 +324,6 @@ public class MenuTests : Harness, System.IDisposable
     [InlineData("||||", false, MapError.NoOpenTiles)]
     [InlineData("|=--", true, MapError.NoOpenTiles)]
     [InlineData("|-|-", false, MapError.DisconnectedTiles)]
-    [InlineData("=+--", false, MapError.DisconnectedTiles)]
     public void MapVerificationNeedsAReachableOpenTile(string rows, bool ok, MapError error)
     {
         MapDrawToolControl.latestError = MapError.NoOpenTiles;

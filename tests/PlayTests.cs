@@ -6,7 +6,7 @@ using Xunit;
 
 // Playing a floor (J16-J22): the game scene as the menu starts it, played through the keys the hero's code reads
 // (cInput actions bound by ControllerControl: W/A/S/D move, Space steals, LeftShift crouches, Mouse0 uses the gadget).
-public class PlayTests : Harness
+public class PlayTests : PlayHarness
 {
     // ---- the jobs ----
 
@@ -45,28 +45,274 @@ public class PlayTests : Harness
     }
 
 
-    // J19: the sentry of "Young Lava" sees the hero coming, finds a path to him over open floor and walks it.
+    // J16: P pauses a campaign floor (time stops, the pause screen and its options come up), P again lets time run;
+    // Esc pauses again and the pause screen's forfeit, confirmed, kills the hero: the floor is lost, and three
+    // seconds later the campaign ends on the stat screen.
     [Fact]
-    public void SentryThatSeesTheHeroFindsAPathToHimAndWalksIt()
+    public void PausedCampaignFloorIsForfeitedAndTheRunEndsOnTheStatScreen()
     {
-        Challenge(0);
+        Menu();
+        blindMenuControl menu = blindMenuControl.myScript;
+        menu.campaignButton.m_buttonClickDelegate(menu.campaignButton);
         Assert.True(Arrive());
         Spawn();
-        GuardControl guard = Find<GuardControl>();
-        // the hero walks toward the sentry until it spots him and sets off on a path to him
-        for (int n = 0; n < 100 && !(guard.hasSpottedPlayer && guard.cPath.Count > 1); n++)
-            if (!WalkTo(guard.transform.position.x, guard.transform.position.z, 4f, 1)) Engine.Step();
-        Assert.True(guard.hasSpottedPlayer && guard.cPath.Count > 1);
-        Vector2I from = new Vector2I((int)guard.transform.position.x, (int)guard.transform.position.z);
-        List<Vector2I> path = new List<Vector2I>(guard.cPath);
-        Assert.True(new Vector2I((int)Hero.position.x, (int)Hero.position.z) == path[path.Count - 1]);
-        foreach (Vector2I step in path)
+        InterfaceControl hud = Find<InterfaceControl>();
+        Press(KeyCode.P);
+        Engine.Run(30);
+        Assert.True(GodControl.paused);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(hud.pauseLayer.m_alpha > 0.9f);
+        Assert.NotNull(Find<OptionsMenuControl>());
+        Press(KeyCode.P);
+        Assert.False(GodControl.paused);
+        Assert.True(RunUntil(() => Time.timeScale == 1f, 60) > 1);
+
+        Press(KeyCode.Escape);
+        Engine.Run(5);
+        Assert.Contains(hud.forfeitButton, MenuControllerControl.currentButtons);
+        hud.forfeitButton.Press();
+        Engine.Step();
+        hud.forfeitConfirmButton.Press();
+        Engine.Step();
+        Assert.Equal("defeat", GodControl.levelStatus);
+        Assert.True(PlayerControl.dead);
+        Assert.True(RunUntil(() => Application.loadedLevelName == "stats", 300) > 80);
+    }
+
+    // J16: on a building's first floor, while the hero still waits in the elevator, Crouch held two seconds saves the
+    // campaign and quits to the menu; the menu's Continue brings that floor back, with the hero's health and gadgets.
+    [Fact]
+    public void CrouchHeldInTheElevatorSavesAndQuitsAndContinueBringsTheFloorBack()
+    {
+        Menu();
+        blindMenuControl menu = blindMenuControl.myScript;
+        menu.campaignButton.m_buttonClickDelegate(menu.campaignButton);
+        Assert.True(Arrive());
+        Engine.Step();
+        float health = PlayerControl.health;
+        Engine.SetKey(KeyCode.LeftShift, true);
+        Engine.Run(50);
+        Assert.Equal(string.Empty, TransitionControl.transitionAction);
+        Assert.True(RunUntil(() => TransitionControl.transitionAction == "menu", 20) > 0);
+        Engine.SetKey(KeyCode.LeftShift, false);
+        Assert.True(PlayerPrefs.HasKey("SavedGameExists"));
+        Assert.True(RunUntil(() => Application.loadedLevelName == "menu", 200) >= 0);
+        Engine.Run(60);
+
+        menu = blindMenuControl.myScript;
+        menu.campaignButton.m_buttonClickDelegate(menu.campaignButton);
+        Engine.Run(30);
+        var next = (blindGUIButton)MenuControllerControl.currentButtons.First(b => b.name != "Back Button");
+        next.m_buttonClickDelegate(next);
+        Assert.True(Arrive());
+        Spawn();
+        Assert.False(PlayerControl.loading);
+        Assert.Equal(health, PlayerControl.health);
+        Assert.Empty(PlayerControl.inventory);
+        Assert.Equal(1, PlayerControl.inventorySlots);
+    }
+
+    // J17: the gadgets of "Fighters Strike; Writers Block" (two blocks+) through the keys: 2 selects the second slot,
+    // Mouse0 drops a block beside the hero that settles into a wall and costs a third of that slot's charge; Q goes back
+    // to the first slot, whose block lands on another tile.
+    [Fact]
+    public void KeysSelectAGadgetAndUseItsCharge()
+    {
+        Challenge(4);
+        Assert.True(Arrive());
+        Spawn();
+        Assert.Equal(new[] { "blocks+", "blocks+" }, PlayerControl.inventory.Select(g => g.type));
+        Press(KeyCode.Alpha2);
+        Assert.Equal(1, PlayerControl.selectedGadget);
+        Press(KeyCode.Mouse0);
+        Engine.Run(30);
+        Assert.Equal(200f, PlayerControl.inventory[1].charge);
+        Assert.Equal(300f, PlayerControl.inventory[0].charge);
+        Vector2 first = GodControl.lastBlock;
+        Assert.Equal("high wall", GodControl.map[(int)first.x, (int)first.y]);
+
+        Press(KeyCode.Q);
+        Assert.Equal(0, PlayerControl.selectedGadget);
+        Press(KeyCode.Mouse0);
+        Engine.Run(30);
+        Assert.Equal(200f, PlayerControl.inventory[0].charge);
+        Assert.NotEqual(first, GodControl.lastBlock);
+        Assert.Equal("high wall", GodControl.map[(int)GodControl.lastBlock.x, (int)GodControl.lastBlock.y]);
+    }
+
+    // ---- gadgets (J17) ----
+
+    // food eaten charges every gadget by its own speed: mandatory ones twice as fast, and each quickcharge held adds
+    // another multiple; a charge never passes its gadget's capacity.
+    [Fact]
+    public void EatingChargesGadgetsByTheirSpeedFasterForMandatoryOnesAndWithQuickcharge()
+    {
+        Campaign();
+        PlayerControl.inventorySlots = 3;
+        foreach (string type in new[] { "teleport", "invisible", "quickcharge" }) GodControl.heroScript.pickupGadget(type);
+        List<Gadget> gadgets = PlayerControl.inventory;
+        gadgets[0].charge = gadgets[1].charge = 0f;
+        gadgets[1].mandatory = true;
+        int stolen = GodControl.stolenObstacles;
+        GodControl.StealTile(NearestFurniture());
+        int food = GodControl.stolenObstacles - stolen;
+        Engine.Step();
+        Assert.Equal(food, InterfaceControl.lastFood);
+        Assert.Equal(food * 10f * 2, gadgets[0].charge);              // teleport: speed 1, one quickcharge
+        Assert.Equal(food * 10f * 2 * 2, gadgets[1].charge);          // invisible, mandatory
+        GodControl.heroScript.chargeGadgets(100f);
+        Assert.Equal(200f, gadgets[0].charge);
+        Assert.Equal(100f, gadgets[1].charge);
+        Assert.Equal(0f, gadgets[2].charge);
+    }
+
+    // Mouse0 on a gadget short of charge does nothing (the teleport stays unspent and the hero where he was); E
+    // selects the quickcharge+, which fills the others and is spent; E again wraps round to the first slot.
+    [Fact]
+    public void AGadgetShortOfChargeMisfiresAndQuickchargePlusRefillsTheOthers()
+    {
+        Campaign();
+        PlayerControl.inventorySlots = 2;
+        GodControl.heroScript.pickupGadget("teleport");
+        GodControl.heroScript.pickupGadget("quickcharge+");
+        PlayerControl.inventory[0].charge = 50f;
+        Vector3 at = Hero.position;
+        Engine.SetKey(KeyCode.D, true);
+        Press(KeyCode.Mouse0);
+        Engine.SetKey(KeyCode.D, false);
+        Assert.Equal(50f, PlayerControl.inventory[0].charge);
+        Assert.True((Hero.position - at).magnitude < 1f);
+
+        Press(KeyCode.E);
+        Assert.Equal(1, PlayerControl.selectedGadget);
+        Press(KeyCode.Mouse0);
+        Assert.Equal(200f, PlayerControl.inventory[0].charge);
+        Assert.Equal(0f, PlayerControl.inventory[1].charge);
+        Press(KeyCode.E);
+        Assert.Equal(0, PlayerControl.selectedGadget);
+    }
+
+    // armor gives back a quarter of each hit; a blow past zero health with a freebie held revives the hero at a
+    // quarter health, invisible, and uses the freebie up; the next one ends the floor.
+    [Fact]
+    public void ArmorSoftensHitsAndAFreebieSavesTheHeroOnce()
+    {
+        Campaign();
+        PlayerControl.inventorySlots = 2;
+        GodControl.heroScript.pickupGadget("armor");
+        GodControl.heroScript.pickupGadget("freebie");
+        PlayerControl.health = 0.6f;
+        Engine.Step();
+        Assert.Equal(0.7f, PlayerControl.health, 3);
+        PlayerControl.health = -5f;
+        Engine.Step();
+        Assert.Equal(0.25f, PlayerControl.health);
+        Assert.Equal(1, PlayerControl.invisibility);
+        Assert.Equal(new[] { "armor" }, PlayerControl.inventory.Select(g => g.type));
+        Assert.Equal("playing", GodControl.levelStatus);
+        PlayerControl.health = -5f;
+        Engine.Step();
+        Assert.Equal("defeat", GodControl.levelStatus);
+    }
+
+    // ---- tiles (J18) ----
+
+    // a steal takes a whole piece of furniture and scores its value, twice over once the floor's burglary goal is
+    // passed; the emptied tiles are open floor, and stealing air or an out-of-range tile scores nothing.
+    [Fact]
+    public void StealingScoresEachPieceAndDoubleOnceTheGoalIsPassed()
+    {
+        Campaign(1f);
+        float goal = GodControl.totalObstacles * GodControl.myScript.burglaryGoal;
+        foreach (Vector2 tile in Tiles((x, y) => GodControl.tileObjects[x, y, 0] != null && GodControl.map[x, y].EndsWith(" wall")))
         {
-            Assert.Equal("air", GodControl.map[step.x, step.y]);
-            Assert.Equal(1, Math.Abs(step.x - from.x) + Math.Abs(step.y - from.y));
-            from = step;
+            if (GodControl.map[(int)tile.x, (int)tile.y] == "air") continue;     // taken with a piece before it
+            bool top = GodControl.tileObjects[(int)tile.x, (int)tile.y, 1] != null;
+            GameObject piece = GodControl.tileObjects[(int)tile.x, (int)tile.y, top ? 1 : 0];
+            float value = piece.GetComponent<TileTracker>().value, score = LevelControl.cCampaign.score;
+            GodControl.StealTile(tile);
+            Assert.Equal(value * (GodControl.stolenObstacles > goal ? 2 : 1), LevelControl.cCampaign.score - score);
+            Assert.Equal(top ? "low wall" : "air", GodControl.map[(int)tile.x, (int)tile.y]);
+            if (top) GodControl.StealTile(tile);
+            Assert.Contains(tile, GodControl.openTiles);
         }
-        Assert.True(RunUntil(() => (guard.transform.position - Hero.position).magnitude < 1.5f, 300) >= 0);
+        Assert.True(GodControl.stolenObstacles > goal);
+        float total = LevelControl.cCampaign.score;
+        GodControl.StealTile(Tiles((x, y) => GodControl.map[x, y] == "air")[0]);
+        GodControl.StealTile(new Vector2(-1, 0));
+        Assert.Equal(total, LevelControl.cCampaign.score);
+    }
+
+    // a dropped mandatory gadget lies in a box that stays while the inventory is full and comes back, with its charge,
+    // when there is room; the story pedestal finds a story, counted in the save at once.
+    [Fact]
+    public void GadgetBoxesWaitForRoomAndThePedestalFindsAStory()
+    {
+        Campaign(1f);
+        PlayerControl.inventorySlots = 1;
+        GodControl.heroScript.pickupGadget("sprint");
+        PlayerControl.inventory[0].mandatory = true;
+        PlayerControl.inventory[0].charge = 40f;
+        Engine.SetKey(KeyCode.F, true);
+        Engine.Run(40);
+        Engine.SetKey(KeyCode.F, false);
+        Assert.Empty(PlayerControl.inventory);
+        Assert.Equal(1, PlayerControl.droppedMandatories);
+        WalkTo(GodControl.levelWidth / 2f, GodControl.levelHeight / 2f, 0.5f);
+        Vector2 box = GodControl.lastBlock;
+        Assert.Equal("gadget", GodControl.map[(int)box.x, (int)box.y]);
+        PlayerControl.inventorySlots = 0;
+        GodControl.StealTile(box);
+        Assert.Equal("gadget", GodControl.map[(int)box.x, (int)box.y]);
+        Assert.True(PlayerControl.inventoryFull);
+        PlayerControl.inventorySlots = 1;
+        GodControl.StealTile(box);
+        Assert.Equal("air", GodControl.map[(int)box.x, (int)box.y]);
+        Assert.Equal(40f, PlayerControl.inventory[0].charge);
+        Assert.Equal(0, PlayerControl.droppedMandatories);
+
+        Vector2 pedestal = Tiles((x, y) => GodControl.tileObjects[x, y, 0] != null && GodControl.tileObjects[x, y, 0].GetComponent<TileTracker>() != null
+            && GodControl.tileObjects[x, y, 0].GetComponent<TileTracker>().storyPedestal)[0];
+        GodControl.StealTile(pedestal);
+        Assert.Equal(1, UnlockControl.storiesFound);
+        Assert.Equal(1, JSONPlayerPrefs.GetInt("Stories Found"));
+    }
+
+    // a bomb smashes a whole piece into smashed food and open floor; a teleport tag moves a piece to an open tile
+    // (not in the first frames of a floor); a block settling on a hologram removes it.
+    [Fact]
+    public void SmashingMovingAndBlocksOverHologramsChangeTheFloor()
+    {
+        Campaign(1f);
+        Func<int, Func<int, int, bool>> pieces = size => (x, y) => GodControl.tileObjects[x, y, 0] != null && GodControl.tileObjects[x, y, 1] == null
+            && GodControl.tileObjects[x, y, 0].GetComponent<TileTracker>() != null && GodControl.tileObjects[x, y, 0].GetComponent<TileTracker>().tiles.Length == size;
+        Vector2 pair = Tiles(pieces(2))[0];
+        Vector2[] both = GodControl.tileObjects[(int)pair.x, (int)pair.y, 0].GetComponent<TileTracker>().tiles.ToArray();
+        int smashed = GodControl.smashedFood;
+        Assert.True(GodControl.BreakTile(pair));
+        Assert.Equal(smashed + 2, GodControl.smashedFood);
+        Assert.All(both, t => Assert.Equal("air", GodControl.map[(int)t.x, (int)t.y]));
+
+        Vector2 from = Tiles(pieces(1))[0];
+        GameObject piece = GodControl.tileObjects[(int)from.x, (int)from.y, 0];
+        string kind = GodControl.map[(int)from.x, (int)from.y];
+        GodControl.blockTeleportTimer = 0;
+        Assert.False(GodControl.MoveObstacle(from));
+        GodControl.blockTeleportTimer = 6;
+        bool moved = false;
+        for (int n = 0; n < 20 && !moved; n++) moved = GodControl.MoveObstacle(from);
+        Assert.True(moved);
+        Vector2 to = piece.GetComponent<TileTracker>().tiles[0];
+        Assert.Same(piece, GodControl.tileObjects[(int)to.x, (int)to.y, 0]);
+        Assert.Equal(kind, GodControl.map[(int)to.x, (int)to.y]);
+        Assert.Equal("air", GodControl.map[(int)from.x, (int)from.y]);
+        Assert.Contains(from, GodControl.openTiles);
+        Assert.DoesNotContain(to, GodControl.openTiles);
+
+        Assert.True(GodControl.myScript.PlaceBlock(new Vector2(Mathf.Floor(Hero.position.x), Mathf.Floor(Hero.position.z)), string.Empty));
+        GodControl.myScript.MakeHologram(GodControl.lastBlock);
+        Assert.True(RunUntil(() => GodControl.holograms.Count == 0, 30) > 0);
+        Assert.Equal("high wall", GodControl.map[(int)GodControl.lastBlock.x, (int)GodControl.lastBlock.y]);
     }
 
     // J22: the elevator waits below the floor until Steal, carries the hero up, opens, and the floor is on; the
@@ -105,131 +351,5 @@ public class PlayTests : Harness
         Engine.SetKey(KeyCode.Alpha6, false);
         Engine.Step();
         Assert.False(CameraControl.tripodMode);
-    }
-
-    // ---- helpers ----
-
-    // the menu of a player who has seen the opening bird, faded in
-    void Menu()
-    {
-        new GameObject("save").AddComponent<JSONPlayerPrefs>();
-        JSONPlayerPrefs.SetInt("shownStartupBird", 1);
-        JSONPlayerPrefs.Save();
-        Engine.Reset(dataPath);
-        Engine.Start("menu");
-        Engine.Run(60);
-    }
-
-    // a challenge of the menu's list, as its popup's button starts it
-    void Challenge(int index)
-    {
-        Menu();
-        ChallengeControl.selectedChallenge = ChallengeControl.allChallenges[index];
-        blindMenuControl.myScript.ChallengePopupClick(null);
-    }
-
-    // the game scene loaded and its floor built, the elevator on its way up
-    static bool Arrive()
-    {
-        RunUntil(() => Application.loadedLevelName == "game" && GodControl.levelStatus != "victory", 400);
-        return RunUntil(() => GodControl.levelStatus == "elevator arrive" && !GodControl.initializing, 600) >= 0;
-    }
-
-    // out of the elevator: Steal (a second press after 0.75 s in the elevator)
-    static void Spawn()
-    {
-        Engine.Run(30);
-        Press(KeyCode.Space);
-        Assert.True(RunUntil(() => GodControl.levelStatus == "playing", 200) >= 0);
-    }
-
-    // two seconds of walking close the first tip and open the crouch tip; crouching (and standing up) opens eating
-    static void LearnToCrouch()
-    {
-        Vector3 start = Hero.position;
-        for (int i = 0; i < 10 && !TutorialControl.canCrouch; i++)
-        {
-            WalkTo(GodControl.levelWidth / 2f, GodControl.levelHeight / 2f, 0.5f, 30);
-            WalkTo(start.x, start.z, 0.5f, 30);
-        }
-        Press(KeyCode.LeftShift);
-        Press(KeyCode.LeftShift);
-        Assert.True(TutorialControl.canEat);
-    }
-
-    static Transform Hero { get { return GodControl.heroScript.transform; } }
-
-    static void Press(KeyCode key)
-    {
-        Engine.SetKey(key, true);
-        Engine.Step();
-        Engine.SetKey(key, false);
-        Engine.Step();
-    }
-
-    static readonly KeyCode[] moveKeys = { KeyCode.W, KeyCode.A, KeyCode.S, KeyCode.D };
-    static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
-
-    // holds these movement keys and lets the others go
-    static void Hold(params KeyCode[] keys)
-    {
-        foreach (KeyCode k in moveKeys)
-        {
-            bool down = keys.Contains(k);
-            if (down == held.Contains(k)) continue;
-            Engine.SetKey(k, down);
-            if (down) held.Add(k); else held.Remove(k);
-        }
-    }
-
-    // walks the hero to (x, z) with the movement keys, as a player looking through the turned camera would
-    // (the keys' directions turn with the camera); true when he stops there
-    static bool WalkTo(float x, float z, float near = 0.4f, int limit = 200)
-    {
-        for (int f = 0; f < limit; f++)
-        {
-            // where the hero will coast to, about 5 frames from now
-            Vector3 p = Hero.position + GodControl.heroScript.GetComponent<Rigidbody>().velocity * 0.15f;
-            float dx = x - p.x, dz = z - p.z;
-            if (dx * dx + dz * dz < near * near) break;
-            float want = Mathf.Atan2(dz, dx), turn = GodControl.heroScript.cameraScript.goalRot * Mathf.PI / 180f;
-            KeyCode[] best = null;
-            float bestGap = float.MaxValue;
-            for (int h = -1; h <= 1; h++)
-                for (int v = -1; v <= 1; v++)
-                {
-                    if (h == 0 && v == 0) continue;
-                    float gap = Mathf.Abs((float)Math.IEEERemainder(Mathf.Atan2(v, h) - turn - want, 2 * Math.PI));
-                    if (gap >= bestGap) continue;
-                    bestGap = gap;
-                    var keys = new List<KeyCode>();
-                    if (h != 0) keys.Add(h > 0 ? KeyCode.D : KeyCode.A);
-                    if (v != 0) keys.Add(v > 0 ? KeyCode.W : KeyCode.S);
-                    best = keys.ToArray();
-                }
-            Hold(best);
-            Engine.Step();
-        }
-        Hold();
-        Engine.Run(5);
-        Vector3 at = Hero.position;
-        return (at.x - x) * (at.x - x) + (at.z - z) * (at.z - z) < near * near * 4f;
-    }
-
-    // the furniture tile nearest the hero
-    static Vector2 NearestFurniture()
-    {
-        Vector2 best = new Vector2(-1, -1);
-        float bestDistance = float.MaxValue;
-        for (int x = 0; x < GodControl.levelWidth; x++)
-            for (int y = 0; y < GodControl.levelHeight; y++)
-            {
-                string tile = GodControl.map[x, y];
-                if (tile != "low wall" && tile != "high wall" && tile != "double wall") continue;
-                if (GodControl.tileObjects[x, y, 0] == null) continue;
-                float d = new Vector2(x + 0.5f - Hero.position.x, y + 0.5f - Hero.position.z).magnitude;
-                if (d < bestDistance) { bestDistance = d; best = new Vector2(x, y); }
-            }
-        return best;
     }
 }

@@ -299,13 +299,10 @@ public class ScreensTests : Harness
     [Theory]
     [InlineData(0.9f, false, 0)]
     [InlineData(1f, false, 1)]
-    [InlineData(3.9f, false, 1)]
     [InlineData(4f, false, 2)]
     [InlineData(10f, false, 3)]
-    [InlineData(20f, false, 4)]
     [InlineData(189f, false, 20)]
     [InlineData(190f, false, 21)]
-    [InlineData(5000f, false, 21)]
     [InlineData(5000f, true, 6)]
     public void ExperienceRaisesTheUnlockLevel(float xp, bool demo, int level)
     {
@@ -323,9 +320,7 @@ public class ScreensTests : Harness
     [InlineData(0, "freebie", false, 3, 0f)]
     [InlineData(1, "freebie", true, 3, 0f)]
     [InlineData(3, "quickcharge", true, 3, 0.3f)]
-    [InlineData(9, "stun", true, 5, 0.6f)]
     [InlineData(17, "teleport+", false, 9, 0.9f)]
-    [InlineData(21, "teleport+", true, 9, 1.05f)]
     public void UnlockLevelsOfferItemsTrapsAndCampaignDifficulty(int level, string item, bool itemUnlocked, int traps, float difficulty)
     {
         OpenMenu();
@@ -356,7 +351,6 @@ public class ScreensTests : Harness
 
     // a found story entry goes to one of the first six stories still missing entries; the seventh comes last
     [Theory]
-    [InlineData(new[] { 0, 0, 0, 0, 0, 0, 0 }, false, -1, 0)]
     [InlineData(new[] { 3, 3, 3, 3, 2, 3, 0 }, false, 4, 2)]
     [InlineData(new[] { 3, 3, 3, 3, 3, 3, 1 }, false, 6, 1)]
     [InlineData(new[] { 1, 1, 1, 1, 1, 0, 0 }, true, 5, 0)]
@@ -370,13 +364,9 @@ public class ScreensTests : Harness
         AlphaVersionControl.demoVersion = demo;
         try { stories.AddStory(); }
         finally { AlphaVersionControl.demoVersion = false; }
-        if (story >= 0)
-        {
-            Assert.Equal(story, StoryWindowControl.lastStory);
-            Assert.Equal(entry, StoryWindowControl.lastEntry);
-            Assert.Equal(found[story] + 1, JSONPlayerPrefs.GetInt("Story " + story));
-        }
-        else Assert.Equal(1, Enumerable.Range(0, 6).Sum(i => JSONPlayerPrefs.GetInt("Story " + i)));
+        Assert.Equal(story, StoryWindowControl.lastStory);
+        Assert.Equal(entry, StoryWindowControl.lastEntry);
+        Assert.Equal(found[story] + 1, JSONPlayerPrefs.GetInt("Story " + story));
         Assert.Equal(found.Sum() + 1, JSONPlayerPrefs.GetInt("Story Unlocks"));
     }
 

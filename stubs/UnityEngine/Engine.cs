@@ -112,6 +112,8 @@ namespace UnityEngine
 
         public static void SetKey(KeyCode key, bool down) { Input.s_Events.Add(new KeyValuePair<KeyCode, bool>(key, down)); }
 
+        public static void SetMouse(float x, float y) { Input.s_Mouse = new Vector3(x, y, 0f); }
+
         internal static string Drawn(string text)
         {
             if (!string.IsNullOrEmpty(text)) GUITexts.Add(text);

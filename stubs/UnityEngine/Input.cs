@@ -9,6 +9,7 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
+        internal static Vector3 s_Mouse;
 
         internal static void Reset()
         {
@@ -16,6 +17,7 @@ namespace UnityEngine
             s_Held.Clear();
             s_Down.Clear();
             s_Up.Clear();
+            s_Mouse = Vector3.zero;
         }
 
         // presses and releases since the last frame, in order; a key pressed and released in between still counts as down this frame
@@ -42,8 +44,8 @@ namespace UnityEngine
         // buttons 0, 1, 2 are the keys Mouse0, Mouse1, Mouse2
         public static bool GetMouseButtonUp(int button) { return s_Up.Contains(KeyCode.Mouse0 + button); }
 
-        // no pointer here
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
+        // the pointer in screen pixels from the bottom left, where the host last put it (Engine.SetMouse)
+        public static Vector3 mousePosition { get { return s_Mouse; } }
 
         // the engine's default axes, digital: arrows and WASD; any other axis (mouse, joystick) rests at 0
         public static float GetAxis(string axisName)

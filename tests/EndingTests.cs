@@ -1,0 +1,56 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+// The ending floors of building 7 (J21) and the boss fight on its middle floor (J20), reached as a player does: a
+// campaign saved there, continued from the menu.
+public class EndingTests : PlayHarness, IDisposable
+{
+    // the ending floor number outlives the floor (only the next floor built clears it) and slows every fade while
+    // it is 3; the next test is a new run of the program
+    void IDisposable.Dispose()
+    {
+        GodControl.endingLevel = 0;
+        Dispose();
+    }
+
+    // the menu's Campaign button, then Continue, with the save on the given floor of building 7
+    void ContinueBuilding7(int floor)
+    {
+        Menu();
+        PlayerPrefs.SetInt("SavedGameExists", 1);
+        PlayerPrefs.SetInt("SG_buildingsCompleted", 6);
+        PlayerPrefs.SetInt("SG_currentFloor", floor);
+        PlayerPrefs.SetFloat("SG_health", 1f);
+        blindMenuControl menu = blindMenuControl.myScript;
+        menu.campaignButton.m_buttonClickDelegate(menu.campaignButton);
+        Engine.Run(30);
+        blindGUIButton resume = (blindGUIButton)MenuControllerControl.currentButtons.Find(b => b.name != "Back Button");
+        resume.m_buttonClickDelegate(resume);
+        Assert.True(Arrive());
+        Assert.Equal(floor + 1, GodControl.endingLevel);
+    }
+
+    // J21: on the last floor the lone sentry sees the hero step out; ten seconds of being watched win the campaign
+    // and fade to the "ending", whose walk, skipped from its pause screen, ends on the stat screen.
+    [Fact]
+    public void TenSecondsUnderTheLastSentrysEyeWinTheCampaignAndTheEndingLeadsToTheStats()
+    {
+        ContinueBuilding7(2);
+        Spawn();
+        GuardControl guard = Find<GuardControl>();
+        Assert.True(RunUntil(() => guard.hasSpottedPlayer, 60) >= 0);
+        int watched = RunUntil(() => TransitionControl.transitionAction == "ending", 400);
+        Assert.InRange(watched, 270, 330);
+        Assert.True(LevelControl.cCampaign.victory);
+        Assert.True(RunUntil(() => Application.loadedLevelName == "ending", 400) >= 0);
+
+        Engine.Run(30);
+        Press(KeyCode.Escape);
+        Assert.True(EndingCutsceneControl.paused);
+        Assert.Equal(0f, Time.timeScale);
+        EndingCutsceneControl ending = Find<EndingCutsceneControl>();
+        ending.skipButton.m_buttonClickDelegate(ending.skipButton);
+        Assert.True(RunUntil(() => Application.loadedLevelName == "stats", 4000) >= 0);
+    }
+}

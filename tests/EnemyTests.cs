@@ -1,0 +1,128 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+// Enemies and traps (J19), the boss (J20) and the ending floors (J21), met on floors started from the menu.
+public class EnemyTests : PlayHarness
+{
+    static Vector2I TileOf(Vector3 p) { return new Vector2I((int)Mathf.Floor(p.x), (int)Mathf.Floor(p.z)); }
+
+    // J19: the sentry of "Young Lava" spots the hero and chases him: its path runs over open floor, a tile a step,
+    // from where it stands to the hero's tile, and it walks it up to him. The floor is random and the sentry sees
+    // only ahead, so it may spot him at arm's length: then he runs for the open tile farthest from it (by the
+    // game's own path) to make it chase him.
+    [Fact]
+    public void SentryThatSpotsTheHeroChasesHimAlongAPathAndWalksIt()
+    {
+        Challenge(0);
+        Assert.True(Arrive());
+        Spawn();
+        GuardControl guard = Find<GuardControl>();
+        for (int n = 0; n < 100 && !guard.hasSpottedPlayer; n++)
+            if (!WalkTo(guard.transform.position.x, guard.transform.position.z, 1f, 1)) Engine.Step();
+        Assert.True(guard.hasSpottedPlayer);
+        Func<bool> chasing = () => !guard.pathSearching && guard.cPath.Count > 1 && guard.cPath[guard.cPath.Count - 1] == TileOf(Hero.position);
+        for (int run = 0; run < 3 && !chasing(); run++)
+        {
+            Vector2I at = TileOf(guard.transform.position);
+            List<Vector2I> route = new List<Vector2I>();
+            float farthest = 0f;
+            for (int x = 0; x < GodControl.levelWidth; x++)
+                for (int y = 0; y < GodControl.levelHeight; y++)
+                {
+                    float d = new Vector2(x - at.x, y - at.y).magnitude;
+                    if (d <= farthest || GodControl.map[x, y] != "air") continue;
+                    List<Vector2I> way = Pathfinding.FindPath(TileOf(Hero.position), new Vector2I(x, y), -1);
+                    if (way.Count > 0) { farthest = d; route = way; }
+                }
+            foreach (Vector2I tile in route)
+                if (!chasing()) WalkTo(tile.x + 0.5f, tile.y + 0.5f, 0.4f, 30);
+        }
+        Assert.True(chasing());
+
+        List<Vector2I> path = new List<Vector2I>(guard.cPath);
+        Vector2I from = TileOf(guard.transform.position);
+        Assert.True(Math.Abs(path[0].x - from.x) + Math.Abs(path[0].y - from.y) <= 1);
+        for (int i = 0; i < path.Count; i++)
+        {
+            Assert.Equal("air", GodControl.map[path[i].x, path[i].y]);
+            if (i > 0) Assert.Equal(1, Math.Abs(path[i].x - path[i - 1].x) + Math.Abs(path[i].y - path[i - 1].y));
+        }
+        Assert.True(RunUntil(() => (guard.transform.position - Hero.position).magnitude < 1.5f, 300) >= 0);
+    }
+
+    // J19: in "Pawn Endgame" the hero goes for the nearest sensor bomb; within four tiles a bomb finds a path to him,
+    // makes for him and bursts on him: half a bar of health each, all this challenge gives, and the floor is lost.
+    [Fact]
+    public void SensorBombThatSensesTheHeroMakesForHimAndBurstsOnHim()
+    {
+        Challenge(12);
+        Assert.True(Arrive());
+        Spawn();
+        List<ThiefControl> bombs = new List<ThiefControl>();
+        foreach (GameObject go in Engine.Objects)
+            if (go.GetComponent<ThiefControl>() != null) bombs.Add(go.GetComponent<ThiefControl>());
+        Assert.Equal(5, bombs.Count);
+        bool sensed = false;
+        for (int n = 0; n < 100 && bombs.TrueForAll(b => b.gameObject.activeSelf); n++)
+        {
+            Vector2I tile = TileOf(Hero.position);
+            sensed |= bombs.Exists(b => (b.transform.position - Hero.position).magnitude < 4f && b.cPath.Count > 1
+                && (b.cPath[b.cPath.Count - 1] - tile).magnitude <= 1.5f);
+            bombs.Sort((a, b) => (a.transform.position - Hero.position).magnitude.CompareTo((b.transform.position - Hero.position).magnitude));
+            WalkTo(Mathf.Floor(bombs[0].transform.position.x) + 0.5f, Mathf.Floor(bombs[0].transform.position.z) + 0.5f, 0.3f, 3);
+        }
+        Assert.True(sensed);
+        int burst = bombs.FindAll(b => !b.gameObject.activeSelf).Count;
+        Assert.True(burst > 0);
+        Assert.Equal(0.5f - 0.5f * burst, PlayerControl.health);
+        Assert.Equal("defeat", GodControl.levelStatus);
+    }
+
+    // The path rules: a floor split by a wall with one gap. FindPath (patrols) and FastPath (chases) go round through
+    // the gap, a tile a step; with the gap shut FindPath finds nothing and FastPath leaves the path as it was; a
+    // chase to a wall tile ends beside it; a patrol from a boxed-in tile has nowhere to go.
+    [Fact]
+    public void PathsGoRoundWallsThroughTheGapAndNoneLeadIntoAWalledOffPart()
+    {
+        GodControl.levelWidth = 6;
+        GodControl.levelHeight = 5;
+        GodControl.map = new string[6, 5];
+        for (int x = 0; x < 6; x++)
+            for (int y = 0; y < 5; y++)
+                GodControl.map[x, y] = x == 2 && y > 0 ? "high wall" : "air";
+        Pathfinding.staticOrbPrefab = Engine.MakePrefab("Path Orb");
+        Pathfinding finder = new GameObject("God").AddComponent<Pathfinding>();
+        Vector2I from = new Vector2I(0, 4), to = new Vector2I(4, 4);
+
+        List<Vector2I> patrol = Pathfinding.FindPath(from, to, -1);
+        List<Vector2I> chase = new List<Vector2I> { from };
+        for (IEnumerator run = finder.FastPathInternal(from, to, chase); run.MoveNext(); ) { }
+        Assert.True(patrol[0] == from);
+        chase.Insert(0, from);
+        foreach (List<Vector2I> way in new[] { patrol, chase })
+        {
+            Assert.Equal(13, way.Count);
+            Assert.True(way[12] == to && way[6] == new Vector2I(2, 0));
+            for (int i = 1; i < way.Count; i++)
+            {
+                Assert.Equal("air", GodControl.map[way[i].x, way[i].y]);
+                Assert.Equal(1, Math.Abs(way[i].x - way[i - 1].x) + Math.Abs(way[i].y - way[i - 1].y));
+            }
+        }
+
+        chase = new List<Vector2I> { from };
+        for (IEnumerator run = finder.FastPathInternal(from, new Vector2I(2, 3), chase); run.MoveNext(); ) { }
+        Assert.True(chase[chase.Count - 1] == new Vector2I(3, 3));
+
+        GodControl.map[2, 0] = "high wall";
+        Assert.Empty(Pathfinding.FindPath(from, to, -1));
+        chase = new List<Vector2I> { from };
+        for (IEnumerator run = finder.FastPathInternal(from, to, chase); run.MoveNext(); ) { }
+        Assert.Equal(new List<Vector2I> { from }, chase);
+        GodControl.map[1, 4] = GodControl.map[0, 3] = "high wall";
+        Assert.Empty(Pathfinding.FindPath(from, new Vector2I(-10, -10), 5));
+    }
+}
