@@ -4,16 +4,8 @@ using Xunit;
 
 // The ending floors of building 7 (J21) and the boss fight on its middle floor (J20), reached as a player does: a
 // campaign saved there, continued from the menu.
-public class EndingTests : PlayHarness, IDisposable
+public class EndingTests : PlayHarness
 {
-    // the ending floor number outlives the floor (only the next floor built clears it) and slows every fade while
-    // it is 3; the next test is a new run of the program
-    void IDisposable.Dispose()
-    {
-        GodControl.endingLevel = 0;
-        Dispose();
-    }
-
     // the menu's Campaign button, then Continue, with the save on the given floor of building 7
     void ContinueBuilding7(int floor)
     {

@@ -19,7 +19,7 @@ public abstract class Harness : IDisposable
     }
 
     // every test starts as a new run of the program: the boot flags that a run sets once are clear again
-    static void FreshStatics()
+    protected static void FreshStatics()
     {
         MusicControl.hasSpawned = false;
         MusicControl.initializing = false;
@@ -27,6 +27,37 @@ public abstract class Harness : IDisposable
         SplashScreenControl.performingPreload = false;
         GodControl.initializing = false;
         JSONPlayerPrefs.saveData = null;
+        GodControl.endingLevel = 0;
+        TransitionControl.currentProtip = null;
+        // the menu's page, the custom level's defaults still to be set, no progress, and the tables still to be
+        // built from the save
+        blindMenuControl.menuState = "main";
+        blindMenuControl.customTitleValue = null;
+        blindMenuControl.widthValue = 16;
+        blindMenuControl.heightValue = 16;
+        blindMenuControl.objectiveValue = 1;
+        blindMenuControl.healthValue = 100;
+        blindMenuControl.healthPacksValue = 0;
+        blindMenuControl.alternateChallenges = false;
+        blindMenuControl.cTitle = 0;
+        MenuControl.menuState = "main";
+        MenuControllerControl.showArrow = false;
+        LittleBirdControl.@event = null;
+        UnlockControl.allUnlockLevels = null;
+        UnlockControl.currentLevel = 0;
+        UnlockControl.storiesFound = 0;
+        ProgressControl.experiencePoints = 0f;
+        ChallengeControl.allChallenges = null;
+        ChallengeControl.allOperations = null;
+        ChallengeControl.selectedChallenge = null;
+        ChallengeControl.selectedOperation = null;
+        LevelControl.infiniteCampaign = false;
+        LevelControl.gameType = null;
+        LevelControl.cCampaign = null;
+        ControllerControl.doneSetup = false;
+        AudioOptionsControl.musicVolume = 1f;
+        KongAPIControl.isKongregate = false;
+        AchievementManagerControl.spawnedMyself = false;
     }
 
     // the live component of this type, as a script finds it in the scene

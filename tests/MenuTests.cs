@@ -5,15 +5,8 @@ using Xunit;
 
 // J4-J14: the little bird, the main menu and its keyboard, campaign, challenges, operations, the custom level with its
 // pickers, map tool and import/export, and the old debug menu; then the rules they rest on.
-public class MenuTests : Harness, System.IDisposable
+public class MenuTests : Harness
 {
-    // the tests after these find the menu's statics as a new start of the program would
-    void System.IDisposable.Dispose()
-    {
-        NewRun();
-        Dispose();
-    }
-
     // a custom level as the export writes it: 16 fields split by backticks, the map last
     const string Vault = "12`6`0`0.30`-1`150`3`0.50`1`0`0`2`The Vault`sl`sSr`||||||||||||\n|=---------|\n|----||----|\n|----||----|\n|----------|\n||||||||||||";
 
@@ -22,7 +15,6 @@ public class MenuTests : Harness, System.IDisposable
     [Fact]
     public void J4_FirstRunMeetsTheLittleBirdOnceAndKeysLeadBackToTheMenu()
     {
-        NewRun();
         Engine.Start("menu");
         Assert.True(RunUntil(() => Application.loadedLevelName == "little bird", 10) > 0);
         Engine.Step();
@@ -356,38 +348,10 @@ public class MenuTests : Harness, System.IDisposable
 
     // ---- helpers ----
 
-    // what a new start of the program finds, for the statics the menu reads: the main page, the custom level's
-    // defaults still to be set, no progress, and the tables still to be built from the save
-    static void NewRun()
-    {
-        blindMenuControl.menuState = "main";
-        blindMenuControl.customTitleValue = null;
-        blindMenuControl.widthValue = 16;
-        blindMenuControl.heightValue = 16;
-        blindMenuControl.objectiveValue = 1;
-        blindMenuControl.healthValue = 100;
-        blindMenuControl.healthPacksValue = 0;
-        blindMenuControl.alternateChallenges = false;
-        blindMenuControl.cTitle = 0;
-        UnlockControl.allUnlockLevels = null;
-        UnlockControl.currentLevel = 0;
-        UnlockControl.storiesFound = 0;
-        ProgressControl.experiencePoints = 0f;
-        ChallengeControl.allChallenges = null;
-        ChallengeControl.allOperations = null;
-        ChallengeControl.selectedChallenge = null;
-        ChallengeControl.selectedOperation = null;
-        LevelControl.infiniteCampaign = false;
-        LevelControl.gameType = null;
-        LittleBirdControl.@event = null;
-        MenuControl.menuState = "main";
-        MenuControllerControl.showArrow = false;
-    }
-
     // a save as a player this far along would have it (the keys the game reads), then the menu, ready for keys
     void OpenMenu(float xp, params string[] operations)
     {
-        NewRun();
+        FreshStatics();
         new GameObject("save").AddComponent<JSONPlayerPrefs>();
         JSONPlayerPrefs.SetInt("shownStartupBird", 1);
         JSONPlayerPrefs.SetFloat("Experience Points", xp);

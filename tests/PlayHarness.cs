@@ -12,10 +12,7 @@ public abstract class PlayHarness : Harness
     // experience, a player who has also walked past the first tip, so the campaign's floors are no longer the safe one
     protected void Menu(float experience = 0f)
     {
-        blindMenuControl.menuState = "main";
-        UnlockControl.allUnlockLevels = null;                // the progress is read from the save again
-        UnlockControl.storiesFound = 0;
-        ProgressControl.experiencePoints = 0f;
+        FreshStatics();
         new GameObject("save").AddComponent<JSONPlayerPrefs>();
         JSONPlayerPrefs.SetInt("shownStartupBird", 1);
         if (experience > 0f)

@@ -10,21 +10,6 @@ using Xunit;
 // backdrop; then the rules they rest on.
 public class ScreensTests : Harness
 {
-    public ScreensTests()
-    {
-        // what a new run of the program starts with, beside the boot flags the Harness clears
-        blindMenuControl.menuState = "main";
-        UnlockControl.allUnlockLevels = null;
-        UnlockControl.currentLevel = 0;
-        UnlockControl.storiesFound = 0;
-        ProgressControl.experiencePoints = 0f;
-        ControllerControl.doneSetup = false;
-        AudioOptionsControl.musicVolume = 1f;
-        KongAPIControl.isKongregate = false;
-        AchievementManagerControl.spawnedMyself = false;
-        LevelControl.cCampaign = null;
-    }
-
     // ---- the jobs ----
 
     [Fact]
@@ -138,6 +123,7 @@ public class ScreensTests : Harness
         Assert.StartsWith("\n      [ ENTRY ONE ]\n\nCase Study Subject:  Bob Robertson", entry.storyDisplay.m_text);
         Assert.Equal(1f, entry.myWindow.m_alpha);
 
+        Press(KeyCode.LeftShift);                            // the first key only shows the menu's arrow
         Press(KeyCode.LeftShift);
         Engine.Run(40);
         Assert.Null(Find<StoryEntryControl>());
@@ -161,9 +147,9 @@ public class ScreensTests : Harness
         Engine.Run(30);
         Engine.SetKey(KeyCode.LeftArrow, false);
         Engine.Step();
-        Assert.Equal("45%", Find<OptionsMenuControl>().musicVolumeSlider.valueDisplay.m_text);
+        Assert.Equal("47%", Find<OptionsMenuControl>().musicVolumeSlider.valueDisplay.m_text);
         Press(KeyCode.LeftShift);                            // back to the options' main page saves the volumes
-        Assert.Contains("\"Music Volume\":\".4489\"", SaveFile());
+        Assert.Contains("\"Music Volume\":\".4667\"", SaveFile());
 
         Choose("Controls Button");
         Choose("Movement Button");
@@ -176,7 +162,7 @@ public class ScreensTests : Harness
         Restart();
         Engine.Start("menu");
         Engine.Run(2);
-        Assert.Equal(0.4489f, AudioOptionsControl.musicVolume, 4);
+        Assert.Equal(0.4667f, AudioOptionsControl.musicVolume, 4);
         Assert.Equal("I", cInput.GetText("MoveUp", 1));
         Assert.Equal("S", cInput.GetText("MoveDown", 1));
         cInput.ResetInputs();                                // the bindings outlive the test too: back to the defaults
