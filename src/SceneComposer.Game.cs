@@ -85,7 +85,8 @@ public static partial class SceneComposer
 		rig.cam = Add<Camera>("Main Camera", rig.transform, "MainCamera");
 		Add<SSAOEffectDepthCutoff>(rig.cam.gameObject);
 		rig.bgCam = Add<Camera>("Background Camera", rig.transform);
-		rig.bossCam = Add<Camera>("Boss Camera", rig.transform);
+		// the boss intro's camera stands in for the main one while it plays
+		rig.bossCam = Add<Camera>("Boss Camera", rig.transform, "MainCamera");
 		Add<SSAOEffectDepthCutoff>(rig.bossCam.gameObject);
 		rig.bossCam.gameObject.SetActive(false);
 		rig.fpsCam = Add<Camera>("FPS Camera", rig.transform);
@@ -155,7 +156,7 @@ public static partial class SceneComposer
 		god.slidingWallPrefab = SlidingWallPrefab();
 		god.spotlightPrefab = SpotlightPrefab();
 		god.endingGatePrefab = EndingGatePrefab();
-		god.bossPrefab = BossPrefab();
+		god.bossPrefab = BossPrefab(god);
 		god.healthPackPrefab = Reachable(Solid("Health Pack"), 1f);
 		god.healthPackValue = 0.25f;
 		god.tileTrapPrefab = Solid("Floor Trap");
@@ -282,7 +283,9 @@ public static partial class SceneComposer
 		player.invisibleTime = player.sprintTime = 10f;
 		player.dropGadgetTime = 1f;
 		player.teleportDistance = 4f;
-		player.trapPrefab = Prefab("Stun Trap", typeof(TrapControl));
+		player.trapPrefab = Prefab("Stun Trap", typeof(TrapControl), typeof(VacuumedStunControl));
+		// the boss's vacuum switches it on when it swallows the trap
+		player.trapPrefab.GetComponent<VacuumedStunControl>().enabled = false;
 		Parts(player.trapPrefab.GetComponent<TrapControl>(), "myShield");
 		Mesh(player.trapPrefab.GetComponent<TrapControl>().myShield.gameObject);
 		player.bombPrefab = bomb;
@@ -387,7 +390,7 @@ public static partial class SceneComposer
 	}
 
 	/// <summary>The boss: vacuum, mower and oven, each with its parts.</summary>
-	static GameObject BossPrefab()
+	static GameObject BossPrefab(GodControl god)
 	{
 		GameObject prefab = Prefab("Boss", typeof(BossControl), typeof(Rigidbody), typeof(Animation));
 		BossControl boss = prefab.GetComponent<BossControl>();
@@ -400,6 +403,25 @@ public static partial class SceneComposer
 		boss.vacuumTubeRenderer.numberOfSegments = boss.vacuumSegments;
 		boss.ovenHeatColors = new Color[] { Color.red, Color.white };
 		boss.vacuumTubeRenderer.meshFilter = Add<MeshFilter>(boss.vacuumTubeRenderer.gameObject);
+		// it drives two tiles a second and stops 3.5 tiles from the hero; the tube reaches him there (not the intro's
+		// sweep, at least four tiles off) and settles on him in about half a second
+		boss.moveSpeed = 2f;
+		boss.vacuumReach = 3.75f;
+		boss.vacuumTargetSmooth = 3f;
+		boss.vacuumSegmentLength = 1f;
+		boss.vacuumElasticForce = 0.3f;
+		boss.vacuumTargetElasticForce = 0.1f;
+		boss.vacuumDamping = 0.8f;
+		boss.vacuumAntigravForce = 0.01f;
+		boss.vacuumBrownianForce = boss.vacuumForceDiffusion = 0.01f;
+		boss.vacuumDeathSpinForce = 0.02f;
+		boss.ovenRotateSpeed = 90f;
+		// the door swings shut (open is 1) in its first second
+		boss.ovenDoorShutCurve = AnimationCurve.Linear(0, 1, 1, 0);
+		// it calls up the floor's own hazards
+		boss.spotlightPrefab = god.spotlightPrefab;
+		boss.laserPrefab = god.laserPrefab;
+		boss.thiefPrefab = god.thiefPrefab;
 		return prefab;
 	}
 

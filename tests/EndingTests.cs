@@ -6,23 +6,6 @@ using Xunit;
 // campaign saved there, continued from the menu.
 public class EndingTests : PlayHarness
 {
-    // the menu's Campaign button, then Continue, with the save on the given floor of building 7
-    void ContinueBuilding7(int floor)
-    {
-        Menu();
-        PlayerPrefs.SetInt("SavedGameExists", 1);
-        PlayerPrefs.SetInt("SG_buildingsCompleted", 6);
-        PlayerPrefs.SetInt("SG_currentFloor", floor);
-        PlayerPrefs.SetFloat("SG_health", 1f);
-        blindMenuControl menu = blindMenuControl.myScript;
-        menu.campaignButton.m_buttonClickDelegate(menu.campaignButton);
-        Engine.Run(30);
-        blindGUIButton resume = (blindGUIButton)MenuControllerControl.currentButtons.Find(b => b.name != "Back Button");
-        resume.m_buttonClickDelegate(resume);
-        Assert.True(Arrive());
-        Assert.Equal(floor + 1, GodControl.endingLevel);
-    }
-
     // J21: on the last floor the lone sentry sees the hero step out; ten seconds of being watched win the campaign
     // and fade to the "ending", whose walk, skipped from its pause screen, ends on the stat screen.
     [Fact]

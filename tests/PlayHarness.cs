@@ -46,6 +46,26 @@ public abstract class PlayHarness : Harness
         return tiles;
     }
 
+    // the menu's Campaign button, then Continue, with the save on the given floor of building 7 (with gadget slots, by
+    // a player who has read the first tips)
+    protected void ContinueBuilding7(int floor, int slots = 0)
+    {
+        Menu(slots > 0 ? 1f : 0f);
+        if (slots > 0) JSONPlayerPrefs.SetInt("tutorial_player start", 1);
+        PlayerPrefs.SetInt("SavedGameExists", 1);
+        PlayerPrefs.SetInt("SG_buildingsCompleted", 6);
+        PlayerPrefs.SetInt("SG_currentFloor", floor);
+        PlayerPrefs.SetFloat("SG_health", 1f);
+        PlayerPrefs.SetInt("SG_inventorySlots", slots);
+        blindMenuControl menu = blindMenuControl.myScript;
+        menu.campaignButton.m_buttonClickDelegate(menu.campaignButton);
+        Engine.Run(30);
+        blindGUIButton resume = (blindGUIButton)MenuControllerControl.currentButtons.Find(b => b.name != "Back Button");
+        resume.m_buttonClickDelegate(resume);
+        Assert.True(Arrive());
+        Assert.Equal(floor + 1, GodControl.endingLevel);
+    }
+
     // a challenge of the menu's list, as its popup's button starts it
     protected void Challenge(int index)
     {
