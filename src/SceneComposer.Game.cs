@@ -360,6 +360,7 @@ public static partial class SceneComposer
 	static GameObject LaserPrefab()
 	{
 		GameObject prefab = Prefab("Laser", typeof(LaserControl));
+		prefab.tag = "Laser";
 		Parts(prefab.GetComponent<LaserControl>(), "sparks:2", "flares:2", "damageSounds:2", "humSounds:2", "deferredLights:2");
 		return prefab;
 	}
@@ -396,13 +397,13 @@ public static partial class SceneComposer
 		BossControl boss = prefab.GetComponent<BossControl>();
 		Parts(boss, "vacuumTubeRenderer", "oven", "ovenPivotContainer", "ovenDoorPivotContainer", "mowerBladeBlurs", "ovenHeat", "ovenDoor",
 			"mowerBlade", "armature", "bones", "ovenWindow", "ovenChildren", "tires:4", "ovenFire", "partsDestroyedWithOven", "normalCollider",
-			"ovenColliders", "ovenClosedCollider", "mowerSmashFurnitureSounds", "laserSounds", "smallExplosionSounds",
+			"ovenColliders", "ovenClosedCollider", "mowerSmashFurnitureSounds:4", "laserSounds:2", "smallExplosionSounds",
 			"vacuumEffect", "vacuumSmokeEffect", "vacuumSparkEffect", "mowerSmokeEffect", "ovenLight");
 		boss.vacuumSegments = 8;
 		// the tube sizes its points by its own segment count when it wakes
 		boss.vacuumTubeRenderer.numberOfSegments = boss.vacuumSegments;
 		boss.ovenHeatColors = new Color[] { Color.red, Color.white };
-		boss.vacuumTubeRenderer.meshFilter = Add<MeshFilter>(boss.vacuumTubeRenderer.gameObject);
+		boss.vacuumTubeRenderer.meshFilter = Mesh(boss.vacuumTubeRenderer.gameObject).GetComponent<MeshFilter>();
 		// it drives two tiles a second and stops 3.5 tiles from the hero; the tube reaches him there (not the intro's
 		// sweep, at least four tiles off) and settles on him in about half a second
 		boss.moveSpeed = 2f;
@@ -422,6 +423,12 @@ public static partial class SceneComposer
 		boss.spotlightPrefab = god.spotlightPrefab;
 		boss.laserPrefab = god.laserPrefab;
 		boss.thiefPrefab = god.thiefPrefab;
+		// the oven's blast when a stun goes off beside it: it flashes for three seconds, then breaks the tiles round it
+		GameObject blast = Prefab("Oven Explosion", typeof(OvenExplosionControl));
+		OvenExplosionControl explosion = blast.GetComponent<OvenExplosionControl>();
+		explosion.flash = Mesh(Obj("Flash", blast.transform)).transform;
+		explosion.explosionClips = new AudioClip[] { new AudioClip() };
+		boss.ovenExplosionEffect = blast;
 		return prefab;
 	}
 
@@ -429,7 +436,7 @@ public static partial class SceneComposer
 	{
 		GameObject prefab = Reachable(Prefab("Gadget Box", typeof(GadgetBoxControl), typeof(AudioSource)), 1f);
 		GadgetBoxControl box = prefab.GetComponent<GadgetBoxControl>();
-		box.myGraphic = Obj("Graphic", prefab.transform).transform;
+		box.myGraphic = Mesh(Obj("Graphic", prefab.transform)).transform;
 		box.itemDisplay = Mesh(Obj("Item Display", prefab.transform));
 		Scanner(prefab);
 		return prefab;
