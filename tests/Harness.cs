@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -69,6 +71,25 @@ public abstract class Harness : IDisposable
             if (c != null) return c;
         }
         return null;
+    }
+
+    // a key pressed for one frame and let go on the next
+    protected static void Press(KeyCode key)
+    {
+        Engine.SetKey(key, true);
+        Engine.Step();
+        Engine.SetKey(key, false);
+        Engine.Step();
+    }
+
+    // the menu entries the keyboard can reach now
+    protected static List<string> Entries() { return MenuControllerControl.currentButtons.Select(b => b.name).ToList(); }
+
+    // presses an entry (the n-th of that name) as the keyboard's Return does: its delegate
+    protected static void Choose(string entry, int n = 0)
+    {
+        blindGUIButton b = (blindGUIButton)MenuControllerControl.currentButtons.Where(e => e.name == entry).ElementAt(n);
+        b.m_buttonClickDelegate(b);
     }
 
     // runs frames until the condition holds; the frame count it took, or -1 past the limit

@@ -365,30 +365,12 @@ public class MenuTests : Harness
 
     static void Run(int frames) { Engine.Run(frames); }
 
-    static void Press(KeyCode key)
-    {
-        Engine.SetKey(key, true);
-        Engine.Step();
-        Engine.SetKey(key, false);
-        Engine.Step();
-    }
-
     static void Konami()
     {
         foreach (KeyCode k in new[] { KeyCode.UpArrow, KeyCode.UpArrow, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.LeftArrow,
             KeyCode.RightArrow, KeyCode.LeftArrow, KeyCode.RightArrow, KeyCode.LeftShift, KeyCode.Space, KeyCode.Escape })
             Press(k);
         Engine.Step();
-    }
-
-    // the entries the keyboard can reach now
-    static List<string> Entries() { return MenuControllerControl.currentButtons.Select(b => b.name).ToList(); }
-
-    // presses an entry (the n-th of that name) as the keyboard's Return does: its delegate
-    static void Choose(string entry, int n = 0)
-    {
-        blindGUIButton b = (blindGUIButton)MenuControllerControl.currentButtons.Where(e => e.name == entry).ElementAt(n);
-        b.m_buttonClickDelegate(b);
     }
 
     // the custom level's GO

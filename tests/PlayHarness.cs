@@ -105,14 +105,6 @@ public abstract class PlayHarness : Harness
 
     protected static Transform Hero { get { return GodControl.heroScript.transform; } }
 
-    protected static void Press(KeyCode key)
-    {
-        Engine.SetKey(key, true);
-        Engine.Step();
-        Engine.SetKey(key, false);
-        Engine.Step();
-    }
-
     static readonly KeyCode[] moveKeys = { KeyCode.W, KeyCode.A, KeyCode.S, KeyCode.D };
     static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
 

@@ -447,23 +447,6 @@ public class ScreensTests : Harness
 
     static List<string> Tips() { return TutorialControl.currentTooltips.Select(t => t.topic).ToList(); }
 
-    static List<string> Entries() { return MenuControllerControl.currentButtons.Select(b => b.name).ToList(); }
-
-    // presses an entry as the keyboard does: its delegate
-    static void Choose(string entry)
-    {
-        blindGUIButton b = (blindGUIButton)MenuControllerControl.currentButtons.First(e => e.name == entry);
-        b.m_buttonClickDelegate(b);
-    }
-
-    static void Press(KeyCode key)
-    {
-        Engine.SetKey(key, true);
-        Engine.Step();
-        Engine.SetKey(key, false);
-        Engine.Step();
-    }
-
     // what the game writes to the log while it does this
     static string Logged(Action action)
     {
