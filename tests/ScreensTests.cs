@@ -436,11 +436,7 @@ public class ScreensTests : Harness
     void Restart()
     {
         Engine.Reset(dataPath);
-        MusicControl.hasSpawned = false;
-        ControllerControl.doneSetup = false;
-        JSONPlayerPrefs.saveData = null;
-        AudioOptionsControl.musicVolume = 1f;
-        blindMenuControl.menuState = "main";
+        FreshStatics();
     }
 
     string SaveFile() { return File.ReadAllText(Path.Combine(dataPath, "save data.txt")); }
