@@ -301,7 +301,11 @@ public class PlayerControl : MonoBehaviour
 
 	[NonSerialized]
 	public static int invisibility;
-	public static bool chairMode; public enum invisMode { none, shield } // invisibility 0 and 1 (the standing "invisible")
+
+	public static bool chairMode;
+
+	// invisibility 0 and 1 (the standing "invisible")
+	public enum invisMode { none, shield }
 
 	[NonSerialized]
 	public static bool freebieTeleport;
