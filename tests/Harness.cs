@@ -30,6 +30,11 @@ public abstract class Harness : IDisposable
         GodControl.initializing = false;
         JSONPlayerPrefs.saveData = null;
         GodControl.endingLevel = 0;
+        // the run's first floor: its loading splash still to run, no floor seeds yet
+        LevelControl.currentLevel = 1;
+        LevelControl.levelSeeds.Clear();
+        LoadingSplashControl.status = LoadingSplashControl.LoadingStatus.pending;
+        Splasher.firstSplash = true;
         TransitionControl.currentProtip = null;
         // the menu's page, the custom level's defaults still to be set, no progress, and the tables still to be
         // built from the save
