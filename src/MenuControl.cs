@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 [Serializable]
@@ -210,6 +211,12 @@ public class MenuControl : MonoBehaviour
 					LevelControl.cLevel.objectSpawnChance = objectSpawnValue;
 					LevelControl.cLevel.numberOfWalls = wallsValue;
 					LevelControl.cLevel.targetGadgets = targetGadgets;
+					// A single level also reads the selected challenge (walls, enemy kinds, preset
+					// map): a blank one that keeps these walls (-1) and leaves each enemy's kind to
+					// chance.
+					ChallengeControl.MakeCustomChallenge();
+					ChallengeControl.selectedChallenge.wallMultiplier = -1;
+					ChallengeControl.selectedChallenge.enemies = new List<string>(new string[LevelControl.cLevel.spawnEnemies]);
 					LevelControl.gameType = "single";
 					TransitionControl.transitionAction = "game";
 				}
@@ -246,6 +253,9 @@ public class MenuControl : MonoBehaviour
 				if (GUILayout.Button("START") && TransitionControl.transitionAction == string.Empty)
 				{
 					levelScript.MakeLevelDifficulty(widthValue, heightValue, difficultyValue);
+					ChallengeControl.MakeCustomChallenge();
+					ChallengeControl.selectedChallenge.wallMultiplier = -1;
+					ChallengeControl.selectedChallenge.enemies = new List<string>(new string[LevelControl.cLevel.spawnEnemies]);
 					LevelControl.gameType = "single";
 					TransitionControl.transitionAction = "game";
 				}

@@ -28,8 +28,9 @@ public class OldTutorialControl : MonoBehaviour
 	float cameraTimer;
 
 	public virtual void Start () {
-		// Outside the tutorial, every ability is enabled and the component removes itself, so the
-		// static flags stay true.
+		// Outside the tutorial, every ability is enabled and the component removes itself at once
+		// (a delayed Destroy would still let this frame's Update read the hints only a tutorial
+		// fills), so the static flags stay true.
 		if (LevelControl.gameType != "tutorial")
 		{
 			canSpawn = true;
@@ -37,7 +38,7 @@ public class OldTutorialControl : MonoBehaviour
 			canSteal = true;
 			canUpgrade = true;
 			canFinish = true;
-			Object.Destroy(this);
+			Object.DestroyImmediate(this);
 		}
 		else
 		{

@@ -26,6 +26,8 @@ public static partial class SceneComposer
 
 		LevelControl level = Add<LevelControl>("Level Control");
 		tutorial.tooltipPrefab = TooltipPrefab();
+		// the old tutorial's hints (it removes itself from any other game type)
+		Add<OldTutorialControl>("Tutorial Hints");
 
 		Transform gui = GUIRoot("GUI Controller");
 		tutorial.tutorialLayer = Layer("Tutorial Layer", gui);

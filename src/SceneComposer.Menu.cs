@@ -99,6 +99,21 @@ public static partial class SceneComposer
 		menu.storyWindow = StoryWindowPrefab();
 	}
 
+	/// <summary>
+	/// The developers' old menu of modes (Tutorial, Single Level, Single Building, Campaign), drawn with the
+	/// immediate-mode GUI, and the LevelControl its buttons call.
+	/// </summary>
+	static void DebugMenu()
+	{
+		Boot();
+		Transition();
+		Tables();
+		MainCamera();
+		GameObject menuObject = Obj("Debug Menu");
+		MenuControl menu = Add<MenuControl>(menuObject);
+		menu.levelScript = Add<LevelControl>(menuObject);
+	}
+
 	static blindGUIButton Toggle(string name, Transform parent, int row)
 	{
 		blindGUIButton button = Button(name, parent, row);

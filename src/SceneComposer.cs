@@ -31,6 +31,7 @@ public static partial class SceneComposer
 			case "ending": Ending(); break;
 			case "congrats": Congrats(); break;
 			case "subtitle utility": SubtitleTool(); break;   // the developers' cue editor (no code loads it; the host can)
+			case "debug menu": DebugMenu(); break;   // the developers' old menu of modes (no code loads it; the host can)
 			default: return false;
 		}
 		// what the inspector holds for every script placed above

@@ -48,6 +48,9 @@ public abstract class Harness : IDisposable
         blindMenuControl.alternateChallenges = false;
         blindMenuControl.cTitle = 0;
         MenuControl.menuState = "main";
+        MenuControl.singleMode = "auto";
+        MenuControl.widthValue = 12;
+        MenuControl.floorsValue = 3;
         MenuControllerControl.showArrow = false;
         LittleBirdControl.@event = null;
         UnlockControl.allUnlockLevels = null;

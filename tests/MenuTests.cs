@@ -206,24 +206,44 @@ public class MenuTests : Harness
         Assert.Equal(new[] { 12, 6 }, new[] { GodControl.map.GetLength(0), GodControl.map.GetLength(1) });
     }
 
+    // the old debug menu, its own scene: each mode's buttons (Tab first for the manual sliders) build its first floor at
+    // the width the sliders hold; a won tutorial floor leads to the next with its hint, a two-floor building's last
+    // floor back to the menu
     [Theory]
-    [InlineData("Tutorial", "tutorial", 4)]
-    [InlineData("Single Building", "building", 3)]
-    public void J14_DebugMenuStartsTheTutorialOrABuilding(string choice, string mode, int floors)
+    [InlineData("Tutorial", null, "tutorial")]
+    [InlineData("Single Level", "START", "single")]
+    [InlineData("Single Level", "Tab", "single")]
+    [InlineData("Single Building", "START", "building")]
+    [InlineData("Campaign", "NEW GAME", "campaign")]
+    public void J14_DebugMenuStartsEachModeAndWonFloorsLeadOn(string choice, string start, string mode)
     {
-        OpenMenu(0f);
-        new GameObject("Debug Menu").AddComponent<MenuControl>().levelScript = LevelControl.myScript;
-        Engine.ClickGUI(choice);
-        Engine.Step();
-        if (mode == "building")
+        MenuControl.widthValue = 14;
+        MenuControl.floorsValue = 2;
+        Engine.Start("debug menu");
+        Run(60);
+        Click(choice);
+        if (start == "Tab")
         {
-            Engine.ClickGUI("START");
-            Engine.Step();
+            Press(KeyCode.Tab);
+            start = "START";
         }
-        Assert.Equal("game", TransitionControl.transitionAction);
-        Assert.Equal(floors, LevelControl.cBuilding.floors);
+        if (start != null) Click(start);
         Assert.True(PlayedFloor(mode));
-        Assert.Equal(12, GodControl.map.GetLength(0));
+        if (mode != "campaign") Assert.Equal(mode == "tutorial" ? 12 : 14, GodControl.map.GetLength(0));
+        if (mode == "single") Assert.Equal(MenuControl.singleMode == "auto", LevelControl.cLevel.autoDifficulty);
+        if (mode != "tutorial" && mode != "building") return;
+
+        GodControl.levelStatus = "victory";          // as Steal at the start flag wins
+        Assert.True(RunUntil(() => GodControl.initializing, 300) > 90);
+        Assert.True(PlayedFloor(mode));
+        Assert.Equal(1, LevelControl.cBuilding.currentFloor);
+        if (mode == "tutorial")
+        {
+            Assert.Contains(Engine.GUITexts, t => t.StartsWith("This room has a patrolling guard"));
+            return;
+        }
+        GodControl.levelStatus = "victory";
+        Assert.True(RunUntil(() => Application.loadedLevelName == "menu", 300) > 90);
     }
 
     // ---- the rules ----
@@ -364,6 +384,13 @@ public class MenuTests : Harness
     }
 
     static void Run(int frames) { Engine.Run(frames); }
+
+    // a mouse click on the immediate-mode GUI button with this caption
+    static void Click(string caption)
+    {
+        Engine.ClickGUI(caption);
+        Engine.Step();
+    }
 
     static void Konami()
     {

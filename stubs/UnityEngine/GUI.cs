@@ -1,8 +1,8 @@
 // Stand-in for UnityEngine's immediate-mode GUI (GUI, GUILayout, GUILayoutOption, GUIUtility, TextEditor, Event,
 // EventType), written for this project. Nothing is drawn: a button returns true only in the OnGUI pass after
 // Engine.ClickGUI named its caption (a mouse click), sliders return the value passed in, text fields too unless
-// Ctrl+V pastes Engine.Clipboard; GUI.color/depth/matrix are held. The texts drawn (boxes, labels, text fields) are
-// kept for one frame in Engine.GUITexts.
+// Ctrl+V pastes Engine.Clipboard; GUI.color/depth/matrix are held. The texts drawn (boxes, labels, button captions,
+// text fields) are kept for one frame in Engine.GUITexts.
 using System;
 using System.Collections.Generic;
 
@@ -77,11 +77,11 @@ namespace UnityEngine
         public static void EndHorizontal() { }
         public static void FlexibleSpace() { }
 
-        public static void Label(string text, params GUILayoutOption[] options) { }
-        public static void Box(string text, params GUILayoutOption[] options) { }
-        public static void Box(string text, GUIStyle style, params GUILayoutOption[] options) { }
+        public static void Label(string text, params GUILayoutOption[] options) { Engine.Drawn(text); }
+        public static void Box(string text, params GUILayoutOption[] options) { Engine.Drawn(text); }
+        public static void Box(string text, GUIStyle style, params GUILayoutOption[] options) { Engine.Drawn(text); }
 
-        public static bool Button(string text, params GUILayoutOption[] options) { return Engine.GUIClicked(text); }
+        public static bool Button(string text, params GUILayoutOption[] options) { return Engine.GUIClicked(Engine.Drawn(text)); }
 
         public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options)
         {
