@@ -134,5 +134,20 @@ public static partial class SceneComposer
 		CongratsControl congrats = Add<CongratsControl>("Congrats");
 		congrats.congratsText = Text("Congrats Text", gui);
 		congrats.congratsText.m_text = "CONGRATULATIONS";
+
+		// the prize: icons that fade in one after another and open their pages when clicked (blank icons, placeholder
+		// addresses); they start a second in, a second to fade, half a second apart (the fade needs a length)
+		SoftwareIconControl software = Add<SoftwareIconControl>("Software Icons");
+		software.icons = new blindGUITexturedContainer[3];
+		software.URLs = new string[3];
+		for (int i = 0; i < 3; i++)
+		{
+			software.icons[i] = Element<blindGUITexturedContainer>("Software Icon " + (i + 1), gui);
+			Button("Software Icon " + (i + 1) + " Button", software.icons[i].transform);
+			software.URLs[i] = "http://example.com/software-" + (i + 1);
+		}
+		software.startDelay = 1f;
+		software.fadeDuration = 1f;
+		software.fadeInterval = 0.5f;
 	}
 }
