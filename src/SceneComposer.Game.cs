@@ -61,6 +61,8 @@ public static partial class SceneComposer
 		hudScript.forfeitConfirmButton = Button("Forfeit Confirm Button", pause.transform, 3);
 		hudScript.foodDisplay = Text("Food Display", hud.transform);
 		hudScript.bestTimeDisplay = Text("Best Time Display", hud.transform);
+		// the numbers the main camera draws over the pads of a sequence (up to five)
+		hudScript.sequenceLabelTextures = Textures(5);
 
 		GameObject slot = Prefab("Inventory Slot", typeof(blindGUITexturedContainer), typeof(InventorySlotControl));
 		InventorySlotControl slotScript = slot.GetComponent<InventorySlotControl>();
@@ -86,6 +88,8 @@ public static partial class SceneComposer
 		CameraControl rig = Add<CameraControl>("Camera Rig");
 		rig.cam = Add<Camera>("Main Camera", rig.transform, "MainCamera");
 		Add<SSAOEffectDepthCutoff>(rig.cam.gameObject);
+		// the in-world labels are drawn over what the main camera renders
+		Add<SpacialUIControl>(rig.cam.gameObject);
 		rig.bgCam = Add<Camera>("Background Camera", rig.transform);
 		// the boss intro's camera stands in for the main one while it plays
 		rig.bossCam = Add<Camera>("Boss Camera", rig.transform, "MainCamera");
@@ -142,7 +146,8 @@ public static partial class SceneComposer
 		god.wallDoodads = Blanks("Wall Doodad");
 		god.bgDoodads = Blanks("Background Doodad");
 		god.groundTiles = Blanks("Ground Tile");
-		god.distantBuildingPrefabs = Blanks("Distant Building");
+		god.distantBuildingPrefabs = new GameObject[] { FoggedBlock("Distant Building") };
+		god.buildingWallPrefab = BuildingWallPrefab();
 		// the wall pieces of the three sets (lone, line, corner, T, cross); a flung wall's mesh is read
 		foreach (string set in new string[] { "", "2", "3" })
 			foreach (string piece in new string[] { "permawallPrefab", "permawallLinePrefab", "permawallCornerPrefab", "permawallTPrefab", "permawallCrossPrefab" })
@@ -150,6 +155,10 @@ public static partial class SceneComposer
 
 		GameObject bomb = Solid("Bomb", typeof(BombControl), typeof(Rigidbody));
 		bomb.GetComponent<BombControl>().spawnEffect = Effect("Bomb Spawn").gameObject;
+		// the puff thrown with a bomb shows a frame later, as the bomb does, if the floor is still played
+		Add<ParticleSystemRenderer>(bomb.GetComponent<BombControl>().spawnEffect);
+		Add<MashyEffectControl>(bomb.GetComponent<BombControl>().spawnEffect);
+		bomb.GetComponent<BombControl>().explosionPrefab = BombExplosionPrefab();
 		god.heroPrefab = HeroPrefab(bomb);
 		god.startPrefab = ElevatorPrefab();
 		god.guardPrefab = GuardPrefab(bomb);
@@ -239,6 +248,19 @@ public static partial class SceneComposer
 		return Prefab(name, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
 	}
 
+	/// <summary>
+	/// A block building stretched to its height after it is made, with a fog bank at its foot (five units high: a
+	/// non-zero height is needed for the fog to show).
+	/// </summary>
+	static GameObject FoggedBlock(string name)
+	{
+		GameObject block = Solid(name, typeof(HeightFogControl));
+		HeightFogControl fog = block.GetComponent<HeightFogControl>();
+		fog.myFog = Mesh(Obj("Fog", block.transform)).transform;
+		fog.fogHeight = 5f;
+		return block;
+	}
+
 	static GadgetScannerControl Scanner(GameObject prefab)
 	{
 		GadgetScannerControl scanner = Add<GadgetScannerControl>(prefab);
@@ -292,6 +314,29 @@ public static partial class SceneComposer
 		Mesh(player.trapPrefab.GetComponent<TrapControl>().myShield.gameObject);
 		player.bombPrefab = bomb;
 		return hero;
+	}
+
+	/// <summary>
+	/// A bomb's fireball: it swells to four units across (the blast breaks the tiles within two) in about a third of a
+	/// second and fades out in half a second (it needs an opaque colour to fade from and a falloff to go).
+	/// </summary>
+	static GameObject BombExplosionPrefab()
+	{
+		GameObject prefab = Prefab("Bomb Explosion", typeof(BombExplosionControl));
+		Mesh(prefab).sharedMaterials[0].color = Color.white;
+		BombExplosionControl explosion = prefab.GetComponent<BombExplosionControl>();
+		explosion.explosionSize = 4f;
+		explosion.expandSmooth = 10f;
+		explosion.alphaFalloff = 2f;
+		return prefab;
+	}
+
+	/// <summary>A storey of the building's outer wall (they are stacked under the floor), its window tilted by the building's jitter.</summary>
+	static GameObject BuildingWallPrefab()
+	{
+		GameObject prefab = Prefab("Building Wall", typeof(ExteriorWallControl));
+		Parts(prefab.GetComponent<ExteriorWallControl>(), "windows");
+		return prefab;
 	}
 
 	static GameObject ElevatorPrefab()
@@ -363,7 +408,19 @@ public static partial class SceneComposer
 	{
 		GameObject prefab = Prefab("Laser", typeof(LaserControl));
 		prefab.tag = "Laser";
-		Parts(prefab.GetComponent<LaserControl>(), "sparks:2", "flares:2", "damageSounds:2", "humSounds:2", "deferredLights:2");
+		LaserControl laser = prefab.GetComponent<LaserControl>();
+		Parts(laser, "sparks:2", "flares:2", "damageSounds:2", "humSounds:2", "deferredLights:2");
+		// each flare flickers; each beam's sparks sizzle in a loop that is silent while they are off
+		foreach (LensFlare flare in laser.flares) Add<LaserFlareControl>(flare.gameObject);
+		foreach (ParticleSystem sparks in laser.sparks)
+		{
+			EnableLoopByParticles sizzle = Add<EnableLoopByParticles>(sparks.gameObject);
+			sizzle.myParticleSystem = sparks;
+			sizzle.myAudioSource = Add<AudioSource>(sparks.gameObject);
+			sizzle.myAudioSource.loop = true;
+		}
+		// shown over the laser while the hero teleports
+		Add<LaserTeleportControl>(prefab).myTeleportPlane = Mesh(Obj("Teleport Plane", prefab.transform));
 		return prefab;
 	}
 

@@ -20,9 +20,7 @@ public static partial class SceneComposer
 
 		// the backdrop: a grid of blocks the camera drifts over, one cell at a time
 		CampusControl campus = Add<CampusControl>("Campus");
-		GameObject block = Prefab("Campus Block");
-		Mesh(block);
-		campus.buildingPrefabs = new GameObject[] { block };
+		campus.buildingPrefabs = new GameObject[] { FoggedBlock("Campus Block") };
 		campus.buildingSpacing = 50f;
 		campus.campusSize = 16;
 		campus.cameraSpringForce = 0.002f;

@@ -42,6 +42,12 @@ public static partial class SceneComposer
 				prefab = Prefab(path, typeof(ParticleSystem), typeof(ParticleKiller));
 				prefab.GetComponent<ParticleKiller>().killTime = 1f;
 				break;
+			// the hero's end: flashes about him for two and a half seconds (it lives three)
+			case "Hero Death":
+				prefab = Prefab(path, typeof(PlayerDeathControl), typeof(ParticleKiller));
+				prefab.GetComponent<PlayerDeathControl>().myFlash = Mesh(Obj("Flash", prefab.transform)).transform;
+				prefab.GetComponent<ParticleKiller>().killTime = 3f;
+				break;
 			case "MuzzleFlashEffect":
 			case "Bullet Hit Effect":
 			case "Bullet Hit Player Effect":
@@ -49,7 +55,6 @@ public static partial class SceneComposer
 			case "Super Sphere":
 			case "Teleport Blocked":
 			case "Invisible Poof":
-			case "Hero Death":
 			case "Player Damage Sparks":
 			case "Sliding Wall Super Flash":
 			case "Spotlight Flash":

@@ -1,5 +1,6 @@
 // Stand-in only (no such class in UnityEngine), written for this project: the engine's player loop, scene loads and
-// object lifetimes, driven by the host and the tests. Messages are found by name on each component's class.
+// object lifetimes, driven by the host and the tests. Messages are found by name on each component's class; after
+// LateUpdate each enabled camera "renders" (nothing is drawn) and the scripts on its object get OnPostRender.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -154,6 +155,7 @@ namespace UnityEngine
             RunMessage(Messages.UpdateIndex);
             RunCoroutines();
             RunMessage(Messages.LateUpdateIndex);
+            RunPostRender();
             GUITexts.Clear();
             s_GUIClicking.AddRange(s_GUIClicks);
             s_GUIClicks.Clear();
@@ -171,7 +173,7 @@ namespace UnityEngine
             internal const int FixedUpdateIndex = 0, UpdateIndex = 1, LateUpdateIndex = 2, OnGUIIndex = 3;
             static readonly Dictionary<Type, Messages> s_Cache = new Dictionary<Type, Messages>();
 
-            internal MethodInfo Awake, OnEnable, Start, OnDisable, OnDestroy, OnLevelWasLoaded;
+            internal MethodInfo Awake, OnEnable, Start, OnDisable, OnDestroy, OnLevelWasLoaded, OnPostRender;
             internal readonly MethodInfo[] Loop = new MethodInfo[4];
 
             internal static Messages For(Type type)
@@ -185,6 +187,7 @@ namespace UnityEngine
                 m.OnDisable = Find(type, "OnDisable", false);
                 m.OnDestroy = Find(type, "OnDestroy", false);
                 m.OnLevelWasLoaded = Find(type, "OnLevelWasLoaded", true);
+                m.OnPostRender = Find(type, "OnPostRender", false);
                 m.Loop[FixedUpdateIndex] = Find(type, "FixedUpdate", false);
                 m.Loop[UpdateIndex] = Find(type, "Update", false);
                 m.Loop[LateUpdateIndex] = Find(type, "LateUpdate", false);
@@ -245,6 +248,19 @@ namespace UnityEngine
                 if (mb.m_Destroyed || !mb.m_Started || !mb.m_EnabledState) continue;
                 MethodInfo m = mb.m_Messages.Loop[index];
                 if (m != null) Send(mb, m);
+            }
+        }
+
+        // after each enabled camera has rendered: OnPostRender to the enabled scripts on its object
+        static void RunPostRender()
+        {
+            int count = s_Behaviours.Count;
+            for (int i = 0; i < count; i++)
+            {
+                MonoBehaviour mb = s_Behaviours[i];
+                if (mb.m_Destroyed || !mb.m_Started || !mb.m_EnabledState || mb.m_Messages.OnPostRender == null) continue;
+                Camera cam = mb.m_GameObject.GetComponent<Camera>();
+                if (cam != null && cam.enabled) Send(mb, mb.m_Messages.OnPostRender);
             }
         }
 

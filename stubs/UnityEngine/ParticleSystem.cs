@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine's ParticleSystem, written for this project: settings are held and emitted particles are
-// only counted; nothing is simulated or drawn.
+// Stand-in for UnityEngine's ParticleSystem and ParticleSystemRenderer, written for this project: settings are held
+// and emitted particles are only counted; nothing is simulated or drawn (the renderer holds what a Renderer holds).
 namespace UnityEngine
 {
     public class ParticleSystem : Component
@@ -23,5 +23,10 @@ namespace UnityEngine
 
         public void Play() { m_Playing = true; }
         public void Stop() { m_Playing = false; }
+    }
+
+    public class ParticleSystemRenderer : Renderer
+    {
+        public ParticleSystemRenderer() { }
     }
 }
