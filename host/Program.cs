@@ -122,8 +122,13 @@ static class Program
 		blindGUIButton button = Engine.Objects.Select(go => go.GetComponent<blindGUIButton>())
 			.FirstOrDefault(b => b != null && b.name == name && b.m_enabled && Shown(b));
 		Console.WriteLine("(click) " + name);
-		if (button != null) button.Press();
-		else Engine.ClickGUI(name);
+		if (button == null) Engine.ClickGUI(name);
+		else
+		{
+			// an exception in the button's click delegate is logged and the run goes on, as the engine does with a script's event
+			try { button.Press(); }
+			catch (Exception e) { Engine.LogException(e); }
+		}
 	}
 
 	static void Trace()

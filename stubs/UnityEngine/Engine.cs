@@ -224,7 +224,7 @@ namespace UnityEngine
         }
 
         // as the engine logs an exception from a script: type and message, then where it was thrown
-        internal static void LogException(Exception e)
+        public static void LogException(Exception e)
         {
             if (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
             string top = "";
