@@ -6,8 +6,8 @@
 // --keys: Key is a KeyCode name (Space, Return, UpArrow, LeftShift, W...): "Key" presses it for one frame, "Key+" holds
 // it down, "Key-" lets it go. --data: the folder of the save file (default ./data). --seed: the random seed (default:
 // the clock; it is printed, so a run can be repeated). --trace: print where each exception is thrown, with its stack.
-// --click: a mouse click at that frame on the shown button of that name, or else on the GUI button with that caption
-// (may be given more than once). --clipboard: the text on the system clipboard, which Ctrl+V (e.g. --keys
+// --click: a mouse click at that frame on the shown button or text field of that name (a text field then takes the keys
+// typed), or else on the GUI button with that caption (may be given more than once). --clipboard: the text on the system clipboard, which Ctrl+V (e.g. --keys
 // "9:LeftControl+ 10:V 11:LeftControl-") pastes into the text field on screen. --mouse: the pointer moves to X,Y at that
 // frame (screen pixels of the 1280x720 screen from its bottom left; with "Mouse0+" in --keys it drags or paints).
 using System;
@@ -116,12 +116,16 @@ static class Program
 		keys[frame].Add(new KeyValuePair<KeyCode, bool>(key, down));
 	}
 
-	// a mouse click on the first shown, enabled button of that name, else on the immediate-mode GUI button with that caption
+	// a mouse click on the first shown, enabled button of that name, else on the immediate-mode GUI button with that caption;
+	// a click on a shown text field of that name puts the keyboard on it, a click anywhere else takes it off
 	static void Click(string name)
 	{
 		blindGUIButton button = Engine.Objects.Select(go => go.GetComponent<blindGUIButton>())
 			.FirstOrDefault(b => b != null && b.name == name && b.m_enabled && Shown(b));
+		blindGUITextField.focused = Engine.Objects.Select(go => go.GetComponent<blindGUITextField>())
+			.FirstOrDefault(t => t != null && t.name == name && Shown(t));
 		Console.WriteLine("(click) " + name);
+		if (blindGUITextField.focused != null) return;
 		if (button == null) Engine.ClickGUI(name);
 		else
 		{

@@ -109,16 +109,32 @@ public class MenuTests : Harness
         Assert.Equal(0, ChallengeControl.selectedOperation.cLevelIndex);
     }
 
-    [Fact]
-    public void J10_CustomLevelWithNoTitleGetsAMadeUpOneAndStarts()
+    // the title box clicked and typed into ("<" is Backspace); left empty, the level gets a made-up title
+    [Theory]
+    [InlineData("", null)]
+    [InlineData("Vault 22<", "Vault 2")]
+    public void J10_CustomLevelStartsUnderTheTypedTitleOrAMadeUpOne(string typed, string title)
     {
         OpenMenu(190f);
         Choose("Custom Button");
         Run(30);
+        blindGUITextField.focused = blindMenuControl.myScript.titleBox;   // a click on it, as the host gives it
+        foreach (char c in typed)
+        {
+            // capitals with the right Shift: the left one is the menu's Crouch (back)
+            if (char.IsUpper(c)) Engine.SetKey(KeyCode.RightShift, true);
+            Press(c == '<' ? KeyCode.Backspace : c == ' ' ? KeyCode.Space : char.IsDigit(c) ? KeyCode.Alpha0 + (c - '0') : KeyCode.A + (char.ToLower(c) - 'a'));
+            Engine.SetKey(KeyCode.RightShift, false);
+        }
+        Assert.Equal(title ?? "", blindMenuControl.myScript.titleBox.m_text);
         Go();
-        string[] words = ChallengeControl.selectedChallenge.title.Split(' ');
-        Assert.Contains(words[0], new[] { "The", "A", "Undeniably", "My" });    // "A Sorta" takes two words
-        Assert.Contains(words[words.Length - 1], new[] { "Level", "Floor", "Creation", "Attempt", "Thing", "Masterpiece" });
+        if (title != null) Assert.Equal(title, ChallengeControl.selectedChallenge.title);
+        else
+        {
+            string[] words = ChallengeControl.selectedChallenge.title.Split(' ');
+            Assert.Contains(words[0], new[] { "The", "A", "Undeniably", "My" });    // "A Sorta" takes two words
+            Assert.Contains(words[words.Length - 1], new[] { "Level", "Floor", "Creation", "Attempt", "Thing", "Masterpiece" });
+        }
         Assert.Equal("sequence", ChallengeControl.selectedChallenge.objective);
         Assert.True(PlayedFloor("single"));
         Assert.Equal(16, GodControl.map.GetLength(0));

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine's Input, written for this project: key state per frame, set by the host through Engine.SetKey.
+// Stand-in for UnityEngine's Input, written for this project: key state per frame, set by the host through Engine.SetKey;
+// inputString gives the characters of the keys pressed in the frame.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -10,6 +11,7 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
         internal static Vector3 s_Mouse;
+        static string s_InputString = "";
 
         internal static void Reset()
         {
@@ -18,6 +20,7 @@ namespace UnityEngine
             s_Down.Clear();
             s_Up.Clear();
             s_Mouse = Vector3.zero;
+            s_InputString = "";
         }
 
         // presses and releases since the last frame, in order; a key pressed and released in between still counts as down this frame
@@ -25,12 +28,29 @@ namespace UnityEngine
         {
             s_Down.Clear();
             s_Up.Clear();
+            s_InputString = "";
             foreach (KeyValuePair<KeyCode, bool> e in s_Events)
             {
-                if (e.Value && s_Held.Add(e.Key)) s_Down.Add(e.Key);
+                if (e.Value && s_Held.Add(e.Key))
+                {
+                    s_Down.Add(e.Key);
+                    s_InputString += Typed(e.Key);
+                }
                 else if (!e.Value && s_Held.Remove(e.Key)) s_Up.Add(e.Key);
             }
             s_Events.Clear();
+        }
+
+        // the characters typed in this frame, in order: a printable key's own character (a letter in capitals with Shift
+        // held), "\b" for Backspace
+        public static string inputString { get { return s_InputString; } }
+
+        static string Typed(KeyCode key)
+        {
+            if (key == KeyCode.Backspace) return "\b";
+            if (key < KeyCode.Space || key > KeyCode.Z) return "";
+            bool shift = s_Held.Contains(KeyCode.LeftShift) || s_Held.Contains(KeyCode.RightShift);
+            return shift ? ((char)key).ToString().ToUpperInvariant() : ((char)key).ToString();
         }
 
         public static bool GetKey(KeyCode key) { return s_Held.Contains(key) || s_Down.Contains(key); }

@@ -1,4 +1,5 @@
-// Stand-in for the blindGUI package's text elements (blindGUIText, blindGUITextField); nothing is drawn.
+// Stand-in for the blindGUI package's text elements (blindGUIText, blindGUITextField); nothing is drawn. A text field
+// takes the keys typed (Input.inputString) once clicked.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -33,4 +34,17 @@ public class blindGUIText : blindGUIParentElement
 /// <summary>A text the player can type into.</summary>
 public class blindGUITextField : blindGUIText
 {
+	/// <summary>The field the last mouse click went to, which the keys typed go into; null after a click elsewhere.</summary>
+	public static blindGUITextField focused;
+
+	/// <summary>Printable keys add their character at the end, Backspace takes the last one off.</summary>
+	void Update()
+	{
+		if (focused != this) return;
+		foreach (char c in Input.inputString)
+		{
+			if (c != '\b') m_text += c;
+			else if (m_text.Length > 0) m_text = m_text.Substring(0, m_text.Length - 1);
+		}
+	}
 }
