@@ -195,7 +195,8 @@ static class Program
 		{ "inventory", 'i' }, { "scanner", 'S' }, { "multiplier", 'x' }, { "gate", 'G' }, { "oven", 'O' },
 	};
 
-	// GodControl.map as characters, north at the top, with the hero (@) and the enemies (E) where they stand now
+	// GodControl.map as characters, north at the top, with the hero (@) and the enemies (E: sentries, thieves, spotlights)
+	// where they stand now
 	static void PrintMap()
 	{
 		string[,] map = GodControl.map;
@@ -204,12 +205,12 @@ static class Program
 		string hero = "";
 		foreach (GameObject go in Engine.Objects)
 		{
-			char c = go.tag == "Player" ? '@' : go.tag == "Guard" || go.tag == "Thief" ? 'E' : '\0';
+			char c = go.tag == "Player" ? '@' : go.tag == "Guard" || go.tag == "Thief" || go.GetComponent<SpotlightControl>() != null ? 'E' : '\0';
 			if (c == '\0' || go.transform.parent != null) continue;
 			Vector3 p = go.transform.position;
 			int tx = (int)Math.Floor(p.x), ty = (int)Math.Floor(p.z);
 			if (tx >= 0 && tx < w && ty >= 0 && ty < h) movers[tx * h + ty] = c;
-			if (c == '@') hero = "  hero at (" + p.x.ToString("0.0") + ", " + p.z.ToString("0.0") + ")";
+			if (c == '@') hero = "  hero at (" + p.x.ToString("0.0") + ", " + p.z.ToString("0.0") + "), health " + PlayerControl.health.ToString("0.00");
 		}
 		Console.WriteLine("== map " + w + "x" + h + hero);
 		var seen = new SortedSet<string>();
