@@ -98,6 +98,9 @@ public static partial class SceneComposer
 		rig.movementDivisor = rig.spinDivisor = 0.25f;
 		rig.movementDamping = rig.spinDamp = 0.7f;
 		rig.camDist = 10f;
+		// Z and C turn the view a quarter turn a second; the mouse a degree per unit of its axis
+		rig.joystickSpeed = 90f;
+		rig.mouseCameraForce = 1f;
 		return rig;
 	}
 
@@ -147,7 +150,11 @@ public static partial class SceneComposer
 				typeof(GodControl).GetField(piece + set).SetValue(god, Reachable(Solid(piece + set), 2f, "Permawall"));
 
 		GameObject bomb = Solid("Bomb", typeof(BombControl), typeof(Rigidbody));
-		bomb.GetComponent<BombControl>().spawnEffect = Effect("Bomb Spawn").gameObject;
+		BombControl bombScript = bomb.GetComponent<BombControl>();
+		bombScript.spawnEffect = Effect("Bomb Spawn").gameObject;
+		// thrown up at 5 units a second (a hop of about a second under gravity), its fuse burns 2 seconds, past its landing
+		bombScript.upForce = 5f;
+		bombScript.timerDuration = 2f;
 		god.heroPrefab = HeroPrefab(bomb);
 		god.startPrefab = ElevatorPrefab();
 		god.guardPrefab = GuardPrefab(bomb);
@@ -283,6 +290,8 @@ public static partial class SceneComposer
 		player.invisibleTime = player.sprintTime = 10f;
 		player.dropGadgetTime = 1f;
 		player.teleportDistance = 4f;
+		// on the moving elevator (and at victory) he is eased onto its middle, most of the way in half a second
+		player.elevatorSmooth = 5f;
 		player.trapPrefab = Prefab("Stun Trap", typeof(TrapControl), typeof(VacuumedStunControl));
 		// the boss's vacuum switches it on when it swallows the trap
 		player.trapPrefab.GetComponent<VacuumedStunControl>().enabled = false;
@@ -361,7 +370,16 @@ public static partial class SceneComposer
 	{
 		GameObject prefab = Prefab("Laser", typeof(LaserControl));
 		prefab.tag = "Laser";
-		Parts(prefab.GetComponent<LaserControl>(), "sparks:2", "flares:2", "damageSounds:2", "humSounds:2", "deferredLights:2");
+		LaserControl laser = prefab.GetComponent<LaserControl>();
+		Parts(laser, "sparks:2", "flares:2", "damageSounds:2", "humSounds:2", "deferredLights:2");
+		// the beams turn at up to 90 degrees a second (180 in super mode, which turns back about every two seconds),
+		// reach across the largest floor and take a bar of health in two seconds of touching
+		laser.spinAccel = 10f;
+		laser.superSpinAccel = 20f;
+		laser.spinDamp = 0.9f;
+		laser.changeDirChance = 0.01f;
+		laser.maxDist = 50f;
+		laser.damagePerSecond = 0.5f;
 		return prefab;
 	}
 
@@ -373,13 +391,26 @@ public static partial class SceneComposer
 		Parts(wall, "wall1", "wall2", "wall1Renderer", "wall2Renderer", "wallColliders:2", "barColliders:2", "barRenderers:2", "wallsMain:2");
 		wall.superColors = new Color[] { Color.white, Color.white, Color.white };
 		wall.lightColors = new Color[] { Color.white, Color.white, Color.white, Color.white, Color.white };
+		// the halves slide a tile a second within 3 units of the hero, faster further off (twice at 13), and take a bar
+		// of health in two seconds of touching
+		wall.moveSpeed = 1f;
+		wall.slowestDistance = 3f;
+		wall.distanceSpeedFactor = 0.1f;
+		wall.damagePerSecond = 0.5f;
 		return prefab;
 	}
 
 	static GameObject SpotlightPrefab()
 	{
 		GameObject prefab = Prefab("Spotlight", typeof(SpotlightControl), typeof(Rigidbody));
-		Parts(prefab.GetComponent<SpotlightControl>(), "myRenderer");
+		SpotlightControl spotlight = prefab.GetComponent<SpotlightControl>();
+		Parts(spotlight, "myRenderer");
+		// it is pulled toward its wander point, or where it caught the hero, closing over half the gap in a second and
+		// nearly all of it in two (its charge), without overshooting; a strike takes a fifth of a bar of health (as a
+		// sliding wall's zap)
+		spotlight.wanderPower = spotlight.trackingPower = 0.1f;
+		spotlight.damping = spotlight.trackingDamping = 0.9f;
+		spotlight.damagePerHit = 0.2f;
 		return prefab;
 	}
 
@@ -448,6 +479,8 @@ public static partial class SceneComposer
 		GameObject prefab = Reachable(Prefab("Block", typeof(BlockControl)), 2f, "PlacedBlock");
 		BlockControl block = prefab.GetComponent<BlockControl>();
 		block.myGraphic = Mesh(Obj("Graphic", prefab.transform, "PlacedBlock")).transform;
+		// it drops from 4 units up into place in about a third of a second
+		block.placementSmooth = 10f;
 		return prefab;
 	}
 

@@ -10,7 +10,7 @@ public class BossTests : PlayHarness
     // and set down (Mouse0) under the nozzle, is swallowed: the vacuum fight ends and the mower stage calls up lasers.
     // Then a box of blocks: set down (Mouse0) where the hero stands as the mower charges at him, he stepping aside,
     // it breaks the mower (the oven stage); and a stun set down beside the oven goes off under the first sentry or
-    // thief that comes for the hero there (the oven blows open).
+    // thief that comes for the hero there (the oven blows open). All along he steps out of the spotlights it calls up.
     [Fact]
     public void TheVacuumSwallowsAStunTheMowerBreaksOnABlockAndTheOvenBlowsOpen()
     {
@@ -23,7 +23,7 @@ public class BossTests : PlayHarness
         Assert.NotEqual(start, boss.position);
         Assert.False(PlayerControl.dead);
         Assert.Equal("stun", PlayerControl.inventory[0].type);
-        for (int i = 0; i < 60 && !BossControl.usingVacuum; i++) WalkTo(boss.position.x, boss.position.z, 2f, 5);
+        for (int i = 0; i < 60 && !BossControl.usingVacuum; i++) { Dodge(); WalkTo(boss.position.x, boss.position.z, 2f, 5); }
         Assert.Equal(0, BossControl.currentStage);
         Press(KeyCode.Mouse0);
         Assert.True(RunUntil(() => BossControl.currentStage == 1, 60) >= 0);
@@ -38,14 +38,14 @@ public class BossTests : PlayHarness
         {
             // the charge: the boss leaps ahead several times its driving pace
             Vector3 was = boss.position;
-            RunUntil(() => { bool charging = (boss.position - was).magnitude > 0.2f; was = boss.position; return charging; }, 600);
+            RunUntil(() => { bool charging = (boss.position - was).magnitude > 0.2f; if (!charging) Dodge(); was = boss.position; return charging; }, 600);
             if ((boss.position - Hero.position).magnitude > 5f)
             {
                 Press(KeyCode.Mouse0);
                 Vector3 d = (Hero.position - boss.position).normalized;
                 WalkTo(Hero.position.x + d.z * 1.5f, Hero.position.z - d.x * 1.5f, 0.3f, 30);
             }
-            Engine.Run(60);
+            Wait(60);
         }
         Assert.Equal(2, BossControl.currentStage);
 
@@ -62,8 +62,8 @@ public class BossTests : PlayHarness
         {
             Transform near = Nearest();
             Vector3 away = near != null ? (trap - near.position).normalized * 1.5f : Vector3.zero;
-            if (near == null) Engine.Run(5);
-            else WalkTo(trap.x + away.x, trap.z + away.z, 0.3f, 5);
+            if (near == null) Wait(5);
+            else { Dodge(); WalkTo(trap.x + away.x, trap.z + away.z, 0.3f, 5); }
         }
         Assert.Equal(3, BossControl.currentStage);
         Assert.NotNull(Find<OvenExplosionControl>());
@@ -75,15 +75,50 @@ public class BossTests : PlayHarness
     {
         for (int t = 0; t < 200 && Tiles((x, y) => GodControl.map[x, y] == "gadget").Count == 0; t++)
         {
+            Dodge();
             Vector3 b = threat();
             if ((b - Hero.position).magnitude < near)
                 WalkTo(b.x < GodControl.levelWidth / 2f ? GodControl.levelWidth - 1.5f : 1.5f, b.z < GodControl.levelHeight / 2f ? GodControl.levelHeight - 1.5f : 1.5f, 0.5f, 15);
-            else Engine.Run(15);
+            else Wait(15);
         }
         Vector2 box = Tiles((x, y) => GodControl.map[x, y] == "gadget")[0];
         WalkTo(box.x + 0.5f, box.y + 0.5f);
         Press(KeyCode.Space);
-        Assert.True(RunUntil(() => PlayerControl.inventory[0].charge >= 100f, 300) >= 0);
+        Assert.True(RunUntil(() => { Dodge(); return PlayerControl.inventory[0].charge >= 100f; }, 300) >= 0);
+    }
+
+    // frames pass, the hero dodging the spotlights
+    static void Wait(int frames)
+    {
+        for (int f = 0; f < frames; f++)
+        {
+            Dodge();
+            Engine.Step();
+        }
+    }
+
+    // a spotlight that found the hero changes its colour as it charges, to strike where it found him: he steps out of
+    // its reach, the way (of eight) that stays on the floor and ends furthest from it and from sentries and thieves
+    static void Dodge()
+    {
+        foreach (SpotlightControl s in SpotlightControl.allSpotlights.ToArray())
+        {
+            if (s == null || !s.gameObject.activeSelf || s.myRenderer.material.GetColor("_TintColor").r == 0.5f) continue;
+            float reach = 2.1f * s.transform.localScale.x + 1.5f;
+            if ((s.transform.position - Hero.position).magnitude >= reach) continue;
+            Vector3 best = Hero.position;
+            float bestRoom = -1f;
+            for (int a = 0; a < 8; a++)
+            {
+                Vector3 to = Hero.position + Quaternion.Euler(0f, a * 45f, 0f) * Vector3.forward * reach;
+                if (to.x < 1f || to.z < 1f || to.x > GodControl.levelWidth - 1f || to.z > GodControl.levelHeight - 1f) continue;
+                float room = (to - s.transform.position).magnitude;
+                foreach (Transform e in GodControl.enemies)
+                    if ((e.tag == "Guard" || e.tag == "Thief") && e.gameObject.activeSelf) room = Mathf.Min(room, (to - e.position).magnitude);
+                if (room > bestRoom) { bestRoom = room; best = to; }
+            }
+            WalkTo(best.x, best.z, 0.5f, 30);
+        }
     }
 
     // the one gadget slot emptied: DropGadget (F) held for a second
