@@ -164,6 +164,7 @@ namespace UnityEngine
             DestroyPending();
             LoadPending();
             Compact();
+            Input.EndFrame();
         }
 
         // ---- messages ----

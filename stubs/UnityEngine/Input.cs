@@ -11,6 +11,7 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
         internal static Vector3 s_Mouse;
+        static Vector3 s_LastMouse;
         static string s_InputString = "";
 
         internal static void Reset()
@@ -20,6 +21,7 @@ namespace UnityEngine
             s_Down.Clear();
             s_Up.Clear();
             s_Mouse = Vector3.zero;
+            s_LastMouse = Vector3.zero;
             s_InputString = "";
         }
 
@@ -40,6 +42,9 @@ namespace UnityEngine
             }
             s_Events.Clear();
         }
+
+        // the pointer's move since the last frame (the host moves it between frames)
+        internal static void EndFrame() { s_LastMouse = s_Mouse; }
 
         // the characters typed in this frame, in order: a printable key's own character (a letter in capitals with Shift
         // held), "\b" for Backspace
@@ -67,13 +72,17 @@ namespace UnityEngine
         // the pointer in screen pixels from the bottom left, where the host last put it (Engine.SetMouse)
         public static Vector3 mousePosition { get { return s_Mouse; } }
 
-        // the engine's default axes, digital: arrows and WASD; any other axis (mouse, joystick) rests at 0
+        // the project's axes: the engine's default ones, digital (arrows and WASD), the pointer's horizontal move (a tenth
+        // of its pixels, the engine's default mouse sensitivity) and "Camera" on the keys the game binds to it (Z and C);
+        // any other axis (joystick) rests at 0
         public static float GetAxis(string axisName)
         {
             switch (axisName)
             {
                 case "Horizontal": return Axis(KeyCode.RightArrow, KeyCode.D, KeyCode.LeftArrow, KeyCode.A);
                 case "Vertical": return Axis(KeyCode.UpArrow, KeyCode.W, KeyCode.DownArrow, KeyCode.S);
+                case "Mouse Horizontal": return (s_Mouse.x - s_LastMouse.x) * 0.1f;
+                case "Camera": return Axis(KeyCode.C, KeyCode.C, KeyCode.Z, KeyCode.Z);
                 default: return 0f;
             }
         }
