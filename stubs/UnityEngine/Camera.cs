@@ -31,14 +31,15 @@ namespace UnityEngine
 
         public Camera() { }
 
-        // the first enabled Camera on an active object tagged "MainCamera"
+        // the first enabled Camera on an active object tagged "MainCamera" (the scene's list read in place: scripts ask
+        // for it many times a frame)
         public static Camera main
         {
             get
             {
-                foreach (GameObject go in Engine.Objects)
+                foreach (GameObject go in Engine.s_Objects)
                 {
-                    if (go == null || !go.activeSelf || go.tag != "MainCamera") continue;
+                    if (go.m_Destroyed || !go.activeSelf || go.tag != "MainCamera" || !go.InScene) continue;
                     Camera cam = go.GetComponent<Camera>();
                     if (cam != null && cam.enabled) return cam;
                 }
