@@ -200,9 +200,11 @@ static class Program
 			Vector3 p = go.transform.position;
 			int tx = (int)Math.Floor(p.x), ty = (int)Math.Floor(p.z);
 			if (tx >= 0 && tx < w && ty >= 0 && ty < h) movers[tx * h + ty] = c;
-			if (c == '@') hero = "  hero at (" + p.x.ToString("0.0") + ", " + p.z.ToString("0.0") + ")";
+			if (c == '@') hero = "  hero at (" + p.x.ToString("0.0") + ", " + p.z.ToString("0.0") + "), health " + PlayerControl.health.ToString("0.00");
 		}
-		Console.WriteLine("== map " + w + "x" + h + hero);
+		// on the boss's floor, the stage its fight has reached
+		string boss = GodControl.endingLevel == 2 && LevelControl.gameType == "campaign" ? ", boss stage " + BossControl.currentStage : "";
+		Console.WriteLine("== map " + w + "x" + h + hero + boss + ", " + GodControl.levelStatus);
 		var seen = new SortedSet<string>();
 		for (int y = h - 1; y >= 0; y--)
 		{

@@ -144,7 +144,12 @@ public static partial class SceneComposer
 		// the wall pieces of the three sets (lone, line, corner, T, cross); a flung wall's mesh is read
 		foreach (string set in new string[] { "", "2", "3" })
 			foreach (string piece in new string[] { "permawallPrefab", "permawallLinePrefab", "permawallCornerPrefab", "permawallTPrefab", "permawallCrossPrefab" })
-				typeof(GodControl).GetField(piece + set).SetValue(god, Reachable(Solid(piece + set), 2f, "Permawall"));
+				typeof(GodControl).GetField(piece + set).SetValue(god, Wall(Solid(piece + set)));
+		// the building's outer walls stand on its edge (the sliding walls' beams stop at them); each floor tile is ground
+		god.wallWindowPrefab = Facade("Wall Window");
+		god.wallWindowlessPrefab = Facade("Wall Windowless");
+		god.floorPrefab = Prefab("Floor");
+		Box(god.floorPrefab, 15, new Vector3(0f, -0.05f, 0f), new Vector3(1f, 0.1f, 1f));
 
 		GameObject bomb = Solid("Bomb", typeof(BombControl), typeof(Rigidbody));
 		bomb.GetComponent<BombControl>().spawnEffect = Effect("Bomb Spawn").gameObject;
@@ -192,6 +197,13 @@ public static partial class SceneComposer
 		piece.height = height;
 		piece.floored = height > 1 || second.HasValue;
 		piece.graphic = Reachable(Solid(name), height);
+		// the second tile lies on the piece's -z (its offset turned as the graphic is)
+		if (second.HasValue)
+		{
+			BoxCollider box = piece.graphic.GetComponent<BoxCollider>();
+			box.center += new Vector3(0f, 0f, -0.5f);
+			box.size += new Vector3(0f, 0f, 1f);
+		}
 		return piece;
 	}
 
@@ -224,6 +236,37 @@ public static partial class SceneComposer
 		box.center = new Vector3(0f, height * 0.5f - 0.5f, 0f);
 		prefab.layer = 8;
 		if (tag != null) prefab.tag = tag;
+		return prefab;
+	}
+
+	/// <summary>A collider of this box on the object, on the layer.</summary>
+	static BoxCollider Box(GameObject go, int layer, Vector3 center, Vector3 size)
+	{
+		BoxCollider box = Add<BoxCollider>(go);
+		box.center = center;
+		box.size = size;
+		go.layer = layer;
+		return box;
+	}
+
+	/// <summary>
+	/// A wall piece (placed a unit up): the tile's box from the floor to 2.5, on the obstacle layer (8) for the
+	/// hero's reach and dig, and the same box on the wall layer (14) that blocks a sentry's sight.
+	/// </summary>
+	static GameObject Wall(GameObject prefab)
+	{
+		Reachable(prefab, 2.5f, "Permawall").GetComponent<BoxCollider>().center = new Vector3(0f, 0.25f, 0f);
+		Box(Obj("Wall", prefab.transform, "Permawall"), 14, new Vector3(0f, 0.25f, 0f), new Vector3(1f, 2.5f, 1f));
+		return prefab;
+	}
+
+	/// <summary>An outer wall (placed on the building's edge, facing in): the tile's box just outside, 2.5 high, on the
+	/// obstacle layer.</summary>
+	static GameObject Facade(string name)
+	{
+		GameObject prefab = Prefab(name);
+		Box(prefab, 8, new Vector3(0f, 1.25f, -0.5f), new Vector3(1f, 2.5f, 1f));
+		prefab.tag = "Permawall";
 		return prefab;
 	}
 
@@ -261,13 +304,20 @@ public static partial class SceneComposer
 		GameObject hero = Prefab("Hero", typeof(PlayerControl), typeof(Rigidbody));
 		hero.tag = "Player";
 		PlayerControl player = hero.GetComponent<PlayerControl>();
+		// the body (layer 16, which passes through the ground and the stun traps): the code sets its centre, 2 up
+		// standing (the floor to 4), 0 crouching, 8 out of play while teleporting
 		player.myCollider = Add<CapsuleCollider>(hero);
+		player.myCollider.radius = 0.35f;
+		player.myCollider.height = 4f;
+		hero.layer = 16;
 		player.heroGraphic = Add<Animation>("Hero Graphic", hero.transform).transform;
 		Parts(player, "armature", "rollyBall", "teleportX", "eatSounds", "spawnAudioFilter");
 		Mesh(player.teleportX);
-		Obj("Head", hero.transform, "PlayerHead");
-		AudioListenerControl ears = Add<AudioListenerControl>(hero);
-		ears.myAudioListener = Add<AudioListener>(hero);
+		// the head, where his lines of sight start: a standing hero's height up
+		Obj("Head", hero.transform, "PlayerHead").transform.localPosition = new Vector3(0f, 1.5f, 0f);
+		// the ears turn with the camera, so they are a part of their own (the body stays upright)
+		AudioListenerControl ears = Add<AudioListenerControl>("Ears", hero.transform);
+		ears.myAudioListener = Add<AudioListener>(ears.gameObject);
 		player.doneLightCurve = AnimationCurve.Linear(0, 0, 1, 2);
 		// health is counted in whole bars (a freebie revives at a quarter); hard campaigns start and top out lower
 		player.startingHealth = 1f;
@@ -284,6 +334,9 @@ public static partial class SceneComposer
 		player.dropGadgetTime = 1f;
 		player.teleportDistance = 4f;
 		player.trapPrefab = Prefab("Stun Trap", typeof(TrapControl), typeof(VacuumedStunControl));
+		// set down a unit up, on the floor: what a sentry's shot strikes
+		Box(player.trapPrefab, 17, new Vector3(0f, -0.5f, 0f), new Vector3(0.6f, 1f, 0.6f));
+		player.trapPrefab.tag = "PlayerTrap";
 		// the boss's vacuum switches it on when it swallows the trap
 		player.trapPrefab.GetComponent<VacuumedStunControl>().enabled = false;
 		Parts(player.trapPrefab.GetComponent<TrapControl>(), "myShield");
@@ -308,6 +361,9 @@ public static partial class SceneComposer
 	{
 		GameObject prefab = Prefab("Guard", typeof(GuardControl));
 		prefab.tag = "Guard";
+		// standing 0.9 up: a body from the floor to 1.8 on the robots' layer (13), where a block is not set down; a
+		// trigger (the casts meet it, the hero is not shoved about by it)
+		Box(prefab, 13, Vector3.zero, new Vector3(0.6f, 1.8f, 0.6f)).isTrigger = true;
 		GuardControl guard = prefab.GetComponent<GuardControl>();
 		guard.bodyGraphic = Add<Animation>("Body", prefab.transform).transform;
 		Parts(guard, "upperTurret", "lowerTurret", "barRenderer");
@@ -332,8 +388,9 @@ public static partial class SceneComposer
 		guard.spottedThreshold = 5f;
 		guard.overdriveTime = 5f;
 		guard.questionMarkTime = 3f;
+		// two shots a second, each taking about a tenth of a bar
 		guard.gunFireRate = 0.5f;
-		guard.gunDamage = 10f;
+		guard.gunDamage = 0.1f;
 		guard.maxAccuracyDist = 10f;
 		return prefab;
 	}
@@ -342,6 +399,7 @@ public static partial class SceneComposer
 	{
 		GameObject prefab = Prefab("Thief", typeof(ThiefControl));
 		prefab.tag = "Thief";
+		Box(prefab, 13, Vector3.zero, new Vector3(0.6f, 1.8f, 0.6f)).isTrigger = true;
 		ThiefControl thief = prefab.GetComponent<ThiefControl>();
 		Parts(thief, "bodyGraphic", "barRenderer");
 		thief.brownianElasticDivisor = 1f;
@@ -361,6 +419,8 @@ public static partial class SceneComposer
 	{
 		GameObject prefab = Prefab("Laser", typeof(LaserControl));
 		prefab.tag = "Laser";
+		// its post, on the obstacle layer (a sliding wall's beam stops at it); the beams start inside it
+		Box(prefab, 8, new Vector3(0f, 1f, 0f), new Vector3(0.4f, 2f, 0.4f));
 		Parts(prefab.GetComponent<LaserControl>(), "sparks:2", "flares:2", "damageSounds:2", "humSounds:2", "deferredLights:2");
 		return prefab;
 	}
@@ -370,7 +430,13 @@ public static partial class SceneComposer
 	{
 		GameObject prefab = Prefab("Sliding Wall", typeof(SlidingWallControl));
 		SlidingWallControl wall = prefab.GetComponent<SlidingWallControl>();
-		Parts(wall, "wall1", "wall2", "wall1Renderer", "wall2Renderer", "wallColliders:2", "barColliders:2", "barRenderers:2", "wallsMain:2");
+		Parts(wall, "wall1", "wall2", "wall1Renderer", "wall2Renderer", "barColliders:2", "barRenderers:2", "wallsMain:2");
+		// each beam runs from the body along its x (wall2 backwards), stretched to its length, from the floor to 2 (the
+		// body stands a unit up)
+		wall.wallColliders = new Collider[] { Add<BoxCollider>(wall.wall1.gameObject), Add<BoxCollider>(wall.wall2.gameObject) };
+		((BoxCollider)wall.wallColliders[0]).center = new Vector3(0.5f, 0f, 0f);
+		((BoxCollider)wall.wallColliders[1]).center = new Vector3(-0.5f, 0f, 0f);
+		foreach (Collider beam in wall.wallColliders) ((BoxCollider)beam).size = new Vector3(1f, 2f, 0.2f);
 		wall.superColors = new Color[] { Color.white, Color.white, Color.white };
 		wall.lightColors = new Color[] { Color.white, Color.white, Color.white, Color.white, Color.white };
 		return prefab;
@@ -399,6 +465,18 @@ public static partial class SceneComposer
 			"mowerBlade", "armature", "bones", "ovenWindow", "ovenChildren", "tires:4", "ovenFire", "partsDestroyedWithOven", "normalCollider",
 			"ovenColliders", "ovenClosedCollider", "mowerSmashFurnitureSounds:4", "laserSounds:2", "smallExplosionSounds",
 			"vacuumEffect", "vacuumSmokeEffect", "vacuumSparkEffect", "mowerSmokeEffect", "ovenLight");
+		// driven by its own code (kinematic); its body fills the middle of its 2x2 tiles. From the oven stage the oven's
+		// back turns with the oven, its door side (the pivot's -x) open, and the trigger inside it; the door shuts on
+		// the open side
+		prefab.GetComponent<Rigidbody>().isKinematic = true;
+		((BoxCollider)boss.normalCollider).center = new Vector3(0f, 0.75f, 0f);
+		((BoxCollider)boss.normalCollider).size = Vector3.one * 1.5f;
+		OvenPart(boss.ovenColliders[0], boss, new Vector3(0.5f, 0.75f, 0f), new Vector3(0.8f, 1.5f, 1.2f));
+		OvenPart(boss.ovenClosedCollider, boss, new Vector3(-1f, 0.75f, 0f), new Vector3(0.1f, 1.5f, 1.2f));
+		BoxCollider inside = Add<BoxCollider>(Obj("Oven Trigger", boss.ovenPivotContainer));
+		OvenPart(inside, boss, new Vector3(-0.6f, 0.75f, 0f), new Vector3(0.8f, 1.5f, 1f));
+		inside.enabled = inside.isTrigger = true;
+		Add<OvenTriggerControl>(inside.gameObject);
 		boss.vacuumSegments = 8;
 		// the tube sizes its points by its own segment count when it wakes
 		boss.vacuumTubeRenderer.numberOfSegments = boss.vacuumSegments;
@@ -429,6 +507,39 @@ public static partial class SceneComposer
 		explosion.flash = Mesh(Obj("Flash", blast.transform)).transform;
 		explosion.explosionClips = new AudioClip[] { new AudioClip() };
 		boss.ovenExplosionEffect = blast;
+		boss.finalExplosionEffect = FinalExplosionPrefab();
+		return prefab;
+	}
+
+	/// <summary>A box of the oven, turning with it (off until its stage).</summary>
+	static void OvenPart(Collider part, BossControl boss, Vector3 center, Vector3 size)
+	{
+		part.transform.parent = boss.ovenPivotContainer;
+		((BoxCollider)part).center = center;
+		((BoxCollider)part).size = size;
+		part.enabled = false;
+	}
+
+	/// <summary>
+	/// The boss's end: five seconds of flashes and bursts, then its three bulbs blow one by one (the last moves the
+	/// fight to stage 5) and the screen fades to white and back.
+	/// </summary>
+	static GameObject FinalExplosionPrefab()
+	{
+		GameObject prefab = Prefab("Final Explosion", typeof(FinalExplosionControl));
+		FinalExplosionControl final = prefab.GetComponent<FinalExplosionControl>();
+		final.flash = Mesh(Obj("Flash", prefab.transform)).transform;
+		Parts(final, "streakSpawner");
+		final.explosionBurstEffect = Effect("Explosion Burst");
+		final.explosionClips = new AudioClip[] { new AudioClip() };
+		final.bulbExplosions = new ParticleSystem[3];
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject bulb = Prefab("Bulb Explosion " + (i + 1), typeof(ParticleSystem), typeof(OvenBulbControl), typeof(ParticleKiller));
+			Mesh(bulb);
+			bulb.GetComponent<ParticleKiller>().killTime = 1f;
+			final.bulbExplosions[i] = bulb.GetComponent<ParticleSystem>();
+		}
 		return prefab;
 	}
 

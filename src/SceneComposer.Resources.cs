@@ -51,14 +51,35 @@ public static partial class SceneComposer
 			case "Invisible Poof":
 			case "Hero Death":
 			case "Player Damage Sparks":
-			case "Sliding Wall Super Flash":
 			case "Spotlight Flash":
 			case "Enemy Explode":
 			case "Stun Trap Flash":
 			case "Vacuum Break":
-			case "Mower Shredding Effect":
 				prefab = Prefab(path, typeof(ParticleKiller));
 				prefab.GetComponent<ParticleKiller>().killTime = 1f;
+				break;
+			// the flash along a sliding wall's beam when its end moves (drawn; it follows the beam for a second)
+			case "Sliding Wall Super Flash":
+				prefab = Prefab(path, typeof(SuperFlashControl));
+				Mesh(prefab);
+				break;
+			// the broken mower's shreds, popping about it for its second and a half
+			case "Mower Shredding Effect":
+				prefab = Prefab(path, typeof(ParticleKiller));
+				prefab.GetComponent<ParticleKiller>().killTime = 1.5f;
+				Add<MowerPopControl>(Mesh(Obj("Pop", prefab.transform)).gameObject);
+				break;
+			// the oven's blast out of its door (the prefab's z): a trigger two tiles long that burns the hero in its
+			// first quarter second, and the flaming shells drawn in it
+			case "Oven Attack":
+				prefab = Prefab(path, typeof(OvenAttackControl));
+				OvenAttackControl attack = prefab.GetComponent<OvenAttackControl>();
+				BoxCollider blast = Add<BoxCollider>(prefab);
+				blast.isTrigger = true;
+				blast.center = new Vector3(0f, 0.75f, 1f);
+				blast.size = new Vector3(1.5f, 1.5f, 2f);
+				attack.shellContainer = Obj("Shells", prefab.transform).transform;
+				for (int i = 1; i <= 3; i++) Mesh(Obj("Shell " + i, attack.shellContainer));
 				break;
 		}
 		for (int i = 0; i < made.Count; i++) Inspector(made[i]);

@@ -83,7 +83,9 @@ public static partial class SceneComposer
 		EndingCutsceneControl ending = Add<EndingCutsceneControl>("Ending");
 		ending.hero = Obj("Hero").transform;
 		ending.heroShadow = Obj("Hero Shadow").transform;
+		// the ground the hero walks on (its top at 0), kept ahead of the camera
 		ending.groundPlane = Obj("Ground Plane").transform;
+		Box(ending.groundPlane.gameObject, 15, new Vector3(0f, -0.5f, 0f), new Vector3(1000f, 1f, 1000f));
 		ending.buildings = new List<Transform>();
 		for (int i = 1; i <= 3; i++) ending.buildings.Add(Obj("Building " + i).transform);
 		ending.treePrefabs = new GameObject[] { Prefab("Tree") };

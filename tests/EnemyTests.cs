@@ -12,13 +12,15 @@ public class EnemyTests : PlayHarness
     // J19: the sentry of "Young Lava" spots the hero and chases him: its path runs over open floor, a tile a step,
     // from where it stands to the hero's tile, and it walks it up to him. The floor is random and the sentry sees
     // only ahead, so it may spot him at arm's length: then he runs for the open tile farthest from it (by the
-    // game's own path) to make it chase him.
+    // game's own path) to make it chase him. It shoots him as it goes: his health falls (he is given enough to
+    // outlast the chase).
     [Fact]
     public void SentryThatSpotsTheHeroChasesHimAlongAPathAndWalksIt()
     {
         Challenge(0);
         Assert.True(Arrive());
         Spawn();
+        GodControl.heroScript.maxHealth = PlayerControl.health = 5f;
         GuardControl guard = Find<GuardControl>();
         for (int n = 0; n < 100 && !guard.hasSpottedPlayer; n++)
             if (!WalkTo(guard.transform.position.x, guard.transform.position.z, 1f, 1)) Engine.Step();
@@ -51,10 +53,12 @@ public class EnemyTests : PlayHarness
             if (i > 0) Assert.Equal(1, Math.Abs(path[i].x - path[i - 1].x) + Math.Abs(path[i].y - path[i - 1].y));
         }
         Assert.True(RunUntil(() => (guard.transform.position - Hero.position).magnitude < 1.5f, 300) >= 0);
+        Assert.True(PlayerControl.health < 5f);
     }
 
     // J19: in "Pawn Endgame" the hero goes for the nearest sensor bomb; within four tiles a bomb finds a path to him,
-    // makes for him and bursts on him: half a bar of health each, all this challenge gives, and the floor is lost.
+    // makes for him and bursts on him: half a bar of health each (the floor's sentry may shoot him too, a tenth a
+    // shot), all this challenge gives, and the floor is lost.
     [Fact]
     public void SensorBombThatSensesTheHeroMakesForHimAndBurstsOnHim()
     {
@@ -77,7 +81,7 @@ public class EnemyTests : PlayHarness
         Assert.True(sensed);
         int burst = bombs.FindAll(b => !b.gameObject.activeSelf).Count;
         Assert.True(burst > 0);
-        Assert.Equal(0.5f - 0.5f * burst, PlayerControl.health);
+        Assert.True(PlayerControl.health <= 0.5f - 0.5f * burst);
         Assert.Equal("defeat", GodControl.levelStatus);
     }
 

@@ -95,8 +95,8 @@ public abstract class PlayHarness : Harness
         Vector3 start = Hero.position;
         for (int i = 0; i < 10 && !TutorialControl.canCrouch; i++)
         {
-            WalkTo(GodControl.levelWidth / 2f, GodControl.levelHeight / 2f, 0.5f, 30);
-            WalkTo(start.x, start.z, 0.5f, 30);
+            GoTo(GodControl.levelWidth / 2f, GodControl.levelHeight / 2f, 0.5f);
+            GoTo(start.x, start.z, 0.5f);
         }
         Press(KeyCode.LeftShift);
         Press(KeyCode.LeftShift);
@@ -121,15 +121,21 @@ public abstract class PlayHarness : Harness
     }
 
     // walks the hero to (x, z) with the movement keys, as a player looking through the turned camera would
-    // (the keys' directions turn with the camera); true when he stops there
+    // (the keys' directions turn with the camera), until he is there or something stops him; true when he stops there
     protected static bool WalkTo(float x, float z, float near = 0.4f, int limit = 200)
     {
+        Vector3 was = Hero.position;
         for (int f = 0; f < limit; f++)
         {
             // where the hero will coast to, about 5 frames from now
             Vector3 p = Hero.position + GodControl.heroScript.GetComponent<Rigidbody>().velocity * 0.15f;
             float dx = x - p.x, dz = z - p.z;
             if (dx * dx + dz * dz < near * near) break;
+            if (f % 15 == 14)
+            {
+                if ((Hero.position - was).magnitude < 0.05f) break;
+                was = Hero.position;
+            }
             float want = Mathf.Atan2(dz, dx), turn = GodControl.heroScript.cameraScript.goalRot * Mathf.PI / 180f;
             KeyCode[] best = null;
             float bestGap = float.MaxValue;
@@ -152,6 +158,59 @@ public abstract class PlayHarness : Harness
         Engine.Run(5);
         Vector3 at = Hero.position;
         return (at.x - x) * (at.x - x) + (at.z - z) * (at.z - z) < near * near * 4f;
+    }
+
+    // walks the hero round the furniture and walls (and two tiles off the threats given) to (x, z): tile by tile over
+    // the open floor to the open tile nearest it, then straight on; true when he stops there
+    protected static bool GoTo(float x, float z, float near = 0.4f, params Vector3[] threats)
+    {
+        Route(t => (t - new Vector2(x, z)).magnitude, threats, 2f, 1000);
+        return WalkTo(x, z, near);
+    }
+
+    // runs a few tiles toward the open tile farthest from the threats, by a way that keeps three tiles off them (or no
+    // nearer than he is); stands a moment if there is no such way
+    protected static void Flee(params Vector3[] threats)
+    {
+        if (Route(t => -Off(t, threats), threats, 3f, 5) == 0) Engine.Run(15);
+    }
+
+    // how far a point of the floor is from the nearest threat
+    static float Off(Vector2 p, Vector3[] threats)
+    {
+        float off = float.MaxValue;
+        foreach (Vector3 t in threats) off = Mathf.Min(off, (p - new Vector2(t.x, t.z)).magnitude);
+        return off;
+    }
+
+    // walks up to `steps` tiles of the way over the open floor (a search of the map; tiles nearer the threats than
+    // `keepOff` and than the hero is count as closed) to the reached tile whose centre scores least; the tiles walked
+    static int Route(Func<Vector2, float> score, Vector3[] threats, float keepOff, int steps)
+    {
+        keepOff = Mathf.Min(keepOff, Off(new Vector2(Hero.position.x, Hero.position.z), threats));
+        var from = new Dictionary<Vector2, Vector2>();
+        Vector2 start = new Vector2(Mathf.Floor(Hero.position.x), Mathf.Floor(Hero.position.z)), best = start;
+        var open = new Queue<Vector2>();
+        open.Enqueue(start);
+        from[start] = start;
+        while (open.Count > 0)
+        {
+            Vector2 t = open.Dequeue();
+            if (score(t + Vector2.one * 0.5f) < score(best + Vector2.one * 0.5f)) best = t;
+            foreach (Vector2 step in new[] { Vector2.right, -Vector2.right, Vector2.up, -Vector2.up })
+            {
+                Vector2 n = t + step;
+                if (n.x < 0 || n.y < 0 || n.x >= GodControl.levelWidth || n.y >= GodControl.levelHeight || from.ContainsKey(n)) continue;
+                string tile = GodControl.map[(int)n.x, (int)n.y];
+                if ((tile != "air" && tile != "door" && tile != "player") || Off(n + Vector2.one * 0.5f, threats) < keepOff) continue;
+                from[n] = t;
+                open.Enqueue(n);
+            }
+        }
+        var route = new List<Vector2>();
+        for (Vector2 t = best; t != start; t = from[t]) route.Insert(0, t);
+        foreach (Vector2 t in route.Take(steps)) WalkTo(t.x + 0.5f, t.y + 0.5f, 0.3f, 60);
+        return Math.Min(route.Count, steps);
     }
 
     // the furniture tile nearest the hero

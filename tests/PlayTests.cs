@@ -27,7 +27,7 @@ public class PlayTests : PlayHarness
         for (int n = 0; n < 60 && GodControl.stolenObstacles < goal; n++)
         {
             Vector2 tile = NearestFurniture();
-            WalkTo(tile.x + 0.5f, tile.y + 0.5f);
+            GoTo(tile.x + 0.5f, tile.y + 0.5f);
             Press(KeyCode.Space);
             Engine.Run(3);
         }
@@ -35,7 +35,7 @@ public class PlayTests : PlayHarness
         Assert.True(LevelControl.cCampaign.score >= GodControl.stolenObstacles);
 
         Vector3 flag = GodControl.myScript.startFlag.transform.position;
-        WalkTo(flag.x, flag.z, 0.3f);
+        GoTo(flag.x, flag.z, 0.3f);
         Press(KeyCode.Space);
         Assert.Equal("victory", GodControl.levelStatus);
         Assert.True(Arrive());
@@ -258,7 +258,7 @@ public class PlayTests : PlayHarness
         Engine.SetKey(KeyCode.F, false);
         Assert.Empty(PlayerControl.inventory);
         Assert.Equal(1, PlayerControl.droppedMandatories);
-        WalkTo(GodControl.levelWidth / 2f, GodControl.levelHeight / 2f, 0.5f);
+        GoTo(GodControl.levelWidth / 2f, GodControl.levelHeight / 2f, 0.5f);
         Vector2 box = GodControl.lastBlock;
         Assert.Equal("gadget", GodControl.map[(int)box.x, (int)box.y]);
         PlayerControl.inventorySlots = 0;
@@ -332,7 +332,7 @@ public class PlayTests : PlayHarness
 
         CameraControl rig = GodControl.heroScript.cameraScript;
         Assert.Same(Hero, rig.target);
-        WalkTo(GodControl.levelWidth / 2f, GodControl.levelHeight / 2f, 0.5f);
+        GoTo(GodControl.levelWidth / 2f, GodControl.levelHeight / 2f, 0.5f);
         Engine.Run(30);
         Assert.True(new Vector2(rig.transform.position.x - Hero.position.x, rig.transform.position.z - Hero.position.z).magnitude < 0.5f);
 

@@ -235,8 +235,10 @@ public class ScreensTests : Harness
         Assert.InRange(track.volume, 0.01f, 0.45f);
     }
 
+    // the developers' cue tool: M adds a cue at the playhead, E exports them; a click (Mouse0) on a cue's mark picks
+    // it (the mark rises) and Delete drops that cue
     [Fact]
-    public void SubtitleToolAddsACueAtThePlayheadAndExportsTheCues()
+    public void SubtitleToolAddsACueAtThePlayheadExportsTheCuesAndDeletesAPickedOne()
     {
         Engine.Start("subtitle utility");
         Press(KeyCode.Space);                                // play
@@ -251,6 +253,16 @@ public class ScreensTests : Harness
 
         string log = Logged(() => Press(KeyCode.E));
         Assert.Equal("44100,cue at 1 s|" + added.position + "," + added.text + "|264600,cue at 6 s", log.Trim());
+
+        Subtitle last = tool.subtitles[2];
+        Transform mark = Engine.Objects.Select(go => go.transform).Single(t => t.name == "Track Mark(Clone)" && Mathf.Abs(t.position.x + 4f) < 0.01f);
+        Vector3 pointer = Camera.main.WorldToScreenPoint(mark.position);
+        Engine.SetMouse(pointer.x, pointer.y);
+        Press(KeyCode.Mouse0);
+        Assert.Equal(0.5f, mark.position.y);
+        Press(KeyCode.Delete);
+        Assert.DoesNotContain(last, tool.subtitles);
+        Assert.True(mark == null);
         Engine.SetKey(KeyCode.LeftShift, true);
         Press(KeyCode.LeftArrow);                            // back to the start: no cue yet
         Assert.Empty(Engine.GUITexts);

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine's Collision and ContactPoint, written for this project (only the members the game uses).
-// Physics is not simulated, so the engine loop never makes one; the types exist for the game's OnCollision* handlers.
+// The physics step (Physics.Simulate) makes one for each side of a contact: the other collider, and one contact point
+// on the face where the boxes meet.
 namespace UnityEngine
 {
     public struct ContactPoint

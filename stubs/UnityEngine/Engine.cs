@@ -97,6 +97,7 @@ namespace UnityEngine
             Resources.s_Cache.Clear();
             Rigidbody.s_Bodies.Clear();
             Collider.s_All.Clear();
+            Physics.Reset();
         }
 
         public static void Start(string scene)
@@ -146,7 +147,7 @@ namespace UnityEngine
                     Time.s_InFixed = true;
                     RunStarts();
                     RunMessage(Messages.FixedUpdateIndex);
-                    Rigidbody.Integrate(fdt);
+                    Physics.Simulate(fdt);
                     Time.s_InFixed = false;
                 }
             }
@@ -169,10 +170,12 @@ namespace UnityEngine
         internal sealed class Messages
         {
             internal const int FixedUpdateIndex = 0, UpdateIndex = 1, LateUpdateIndex = 2, OnGUIIndex = 3;
+            internal const int TriggerEnter = 0, TriggerStay = 1, TriggerExit = 2, CollisionEnter = 3, CollisionStay = 4;
             static readonly Dictionary<Type, Messages> s_Cache = new Dictionary<Type, Messages>();
 
             internal MethodInfo Awake, OnEnable, Start, OnDisable, OnDestroy, OnLevelWasLoaded;
             internal readonly MethodInfo[] Loop = new MethodInfo[4];
+            internal readonly MethodInfo[] Contact = new MethodInfo[5];
 
             internal static Messages For(Type type)
             {
@@ -189,13 +192,20 @@ namespace UnityEngine
                 m.Loop[UpdateIndex] = Find(type, "Update", false);
                 m.Loop[LateUpdateIndex] = Find(type, "LateUpdate", false);
                 m.Loop[OnGUIIndex] = Find(type, "OnGUI", false);
+                m.Contact[TriggerEnter] = Find(type, "OnTriggerEnter", false, typeof(Collider));
+                m.Contact[TriggerStay] = Find(type, "OnTriggerStay", false, typeof(Collider));
+                m.Contact[TriggerExit] = Find(type, "OnTriggerExit", false, typeof(Collider));
+                m.Contact[CollisionEnter] = Find(type, "OnCollisionEnter", false, typeof(Collision));
+                m.Contact[CollisionStay] = Find(type, "OnCollisionStay", false, typeof(Collision));
                 s_Cache[type] = m;
                 return m;
             }
 
-            // public or not, inherited ok; the stand-in's own MonoBehaviour is not searched
-            static MethodInfo Find(Type type, string name, bool intArgAllowed)
+            // public or not, inherited ok; the stand-in's own MonoBehaviour is not searched; no parameter, or one int
+            // (intArgAllowed) or one of the type given
+            static MethodInfo Find(Type type, string name, bool intArgAllowed, Type arg = null)
             {
+                if (intArgAllowed) arg = typeof(int);
                 const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
                 for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
                 {
@@ -203,7 +213,7 @@ namespace UnityEngine
                     {
                         if (mi.Name != name || mi.IsGenericMethodDefinition) continue;
                         ParameterInfo[] ps = mi.GetParameters();
-                        if (ps.Length == 0 || (intArgAllowed && ps.Length == 1 && ps[0].ParameterType == typeof(int))) return mi;
+                        if (ps.Length == 0 || (arg != null && ps.Length == 1 && ps[0].ParameterType == arg)) return mi;
                     }
                 }
                 return null;
@@ -220,6 +230,18 @@ namespace UnityEngine
             catch (Exception e)
             {
                 LogException(e);
+            }
+        }
+
+        // a trigger or collision message to the scripts on the object, disabled ones too, as the engine sends them
+        internal static void SendContact(GameObject go, int message, object arg)
+        {
+            foreach (Component c in go.m_Components.ToArray())
+            {
+                var mb = c as MonoBehaviour;
+                if ((object)mb == null || mb.m_Destroyed || !mb.m_Awoken) continue;
+                MethodInfo m = mb.m_Messages.Contact[message];
+                if (m != null) Send(mb, m, m.GetParameters().Length == 1 ? new object[] { arg } : null);
             }
         }
 
@@ -461,6 +483,7 @@ namespace UnityEngine
             t.m_LocalPosition = s.m_LocalPosition;
             t.m_LocalRotation = s.m_LocalRotation;
             t.m_LocalScale = s.m_LocalScale;
+            t.m_Moved = ++Transform.s_Moves;   // newer than any box a copied collider brings along
             if ((object)parent != null)
             {
                 t.m_Parent = parent;

@@ -18,7 +18,7 @@ namespace UnityEngine
         public Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
     }
 
-    // What a cast reports. Physics in this stand-in hits nothing, so the game only ever sees blank ones.
+    // What a cast reports: the point on the box hit, how far along the cast, and the collider (its transform).
     public struct RaycastHit
     {
         Vector3 m_Point;

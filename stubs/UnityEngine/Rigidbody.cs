@@ -1,6 +1,7 @@
-// Stand-in for UnityEngine's Rigidbody, written for this project: physics is not simulated; the values are held and
-// position moves go straight to the transform. As the engine does after each FixedUpdate, a body in the scene moves by
-// its velocity (no colliders meet it, and gravity is not applied since no floor would hold it up).
+// Stand-in for UnityEngine's Rigidbody, written for this project: the values are held and position moves go straight
+// to the transform. Each physics step (Physics.Simulate) moves a non-kinematic body in the scene by its velocity and
+// stops it at the boxes it enters; gravity is not applied (nothing holds a body up). SweepTest sweeps the boxes of the
+// body's own colliders against the others (Physics' box world).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -15,18 +16,6 @@ namespace UnityEngine
 
         public Rigidbody() { s_Bodies.Add(this); }
 
-        // one physics step
-        internal static void Integrate(float dt)
-        {
-            s_Bodies.RemoveAll(b => b.m_Destroyed);
-            foreach (Rigidbody b in s_Bodies.ToArray())
-            {
-                GameObject go = b.m_GameObject;
-                if (b.isKinematic || (object)go == null || go.m_Destroyed || !go.activeInHierarchy || !go.InScene) continue;
-                if (b.velocity.x != 0f || b.velocity.y != 0f || b.velocity.z != 0f) b.transform.position += b.velocity * dt;
-            }
-        }
-
         public Vector3 position
         {
             get { return transform.position; }
@@ -37,11 +26,19 @@ namespace UnityEngine
 
         public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
 
-        // no other bodies exist for the sweep to meet
+        // the nearest collider (not a trigger, not the body's own, nor on a layer its collider ignores) that a box of the
+        // body's own colliders meets when moved this far along the direction
         public bool SweepTest(Vector3 direction, out RaycastHit hitInfo, float distance)
         {
-            hitInfo = new RaycastHit();
-            return false;
+            var hits = new List<RaycastHit>();
+            foreach (Collider own in m_GameObject.GetComponentsInChildren<Collider>())
+            {
+                if (own.isTrigger || !Physics.Live(own)) continue;
+                Bounds box = own.bounds;
+                foreach (RaycastHit hit in Physics.Sweep(box.center, box.extents, direction, distance, Physics.CollidingWith(own.m_GameObject.layer), false, transform))
+                    if (!hit.collider.isTrigger) hits.Add(hit);
+            }
+            return Physics.First(hits, out hitInfo);
         }
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine's Transform, written for this project: the hierarchy and local/world position, rotation, scale.
+// Stand-in for UnityEngine's Transform, written for this project: the hierarchy and local/world position, rotation, scale
+// (and a count of when it last moved, so a collider keeps its world box until then).
 using System;
 using System.Collections.Generic;
 
@@ -11,6 +12,11 @@ namespace UnityEngine
         internal Vector3 m_LocalPosition = Vector3.zero;
         internal Quaternion m_LocalRotation = Quaternion.identity;
         internal Vector3 m_LocalScale = Vector3.one;
+        // when this transform last moved (a count of all moves), so a collider knows when its box is stale
+        internal int m_Moved;
+        internal static int s_Moves;
+
+        void Moved() { m_Moved = ++s_Moves; }
 
         internal Transform() { }
 
@@ -33,6 +39,7 @@ namespace UnityEngine
                 Vector3 s = LossyScale();
                 if ((object)m_Parent != null) m_Parent.m_Children.Remove(this);
                 m_Parent = value;
+                Moved();
                 if ((object)value != null) value.m_Children.Add(this);
                 position = p;
                 rotation = r;
@@ -63,22 +70,22 @@ namespace UnityEngine
             return null;
         }
 
-        public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
+        public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; Moved(); } }
 
-        public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
+        public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; Moved(); } }
 
-        public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
+        public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; Moved(); } }
 
         public Vector3 position
         {
             get { return (object)m_Parent == null ? m_LocalPosition : m_Parent.TransformPoint(m_LocalPosition); }
-            set { m_LocalPosition = (object)m_Parent == null ? value : m_Parent.InversePoint(value); }
+            set { m_LocalPosition = (object)m_Parent == null ? value : m_Parent.InversePoint(value); Moved(); }
         }
 
         public Quaternion rotation
         {
             get { return (object)m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation; }
-            set { m_LocalRotation = (object)m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
+            set { m_LocalRotation = (object)m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; Moved(); }
         }
 
         public Vector3 eulerAngles
@@ -90,7 +97,7 @@ namespace UnityEngine
         public Vector3 localEulerAngles
         {
             get { return m_LocalRotation.eulerAngles; }
-            set { m_LocalRotation = Quaternion.Euler(value); }
+            set { m_LocalRotation = Quaternion.Euler(value); Moved(); }
         }
 
         public Vector3 forward { get { return rotation * Vector3.forward; } }
@@ -113,7 +120,7 @@ namespace UnityEngine
         }
 
         // Euler angles in degrees, about the object's own axes
-        public void Rotate(Vector3 eulerAngles) { m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulerAngles); }
+        public void Rotate(Vector3 eulerAngles) { m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulerAngles); Moved(); }
 
         public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle)); }
 
@@ -121,6 +128,7 @@ namespace UnityEngine
         {
             if (relativeTo == Space.World) rotation = Quaternion.AngleAxis(angle, axis) * rotation;
             else m_LocalRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis);
+            Moved();
         }
 
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
