@@ -341,6 +341,8 @@ public static partial class SceneComposer
 		player.myCollider.radius = 0.35f;
 		player.myCollider.height = 4f;
 		hero.layer = 16;
+		// he walks the floor's plane (his layer passes through the ground, so nothing would hold him up)
+		hero.GetComponent<Rigidbody>().useGravity = false;
 		player.heroGraphic = Add<Animation>("Hero Graphic", hero.transform).transform;
 		Parts(player, "armature", "rollyBall", "teleportX", "eatSounds", "spawnAudioFilter");
 		Mesh(player.teleportX);
@@ -527,6 +529,8 @@ public static partial class SceneComposer
 	static GameObject SpotlightPrefab()
 	{
 		GameObject prefab = Prefab("Spotlight", typeof(SpotlightControl), typeof(Rigidbody));
+		// it glides over the floor
+		prefab.GetComponent<Rigidbody>().useGravity = false;
 		SpotlightControl spotlight = prefab.GetComponent<SpotlightControl>();
 		Parts(spotlight, "myRenderer");
 		// it is pulled toward its wander point, or where it caught the hero, closing over half the gap in a second and

@@ -3,14 +3,13 @@
 // line against those boxes (a point for Raycast and Linecast, the radius for SphereCast and SphereCastAll, the body's
 // box for Rigidbody.SweepTest) on the mask's layers (no mask: all but Ignore Raycast, layer 2); boxes that only touch
 // are not hit, nor a box the cast starts inside (SphereCastAll reports that one at distance 0 with a zero point, as the
-// engine does); where one hit is returned it is the nearest. Each physics step (Simulate, after FixedUpdate) moves the
-// non-kinematic bodies by their velocity; such a body's box that enters a non-trigger box (not its own, not on a layer
+// engine does); where one hit is returned it is the nearest. Each physics step (Simulate, after FixedUpdate) speeds the
+// non-kinematic bodies that use gravity by it and moves them by their velocity; such a body's box that enters a non-trigger box (not its own, not on a layer
 // pair given to IgnoreLayerCollision) is pushed back along the shallowest horizontal axis, that velocity component
 // zeroed, and both get OnCollisionEnter, then OnCollisionStay while it stays in; a trigger's box overlapping another
 // collider's box, one of the two (and not both) moving with a Rigidbody, sends both OnTriggerEnter, OnTriggerStay each
 // step, OnTriggerExit when they part (or one is disabled or destroyed). The messages reach the collider's object and
-// its body's. No forces, friction, rotation of shapes or gravity; gravity and solverIterationCount only hold their
-// values.
+// its body's. No forces but gravity, no friction or rotation of shapes; solverIterationCount only holds its value.
 using System;
 using System.Collections.Generic;
 
@@ -250,6 +249,7 @@ namespace UnityEngine
             {
                 GameObject go = b.m_GameObject;
                 if (b.isKinematic || (object)go == null || go.m_Destroyed || !go.activeInHierarchy || !go.InScene) continue;
+                if (b.useGravity) b.velocity += s_gravity * dt;
                 if (b.velocity.x != 0f || b.velocity.y != 0f || b.velocity.z != 0f) b.transform.position += b.velocity * dt;
                 foreach (Collider own in go.GetComponentsInChildren<Collider>())
                 {

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's Rigidbody, written for this project: the values are held and position moves go straight
-// to the transform. Each physics step (Physics.Simulate) moves a non-kinematic body in the scene by its velocity and
-// stops it at the boxes it enters; gravity is not applied (nothing holds a body up). SweepTest sweeps the boxes of the
+// to the transform. Each physics step (Physics.Simulate) speeds a non-kinematic body in the scene by gravity (if it uses
+// it), moves it by its velocity and stops it at the boxes it enters. SweepTest sweeps the boxes of the
 // body's own colliders against the others (Physics' box world).
 using System.Collections.Generic;
 
