@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -83,6 +84,24 @@ public class EnemyTests : PlayHarness
         Assert.True(burst > 0);
         Assert.True(PlayerControl.health <= 0.5f - 0.5f * burst);
         Assert.Equal("defeat", GodControl.levelStatus);
+    }
+
+    // A sentry's sight (its casts) stops at a wall: over three open tiles it sees the hero standing still; a wall piece
+    // of the floor's own set down between them hides him.
+    [Fact]
+    public void SentrySeesTheHeroOverOpenFloorButNotThroughAWall()
+    {
+        Challenge(0);
+        Assert.True(Arrive());
+        Spawn();
+        GuardControl guard = Find<GuardControl>();
+        Vector2 row = Tiles((x, y) => x + 3 < GodControl.levelWidth && Enumerable.Range(x, 4).All(t => GodControl.map[t, y] == "air"))[0];
+        guard.gameObject.SetActive(false);
+        Hero.position = new Vector3(row.x + 0.5f, 0f, row.y + 0.5f);
+        guard.transform.position = new Vector3(row.x + 3.5f, guard.transform.position.y, row.y + 0.5f);
+        Assert.True(guard.CheckLineOfSight(Hero));
+        UnityEngine.Object.Instantiate(GodControl.myScript.permawallPrefab, new Vector3(row.x + 1.5f, 0.5f, row.y + 0.5f), Quaternion.identity);
+        Assert.False(guard.CheckLineOfSight(Hero));
     }
 
     // The path rules: a floor split by a wall with one gap. FindPath (patrols) and FastPath (chases) go round through
