@@ -460,6 +460,8 @@ public static partial class SceneComposer
 		Box(prefab, 13, Vector3.zero, new Vector3(0.6f, 1.8f, 0.6f)).isTrigger = true;
 		ThiefControl thief = prefab.GetComponent<ThiefControl>();
 		Parts(thief, "bodyGraphic", "barRenderer");
+		// the crackling line to the obstacle it tags and moves, the one the hero and the sentries load
+		thief.tagLinePrefab = (GameObject)Resources.Load("Line Connector");
 		thief.brownianElasticDivisor = 1f;
 		// like a sentry's pace (faster in super mode); it bursts on the hero within a tile
 		thief.movementAccel = 20f;
