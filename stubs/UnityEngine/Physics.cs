@@ -130,7 +130,6 @@ namespace UnityEngine
             var hits = new List<RaycastHit>();
             Vector3 d = direction.normalized;
             if (d.sqrMagnitude == 0f) return hits;
-            Collider.s_All.RemoveAll(c => c.m_Destroyed);
             foreach (Collider c in Collider.s_All)
             {
                 Vector3 min, max;
@@ -292,8 +291,8 @@ namespace UnityEngine
             {
                 bool stay = s_Contacts.Contains((own, other));
                 touching.Add((own, other));
-                Collide(own, other, point, stay);
-                Collide(other, own, point, stay);
+                Collide(own, other, point, stay, all);
+                Collide(other, own, point, stay, all);
             }
             s_Contacts = touching;
 
@@ -311,33 +310,33 @@ namespace UnityEngine
             foreach ((Collider a, Collider b) in overlapping)
             {
                 bool stay = s_Triggers.Contains((a, b));
-                Send(a, stay ? Engine.Messages.TriggerStay : Engine.Messages.TriggerEnter, b);
-                Send(b, stay ? Engine.Messages.TriggerStay : Engine.Messages.TriggerEnter, a);
+                Send(a, stay ? Engine.Messages.TriggerStay : Engine.Messages.TriggerEnter, b, all);
+                Send(b, stay ? Engine.Messages.TriggerStay : Engine.Messages.TriggerEnter, a, all);
             }
             foreach ((Collider a, Collider b) in s_Triggers)
             {
                 if (overlapping.Contains((a, b))) continue;
-                Send(a, Engine.Messages.TriggerExit, b);
-                Send(b, Engine.Messages.TriggerExit, a);
+                Send(a, Engine.Messages.TriggerExit, b, all);
+                Send(b, Engine.Messages.TriggerExit, a, all);
             }
             s_Triggers = overlapping;
         }
 
         // what one side of a contact is told of the other
-        static void Collide(Collider to, Collider other, Vector3 point, bool stay)
+        static void Collide(Collider to, Collider other, Vector3 point, bool stay, Dictionary<Transform, Rigidbody> bodies)
         {
             var c = new Collision();
             c.m_Collider = other;
             c.m_Contacts = new ContactPoint[] { new ContactPoint { m_Point = point, m_OtherCollider = other } };
-            Send(to, stay ? Engine.Messages.CollisionStay : Engine.Messages.CollisionEnter, c);
+            Send(to, stay ? Engine.Messages.CollisionStay : Engine.Messages.CollisionEnter, c, bodies);
         }
 
-        // to the collider's object, and to its body's object if that is another
-        static void Send(Collider to, int message, object arg)
+        // to the collider's object, and to its body's object (of the step's bodies) if that is another
+        static void Send(Collider to, int message, object arg, Dictionary<Transform, Rigidbody> bodies)
         {
             if (to.m_Destroyed || to.m_GameObject.m_Destroyed) return;
             Engine.SendContact(to.m_GameObject, message, arg);
-            Rigidbody body = Body(to, Bodies());
+            Rigidbody body = Body(to, bodies);
             if ((object)body != null && body.m_GameObject != (object)to.m_GameObject) Engine.SendContact(body.m_GameObject, message, arg);
         }
     }
