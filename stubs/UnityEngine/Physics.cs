@@ -23,6 +23,9 @@ namespace UnityEngine
         static int s_solverIterationCount = 6;
         static readonly bool[,] s_Ignored = new bool[32, 32];
         static HashSet<(Collider, Collider)> s_Triggers = new HashSet<(Collider, Collider)>();
+        // the same pairs in the order they were found, so the messages go out in the same order in every run (a set of
+        // objects is ordered by their hash codes, which differ from run to run)
+        static List<(Collider, Collider)> s_TriggerOrder = new List<(Collider, Collider)>();
         static HashSet<(Collider, Collider)> s_Contacts = new HashSet<(Collider, Collider)>();
 
         public static Vector3 gravity { get { return s_gravity; } set { s_gravity = value; } }
@@ -43,6 +46,7 @@ namespace UnityEngine
         {
             System.Array.Clear(s_Ignored);
             s_Triggers.Clear();
+            s_TriggerOrder.Clear();
             s_Contacts.Clear();
         }
 
@@ -297,6 +301,7 @@ namespace UnityEngine
             s_Contacts = touching;
 
             var overlapping = new HashSet<(Collider, Collider)>();
+            var order = new List<(Collider, Collider)>();
             for (int i = 0; i < world.Count; i++)
             {
                 Vector3 min, max;
@@ -305,21 +310,23 @@ namespace UnityEngine
                 {
                     if (j == i || (world[j].isTrigger && j < i) || !Overlaps(Overlap(min, max, mins[j], maxs[j])) || body(i) == (object)body(j)) continue;
                     overlapping.Add((world[i], world[j]));
+                    order.Add((world[i], world[j]));
                 }
             }
-            foreach ((Collider a, Collider b) in overlapping)
+            foreach ((Collider a, Collider b) in order)
             {
                 bool stay = s_Triggers.Contains((a, b));
                 Send(a, stay ? Engine.Messages.TriggerStay : Engine.Messages.TriggerEnter, b, all);
                 Send(b, stay ? Engine.Messages.TriggerStay : Engine.Messages.TriggerEnter, a, all);
             }
-            foreach ((Collider a, Collider b) in s_Triggers)
+            foreach ((Collider a, Collider b) in s_TriggerOrder)
             {
                 if (overlapping.Contains((a, b))) continue;
                 Send(a, Engine.Messages.TriggerExit, b, all);
                 Send(b, Engine.Messages.TriggerExit, a, all);
             }
             s_Triggers = overlapping;
+            s_TriggerOrder = order;
         }
 
         // what one side of a contact is told of the other
