@@ -66,8 +66,18 @@ public class BossTests : PlayHarness
             Vector3 stand = trap + (near != null ? (trap - near.position).normalized : side) * 1.5f;
             stand = boss.position + (stand - boss.position).normalized * Mathf.Max(3.2f, (stand - boss.position).magnitude);
             Vector3 was = Hero.position;
-            // a block set down in the mower stage may stand in the straight way: then round it
-            if (!WalkTo(stand.x, stand.z, 0.3f, 5) && (Hero.position - was).magnitude < 0.05f) GoTo(stand.x, stand.z, 0.3f);
+            // he goes round the oven, well off it, to get to its other side (its blasts turn with the door); a block set
+            // down in the mower stage may stand in the straight way: then round it
+            Vector3 round = Vector3.Cross(Vector3.up, was - boss.position).normalized;
+            if (Vector3.Dot(round, stand - boss.position) < 0f) round = -round;
+            if (Vector3.Dot(stand - boss.position, was - boss.position) < 0f)
+            {
+                Vector3 by = boss.position + (round + (was - boss.position).normalized).normalized * 4.5f;
+                WalkTo(by.x, by.z, 0.5f, 60);
+                by = boss.position + round * 4.5f;
+                WalkTo(by.x, by.z, 0.5f, 60);
+            }
+            else if (!WalkTo(stand.x, stand.z, 0.3f, 5) && (Hero.position - was).magnitude < 0.05f) GoTo(stand.x, stand.z, 0.3f);
         }
         Assert.Equal(3, BossControl.currentStage);
         Assert.NotNull(Find<OvenExplosionControl>());
@@ -83,8 +93,12 @@ public class BossTests : PlayHarness
             Press(KeyCode.Space);
             Engine.Run(3);
         }
-        Vector3 inside = boss.position - BossControl.myScript.ovenPivotContainer.right;
-        GoTo(inside.x, inside.z, 0.2f);
+        // (the door turns: he tries again where it faces now)
+        for (int n = 0; n < 10 && !BossControl.playerInsideOven; n++)
+        {
+            Vector3 inside = boss.position - BossControl.myScript.ovenPivotContainer.right;
+            GoTo(inside.x, inside.z, 0.2f);
+        }
         Assert.True(BossControl.playerInsideOven);
         Press(KeyCode.Mouse0);
         Assert.Equal(4, BossControl.currentStage);
@@ -94,8 +108,8 @@ public class BossTests : PlayHarness
         Assert.True(RunUntil(() => boss == null, 90) >= 0);
         Assert.InRange(PlayerControl.health / before, 0.005f, 0.21f);
         Vector3 flag = GodControl.myScript.startFlag.transform.position;
-        // (a sentry may stand in the way: then he tries again a moment later)
-        for (int n = 0; n < 10 && !GoTo(flag.x, flag.z, 0.3f); n++) Engine.Run(30);
+        // (the floor may hold him a while after the blast, or a sentry stand in the way: then he tries again a moment later)
+        for (int n = 0; n < 40 && !GoTo(flag.x, flag.z, 0.3f); n++) Engine.Run(30);
         Press(KeyCode.Space);
         Assert.Equal("victory", GodControl.levelStatus);
     }
