@@ -102,6 +102,23 @@ public class MenuControl : MonoBehaviour
 		}
 	}
 
+	// A single level also reads the selected challenge (walls, enemy kinds, preset map, and
+	// the enemy and gadget letters an automatic one is remade from when lost): a blank one that
+	// keeps the menu's walls (-1) and leaves each enemy's kind on this floor to chance, with
+	// letters drawn for the floors it is remade into and no gadget letters (gadgets at random).
+	public virtual void MakeSingleChallenge()
+	{
+		ChallengeControl.MakeCustomChallenge();
+		ChallengeControl.selectedChallenge.wallMultiplier = -1;
+		ChallengeControl.selectedChallenge.enemies = new List<string>(new string[LevelControl.cLevel.spawnEnemies]);
+		ChallengeControl.selectedChallenge.enemyString = string.Empty;
+		for (int i = 0; i < LevelControl.cLevel.spawnEnemies; i++)
+		{
+			ChallengeControl.selectedChallenge.enemyString += "slfwob"[UnityEngine.Random.Range(0, 6)];
+		}
+		ChallengeControl.selectedChallenge.itemString = string.Empty;
+	}
+
 	/// <summary>
 	/// Draws one screen per menuState, always in a 300-pixel column centred on the screen; the
 	/// FlexibleSpace pairs centre it vertically. Each Begin call needs its matching End on the same
@@ -211,12 +228,7 @@ public class MenuControl : MonoBehaviour
 					LevelControl.cLevel.objectSpawnChance = objectSpawnValue;
 					LevelControl.cLevel.numberOfWalls = wallsValue;
 					LevelControl.cLevel.targetGadgets = targetGadgets;
-					// A single level also reads the selected challenge (walls, enemy kinds, preset
-					// map): a blank one that keeps these walls (-1) and leaves each enemy's kind to
-					// chance.
-					ChallengeControl.MakeCustomChallenge();
-					ChallengeControl.selectedChallenge.wallMultiplier = -1;
-					ChallengeControl.selectedChallenge.enemies = new List<string>(new string[LevelControl.cLevel.spawnEnemies]);
+					MakeSingleChallenge();
 					LevelControl.gameType = "single";
 					TransitionControl.transitionAction = "game";
 				}
@@ -253,9 +265,7 @@ public class MenuControl : MonoBehaviour
 				if (GUILayout.Button("START") && TransitionControl.transitionAction == string.Empty)
 				{
 					levelScript.MakeLevelDifficulty(widthValue, heightValue, difficultyValue);
-					ChallengeControl.MakeCustomChallenge();
-					ChallengeControl.selectedChallenge.wallMultiplier = -1;
-					ChallengeControl.selectedChallenge.enemies = new List<string>(new string[LevelControl.cLevel.spawnEnemies]);
+					MakeSingleChallenge();
 					LevelControl.gameType = "single";
 					TransitionControl.transitionAction = "game";
 				}

@@ -223,8 +223,8 @@ public class MenuTests : Harness
     }
 
     // the old debug menu, its own scene: each mode's buttons (Tab first for the manual sliders) build its first floor at
-    // the width the sliders hold; a won tutorial floor leads to the next with its hint, a two-floor building's last
-    // floor back to the menu
+    // the width the sliders hold; a lost automatic single floor is shuffled into another, a won tutorial floor leads to the
+    // next with its hint, a two-floor building's last floor back to the menu
     [Theory]
     [InlineData("Tutorial", null, "tutorial")]
     [InlineData("Single Level", "START", "single")]
@@ -247,6 +247,14 @@ public class MenuTests : Harness
         Assert.True(PlayedFloor(mode));
         if (mode != "campaign") Assert.Equal(mode == "tutorial" ? 12 : 14, GodControl.map.GetLength(0));
         if (mode == "single") Assert.Equal(MenuControl.singleMode == "auto", LevelControl.cLevel.autoDifficulty);
+        if (mode == "single" && MenuControl.singleMode == "auto")
+        {
+            GodControl.levelStatus = "defeat";       // a lost automatic floor is remade from the challenge's letters
+            Assert.True(RunUntil(() => GodControl.initializing, 300) > 90);
+            Assert.True(PlayedFloor(mode));
+            Assert.Equal(14, GodControl.map.GetLength(0));
+            Assert.Equal(LevelControl.cLevel.spawnEnemies, ChallengeControl.selectedChallenge.enemies.Count(e => e != null));
+        }
         if (mode != "tutorial" && mode != "building") return;
 
         GodControl.levelStatus = "victory";          // as Steal at the start flag wins
