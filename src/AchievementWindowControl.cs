@@ -35,6 +35,7 @@ public class AchievementWindowControl : MonoBehaviour
 		myTitleDisplay.m_text = "!! " + myTitle + " !!";
 		myDescriptionDisplay.m_text = myDescription;
 		myFlash.m_alpha = 0;
+		myWindow.m_alpha = 1;
 		startingY = myWindow.m_offset.y;
 		timer = 0;
 		oldTimer = 0;
