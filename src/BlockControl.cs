@@ -30,6 +30,8 @@ public partial class BlockControl : MonoBehaviour
 
 	private bool doneLateEnable;
 
+	private bool madeTeleport;
+
 	public virtual void OnEnable()
 	{
 		doneLateEnable = false;
@@ -42,6 +44,7 @@ public partial class BlockControl : MonoBehaviour
 		myTile = new Vector2(Mathf.Floor(base.transform.position.x), Mathf.Floor(base.transform.position.z));
 		this.gameObject.collider.enabled = false;
 		bossDeleteTimer = 0f;
+		madeTeleport = false;
 		placed = false;
 		myGraphic.renderer.material.color = Color.white;
 		Vector3 localPosition = myGraphic.localPosition;
@@ -191,16 +194,20 @@ public partial class BlockControl : MonoBehaviour
 			}
 			if (!(bossDeleteTimer <= 7f))
 			{
-				// After 7 s the teleport copy is made every frame; only high-wall blocks are then
+				// After 7 s the teleport copy is made once; only high-wall blocks are then
 				// cleared and returned to the pool.
-				teleportBlock = (GameObject)UnityEngine.Object.Instantiate(teleportBlockPrefab, myGraphic.position, myGraphic.rotation);
-				meshFilter = (MeshFilter)myGraphic.GetComponent(typeof(MeshFilter));
-				mesh = meshFilter.mesh;
-				teleportFilters = teleportBlock.GetComponentsInChildren<MeshFilter>();
-				for (i = 0; i < teleportFilters.Length; i++)
+				if (!madeTeleport)
 				{
-					teleportFilters[i].mesh = mesh;
-					teleportFilters[i].gameObject.transform.localScale = meshFilter.transform.localScale;
+					madeTeleport = true;
+					teleportBlock = (GameObject)UnityEngine.Object.Instantiate(teleportBlockPrefab, myGraphic.position, myGraphic.rotation);
+					meshFilter = (MeshFilter)myGraphic.GetComponent(typeof(MeshFilter));
+					mesh = meshFilter.mesh;
+					teleportFilters = teleportBlock.GetComponentsInChildren<MeshFilter>();
+					for (i = 0; i < teleportFilters.Length; i++)
+					{
+						teleportFilters[i].mesh = mesh;
+						teleportFilters[i].gameObject.transform.localScale = meshFilter.transform.localScale;
+					}
 				}
 				if (GodControl.map[(int)myTile.x, (int)myTile.y] == "high wall")
 				{
