@@ -48,6 +48,8 @@ public class BombControl : UnityEngine.MonoBehaviour
 	public virtual void  OnEnable()
 	{
 		doneLateEnable = false;
+		spawnFrame = 0;
+		chained = false;
 	}
 	
 	/// <summary>

@@ -278,12 +278,22 @@ public class PlayTests : PlayHarness
         Assert.Equal(1, JSONPlayerPrefs.GetInt("Stories Found"));
     }
 
-    // a bomb smashes a whole piece into smashed food and open floor; a teleport tag moves a piece to an open tile
-    // (not in the first frames of a floor); a block settling on a hologram removes it.
+    // a thrown bomb shows and bursts when its fuse has burnt, and so does the next, the first one back from the pool; a
+    // bomb smashes a whole piece into smashed food and open floor; a teleport tag moves a piece to an open tile (not in
+    // the first frames of a floor); a block settling on a hologram removes it.
     [Fact]
     public void SmashingMovingAndBlocksOverHologramsChangeTheFloor()
     {
         Campaign(1f);
+        PlayerControl.health = 10f;
+        for (int thrown = 0; thrown < 2; thrown++)
+        {
+            GodControl.heroScript.ThrowBomb();
+            Engine.Run(3);
+            BombControl bomb = Find<BombControl>();
+            Assert.True(bomb.renderer.enabled);
+            Assert.InRange(RunUntil(() => !bomb.gameObject.activeSelf, 400), 55, 65);
+        }
         Func<int, Func<int, int, bool>> pieces = size => (x, y) => GodControl.tileObjects[x, y, 0] != null && GodControl.tileObjects[x, y, 1] == null
             && GodControl.tileObjects[x, y, 0].GetComponent<TileTracker>() != null && GodControl.tileObjects[x, y, 0].GetComponent<TileTracker>().tiles.Length == size;
         Vector2 pair = Tiles(pieces(2))[0];
