@@ -636,6 +636,7 @@ public class BossControl : MonoBehaviour
                             mowerTimer = 0;
                             attackStartTile = myPosition;
                             attackDirection = (attackTile - myPosition).normalized;
+                            if (attackDirection == Vector2.zero) attackDirection = new Vector2(-Mathf.Cos(transform.eulerAngles.y * Mathf.Deg2Rad), Mathf.Sin(transform.eulerAngles.y * Mathf.Deg2Rad));
                             extendPosition = myPosition;
                             brokeTile = false;
                             // Extends the charge line in half-tile steps until it leaves the
@@ -668,8 +669,8 @@ public class BossControl : MonoBehaviour
                             mowerAttackTime = (attackTile - myPosition).magnitude / 10f;
                             // A placed block anywhere on the line cancels the charge and sets
                             // startupWanders to 20, which forces more wandering before the next
-                            // attempt.
-                            if (brokeTile)
+                            // attempt. A charge with no length is dropped the same way.
+                            if (brokeTile || mowerAttackTime == 0)
                             {
                                 mowerStatus = 0;
                                 startupWanders = 20;
