@@ -196,6 +196,8 @@ public class BrickControl : MonoBehaviour {
 					myBrick.m_size.y = startSize;
 					deleteTimer = Random.Range(-0.5f,0f);
 				} else if (mode == "multiplier") {
+					if (fillTimer < 1) StatScreenControl.StopMultiplierLoop();
+					
 					// Skips the second shake if the fill already applied this multiplier.
 					if (StatScreenControl.displayMultiplier != value) {
 						StatScreenControl.displayMultiplier = value;
