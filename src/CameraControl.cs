@@ -360,8 +360,8 @@ public class CameraControl : MonoBehaviour {
 						cam.transform.position = new Vector3(cam.transform.position.x, cam.transform.position.y + Mathf.Abs(Input.GetAxis("Joy1 Axis 4")) * Time.deltaTime, cam.transform.position.z);
 					}
 
-					// Trigger axes are analog, so hittingTriggers latches until axis 7 returns to
-					// exactly zero, giving one toggle per pull.
+					// Trigger axes are analog, so hittingTriggers latches until axes 7 and 8 return
+					// to exactly zero, giving one toggle per pull.
 					if (!hittingTriggers) {
 						if (Input.GetAxis("Joy1 Axis 8") > 0) {
 							hittingTriggers = true;
@@ -382,7 +382,7 @@ public class CameraControl : MonoBehaviour {
 								tripodDolly = true;
 							}
 						}
-					} else if (Input.GetAxis("Joy1 Axis 7") == 0)
+					} else if (Input.GetAxis("Joy1 Axis 7") == 0 && Input.GetAxis("Joy1 Axis 8") == 0)
 						hittingTriggers = false;
 
 					if (Input.GetKeyDown(KeyCode.JoystickButton13)) {
