@@ -244,6 +244,10 @@ public class EndingCutsceneControl : MonoBehaviour
 				// with the scale.
 				Time.timeScale = Mathf.Lerp(Time.timeScale, 50f, 0.5f * realDeltaTime);
 			}
+			else
+			{
+				Time.timeScale = 1f;
+			}
 			((blindGUIParentElement)skipButton).m_alpha = Mathf.Lerp(((blindGUIParentElement)skipButton).m_alpha, 0f, 1f * realDeltaTime);
 		}
 		float i = 0f;

@@ -7,7 +7,8 @@ using Xunit;
 public class EndingTests : PlayHarness
 {
     // J21: on the last floor the lone sentry sees the hero step out; ten seconds of being watched win the campaign
-    // and fade to the "ending", whose walk, skipped from its pause screen, ends on the stat screen.
+    // and fade to the "ending", whose walk, paused and let go on with Esc, then skipped from its pause screen, ends on
+    // the stat screen.
     [Fact]
     public void TenSecondsUnderTheLastSentrysEyeWinTheCampaignAndTheEndingLeadsToTheStats()
     {
@@ -24,6 +25,9 @@ public class EndingTests : PlayHarness
         Press(KeyCode.Escape);
         Assert.True(EndingCutsceneControl.paused);
         Assert.Equal(0f, Time.timeScale);
+        Press(KeyCode.Escape);
+        Assert.Equal(1f, Time.timeScale);
+        Press(KeyCode.Escape);
         EndingCutsceneControl ending = Find<EndingCutsceneControl>();
         ending.skipButton.m_buttonClickDelegate(ending.skipButton);
         Assert.True(RunUntil(() => Application.loadedLevelName == "stats", 4000) >= 0);
