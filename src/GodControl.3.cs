@@ -390,7 +390,7 @@ public partial class GodControl : MonoBehaviour
 			{
 				enemy = enemies[index];
 				// Destroyed or inactive enemies are pruned here, with index-- for the same reason;
-				// the inner loops over enemies assume this pruning has been done.
+				// entries later in the list may not be pruned yet when the inner loops read them.
 				if (enemy == null || !(((UnityEngine.Component)enemy).gameObject.activeSelf))
 				{
 					enemies.RemoveAt(index);
@@ -413,7 +413,7 @@ public partial class GodControl : MonoBehaviour
 								for (y = 0; y < enemies.Count; y++)
 								{
 									nearbyEnemy = enemies[y];
-									if (((UnityEngine.Component)nearbyEnemy).tag == "Guard" || ((UnityEngine.Component)nearbyEnemy).tag == "Thief")
+									if (nearbyEnemy != null && (((UnityEngine.Component)nearbyEnemy).tag == "Guard" || ((UnityEngine.Component)nearbyEnemy).tag == "Thief"))
 									{
 										DistanceBetweenThiefAndTrap = new UnityEngine.Vector2(nearbyEnemy.position.x - newTrap.position.x, nearbyEnemy.position.z - newTrap.position.z);
 										if (DistanceBetweenThiefAndTrap.magnitude < 2.5)
