@@ -878,6 +878,7 @@ public partial class GodControl : MonoBehaviour {
 				// openTiles at its end.
 				for (int layoutTrial = 0; layoutTrial < 5; layoutTrial++) {
 					tileTraps = 0;
+					guardsPlaced = 0;
 					List<EnemyPosition> placements = new List<EnemyPosition>();
 					List<Vector2> taken = new List<Vector2>();
 					List<int> usedColumns = new List<int>();
