@@ -260,9 +260,9 @@ public class LaserControl : MonoBehaviour
             }
             if (AlphaVersionControl.alphaVersion)
                 superMode = false;
-            // This is strictly greater than 1: bossSpawnTimer reaches 1 only when the rise has
-            // just finished, so the beams start a frame later.
-            if (bossSpawnTimer > 1.0f)
+            // A trap that never rises starts at exactly 1 and runs here at once; a rising trap
+            // reaches 1 at the end of its rise, so its beams start a frame later.
+            if (bossSpawnTimer >= 1.0f)
             {
                 if (superMode)
                 {
