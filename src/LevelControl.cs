@@ -57,6 +57,10 @@ public class LevelControl : MonoBehaviour
             {
                 PlayerPrefs.SetString((("SG_bonus" + i) as string), ((string)(cCampaign.collectedBonuses[i])));
             }
+            for (; PlayerPrefs.HasKey((("SG_bonus" + i) as string)); ++i)
+            {
+                PlayerPrefs.DeleteKey((("SG_bonus" + i) as string));
+            }
         }
         PlayerPrefs.SetInt("SG_roundsSinceHealth", cCampaign.roundsSinceHealth);
         PlayerPrefs.SetInt("SG_roundsSinceUpgrade", cCampaign.roundsSinceUpgrade);
@@ -71,6 +75,11 @@ public class LevelControl : MonoBehaviour
             {
                 PlayerPrefs.SetString((("SG_inventoryType" + i) as string), ((string)(((Gadget)(PlayerControl.inventory[i])).type)));
                 PlayerPrefs.SetFloat((("SG_inventoryCharge" + i) as string), ((float)(((Gadget)(PlayerControl.inventory[i])).charge)));
+            }
+            for (; PlayerPrefs.HasKey((("SG_inventoryType" + i) as string)); ++i)
+            {
+                PlayerPrefs.DeleteKey((("SG_inventoryType" + i) as string));
+                PlayerPrefs.DeleteKey((("SG_inventoryCharge" + i) as string));
             }
         }
         // The key is written only when true. Loading tests whether the key exists, not what value
