@@ -405,9 +405,8 @@ public class MenuControllerControl : MonoBehaviour
 			selectedButton = 0;
 		if (selectedButton >= currentButtons.Count)
 			selectedButton = 0;
-		// Drops destroyed buttons and shifts the selection down to stay on the same entry. Only
-		// one index is visited after each removal, so back-to-back nulls may survive until a later
-		// frame.
+		// Drops destroyed buttons and shifts the selection down to stay on the same entry. The
+		// index steps back after each removal, so back-to-back nulls are all dropped this frame.
 		for (i=0;i<currentButtons.Count;i++)
 		{
 			if (currentButtons[i] == null)
@@ -415,6 +414,7 @@ public class MenuControllerControl : MonoBehaviour
 				currentButtons.RemoveAt(i);
 				if (selectedButton >= i)
 					selectedButton--;
+				i--;
 			}
 		}
 		
