@@ -6,12 +6,23 @@ public class OvenBulbControl : MonoBehaviour
 {
 	private int counter;
 
+	private Color startTint;
+
+	private bool hasStartTint;
+
 	public OvenBulbControl()
 	{
 	}
 
 	public virtual void OnEnable()
 	{
+		counter = 0;
+		if (!hasStartTint)
+		{
+			startTint = renderer.material.GetColor("_TintColor");
+			hasStartTint = true;
+		}
+		renderer.material.SetColor("_TintColor", startTint);
 		renderer.enabled = true;
 	}
 
