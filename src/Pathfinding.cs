@@ -330,8 +330,8 @@ public class Pathfinding : MonoBehaviour
     }
 
     /// <summary>
-    /// Best-first search that writes the result into targetPath, and only on success, by clearing
-    /// and refilling it. It yields whenever a frame's time slice runs out.
+    /// Best-first search that writes the result into targetPath by clearing and refilling it on
+    /// success, and leaves it empty on failure. It yields whenever a frame's time slice runs out.
     /// </summary>
     public virtual IEnumerator FastPathInternal(Vector2I startPoint, Vector2I endPoint, List<Vector2I> targetPath)
     {
@@ -396,7 +396,7 @@ public class Pathfinding : MonoBehaviour
             }
             if (fit == false)
             {
-                targetPath = new List<Vector2I>();
+                targetPath.Clear();
                 yield break;
             }
         }
@@ -425,8 +425,8 @@ public class Pathfinding : MonoBehaviour
                 tyieldTime = Time.realtimeSinceStartup;
             }
             iterations++;
-            // Hard cap of 400 expansions. Past that, the search gives up and targetPath keeps
-            // whatever it held on entry.
+            // Hard cap of 400 expansions. Past that, the search gives up and targetPath is left
+            // empty.
             if (iterations > 400)
             {
                 break;
@@ -455,7 +455,7 @@ public class Pathfinding : MonoBehaviour
                 {
                     targetPath.Add(temp.tiles[j]);
                 }
-                break;
+                yield break;
             }
             j = 0;
             fitAdd = true;
@@ -547,7 +547,7 @@ public class Pathfinding : MonoBehaviour
                 }
             }
         }
-        targetPath = new List<Vector2I>();
+        targetPath.Clear();
         yield break;
     }
 

@@ -144,7 +144,7 @@ public class EnemyTests : PlayHarness
         Assert.Empty(Pathfinding.FindPath(from, to, -1));
         chase = new List<Vector2I> { from };
         for (IEnumerator run = finder.FastPathInternal(from, to, chase); run.MoveNext(); ) { }
-        Assert.Equal(new List<Vector2I> { from }, chase);
+        Assert.Empty(chase);
         GodControl.map[1, 4] = GodControl.map[0, 3] = "high wall";
         Assert.Empty(Pathfinding.FindPath(from, new Vector2I(-10, -10), 5));
     }
