@@ -236,9 +236,10 @@ public class SlidingWallControl : MonoBehaviour
                     for (int i = 0; i < barColliders.Length; i++)
                     {
                         barColliders[i].isTrigger = true;
-                        barRenderers[i].material = superBarMaterial;
+                        if (oldSuperLevel == 0) barRenderers[i].material = superBarMaterial;
                         barRenderers[i].material.color = superColors[superLevel];
                     }
+                    oldSuperLevel = superLevel;
                 }
                 for (int i = 0; i < wallsMain.Length; i++)
                     wallsMain[i].material.color = superColors[superLevel];
