@@ -103,13 +103,11 @@ public class SpotlightControl : MonoBehaviour
         if (GodControl.endingLevel == 2 && BossControl.currentStage == 3)
             spin = false;
 
-        // In the fade-out branch this starts from zero rather than the material colour, so rgb and
-        // alpha are both near zero.
-        Color newColor = new Color();
+        // Both branches start from the current material colour.
+        Color newColor = myRenderer.material.GetColor("_TintColor");
 
         if (spin)
         {
-            newColor = myRenderer.material.GetColor("_TintColor");
             newColor.a = Mathf.Lerp(newColor.a, targetCutoff, 0.75f * Time.deltaTime);
         }
         else
