@@ -344,7 +344,7 @@ public class StatScreenControl : MonoBehaviour {
 			LevelControl.gameType == "campaign" || LevelControl.gameType == "operation"
 		){
 			if (LevelControl.cCampaign != null){
-				(tick.gameObject.GetComponent(typeof(BrickControl)) as BrickControl).bonusName = LevelControl.cCampaign.collectedBonuses[spawnedBonuses];
+				(tick.gameObject.GetComponent(typeof(BrickControl)) as BrickControl).bonusName = LevelControl.cCampaign.collectedBonuses[hollow ? spawnedBonuses - 1 : spawnedBonuses];
 			}
 		}
 		
@@ -367,9 +367,9 @@ public class StatScreenControl : MonoBehaviour {
 			tick.m_offset.x = tick.m_offset.x - (tick.m_offset.x + (barWidth * 60 - 15))/2;
 		}
 		progressBarLayer.UpdateLayout();
-		// Hollow carry-over ticks also advance this index, so they use the next bonus name as
-		// well.
-		spawnedBonuses++; 
+		// Hollow carry-over ticks reuse the name of the tick that ran over and do not advance
+		// this index.
+		if (!hollow) spawnedBonuses++; 
 	}
 
 

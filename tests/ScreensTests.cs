@@ -85,6 +85,29 @@ public class ScreensTests : Harness
         Assert.Equal("menu", TransitionControl.transitionAction);
     }
 
+    // a bonus tick that runs over the bar leaves a hollow tick under its own name on the next bar, and the bonuses
+    // after it keep theirs
+    [Fact]
+    public void ABonusTickThatRunsOverTheBarLendsItsNameToTheHollowTickAndTheRestKeepTheirs()
+    {
+        ProgressControl.experiencePoints = 0.1f;
+        LevelControl.gameType = "campaign";
+        LevelControl.cCampaign = new Campaign(0.1f);
+        LevelControl.cCampaign.floorsCompleted = 1;
+        LevelControl.cCampaign.bonuses = 1f;
+        LevelControl.cCampaign.collectedBonuses.AddRange(new[] { "gluttony", "max food", "no damage", "bomb squad" });
+        Engine.Start("stats");
+        var ticks = new List<BrickControl>();
+        for (int f = 0; f < 900 && TransitionControl.transitionAction == ""; f++)
+        {
+            Engine.Step();
+            ticks.AddRange(Engine.Objects.Select(go => go.GetComponent<BrickControl>()).Where(b => b != null && b.mode == "bonus" && !ticks.Contains(b)));
+            if (f % 10 == 9) Press(KeyCode.Space);
+        }
+        Assert.Equal(new[] { "gluttony", "max food", "max food", "no damage", "bomb squad" }, ticks.Select(t => t.bonusName));
+        Assert.Equal(new[] { 0.25f, 0.25f, 0f, 0.25f, 0.25f }, ticks.Select(t => t.value));
+    }
+
     [Fact]
     public void KonamiCodeInOperationsEarnsTheBomberBotWithAnAchievementWindowAndSteam()
     {
