@@ -114,15 +114,17 @@ public class SubtitleUtility : MonoBehaviour {
 		} else {
 			if (Input.GetKey(KeyCode.LeftArrow)) {
 				// A selected mark moves at 50000 samples per second, kept within 0 to samples-1.
-				// The list is not re-sorted after a move.
+				// The list is re-sorted after a move.
 				selectedTrack.subtitle.position = (int)(selectedTrack.subtitle.position - 50000 * Time.deltaTime);
 				if (selectedTrack.subtitle.position < 0) selectedTrack.subtitle.position = 0;
 				selectedTrack.ApplyPosition();
+				subtitles.Sort(SortSubtitles);
 			}
 			if (Input.GetKey(KeyCode.RightArrow)) {
 				selectedTrack.subtitle.position = (int)(selectedTrack.subtitle.position + 50000 * Time.deltaTime);
 				if (selectedTrack.subtitle.position >= audioSource.clip.samples) selectedTrack.subtitle.position = audioSource.clip.samples-1;
 				selectedTrack.ApplyPosition();
+				subtitles.Sort(SortSubtitles);
 			}
 			if (Input.GetKeyDown(KeyCode.Delete)) {
 				// The mark and its subtitle leave both lists before the object is destroyed, and
