@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 [Serializable]
@@ -217,7 +218,7 @@ public class Tooltip
         // a negative y and fall outside the image.
         float y = 0.75f - Mathf.Floor(index / 2) * 0.25f;
 
-        return "size=70 x=" + x.ToString("0.00") + " y=" + y.ToString("0.00") + " width=0.5 height=0.25";
+        return "size=70 x=" + x.ToString("0.00", CultureInfo.InvariantCulture) + " y=" + y.ToString("0.00", CultureInfo.InvariantCulture) + " width=0.5 height=0.25";
     }
 
     /// <summary>
