@@ -15,6 +15,7 @@ public partial class GodControl : MonoBehaviour
 		int GiveLoop = 10;
 		List<string[,]> giveMaps = new List<string[,]>();
 		List<List<Vector2>> giveOpenTiles = new List<List<Vector2>>();
+		List<List<Vector2>> givePermawallTiles = new List<List<Vector2>>();
 		float[] giveSizes = new float[GiveLoop];
 		// Each accepted run is also placed at its mirrored position, so half the requested
 		// iterations are run; 5 becomes 3.
@@ -56,6 +57,8 @@ public partial class GodControl : MonoBehaviour
 					timeElapsed = Time.realtimeSinceStartup;
 				}
 				permawallsTmp = new List<Vector2>();
+				allPermawallTiles = new List<Vector2>();
+				givePermawallTiles.Add(allPermawallTiles);
 				giveOpenTiles.Add(new List<Vector2>());
 				openTilesTmp = giveOpenTiles[giveOpenTiles.Count - 1];
 				giveMaps.Add(new string[levelWidth, levelHeight]);
@@ -239,6 +242,7 @@ public partial class GodControl : MonoBehaviour
 				}
 			}
 			openTiles = new List<Vector2>();
+			allPermawallTiles = givePermawallTiles[biggestIndex];
 			map = new string[levelWidth, levelHeight];
 			for (j = 0; j < giveOpenTiles[biggestIndex].Count; j++) openTiles.Add(giveOpenTiles[biggestIndex][j]);
 			for (j = 0; j < levelWidth; j++)
