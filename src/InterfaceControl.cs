@@ -88,6 +88,15 @@ public class InterfaceControl : MonoBehaviour
 		BonusControl bonus = instance.AddBonus(text);
 		bonus.startPosition = 200 + 50 * instance.bonuses.Count;
 		instance.bonuses.Add(bonus);
+		// The stat screen names each quarter point of the run's bonuses, so the name goes on the
+		// run's list once for each quarter point this bonus added.
+		if (text.StartsWith("BONUS:  ") && (LevelControl.gameType == "campaign" || LevelControl.gameType == "operation"))
+		{
+			while (LevelControl.cCampaign.collectedBonuses.Count < Mathf.Round(LevelControl.cCampaign.bonuses * 4))
+			{
+				LevelControl.cCampaign.collectedBonuses.Add(text.Substring(8));
+			}
+		}
 	}
 
 	/// <summary>

@@ -46,8 +46,8 @@ public class PlayTests : PlayHarness
 
 
     // J16: P pauses a campaign floor (time stops, the pause screen and its options come up), P again lets time run;
-    // Esc pauses again and the pause screen's forfeit, confirmed, kills the hero: the floor is lost, and three
-    // seconds later the campaign ends on the stat screen.
+    // F held a second discards a freebie for a bonus; Esc pauses again and the pause screen's forfeit, confirmed, kills
+    // the hero: the floor is lost, and three seconds later the campaign ends on the stat screen, which names the bonus.
     [Fact]
     public void PausedCampaignFloorIsForfeitedAndTheRunEndsOnTheStatScreen()
     {
@@ -66,6 +66,12 @@ public class PlayTests : PlayHarness
         Press(KeyCode.P);
         Assert.False(GodControl.paused);
         Assert.True(RunUntil(() => Time.timeScale == 1f, 60) > 1);
+        PlayerControl.inventorySlots = 1;
+        GodControl.heroScript.pickupGadget("freebie");
+        Engine.SetKey(KeyCode.F, true);
+        Engine.Run(80);
+        Engine.SetKey(KeyCode.F, false);
+        Assert.Equal(new[] { "eat a freebie" }, LevelControl.cCampaign.collectedBonuses);
 
         Press(KeyCode.Escape);
         Engine.Run(5);
@@ -77,6 +83,7 @@ public class PlayTests : PlayHarness
         Assert.Equal("defeat", GodControl.levelStatus);
         Assert.True(PlayerControl.dead);
         Assert.True(RunUntil(() => Application.loadedLevelName == "stats", 300) > 80);
+        Assert.True(RunUntil(() => Find<BrickControl>() != null && Find<BrickControl>().bonusName == "eat a freebie", 300) >= 0);
     }
 
     // J16: on a building's first floor, while the hero still waits in the elevator, Crouch held two seconds saves the
