@@ -4,6 +4,12 @@ using UnityEngine;
 public partial class GodControl : MonoBehaviour {
 	internal sealed partial class m : Boo.Lang.GenericGenerator<Coroutine> {
 		internal sealed partial class n : Boo.Lang.GenericGeneratorEnumerator<Coroutine>, System.Collections.IEnumerator {
+			internal GodControl jg;
+
+			public n(GodControl self_) {
+				jg = self_;
+			}
+
 			private IEnumerator<Coroutine> steps;
 
 			public override bool MoveNext() {

@@ -1,50 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// The GodControl parts no other piece holds: the level builder's link to its GodControl, the
-/// step of the mirrored wall routine, and the progress and palette helpers AwakeCoroutine calls.
+/// The progress and palette helpers AwakeCoroutine calls.
 /// </summary>
 public partial class GodControl
 {
-	internal sealed partial class m
-	{
-		internal sealed partial class n
-		{
-			internal GodControl jg;
-
-			public n(GodControl self_)
-			{
-				jg = self_;
-			}
-		}
-	}
-
-	internal sealed partial class MirroredWallRoutine
-	{
-		internal sealed partial class MirroredWallEnumerator
-		{
-			private System.Collections.IEnumerator steps;
-
-			/// <summary>
-			/// The mirrored segment layout is generatePermawalls, run with this routine's wall count
-			/// and mirror axis; each of its steps is handed on as one frame.
-			/// </summary>
-			public override bool MoveNext()
-			{
-				if (steps == null)
-				{
-					steps = owner.generatePermawalls(walls, mirrorAxis);
-				}
-				if (steps.MoveNext())
-				{
-					return YieldDefault(2);
-				}
-				YieldDefault(1);
-				return false;
-			}
-		}
-	}
-
 	/// <summary>
 	/// Reads the player's saved experience, and with it the unlock level, as ProgressControl does
 	/// when it wakes.

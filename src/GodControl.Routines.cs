@@ -900,6 +900,26 @@ public partial class GodControl : global::UnityEngine.MonoBehaviour
                 this.mirrorAxis = mirrorAxis;
                 owner = self_;
             }
+
+            private global::System.Collections.IEnumerator steps;
+
+            /// <summary>
+            /// The mirrored segment layout is generatePermawalls, run with this routine's wall count
+            /// and mirror axis; each of its steps is handed on as one frame.
+            /// </summary>
+            public override bool MoveNext()
+            {
+                if (steps == null)
+                {
+                    steps = owner.generatePermawalls(walls, mirrorAxis);
+                }
+                if (steps.MoveNext())
+                {
+                    return YieldDefault(2);
+                }
+                YieldDefault(1);
+                return false;
+            }
         }
     }
 }
