@@ -2,12 +2,12 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public partial class GodControl : MonoBehaviour {
-	internal sealed partial class m : Boo.Lang.GenericGenerator<Coroutine> {
-		internal sealed partial class n : Boo.Lang.GenericGeneratorEnumerator<Coroutine>, System.Collections.IEnumerator {
-			internal GodControl jg;
+	internal sealed partial class LevelBuildRoutine : Boo.Lang.GenericGenerator<Coroutine> {
+		internal sealed partial class LevelBuildEnumerator : Boo.Lang.GenericGeneratorEnumerator<Coroutine>, System.Collections.IEnumerator {
+			internal GodControl owner;
 
-			public n(GodControl self_) {
-				jg = self_;
+			public LevelBuildEnumerator(GodControl self_) {
+				owner = self_;
 			}
 
 			private IEnumerator<Coroutine> steps;
@@ -39,22 +39,22 @@ public partial class GodControl : MonoBehaviour {
 				// The volume stays at zero while the floor is being built.
 				AudioListener.volume = 0;
 				GodControl.realDeltaTime = 0;
-				jg.lastFrameTime = Time.realtimeSinceStartup;
+				owner.lastFrameTime = Time.realtimeSinceStartup;
 				GodControl.stolenObstacles = 0;
 				GodControl.levelStatus = "elevator arrive";
 				GodControl.objectiveComplete = false;
 				GodControl.foodComplete = false;
 				GodControl.overdrive = false;
-				jg.resetTimer = 0;
+				owner.resetTimer = 0;
 				// The palette tint finishes before anything else in the level is set up.
-				yield return jg.StartCoroutine(new ColorPickingRoutine(jg).GetEnumerator());
+				yield return owner.StartCoroutine(new ColorPickingRoutine(owner).GetEnumerator());
 
 				// With no current level, a fallback campaign is created with six buildings
 				// completed and a 17x17 floor, so the scene can run on its own.
 				if (LevelControl.cLevel == null) {
-					jg.levelScript.MakeCampaign(0);
+					owner.levelScript.MakeCampaign(0);
 					LevelControl.cCampaign.buildingsCompleted = 6;
-					jg.levelScript.MakeCampaignBuilding();
+					owner.levelScript.MakeCampaignBuilding();
 					LevelControl.cBuilding.levelWidth = 17;
 					LevelControl.cBuilding.levelHeight = 17;
 					LevelControl.cLevel.levelWidth = 17;
@@ -88,32 +88,32 @@ public partial class GodControl : MonoBehaviour {
 				// The prefab fields are swapped before PickObstacles and the wall building below
 				// read them. Set 3 reuses the set-2 doodads.
 				if (GodControl.furnitureSet == 2) {
-					jg.allObstacles = jg.allObstacles2;
-					jg.permawallPrefab = jg.permawallPrefab2;
-					jg.permawallLinePrefab = jg.permawallLinePrefab2;
-					jg.permawallTPrefab = jg.permawallTPrefab2;
-					jg.permawallCornerPrefab = jg.permawallCornerPrefab2;
-					jg.permawallCrossPrefab = jg.permawallCrossPrefab2;
-					jg.doodads = jg.doodads2;
-					jg.smallDoodads = jg.smallDoodads2;
+					owner.allObstacles = owner.allObstacles2;
+					owner.permawallPrefab = owner.permawallPrefab2;
+					owner.permawallLinePrefab = owner.permawallLinePrefab2;
+					owner.permawallTPrefab = owner.permawallTPrefab2;
+					owner.permawallCornerPrefab = owner.permawallCornerPrefab2;
+					owner.permawallCrossPrefab = owner.permawallCrossPrefab2;
+					owner.doodads = owner.doodads2;
+					owner.smallDoodads = owner.smallDoodads2;
 					JSONPlayerPrefs.SetInt("Furniture Set", 1);
 				}
 				else if (GodControl.furnitureSet == 3) {
-					jg.allObstacles = jg.allObstacles3;
-					jg.permawallPrefab = jg.permawallPrefab3;
-					jg.permawallLinePrefab = jg.permawallLinePrefab3;
-					jg.permawallTPrefab = jg.permawallTPrefab3;
-					jg.permawallCornerPrefab = jg.permawallCornerPrefab3;
-					jg.permawallCrossPrefab = jg.permawallCrossPrefab3;
-					jg.doodads = jg.doodads2;
-					jg.smallDoodads = jg.smallDoodads2;
+					owner.allObstacles = owner.allObstacles3;
+					owner.permawallPrefab = owner.permawallPrefab3;
+					owner.permawallLinePrefab = owner.permawallLinePrefab3;
+					owner.permawallTPrefab = owner.permawallTPrefab3;
+					owner.permawallCornerPrefab = owner.permawallCornerPrefab3;
+					owner.permawallCrossPrefab = owner.permawallCrossPrefab3;
+					owner.doodads = owner.doodads2;
+					owner.smallDoodads = owner.smallDoodads2;
 					JSONPlayerPrefs.SetInt("Another Furniture Set", 1);
 				}
 				JSONPlayerPrefs.Save();
 				GodControl.blockTeleportTimer = 0;
 				GodControl.sequenceLength = 0;
-				GodControl.staticItems = jg.unlockedItems;
-				jg.availableObstacles = new List<Obstacle>();
+				GodControl.staticItems = owner.unlockedItems;
+				owner.availableObstacles = new List<Obstacle>();
 				GodControl.maxFood = false;
 				GodControl.smashedFood = 0;
 				// The shadow light intensity is picked before the Random seed is fixed, so it
@@ -135,77 +135,77 @@ public partial class GodControl : MonoBehaviour {
 				if (LevelControl.gameType == "single" && ChallengeControl.selectedChallenge.wallMultiplier == 0) UnlockControl.UnlockOperation("ELITE: Wallless");
 				GodControl.challengeTimer = 0;
 				GodControl.paused = false;
-				jg.gTimeScale = 1;
-				jg.roundDisplayTimer = 0;
+				owner.gTimeScale = 1;
+				owner.roundDisplayTimer = 0;
 				GodControl.upgradeTextTimer = 0;
 				GodControl.gotFoodBonus = false;
 				GodControl.lastBlock = new Vector2(-1, -1);
-				GodControl.myScript = jg.gameObject.GetComponent<GodControl>();
-				jg.storyWindow = jg.gameObject.GetComponent<StoryWindowControl>();
+				GodControl.myScript = owner.gameObject.GetComponent<GodControl>();
+				owner.storyWindow = owner.gameObject.GetComponent<StoryWindowControl>();
 				GodControl.ssao = CameraControl.cameraScript.cam.GetComponent<SSAOEffectDepthCutoff>();
 				if (VideoOptionsControl.SSAO) {
 					if (!GodControl.ssao.enabled) GodControl.ssao.enabled = true;
 				}
 				else if (GodControl.ssao.enabled) GodControl.ssao.enabled = false;
 				GodControl.scanlineAlpha = 0;
-				jg.obstacleContainer = new GameObject();
-				jg.obstacleContainer.name = "Obstacle Container";
-				jg.bgContainer = new GameObject();
-				jg.bgContainer.name = "Building Exterior Container";
-				jg.aoContainer = new GameObject();
-				jg.aoContainer.name = "Building AO Container";
-				jg.tileTrapContainer = new GameObject();
-				jg.tileTrapContainer.name = "Tile Trap Container";
-				jg.tileTrapContainer.tag = "TileTrap";
-				TileTrapControl.trapObject = jg.tileTrapContainer.transform;
-				jg.distantBuildingContainer = new GameObject();
-				jg.distantBuildingContainer.name = "Distant Building Container";
+				owner.obstacleContainer = new GameObject();
+				owner.obstacleContainer.name = "Obstacle Container";
+				owner.bgContainer = new GameObject();
+				owner.bgContainer.name = "Building Exterior Container";
+				owner.aoContainer = new GameObject();
+				owner.aoContainer.name = "Building AO Container";
+				owner.tileTrapContainer = new GameObject();
+				owner.tileTrapContainer.name = "Tile Trap Container";
+				owner.tileTrapContainer.tag = "TileTrap";
+				TileTrapControl.trapObject = owner.tileTrapContainer.transform;
+				owner.distantBuildingContainer = new GameObject();
+				owner.distantBuildingContainer.name = "Distant Building Container";
 				// Floor height decides how far down the ground sits and how many storeys of
 				// exterior wall are stacked. For example, a campaign with 3 buildings completed on
 				// floor 2 gives (0.5 + 1) * 2 * 5 + 1 = 16.
-				if (LevelControl.gameType == "building" || LevelControl.gameType == "tutorial") jg.floorHeight = LevelControl.cBuilding.currentFloor * 2 + 1;
-				else if (LevelControl.gameType == "campaign") jg.floorHeight = (int)((LevelControl.cCampaign.buildingsCompleted / 6f + 1) * LevelControl.cBuilding.currentFloor * 5 + 1);
-				else if (LevelControl.gameType == "operation") jg.floorHeight = (int)((LevelControl.cCampaign.buildingsCompleted / 6f + 1) * (ChallengeControl.selectedOperation.cLevelIndex % 2) * 5 + 1);
-				else jg.floorHeight = Random.Range(1, 10);
+				if (LevelControl.gameType == "building" || LevelControl.gameType == "tutorial") owner.floorHeight = LevelControl.cBuilding.currentFloor * 2 + 1;
+				else if (LevelControl.gameType == "campaign") owner.floorHeight = (int)((LevelControl.cCampaign.buildingsCompleted / 6f + 1) * LevelControl.cBuilding.currentFloor * 5 + 1);
+				else if (LevelControl.gameType == "operation") owner.floorHeight = (int)((LevelControl.cCampaign.buildingsCompleted / 6f + 1) * (ChallengeControl.selectedOperation.cLevelIndex % 2) * 5 + 1);
+				else owner.floorHeight = Random.Range(1, 10);
 				yield return null;
 
 				GodControl.levelWidth = LevelControl.cLevel.levelWidth;
 				GodControl.levelHeight = LevelControl.cLevel.levelHeight;
-				jg.startingGuards = LevelControl.cLevel.spawnEnemies;
-				jg.burglaryGoal = LevelControl.cLevel.burglaryGoal;
-				jg.objectSpawnChance = LevelControl.cLevel.objectSpawnChance;
-				jg.numberOfWalls = LevelControl.cLevel.numberOfWalls;
+				owner.startingGuards = LevelControl.cLevel.spawnEnemies;
+				owner.burglaryGoal = LevelControl.cLevel.burglaryGoal;
+				owner.objectSpawnChance = LevelControl.cLevel.objectSpawnChance;
+				owner.numberOfWalls = LevelControl.cLevel.numberOfWalls;
 				// The spawn chance is targetGadgets spread over the whole grid area.
-				jg.gadgetSpawnChance = LevelControl.cLevel.targetGadgets / (GodControl.levelWidth * GodControl.levelHeight);
-				jg.numberOfGadgets = (int)LevelControl.cLevel.targetGadgets;
-				jg.numberOfHealthPacks = LevelControl.cLevel.healthPacks;
-				jg.numberOfUpgrades = LevelControl.cLevel.upgradeBoxes;
+				owner.gadgetSpawnChance = LevelControl.cLevel.targetGadgets / (GodControl.levelWidth * GodControl.levelHeight);
+				owner.numberOfGadgets = (int)LevelControl.cLevel.targetGadgets;
+				owner.numberOfHealthPacks = LevelControl.cLevel.healthPacks;
+				owner.numberOfUpgrades = LevelControl.cLevel.upgradeBoxes;
 				GodControl.objective = LevelControl.cLevel.objective;
 				// For operations, wallMultiplier scales the level's wall count. For challenge and
 				// single games it replaces the count, unless it is -1.
-				if (LevelControl.gameType == "operation") jg.numberOfWalls = jg.numberOfWalls * ChallengeControl.selectedOperation.cLevel.wallMultiplier;
-				if ((LevelControl.gameType == "challenge" || LevelControl.gameType == "single") && ChallengeControl.selectedChallenge.wallMultiplier != -1) jg.numberOfWalls = ChallengeControl.selectedChallenge.wallMultiplier;
+				if (LevelControl.gameType == "operation") owner.numberOfWalls = owner.numberOfWalls * ChallengeControl.selectedOperation.cLevel.wallMultiplier;
+				if ((LevelControl.gameType == "challenge" || LevelControl.gameType == "single") && ChallengeControl.selectedChallenge.wallMultiplier != -1) owner.numberOfWalls = ChallengeControl.selectedChallenge.wallMultiplier;
 				// A "key" objective from level data is turned off here. Only a preset map
 				// containing a K places a key.
 				if (GodControl.objective == "key") GodControl.objective = "none";
 				// An easy campaign at building 5 is given at least one health pack.
-				if (LevelControl.gameType == "campaign" && LevelControl.cCampaign.descriptiveDifficulty < 0.5f && LevelControl.cCampaign.buildingsCompleted == 5 && jg.numberOfHealthPacks < 1) jg.numberOfHealthPacks = 1;
+				if (LevelControl.gameType == "campaign" && LevelControl.cCampaign.descriptiveDifficulty < 0.5f && LevelControl.cCampaign.buildingsCompleted == 5 && owner.numberOfHealthPacks < 1) owner.numberOfHealthPacks = 1;
 				// The tag objective takes one extra gadget box; the first box becomes the tagger
 				// further down.
-				if (GodControl.objective == "tag") jg.numberOfGadgets = jg.numberOfGadgets + 1;
+				if (GodControl.objective == "tag") owner.numberOfGadgets = owner.numberOfGadgets + 1;
 
 				List<Vector2> presetGadgets = new List<Vector2>();
 				Vector2 keyPos = Vector2.zero;
-				jg.sequenceSpawnPositions = new List<Vector2>();
-				jg.groundContainer = new GameObject();
-				jg.groundContainer.name = "Ground Container";
-				jg.groundContainer.layer = 9;
+				owner.sequenceSpawnPositions = new List<Vector2>();
+				owner.groundContainer = new GameObject();
+				owner.groundContainer.name = "Ground Container";
+				owner.groundContainer.layer = 9;
 				// The ground plane sits floorHeight walls below the playable floor, under the
 				// stacked exterior storeys.
-				Vector3 groundCenter = new Vector3(GodControl.levelWidth / 2f, -jg.floorHeight * jg.buildingWallHeight, GodControl.levelHeight / 2f);
-				GameObject ground = (GameObject)Object.Instantiate(jg.groundTiles[0], groundCenter, Quaternion.Euler(-90, Random.Range(0, 4) * 90, 0));
-				ground.transform.parent = jg.groundContainer.transform;
-				jg.GetComponent<CampusGroundsControl>().SpawnCampus(jg.groundContainer.transform, groundCenter);
+				Vector3 groundCenter = new Vector3(GodControl.levelWidth / 2f, -owner.floorHeight * owner.buildingWallHeight, GodControl.levelHeight / 2f);
+				GameObject ground = (GameObject)Object.Instantiate(owner.groundTiles[0], groundCenter, Quaternion.Euler(-90, Random.Range(0, 4) * 90, 0));
+				ground.transform.parent = owner.groundContainer.transform;
+				owner.GetComponent<CampusGroundsControl>().SpawnCampus(owner.groundContainer.transform, groundCenter);
 				// A 3x3 ring of distant buildings is placed around the level, skipping the centre
 				// cell.
 				for (i = -1; i <= 1; i++) {
@@ -214,8 +214,8 @@ public partial class GodControl : MonoBehaviour {
 						// Heights are multiples of 5 from 20 to 95. Each one is raised by half its
 						// height so it stands on the ground plane.
 						int buildingHeight = Random.Range(4, 20) * 5;
-						Transform distant = ((GameObject)Object.Instantiate(jg.distantBuildingPrefabs[Random.Range(0, jg.distantBuildingPrefabs.Length)], new Vector3(i * jg.buildingSpread + GodControl.levelWidth / 2f, -jg.floorHeight * jg.buildingWallHeight + buildingHeight / 2f, j * jg.buildingSpread + GodControl.levelHeight / 2f), Quaternion.Euler(0, Random.Range(0, 4) * 90, 0))).transform;
-						distant.parent = jg.distantBuildingContainer.transform;
+						Transform distant = ((GameObject)Object.Instantiate(owner.distantBuildingPrefabs[Random.Range(0, owner.distantBuildingPrefabs.Length)], new Vector3(i * owner.buildingSpread + GodControl.levelWidth / 2f, -owner.floorHeight * owner.buildingWallHeight + buildingHeight / 2f, j * owner.buildingSpread + GodControl.levelHeight / 2f), Quaternion.Euler(0, Random.Range(0, 4) * 90, 0))).transform;
+						distant.parent = owner.distantBuildingContainer.transform;
 						distant.localScale = new Vector3(Random.Range(12, 40), buildingHeight, Random.Range(12, 40));
 						distant.gameObject.AddComponent(typeof(NoShadows));
 						distant.gameObject.AddComponent(typeof(NoCastShadows));
@@ -232,25 +232,25 @@ public partial class GodControl : MonoBehaviour {
 				TileTrapControl.trapTiles = new List<Vector2>();
 				// Obstacles are picked before rooms are made, because each Room takes a copy of
 				// availableObstacles when it is created.
-				jg.PickObstacles(jg.allObstacles.Length);
-				for (i = 0; i < jg.unlockedItems.Length; i++) {
-					string item = jg.unlockedItems[i];
+				owner.PickObstacles(owner.allObstacles.Length);
+				for (i = 0; i < owner.unlockedItems.Length; i++) {
+					string item = owner.unlockedItems[i];
 					bool allowed = true;
 					// Digging items are left out when there are no walls, and quickcharge is left
 					// out when there is only one inventory slot.
-					if (jg.numberOfWalls == 0 && (item == "dig" || item == "dig+")) allowed = false;
+					if (owner.numberOfWalls == 0 && (item == "dig" || item == "dig+")) allowed = false;
 					if (PlayerControl.inventorySlots == 1 && (item == "quickcharge" || item == "quickcharge+")) allowed = false;
 					if (allowed) {
 						// If the "+" variant is locked, the item name without its last character
 						// is tried instead, so a locked "dig+" falls back to "dig" when that is
 						// unlocked.
-						if (UnlockControl.IsItemUnlocked(item)) jg.currentItems.Add(item);
-						else if (UnlockControl.IsItemUnlocked(item.Substring(0, item.Length - 1))) jg.currentItems.Add(item.Substring(0, item.Length - 1));
+						if (UnlockControl.IsItemUnlocked(item)) owner.currentItems.Add(item);
+						else if (UnlockControl.IsItemUnlocked(item.Substring(0, item.Length - 1))) owner.currentItems.Add(item.Substring(0, item.Length - 1));
 					}
 				}
 				if (LevelControl.gameType == "tutorial" && LevelControl.cBuilding.currentFloor == 1) {
-					jg.currentItems = new List<string>();
-					jg.currentItems.Add("sprint");
+					owner.currentItems = new List<string>();
+					owner.currentItems.Add("sprint");
 				}
 				// Seeded modes fix Random to the building's chunkSeed, so the shape, mirroring,
 				// corner and cutout below repeat for the same building. Ending levels 1 and 3 are
@@ -264,37 +264,37 @@ public partial class GodControl : MonoBehaviour {
 					GodControl.endingLevel = LevelControl.cBuilding.currentFloor + 1;
 					LevelControl.cBuilding.levelWidth = GodControl.levelWidth = 17;
 					LevelControl.cBuilding.levelHeight = GodControl.levelHeight = 17;
-					jg.startingGuards = 0;
-					jg.numberOfUpgrades = 0;
-					jg.numberOfGadgets = 0;
-					jg.numberOfWalls = 1;
+					owner.startingGuards = 0;
+					owner.numberOfUpgrades = 0;
+					owner.numberOfGadgets = 0;
+					owner.numberOfWalls = 1;
 				}
 				if (LevelControl.gameType == "operation") {
 					GodControl.endingLevel = ChallengeControl.selectedOperation.cLevel.endingLevel;
 					if (GodControl.endingLevel != 0) {
-						jg.startingGuards = 0;
-						jg.numberOfUpgrades = 0;
-						jg.numberOfGadgets = 0;
-						jg.numberOfWalls = 1;
+						owner.startingGuards = 0;
+						owner.numberOfUpgrades = 0;
+						owner.numberOfGadgets = 0;
+						owner.numberOfWalls = 1;
 					}
 				}
 				// Ending levels 1 and 3 use fixed tiles further down: spawn (3,8), target (13,8),
 				// health at x=15, and a guard at (8,8). They rely on the fixed 17x17 grid.
 				if (GodControl.endingLevel == 1) {
-					jg.objectSpawnChance = 0;
-					jg.numberOfHealthPacks = 4;
+					owner.objectSpawnChance = 0;
+					owner.numberOfHealthPacks = 4;
 					GodControl.objective = "sequence";
 				}
 				else if (GodControl.endingLevel == 2) {
-					jg.objectSpawnChance = 0.75f;
-					jg.numberOfHealthPacks = 0;
+					owner.objectSpawnChance = 0.75f;
+					owner.numberOfHealthPacks = 0;
 					GodControl.objective = "none";
 				}
 				else if (GodControl.endingLevel == 3) {
-					jg.numberOfHealthPacks = 0;
-					jg.objectSpawnChance = 0;
-					jg.startingGuards = 1;
-					jg.numberOfWalls = 0;
+					owner.numberOfHealthPacks = 0;
+					owner.objectSpawnChance = 0;
+					owner.startingGuards = 1;
+					owner.numberOfWalls = 0;
 					GodControl.objective = "sequence";
 				}
 				bool mirrored;
@@ -342,7 +342,7 @@ public partial class GodControl : MonoBehaviour {
 					else if (cutout.x % 2 != GodControl.levelWidth % 2) cutout.x = cutout.x + 1;
 				}
 				GodControl.map = new string[GodControl.levelWidth, GodControl.levelHeight];
-				jg.roomMap = new int[GodControl.levelWidth, GodControl.levelHeight];
+				owner.roomMap = new int[GodControl.levelWidth, GodControl.levelHeight];
 				int corner = Random.Range(0, 4);
 				// After the shape has been chosen from the seed, Random is reseeded from the
 				// clock, so the wall and content placement that follows differs from run to run.
@@ -417,9 +417,9 @@ public partial class GodControl : MonoBehaviour {
 							j = (int)startTiles[k].y;
 							// The scene's own AudioListener is removed once the hero exists; the
 							// hero is assumed to bring its own.
-							Object.Destroy(jg.GetComponent<AudioListener>());
-							jg.startFlag = (GameObject)Object.Instantiate(jg.startPrefab, new Vector3(i + 0.5f, 0, j + 0.5f), Quaternion.identity);
-							jg.hero = GodControl.staticHero = (GameObject)Object.Instantiate(jg.heroPrefab, new Vector3(i + 0.5f, 0, j + 0.5f), Quaternion.identity);
+							Object.Destroy(owner.GetComponent<AudioListener>());
+							owner.startFlag = (GameObject)Object.Instantiate(owner.startPrefab, new Vector3(i + 0.5f, 0, j + 0.5f), Quaternion.identity);
+							owner.hero = GodControl.staticHero = (GameObject)Object.Instantiate(owner.heroPrefab, new Vector3(i + 0.5f, 0, j + 0.5f), Quaternion.identity);
 							GodControl.map[i, j] = "player";
 							GodControl.heroSpawnPosition = new Vector2(i + 0.5f, j + 0.5f);
 						}
@@ -438,7 +438,7 @@ public partial class GodControl : MonoBehaviour {
 							else if (symbol == "|") GodControl.map[i, j] = "permawall";
 							else if (symbol == "+") GodControl.map[i, j] = "outside";
 							else if (symbol == "K") {
-								GodControl.key = (GameObject)Object.Instantiate(jg.keyPrefab, new Vector3(i + 0.5f, 0, j + 0.5f), Quaternion.identity);
+								GodControl.key = (GameObject)Object.Instantiate(owner.keyPrefab, new Vector3(i + 0.5f, 0, j + 0.5f), Quaternion.identity);
 								keyPos = new Vector2(i, j);
 								GodControl.map[i, j] = "key";
 							}
@@ -504,28 +504,28 @@ public partial class GodControl : MonoBehaviour {
 					}
 				}
 
-				jg.unshuffledOpenTiles = new List<Vector2>();
+				owner.unshuffledOpenTiles = new List<Vector2>();
 				GodControl.openTiles = new List<Vector2>();
 				GodControl.nonRoadTiles = new List<Vector2>();
 				for (i = 0; i < GodControl.levelWidth; i++) {
 					for (j = 0; j < GodControl.levelHeight; j++) {
 						// Open tiles are gathered and then shuffled by repeated random removal.
 						// Later code often takes them in list order or at random indexes.
-						if (GodControl.map[i, j] == "air") jg.unshuffledOpenTiles.Add(new Vector2(i, j));
+						if (GodControl.map[i, j] == "air") owner.unshuffledOpenTiles.Add(new Vector2(i, j));
 					}
 				}
-				while (jg.unshuffledOpenTiles.Count != 0) {
-					i = Random.Range(0, jg.unshuffledOpenTiles.Count);
-					GodControl.openTiles.Add(jg.unshuffledOpenTiles[i]);
-					jg.unshuffledOpenTiles.RemoveAt(i);
+				while (owner.unshuffledOpenTiles.Count != 0) {
+					i = Random.Range(0, owner.unshuffledOpenTiles.Count);
+					GodControl.openTiles.Add(owner.unshuffledOpenTiles[i]);
+					owner.unshuffledOpenTiles.RemoveAt(i);
 				}
 				if (LevelControl.gameType != "challenge") {
 					// The boss floor uses its own wall layout. Preset and challenge maps keep
 					// their walls as given.
-					if (GodControl.endingLevel == 2) yield return jg.StartCoroutine(jg.makeBossPermawalls());
+					if (GodControl.endingLevel == 2) yield return owner.StartCoroutine(owner.makeBossPermawalls());
 					else if (!usesPresetMap) {
-						if (!mirrored) yield return jg.StartCoroutine(new WallRoutine((int)jg.numberOfWalls, jg).GetEnumerator());
-						else yield return jg.StartCoroutine(new MirroredWallRoutine((int)jg.numberOfWalls, vertical, jg).GetEnumerator());
+						if (!mirrored) yield return owner.StartCoroutine(new WallRoutine((int)owner.numberOfWalls, owner).GetEnumerator());
+						else yield return owner.StartCoroutine(new MirroredWallRoutine((int)owner.numberOfWalls, vertical, owner).GetEnumerator());
 					}
 				}
 
@@ -556,19 +556,19 @@ public partial class GodControl : MonoBehaviour {
 								if (neighbours[k] + neighbours[l] != Vector2.zero && GodControl.map[(int)(i + neighbours[k].x + neighbours[l].x), (int)(j + neighbours[k].y + neighbours[l].y)] == "permawall") fills.Add(neighbours[k] + neighbours[l]);
 							}
 						}
-						if (neighbours.Count == 0) permawallPiece = jg.permawallPrefab;
+						if (neighbours.Count == 0) permawallPiece = owner.permawallPrefab;
 						else if (neighbours.Count == 1) {
-							permawallPiece = jg.permawallLinePrefab;
+							permawallPiece = owner.permawallLinePrefab;
 							if (neighbours[0].x != 0) rotation = Quaternion.Euler(0, 90, 0);
 						}
 						else if (neighbours.Count == 2) {
 							if (neighbours[0] + neighbours[1] == Vector2.zero) {
-								permawallPiece = jg.permawallLinePrefab;
+								permawallPiece = owner.permawallLinePrefab;
 								if (neighbours[0].x != 0) rotation = Quaternion.Euler(0, 90, 0);
 							}
-							else if (fills.Count > 0) permawallPiece = jg.permawallPrefab;
+							else if (fills.Count > 0) permawallPiece = owner.permawallPrefab;
 							else {
-								permawallPiece = jg.permawallCornerPrefab;
+								permawallPiece = owner.permawallCornerPrefab;
 								// The corner's yaw comes from the sum of the two neighbour
 								// directions. For example, right+up = (1,1) gives atan2(1,-1) =
 								// 135°, minus 135 = 0°.
@@ -577,9 +577,9 @@ public partial class GodControl : MonoBehaviour {
 							}
 						}
 						else if (neighbours.Count == 3) {
-							if (fills.Count > 0) permawallPiece = jg.permawallPrefab;
+							if (fills.Count > 0) permawallPiece = owner.permawallPrefab;
 							else {
-								permawallPiece = jg.permawallTPrefab;
+								permawallPiece = owner.permawallTPrefab;
 								// A T-piece's yaw comes from the sum of its three arms, which
 								// points along the stem.
 								angle = Mathf.Atan2(neighbours[0].y + neighbours[1].y + neighbours[2].y, -(neighbours[0].x + neighbours[1].x + neighbours[2].x)) * 180f / Mathf.PI;
@@ -587,7 +587,7 @@ public partial class GodControl : MonoBehaviour {
 							}
 						}
 						else if (neighbours.Count == 4) {
-							permawallPiece = fills.Count == 0 ? jg.permawallCrossPrefab : jg.permawallPrefab;
+							permawallPiece = fills.Count == 0 ? owner.permawallCrossPrefab : owner.permawallPrefab;
 						}
 						obj = (GameObject)Object.Instantiate(permawallPiece, new Vector3(i + 0.5f, 1, j + 0.5f), rotation);
 						Transform[] children = obj.GetComponentsInChildren<Transform>();
@@ -597,8 +597,8 @@ public partial class GodControl : MonoBehaviour {
 							// Wall doodads are placed only on faces whose next tile is not a wall,
 							// and only with probability wallDoodadSpawnChance. The facing is the
 							// child's offset from the wall centre.
-							if (jg.checkWallTile(new Vector2(i, j) + facing, GodControl.map) || Random.value >= jg.wallDoodadSpawnChance) continue;
-							GameObject doodad = (GameObject)Object.Instantiate(jg.wallDoodads[Random.Range(0, jg.wallDoodads.Length)], children[k].position, Quaternion.identity);
+							if (owner.checkWallTile(new Vector2(i, j) + facing, GodControl.map) || Random.value >= owner.wallDoodadSpawnChance) continue;
+							GameObject doodad = (GameObject)Object.Instantiate(owner.wallDoodads[Random.Range(0, owner.wallDoodads.Length)], children[k].position, Quaternion.identity);
 							Vector3 doodadPosition = doodad.transform.position;
 							doodadPosition.y = doodadPosition.y + Random.Range(-0.2f, 0.2f);
 							doodad.transform.position = doodadPosition;
@@ -615,12 +615,12 @@ public partial class GodControl : MonoBehaviour {
 						}
 						obj.AddComponent(typeof(CombineChildren));
 						obj.AddComponent(typeof(NoShadows));
-						obj.transform.parent = jg.obstacleContainer.transform;
+						obj.transform.parent = owner.obstacleContainer.transform;
 						GodControl.tileObjects[i, j, 0] = obj;
 					}
 				}
 
-				jg.allDoors = new List<Door>();
+				owner.allDoors = new List<Door>();
 				for (i = 0; i < GodControl.levelWidth; i++) {
 					for (j = 0; j < GodControl.levelHeight; j++) {
 						if (Time.realtimeSinceStartup - frameStart > 0.02f) {
@@ -652,7 +652,7 @@ public partial class GodControl : MonoBehaviour {
 					}
 				}
 
-				jg.allRooms = new List<Room>();
+				owner.allRooms = new List<Room>();
 				List<Vector2> roomless = new List<Vector2>();
 				for (i = 0; i < GodControl.levelWidth; i++) {
 					for (j = 0; j < GodControl.levelHeight; j++) {
@@ -676,11 +676,11 @@ public partial class GodControl : MonoBehaviour {
 					}
 					fillAttempts++;
 					pos = roomless[Random.Range(0, roomless.Count)];
-					var filled = jg.FloodFill(pos, roomIndex);
+					var filled = owner.FloodFill(pos, roomIndex);
 					// Every filled cell is assumed to be in roomless. IndexOf returning -1 would
 					// throw.
 					for (i = 0; i < filled.Count; i++) roomless.RemoveAt(roomless.IndexOf(filled[i]));
-					jg.allRooms.Add(new Room(jg.availableObstacles));
+					owner.allRooms.Add(new Room(owner.availableObstacles));
 					roomIndex++;
 				}
 				for (i = 0; i < GodControl.levelWidth; i++) {
@@ -691,7 +691,7 @@ public partial class GodControl : MonoBehaviour {
 					}
 				}
 
-				if (jg.startFlag == null) {
+				if (owner.startFlag == null) {
 					// The ending spawn is fixed at (3,8). j has to hold its open-tile index for
 					// the RemoveAt below.
 					if (GodControl.endingLevel == 1 || GodControl.endingLevel == 3) {
@@ -722,10 +722,10 @@ public partial class GodControl : MonoBehaviour {
 					// The spawn tile is taken out of the open set. The tile is tagged "player",
 					// which later keeps floor and ceiling tiles off it.
 					GodControl.openTiles.RemoveAt(j);
-					jg.startFlag = (GameObject)Object.Instantiate(jg.startPrefab, new Vector3(GodControl.heroSpawnPosition.x, 0, GodControl.heroSpawnPosition.y), Quaternion.identity);
-					jg.hero = GodControl.staticHero = (GameObject)Object.Instantiate(jg.heroPrefab, new Vector3(GodControl.heroSpawnPosition.x, 0, GodControl.heroSpawnPosition.y), Quaternion.identity);
+					owner.startFlag = (GameObject)Object.Instantiate(owner.startPrefab, new Vector3(GodControl.heroSpawnPosition.x, 0, GodControl.heroSpawnPosition.y), Quaternion.identity);
+					owner.hero = GodControl.staticHero = (GameObject)Object.Instantiate(owner.heroPrefab, new Vector3(GodControl.heroSpawnPosition.x, 0, GodControl.heroSpawnPosition.y), Quaternion.identity);
 					GodControl.map[(int)GodControl.heroSpawnPosition.x, (int)GodControl.heroSpawnPosition.y] = "player";
-					Object.Destroy(jg.GetComponent<AudioListener>());
+					Object.Destroy(owner.GetComponent<AudioListener>());
 				}
 
 				GodControl.sequenceTargets = new List<Transform>();
@@ -759,11 +759,11 @@ public partial class GodControl : MonoBehaviour {
 								frameStart = Time.realtimeSinceStartup;
 							}
 							List<Vector2> picked = new List<Vector2>();
-							jg.sequenceSpawnPositions = new List<Vector2>();
+							owner.sequenceSpawnPositions = new List<Vector2>();
 							for (i = 0; i < GodControl.sequenceLength; i++) {
 								if (GodControl.openTiles.Count == 0) continue;
 								j = Random.Range(0, GodControl.openTiles.Count);
-								jg.sequenceSpawnPositions.Add(GodControl.openTiles[j]);
+								owner.sequenceSpawnPositions.Add(GodControl.openTiles[j]);
 								picked.Add(GodControl.openTiles[j]);
 								GodControl.openTiles.RemoveAt(j);
 							}
@@ -772,31 +772,31 @@ public partial class GodControl : MonoBehaviour {
 							GodControl.openTiles.AddRange(picked);
 							SequenceLayout option = new SequenceLayout();
 							option.fitness = 0;
-							if (jg.sequenceSpawnPositions.Count > 0) {
+							if (owner.sequenceSpawnPositions.Count > 0) {
 								// There are sequenceLength + 1 legs: hero to first, each to the
 								// next, and last back to the hero.
 								for (i = GodControl.sequenceLength; i >= 0; i--) {
-									Vector2 from = i == 0 ? heroTile : jg.sequenceSpawnPositions[i - 1];
-									Vector2 to = i == GodControl.sequenceLength ? heroTile : jg.sequenceSpawnPositions[i];
+									Vector2 from = i == 0 ? heroTile : owner.sequenceSpawnPositions[i - 1];
+									Vector2 to = i == GodControl.sequenceLength ? heroTile : owner.sequenceSpawnPositions[i];
 									float stepLength = (to - from).magnitude;
 									if (stepLength == 0) stepLength = 15f;
 									option.fitness = option.fitness + stepLength;
 								}
 							}
 							option.fitness = option.fitness / (GodControl.sequenceLength + 1);
-							option.myPositions = jg.sequenceSpawnPositions;
+							option.myPositions = owner.sequenceSpawnPositions;
 							sequenceOptions.Add(option);
 						}
 						sequenceOptions.Sort(delegate(SequenceLayout a, SequenceLayout b) {
-							return jg.CompareSequences(a, b);
+							return owner.CompareSequences(a, b);
 						});
 						sequence = sequenceOptions[(int)Mathf.Floor(sequenceOptions.Count * 0.6f)];
 					}
-					jg.sequenceSpawnPositions = new List<Vector2>();
+					owner.sequenceSpawnPositions = new List<Vector2>();
 					for (i = 0; i < sequence.myPositions.Count; i++) {
 						Vector2 spot = sequence.myPositions[i];
-						Transform pad = ((GameObject)Object.Instantiate(jg.sequencePadPrefab, new Vector3(spot.x + 0.5f, 0, spot.y + 0.5f), Quaternion.identity)).transform;
-						jg.sequenceSpawnPositions.Add(new Vector2(Mathf.Floor(spot.x), Mathf.Floor(spot.y)));
+						Transform pad = ((GameObject)Object.Instantiate(owner.sequencePadPrefab, new Vector3(spot.x + 0.5f, 0, spot.y + 0.5f), Quaternion.identity)).transform;
+						owner.sequenceSpawnPositions.Add(new Vector2(Mathf.Floor(spot.x), Mathf.Floor(spot.y)));
 						j = GodControl.openTiles.IndexOf(spot);
 						if (j != -1) GodControl.openTiles.RemoveAt(j);
 						GodControl.map[(int)spot.x, (int)spot.y] = "sequence";
@@ -821,15 +821,15 @@ public partial class GodControl : MonoBehaviour {
 						keyPos = GodControl.openTiles[j] + new Vector2(0.5f, 0.5f);
 					}
 					GodControl.openTiles.RemoveAt(j);
-					GodControl.key = (GameObject)Object.Instantiate(jg.keyPrefab, new Vector3(keyPos.x, 0, keyPos.y), Quaternion.identity);
+					GodControl.key = (GameObject)Object.Instantiate(owner.keyPrefab, new Vector3(keyPos.x, 0, keyPos.y), Quaternion.identity);
 					GodControl.map[(int)keyPos.x, (int)keyPos.y] = "key";
 				}
 				if (GodControl.endingLevel == 1) {
-					Object.Instantiate(jg.endingGatePrefab, new Vector3(8.5f, 0, 8.5f), Quaternion.Euler(-90, 0, 0));
+					Object.Instantiate(owner.endingGatePrefab, new Vector3(8.5f, 0, 8.5f), Quaternion.Euler(-90, 0, 0));
 				}
-				GodControl.heroScript = jg.hero.GetComponent<PlayerControl>();
-				GodControl.heroScript.cameraScript = jg.cameraScript;
-				jg.cameraScript.target = jg.hero.transform;
+				GodControl.heroScript = owner.hero.GetComponent<PlayerControl>();
+				GodControl.heroScript.cameraScript = owner.cameraScript;
+				owner.cameraScript.target = owner.hero.transform;
 
 				List<string> traps = null;
 				// Challenge games take their enemies from the challenge list, so traps stays null
@@ -863,16 +863,16 @@ public partial class GodControl : MonoBehaviour {
 					// unlocked, and RemoveAt would then throw.
 					if (GodControl.endingLevel == 0 && LevelControl.cCampaign.buildingsCompleted % 2 == 0) {
 						LevelControl.cCampaign.levelsSinceSpecial = 0;
-						jg.specialLevel = true;
+						owner.specialLevel = true;
 						LevelControl.cBuilding.specialLevelUsed = true;
 						LevelControl.cCampaign.specialLevels = LevelControl.cCampaign.specialLevels + 1;
-						jg.startingGuards = (int)Mathf.Ceil(jg.startingGuards * Random.Range(0.9f, 1.2f));
+						owner.startingGuards = (int)Mathf.Ceil(owner.startingGuards * Random.Range(0.9f, 1.2f));
 						traps.RemoveAt(traps.IndexOf("guard"));
 					}
-					if (!jg.specialLevel) LevelControl.cCampaign.levelsSinceSpecial = LevelControl.cCampaign.levelsSinceSpecial + 1;
+					if (!owner.specialLevel) LevelControl.cCampaign.levelsSinceSpecial = LevelControl.cCampaign.levelsSinceSpecial + 1;
 					// Until the guard tutorial has been read, normal campaign floors have one
 					// guard.
-					if (!jg.specialLevel && !TutorialControl.HasReadTutorial("guard")) jg.startingGuards = 1;
+					if (!owner.specialLevel && !TutorialControl.HasReadTutorial("guard")) owner.startingGuards = 1;
 				}
 				SpotlightControl.allSpotlights = new List<SpotlightControl>();
 
@@ -889,7 +889,7 @@ public partial class GodControl : MonoBehaviour {
 					List<Vector2> taken = new List<Vector2>();
 					List<int> usedColumns = new List<int>();
 					List<int> usedRows = new List<int>();
-					for (i = 0; i < jg.startingGuards; i++) {
+					for (i = 0; i < owner.startingGuards; i++) {
 						if (Time.realtimeSinceStartup - frameStart > 0.02f) {
 							yield return null;
 							frameStart = Time.realtimeSinceStartup;
@@ -897,7 +897,7 @@ public partial class GodControl : MonoBehaviour {
 						float roll;
 						// The first half of the placements may roll anything. Later ones roll
 						// above the guard band (≥0.1767), so random guards cluster early.
-						if (guardsPlaced < Mathf.Ceil(jg.startingGuards / 2f)) roll = Random.value;
+						if (guardsPlaced < Mathf.Ceil(owner.startingGuards / 2f)) roll = Random.value;
 						else roll = Random.Range(0.17666666f, 1f);
 						string enemyType;
 						if (LevelControl.gameType == "challenge" || LevelControl.gameType == "single") enemyType = ChallengeControl.selectedChallenge.enemies[i];
@@ -914,7 +914,7 @@ public partial class GodControl : MonoBehaviour {
 						// The first third of the placements are forced to be guards in campaign,
 						// building and tutorial modes (and in operations that allow guards),
 						// except on special floors. The && binds more tightly than the ||.
-						if (i < Mathf.Ceil(jg.startingGuards / 3f) && LevelControl.gameType != "challenge" && (LevelControl.gameType != "operation" || traps.IndexOf("guard") != -1) && LevelControl.gameType != "single" && !jg.specialLevel || roll < 0.16666667f && LevelControl.gameType != "tutorial") {
+						if (i < Mathf.Ceil(owner.startingGuards / 3f) && LevelControl.gameType != "challenge" && (LevelControl.gameType != "operation" || traps.IndexOf("guard") != -1) && LevelControl.gameType != "single" && !owner.specialLevel || roll < 0.16666667f && LevelControl.gameType != "tutorial") {
 							if (GodControl.openTiles.Count > 0) {
 								guardsPlaced++;
 								if (GodControl.endingLevel == 3) {
@@ -934,11 +934,11 @@ public partial class GodControl : MonoBehaviour {
 							// Floor traps only add to a count; the patches are grown later. In the
 							// campaign, a last placement that would make every placement a floor
 							// trap turns into two lasers instead.
-							if (i < jg.startingGuards - 1) {
+							if (i < owner.startingGuards - 1) {
 								floorTrapGroups++;
 								tileTraps += 2;
 							}
-							else if (floorTrapGroups < jg.startingGuards - 1 || LevelControl.gameType != "campaign") tileTraps += 2;
+							else if (floorTrapGroups < owner.startingGuards - 1 || LevelControl.gameType != "campaign") tileTraps += 2;
 							else {
 								for (k = 0; k < 2; k++) PlaceOnOpenTile(placements, taken, "laser");
 							}
@@ -957,8 +957,8 @@ public partial class GodControl : MonoBehaviour {
 									pos = GodControl.openTiles[j];
 									if (usedColumns.IndexOf((int)pos.x) != -1) conflict = true;
 									else if (usedRows.IndexOf((int)pos.y) != -1) conflict = true;
-									if (jg.checkWallTile(pos + Vector2.right, GodControl.map) && jg.checkWallTile(pos - Vector2.right, GodControl.map)) conflict = true;
-									if (jg.checkWallTile(pos + Vector2.up, GodControl.map) && jg.checkWallTile(pos - Vector2.up, GodControl.map)) conflict = true;
+									if (owner.checkWallTile(pos + Vector2.right, GodControl.map) && owner.checkWallTile(pos - Vector2.right, GodControl.map)) conflict = true;
+									if (owner.checkWallTile(pos + Vector2.up, GodControl.map) && owner.checkWallTile(pos - Vector2.up, GodControl.map)) conflict = true;
 								} while (conflict && tries < 20);
 								usedColumns.Add((int)pos.x);
 								usedRows.Add((int)pos.y);
@@ -1005,7 +1005,7 @@ public partial class GodControl : MonoBehaviour {
 					GodControl.openTiles.AddRange(taken);
 				}
 				enemyLayouts.Sort(delegate(EnemyLayout a, EnemyLayout b) {
-					return jg.CompareLayouts(a, b);
+					return owner.CompareLayouts(a, b);
 				});
 				List<Vector2> patrolStarts = new List<Vector2>();
 				// The layout at the 75% point of the sorted list is used.
@@ -1021,12 +1021,12 @@ public partial class GodControl : MonoBehaviour {
 					GameObject spawned;
 					if (placement.type == "guard") {
 						patrolStarts.Add(pos);
-						spawned = (GameObject)Object.Instantiate(jg.guardPrefab, new Vector3(pos.x + 0.5f, 0.9f, pos.y + 0.5f), Quaternion.Euler(0, Random.Range(0, 4) * 90, 0));
-						spawned.GetComponent<GuardControl>().hero = jg.hero.transform;
+						spawned = (GameObject)Object.Instantiate(owner.guardPrefab, new Vector3(pos.x + 0.5f, 0.9f, pos.y + 0.5f), Quaternion.Euler(0, Random.Range(0, 4) * 90, 0));
+						spawned.GetComponent<GuardControl>().hero = owner.hero.transform;
 						RegisterEnemy(spawned, pos, true);
 					}
 					else if (placement.type == "laser") {
-						spawned = (GameObject)Object.Instantiate(jg.laserPrefab, new Vector3(pos.x + 0.5f, 0, pos.y + 0.5f), Quaternion.identity);
+						spawned = (GameObject)Object.Instantiate(owner.laserPrefab, new Vector3(pos.x + 0.5f, 0, pos.y + 0.5f), Quaternion.identity);
 						// Only the first laser is forced into its low variant.
 						if (!lowLaserSet) {
 							lowLaserSet = true;
@@ -1035,17 +1035,17 @@ public partial class GodControl : MonoBehaviour {
 						RegisterEnemy(spawned, pos, true);
 					}
 					else if (placement.type == "wall") {
-						spawned = (GameObject)Object.Instantiate(jg.slidingWallPrefab, new Vector3(pos.x + 0.5f, 1, pos.y + 0.5f), Quaternion.identity);
+						spawned = (GameObject)Object.Instantiate(owner.slidingWallPrefab, new Vector3(pos.x + 0.5f, 1, pos.y + 0.5f), Quaternion.identity);
 						RegisterEnemy(spawned, pos, true);
 					}
 					else if (placement.type == "spotlight") {
-						spawned = (GameObject)Object.Instantiate(jg.spotlightPrefab, new Vector3(pos.x + 0.5f, 0, pos.y + 0.5f), Quaternion.identity);
+						spawned = (GameObject)Object.Instantiate(owner.spotlightPrefab, new Vector3(pos.x + 0.5f, 0, pos.y + 0.5f), Quaternion.identity);
 						RegisterEnemy(spawned, pos, false);
 					}
 					else if (placement.type == "thief") {
 						patrolStarts.Add(pos);
-						spawned = (GameObject)Object.Instantiate(jg.thiefPrefab, new Vector3(pos.x + 0.5f, 0.9f, pos.y + 0.5f), Quaternion.Euler(0, Random.Range(0, 4) * 90, 0));
-						spawned.GetComponent<ThiefControl>().hero = jg.hero.transform;
+						spawned = (GameObject)Object.Instantiate(owner.thiefPrefab, new Vector3(pos.x + 0.5f, 0.9f, pos.y + 0.5f), Quaternion.Euler(0, Random.Range(0, 4) * 90, 0));
+						spawned.GetComponent<ThiefControl>().hero = owner.hero.transform;
 						RegisterEnemy(spawned, pos, true);
 					}
 				}
@@ -1054,19 +1054,19 @@ public partial class GodControl : MonoBehaviour {
 				tileTraps = chosenLayout.tileTraps;
 				if (GodControl.objective == "tag" && GodControl.untaggedEnemies.Count == 0) GodControl.objective = "none";
 
-				jg.floorContainers = new GameObject[jg.allRooms.Count];
-				jg.ceilingContainers = new GameObject[jg.allRooms.Count];
-				for (i = 0; i < jg.floorContainers.Length; i++) {
-					jg.floorContainers[i] = new GameObject();
-					jg.floorContainers[i].name = "Floor Container";
-					jg.ceilingContainers[i] = new GameObject();
-					jg.ceilingContainers[i].name = "Ceiling Container";
+				owner.floorContainers = new GameObject[owner.allRooms.Count];
+				owner.ceilingContainers = new GameObject[owner.allRooms.Count];
+				for (i = 0; i < owner.floorContainers.Length; i++) {
+					owner.floorContainers[i] = new GameObject();
+					owner.floorContainers[i].name = "Floor Container";
+					owner.ceilingContainers[i] = new GameObject();
+					owner.ceilingContainers[i].name = "Ceiling Container";
 				}
-				jg.wallContainer = new GameObject();
-				jg.wallContainer.name = "Wall Container";
+				owner.wallContainer = new GameObject();
+				owner.wallContainer.name = "Wall Container";
 				GameObject edgeCaps = new GameObject();
 				edgeCaps.name = "Edge Cap Container";
-				edgeCaps.transform.parent = jg.wallContainer.transform;
+				edgeCaps.transform.parent = owner.wallContainer.transform;
 				List<BuildingEdge> edges = new List<BuildingEdge>();
 				List<GameObject> exteriorWalls = new List<GameObject>();
 				List<GameObject> pillarContainers = new List<GameObject>();
@@ -1079,20 +1079,20 @@ public partial class GodControl : MonoBehaviour {
 						}
 						// Facades cycle with period 3 along the diagonal: every third cell is
 						// windowless.
-						GameObject facadePrefab = (i + j) % 3 == 0 ? jg.wallWindowlessPrefab : jg.wallWindowPrefab;
+						GameObject facadePrefab = (i + j) % 3 == 0 ? owner.wallWindowlessPrefab : owner.wallWindowPrefab;
 						if (GodControl.map[i, j] == "outside") continue;
 						if (GodControl.map[i, j] != "permawall") {
 							if (GodControl.map[i, j] != "player") {
-								Transform floorTile = ((GameObject)Object.Instantiate(jg.floorPrefab, new Vector3(i + 0.5f, 0, j + 0.5f), Quaternion.identity)).transform;
-								floorTile.parent = jg.floorContainers[jg.roomMap[i, j]].transform;
-								Transform ceilingTile = ((GameObject)Object.Instantiate(jg.ceilingPrefab, new Vector3(i + 0.5f, 3.5f, j + 0.5f), Quaternion.Euler(-90, 0, 0))).transform;
-								ceilingTile.parent = jg.ceilingContainers[jg.roomMap[i, j]].transform;
+								Transform floorTile = ((GameObject)Object.Instantiate(owner.floorPrefab, new Vector3(i + 0.5f, 0, j + 0.5f), Quaternion.identity)).transform;
+								floorTile.parent = owner.floorContainers[owner.roomMap[i, j]].transform;
+								Transform ceilingTile = ((GameObject)Object.Instantiate(owner.ceilingPrefab, new Vector3(i + 0.5f, 3.5f, j + 0.5f), Quaternion.Euler(-90, 0, 0))).transform;
+								ceilingTile.parent = owner.ceilingContainers[owner.roomMap[i, j]].transform;
 							}
 						}
 						else {
-							Transform wallCeiling = ((GameObject)Object.Instantiate(jg.ceilingPrefab, new Vector3(i + 0.5f, 3.5f, j + 0.5f), Quaternion.Euler(-90, 0, 0))).transform;
-							wallCeiling.parent = jg.ceilingContainers[jg.roomMap[i, j]].transform;
-							Transform splitFloor = ((GameObject)Object.Instantiate(jg.splitFloorPrefab, new Vector3(i + 0.5f, 0, j + 0.5f), Quaternion.identity)).transform;
+							Transform wallCeiling = ((GameObject)Object.Instantiate(owner.ceilingPrefab, new Vector3(i + 0.5f, 3.5f, j + 0.5f), Quaternion.Euler(-90, 0, 0))).transform;
+							wallCeiling.parent = owner.ceilingContainers[owner.roomMap[i, j]].transform;
+							Transform splitFloor = ((GameObject)Object.Instantiate(owner.splitFloorPrefab, new Vector3(i + 0.5f, 0, j + 0.5f), Quaternion.identity)).transform;
 							SplitFloorControl split = splitFloor.GetComponent<SplitFloorControl>();
 							Vector2 panelCorner = Vector2.zero;
 							for (k = 0; k < split.floorPanels.Length; k++) {
@@ -1102,10 +1102,10 @@ public partial class GodControl : MonoBehaviour {
 								// vertical, then diagonal, with room 0 as the fallback. The split
 								// object is then destroyed, and its panels survive because they
 								// have been re-parented.
-								if (!Wall(i + panelCorner.x, j)) split.floorPanels[k].parent = jg.floorContainers[jg.roomMap[(int)(i + panelCorner.x), j]].transform;
-								else if (!Wall(i, j + panelCorner.y)) split.floorPanels[k].parent = jg.floorContainers[jg.roomMap[i, (int)(j + panelCorner.y)]].transform;
-								else if (!Wall(i + panelCorner.x, j + panelCorner.y)) split.floorPanels[k].parent = jg.floorContainers[jg.roomMap[(int)(i + panelCorner.x), (int)(j + panelCorner.y)]].transform;
-								else split.floorPanels[k].parent = jg.floorContainers[0].transform;
+								if (!Wall(i + panelCorner.x, j)) split.floorPanels[k].parent = owner.floorContainers[owner.roomMap[(int)(i + panelCorner.x), j]].transform;
+								else if (!Wall(i, j + panelCorner.y)) split.floorPanels[k].parent = owner.floorContainers[owner.roomMap[i, (int)(j + panelCorner.y)]].transform;
+								else if (!Wall(i + panelCorner.x, j + panelCorner.y)) split.floorPanels[k].parent = owner.floorContainers[owner.roomMap[(int)(i + panelCorner.x), (int)(j + panelCorner.y)]].transform;
+								else split.floorPanels[k].parent = owner.floorContainers[0].transform;
 							}
 							Object.Destroy(splitFloor.gameObject);
 						}
@@ -1141,23 +1141,23 @@ public partial class GodControl : MonoBehaviour {
 							}
 						}
 						if (sides >= 2 && awayFromBuilding.magnitude > 0.1f || sides == 0 && cornerCount >= 1) {
-							Transform pillar = ((GameObject)Object.Instantiate(jg.buildingPillarPrefab, new Vector3(i + 0.5f, 0, j + 0.5f), Quaternion.Euler(-90, 0, 0))).transform;
+							Transform pillar = ((GameObject)Object.Instantiate(owner.buildingPillarPrefab, new Vector3(i + 0.5f, 0, j + 0.5f), Quaternion.Euler(-90, 0, 0))).transform;
 							BuildingPillarControl pillarControl = pillar.gameObject.AddComponent<BuildingPillarControl>();
 							pillarControl.myNormal = new Vector3(-awayFromBuilding.x, 0, -awayFromBuilding.y);
-							pillarControl.fadeMaterial = jg.buildingWallFadeMaterial;
-							pillarControl.solidMaterial = jg.buildingWallSolidMaterial;
-							pillar.parent = jg.wallContainer.transform;
+							pillarControl.fadeMaterial = owner.buildingWallFadeMaterial;
+							pillarControl.solidMaterial = owner.buildingWallSolidMaterial;
+							pillar.parent = owner.wallContainer.transform;
 							Vector3 scale = pillar.localScale;
 							scale.z = 60;
 							pillar.localScale = scale;
 							GameObject pillarContainer = new GameObject();
 							pillarContainers.Add(pillarContainer);
-							pillarContainer.transform.parent = jg.bgContainer.transform;
+							pillarContainer.transform.parent = owner.bgContainer.transform;
 							pillarContainer.name = "Building Pillar Container " + pillarContainers.Count;
 							// There are floorHeight*2 lower segments, each half a wall height, so
 							// they reach the ground plane.
-							for (k = 1; k < jg.floorHeight * 2 + 1; k++) {
-								Transform lowerPillar = ((GameObject)Object.Instantiate(k == 1 ? jg.buildingPillarPrefab : jg.buildingLowerPillarPrefab, new Vector3(i + 0.5f, -k * jg.buildingWallHeight / 2f, j + 0.5f), Quaternion.Euler(-90, 0, 0))).transform;
+							for (k = 1; k < owner.floorHeight * 2 + 1; k++) {
+								Transform lowerPillar = ((GameObject)Object.Instantiate(k == 1 ? owner.buildingPillarPrefab : owner.buildingLowerPillarPrefab, new Vector3(i + 0.5f, -k * owner.buildingWallHeight / 2f, j + 0.5f), Quaternion.Euler(-90, 0, 0))).transform;
 								scale = lowerPillar.localScale;
 								scale.z = 50.5f;
 								lowerPillar.localScale = scale;
@@ -1167,29 +1167,29 @@ public partial class GodControl : MonoBehaviour {
 					}
 				}
 				edgeCaps.AddComponent(typeof(CombineChildren));
-				for (i = 0; i < jg.floorContainers.Length; i++) {
-					jg.floorContainers[i].AddComponent(typeof(CombineChildren));
-					jg.floorContainers[i].AddComponent(typeof(NoCastShadows));
-					jg.floorContainers[i].AddComponent(typeof(PickFloorMaterial));
-					jg.ceilingContainers[i].AddComponent(typeof(CombineChildren));
-					jg.ceilingContainers[i].AddComponent(typeof(NoCastShadows));
-					BuildingEdgeControl ceilingControl = jg.ceilingContainers[i].AddComponent<BuildingEdgeControl>();
-					ceilingControl.solidMaterial = jg.buildingWallSolidMaterial;
-					ceilingControl.fadeMaterial = jg.buildingWallFadeMaterial;
+				for (i = 0; i < owner.floorContainers.Length; i++) {
+					owner.floorContainers[i].AddComponent(typeof(CombineChildren));
+					owner.floorContainers[i].AddComponent(typeof(NoCastShadows));
+					owner.floorContainers[i].AddComponent(typeof(PickFloorMaterial));
+					owner.ceilingContainers[i].AddComponent(typeof(CombineChildren));
+					owner.ceilingContainers[i].AddComponent(typeof(NoCastShadows));
+					BuildingEdgeControl ceilingControl = owner.ceilingContainers[i].AddComponent<BuildingEdgeControl>();
+					ceilingControl.solidMaterial = owner.buildingWallSolidMaterial;
+					ceilingControl.fadeMaterial = owner.buildingWallFadeMaterial;
 					ceilingControl.myNormal = -Vector3.up;
 					ceilingControl.myPosition = Vector3.up * 3.5f;
 				}
 				for (i = 0; i < edges.Count; i++) {
 					edges[i].gameObject.AddComponent(typeof(CombineChildren));
 					BuildingEdgeControl edgeControl = edges[i].gameObject.AddComponent<BuildingEdgeControl>();
-					edgeControl.solidMaterial = jg.buildingWallSolidMaterial;
-					edgeControl.fadeMaterial = jg.buildingWallFadeMaterial;
+					edgeControl.solidMaterial = owner.buildingWallSolidMaterial;
+					edgeControl.fadeMaterial = owner.buildingWallFadeMaterial;
 					edgeControl.myNormal = edges[i].insideNormal;
 					edgeControl.myPosition = (float)edges[i].pos * new Vector3(Mathf.Abs(edges[i].dir.x), 0, Mathf.Abs(edges[i].dir.y));
 				}
-				jg.wallContainer.AddComponent(typeof(NoCastShadows));
-				jg.wallContainer.AddComponent(typeof(NoShadows));
-				jg.wallContainer.layer = 9;
+				owner.wallContainer.AddComponent(typeof(NoCastShadows));
+				owner.wallContainer.AddComponent(typeof(NoShadows));
+				owner.wallContainer.layer = 9;
 
 				int scannersLeft = PlayerControl.scanners;
 				if ((LevelControl.gameType == "challenge" || LevelControl.gameType == "single") && ChallengeControl.selectedChallenge.scanItems) scannersLeft = 1000;
@@ -1214,7 +1214,7 @@ public partial class GodControl : MonoBehaviour {
 					GodControl.totalObstacles = 0;
 					GodControl.totalFood = 0;
 					List<int> instanceCounts = new List<int>();
-					for (i = 0; i < jg.availableObstacles.Count; i++) instanceCounts.Add(0);
+					for (i = 0; i < owner.availableObstacles.Count; i++) instanceCounts.Add(0);
 					if (furnitureTrial != 0) {
 						GodControl.openTiles = new List<Vector2>(savedOpenTiles);
 						System.Array.Copy(savedMap, GodControl.map, savedMap.Length);
@@ -1225,7 +1225,7 @@ public partial class GodControl : MonoBehaviour {
 					// for items and scanners.
 					bool replaying = building && bestLayout != null;
 
-					for (i = 0; i < jg.numberOfGadgets; i++) {
+					for (i = 0; i < owner.numberOfGadgets; i++) {
 						if (Time.realtimeSinceStartup - frameStart > 0.02f) {
 							yield return null;
 							frameStart = Time.realtimeSinceStartup;
@@ -1245,11 +1245,11 @@ public partial class GodControl : MonoBehaviour {
 						}
 						GodControl.map[(int)pos.x, (int)pos.y] = "gadget";
 						if (building) {
-							obj = (GameObject)Object.Instantiate(jg.gadgetBoxPrefab, new Vector3(pos.x + 0.5f, 0.5f, pos.y + 0.5f), Quaternion.identity);
+							obj = (GameObject)Object.Instantiate(owner.gadgetBoxPrefab, new Vector3(pos.x + 0.5f, 0.5f, pos.y + 0.5f), Quaternion.identity);
 							TileTracker gadgetTracker = obj.AddComponent<TileTracker>();
 							gadgetTracker.tiles = new Vector2[] { pos };
 							gadgetTracker.value = 0;
-							obj.transform.parent = jg.obstacleContainer.transform;
+							obj.transform.parent = owner.obstacleContainer.transform;
 							GadgetBoxControl box = obj.GetComponent<GadgetBoxControl>();
 							if (LevelControl.gameType == "challenge" || LevelControl.gameType == "single") {
 								if (ChallengeControl.selectedChallenge.items.Count > i && ChallengeControl.selectedChallenge.items[i] != "random") {
@@ -1280,7 +1280,7 @@ public partial class GodControl : MonoBehaviour {
 						else layout.gadgetPositions.Add(pos);
 					}
 
-					for (i = 0; i < jg.numberOfHealthPacks; i++) {
+					for (i = 0; i < owner.numberOfHealthPacks; i++) {
 						if (Time.realtimeSinceStartup - frameStart > 0.02f) {
 							yield return null;
 							frameStart = Time.realtimeSinceStartup;
@@ -1299,8 +1299,8 @@ public partial class GodControl : MonoBehaviour {
 						}
 						GodControl.map[(int)pos.x, (int)pos.y] = "health";
 						if (building) {
-							obj = (GameObject)Object.Instantiate(jg.healthPackPrefab, new Vector3(pos.x + 0.5f, 0.5f, pos.y + 0.5f), Quaternion.identity);
-							obj.transform.parent = jg.obstacleContainer.transform;
+							obj = (GameObject)Object.Instantiate(owner.healthPackPrefab, new Vector3(pos.x + 0.5f, 0.5f, pos.y + 0.5f), Quaternion.identity);
+							obj.transform.parent = owner.obstacleContainer.transform;
 							TileTracker healthTracker = obj.AddComponent<TileTracker>();
 							healthTracker.tiles = new Vector2[] { pos };
 							healthTracker.value = 0;
@@ -1309,7 +1309,7 @@ public partial class GodControl : MonoBehaviour {
 						else layout.healthPositions.Add(pos);
 					}
 
-					for (i = 0; i < jg.numberOfUpgrades; i++) {
+					for (i = 0; i < owner.numberOfUpgrades; i++) {
 						if (Time.realtimeSinceStartup - frameStart > 0.02f) {
 							yield return null;
 							frameStart = Time.realtimeSinceStartup;
@@ -1340,8 +1340,8 @@ public partial class GodControl : MonoBehaviour {
 						}
 						else break;
 						UpgradeBox upgrade;
-						if (LevelControl.gameType == "tutorial") upgrade = jg.upgrades[0];
-						else upgrade = jg.upgrades[Random.Range(0, jg.upgrades.Length)];
+						if (LevelControl.gameType == "tutorial") upgrade = owner.upgrades[0];
+						else upgrade = owner.upgrades[Random.Range(0, owner.upgrades.Length)];
 						if (attempts < 20 || LevelControl.gameType == "tutorial") {
 							GodControl.map[(int)pos.x, (int)pos.y] = upgrade.type;
 							GodControl.openTiles.RemoveAt(openIndex);
@@ -1351,7 +1351,7 @@ public partial class GodControl : MonoBehaviour {
 								TileTracker upgradeTracker = obj.AddComponent<TileTracker>();
 								upgradeTracker.tiles = new Vector2[] { pos };
 								upgradeTracker.value = 0;
-								obj.transform.parent = jg.obstacleContainer.transform;
+								obj.transform.parent = owner.obstacleContainer.transform;
 								GodControl.tileObjects[(int)pos.x, (int)pos.y, 0] = obj;
 								if (scannersLeft > 0) {
 									obj.GetComponent<GadgetScannerControl>().activated = true;
@@ -1369,11 +1369,11 @@ public partial class GodControl : MonoBehaviour {
 					float openCount = GodControl.openTiles.Count;
 					int passes = 0;
 					int replayIndex = 0;
-					jg.spawnedStoryPedestal = false;
+					owner.spawnedStoryPedestal = false;
 					// Furniture is added until the fraction of open tiles used reaches
 					// objectSpawnChance, over at most six passes. For example, 100 open tiles with
 					// a chance of 0.3 stops at 70 left.
-					while (passes <= 5 && 1f - GodControl.openTiles.Count / openCount < jg.objectSpawnChance) {
+					while (passes <= 5 && 1f - GodControl.openTiles.Count / openCount < owner.objectSpawnChance) {
 						passes++;
 						for (int t = 0; t < GodControl.openTiles.Count; t++) {
 							PotentialFurniture piece = null;
@@ -1388,7 +1388,7 @@ public partial class GodControl : MonoBehaviour {
 								replayIndex++;
 							}
 							else {
-								if (!(1f - GodControl.openTiles.Count / openCount < jg.objectSpawnChance)) break;
+								if (!(1f - GodControl.openTiles.Count / openCount < owner.objectSpawnChance)) break;
 								i = (int)GodControl.openTiles[t].x;
 								j = (int)GodControl.openTiles[t].y;
 							}
@@ -1396,17 +1396,17 @@ public partial class GodControl : MonoBehaviour {
 							// OrientPositionToWalls(true) is mapped to an exponent between 2 and
 							// 0.5, so more wall contact raises the chance that Pow(rand, exp)
 							// falls below the spawn chance.
-							float wallBias = (jg.OrientPositionToWalls(new Vector2(i, j), true) - 1) / 5f;
+							float wallBias = (owner.OrientPositionToWalls(new Vector2(i, j), true) - 1) / 5f;
 							wallBias = Mathf.Lerp(0.5f, 2f, 1f - wallBias);
-							if (Mathf.Pow(Random.value, wallBias) >= jg.objectSpawnChance && !replaying) continue;
+							if (Mathf.Pow(Random.value, wallBias) >= owner.objectSpawnChance && !replaying) continue;
 
 							Obstacle obstacle;
 							if (!replaying) {
-								angle = jg.OrientPositionToWalls(new Vector2(i, j), false) * Mathf.PI / 2f;
+								angle = owner.OrientPositionToWalls(new Vector2(i, j), false) * Mathf.PI / 2f;
 								List<Obstacle> candidates = new List<Obstacle>();
-								for (k = 0; k < jg.allRooms[jg.roomMap[i, j]].furniturePieces.Count; k++) {
-									Obstacle option = jg.allRooms[jg.roomMap[i, j]].furniturePieces[k];
-									if (instanceCounts[jg.availableObstacles.IndexOf(option)] >= option.maxInstances && option.maxInstances != 0) continue;
+								for (k = 0; k < owner.allRooms[owner.roomMap[i, j]].furniturePieces.Count; k++) {
+									Obstacle option = owner.allRooms[owner.roomMap[i, j]].furniturePieces[k];
+									if (instanceCounts[owner.availableObstacles.IndexOf(option)] >= option.maxInstances && option.maxInstances != 0) continue;
 									bool fits = true;
 									for (l = 0; l < option.tiles.Length; l++) {
 										if (Time.realtimeSinceStartup - frameStart > 0.02f) {
@@ -1424,13 +1424,13 @@ public partial class GodControl : MonoBehaviour {
 									if (fits) candidates.Add(option);
 								}
 								if (candidates.Count <= 0) continue;
-								if (GodControl.storyLevel && !jg.spawnedStoryPedestal) {
-									obstacle = jg.storyPedestal;
-									jg.spawnedStoryPedestal = true;
+								if (GodControl.storyLevel && !owner.spawnedStoryPedestal) {
+									obstacle = owner.storyPedestal;
+									owner.spawnedStoryPedestal = true;
 								}
 								else {
 									obstacle = candidates[Random.Range(0, candidates.Count)];
-									k = jg.availableObstacles.IndexOf(obstacle);
+									k = owner.availableObstacles.IndexOf(obstacle);
 									instanceCounts[k] = instanceCounts[k] + 1;
 								}
 							}
@@ -1444,9 +1444,9 @@ public partial class GodControl : MonoBehaviour {
 							TileTracker furnitureTracker = null;
 							if (building) {
 								obj = (GameObject)Object.Instantiate(obstacle.graphic, new Vector3(i + 0.5f, height, j + 0.5f), Quaternion.Euler(0, -angle * 180 / Mathf.PI - 90, 0));
-								obj.transform.parent = jg.obstacleContainer.transform;
+								obj.transform.parent = owner.obstacleContainer.transform;
 								furnitureTracker = obj.AddComponent<TileTracker>();
-								if (obstacle == jg.storyPedestal) {
+								if (obstacle == owner.storyPedestal) {
 									furnitureTracker.storyPedestal = true;
 									TutorialControl.ShowTutorial("story pedestal", obj.transform);
 								}
@@ -1492,25 +1492,25 @@ public partial class GodControl : MonoBehaviour {
 									bool stacked = false;
 									// A low piece may carry a topper on each stackable tile.
 									// Floored items cannot be stacked.
-									if (Random.value < jg.objectSpawnChance && obstacle.stackableTiles[l]) {
+									if (Random.value < owner.objectSpawnChance && obstacle.stackableTiles[l]) {
 										List<Obstacle> toppers = new List<Obstacle>();
-										for (k = 0; k < jg.allRooms[jg.roomMap[tx, ty]].furniturePieces.Count; k++) {
+										for (k = 0; k < owner.allRooms[owner.roomMap[tx, ty]].furniturePieces.Count; k++) {
 											if (Time.realtimeSinceStartup - frameStart > 0.02f) {
 												yield return null;
 												frameStart = Time.realtimeSinceStartup;
 											}
-											Obstacle stackOption = jg.allRooms[jg.roomMap[tx, ty]].furniturePieces[k];
-											if ((instanceCounts[jg.availableObstacles.IndexOf(stackOption)] < stackOption.maxInstances || stackOption.maxInstances == 0) && !stackOption.floored) toppers.Add(stackOption);
+											Obstacle stackOption = owner.allRooms[owner.roomMap[tx, ty]].furniturePieces[k];
+											if ((instanceCounts[owner.availableObstacles.IndexOf(stackOption)] < stackOption.maxInstances || stackOption.maxInstances == 0) && !stackOption.floored) toppers.Add(stackOption);
 										}
 										if (toppers.Count > 0) {
 											Obstacle topper = toppers[Random.Range(0, toppers.Count)];
-											k = jg.availableObstacles.IndexOf(topper);
+											k = owner.availableObstacles.IndexOf(topper);
 											instanceCounts[k] = instanceCounts[k] + 1;
 											GodControl.totalObstacles = (int)(GodControl.totalObstacles + topper.value);
 											GodControl.totalFood = (int)(GodControl.totalFood + topper.value);
 											if (building) {
 												GameObject topObject = (GameObject)Object.Instantiate(topper.graphic, new Vector3(pos.x + 0.5f, 1.5f, pos.y + 0.5f), Quaternion.Euler(0, -angle * 180 / Mathf.PI - 90, 0));
-												topObject.transform.parent = jg.obstacleContainer.transform;
+												topObject.transform.parent = owner.obstacleContainer.transform;
 												DoodadControl[] topSurfaces = topObject.GetComponentsInChildren<DoodadControl>();
 												for (int d = 0; d < topSurfaces.Length; d++) topSurfaces[d].gameObject.collider.enabled = false;
 												TileTracker topTracker = topObject.AddComponent<TileTracker>();
@@ -1569,8 +1569,8 @@ public partial class GodControl : MonoBehaviour {
 										bool clear = true;
 										Vector3 offset = new Vector3(Random.Range(-surfaceBounds.extents.x + 0.1f, surfaceBounds.extents.x - 0.1f), 0, Random.Range(-surfaceBounds.extents.z + 0.1f, surfaceBounds.extents.z - 0.1f));
 										GameObject doodadPrefab;
-										if (surfaces[l].smallDoodad) doodadPrefab = jg.smallDoodads[Random.Range(0, jg.smallDoodads.Length)];
-										else doodadPrefab = jg.doodads[Random.Range(0, jg.doodads.Length)];
+										if (surfaces[l].smallDoodad) doodadPrefab = owner.smallDoodads[Random.Range(0, owner.smallDoodads.Length)];
+										else doodadPrefab = owner.doodads[Random.Range(0, owner.doodads.Length)];
 										GameObject dressing = (GameObject)Object.Instantiate(doodadPrefab, surfaces[l].gameObject.transform.position + offset, Quaternion.Euler(-90, Random.Range(0f, 360f), 0));
 										Bounds dressingBounds = dressing.collider.bounds;
 										if (dressingBounds.min.x < surfaceBounds.min.x || dressingBounds.min.z < surfaceBounds.min.z) clear = false;
@@ -1629,13 +1629,13 @@ public partial class GodControl : MonoBehaviour {
 							}
 						}
 					}
-					GodControl.cBoss = (GameObject)Object.Instantiate(jg.bossPrefab, jg.bossSpawnPosition, Quaternion.Euler(0, 90, 0));
+					GodControl.cBoss = (GameObject)Object.Instantiate(owner.bossPrefab, owner.bossSpawnPosition, Quaternion.Euler(0, 90, 0));
 					GodControl.cBossScript = GodControl.cBoss.GetComponent<BossControl>();
 				}
-				jg.allClusteredObstacles = new List<GameObject>();
-				jg.clusterTargets = new List<GameObject>();
-				jg.allObstacleClusters = new List<GameObject>();
-				jg.allWallClusters = new List<GameObject>();
+				owner.allClusteredObstacles = new List<GameObject>();
+				owner.clusterTargets = new List<GameObject>();
+				owner.allObstacleClusters = new List<GameObject>();
+				owner.allWallClusters = new List<GameObject>();
 				new GameObject();
 				for (i = 0; i < GodControl.levelWidth; i++) {
 					for (j = 0; j < GodControl.levelHeight; j++) {
@@ -1658,7 +1658,7 @@ public partial class GodControl : MonoBehaviour {
 					List<Vector2> nextFrontier = new List<Vector2>();
 					List<Vector2> trapCells = new List<Vector2>();
 					Vector2 trapCenter = GodControl.openTiles[Random.Range(0, GodControl.openTiles.Count)];
-					float trapRadius = Random.Range(jg.trapMinRadius, jg.trapMaxRadius);
+					float trapRadius = Random.Range(owner.trapMinRadius, owner.trapMaxRadius);
 					trapCells.Add(trapCenter);
 					frontier.Add(trapCenter);
 					int ring = 0;
@@ -1696,8 +1696,8 @@ public partial class GodControl : MonoBehaviour {
 					for (j = 0; j < GodControl.levelHeight; j++) {
 						if (GodControl.map[i, j] == "trap") {
 							TileTrapControl.trapTiles.Add(new Vector2(i, j));
-							GameObject trapTile = (GameObject)Object.Instantiate(jg.tileTrapPrefab, new Vector3(i + 0.5f, 0.01f, j + 0.5f), Quaternion.Euler(0, 90 * Random.Range(0, 4), 0));
-							trapTile.transform.parent = jg.tileTrapContainer.transform;
+							GameObject trapTile = (GameObject)Object.Instantiate(owner.tileTrapPrefab, new Vector3(i + 0.5f, 0.01f, j + 0.5f), Quaternion.Euler(0, 90 * Random.Range(0, 4), 0));
+							trapTile.transform.parent = owner.tileTrapContainer.transform;
 							// Trap and sequence tags go back to air, because later code looks only
 							// at walls and air.
 							GodControl.map[i, j] = "air";
@@ -1705,11 +1705,11 @@ public partial class GodControl : MonoBehaviour {
 						if (GodControl.map[i, j] == "sequence") GodControl.map[i, j] = "air";
 					}
 				}
-				jg.tileTrapContainer.AddComponent(typeof(CombineChildren));
-				jg.tileTrapContainer.AddComponent(typeof(NoCastShadows));
+				owner.tileTrapContainer.AddComponent(typeof(CombineChildren));
+				owner.tileTrapContainer.AddComponent(typeof(NoCastShadows));
 				if (GodControl.objective == "key") GodControl.map[(int)keyPos.x, (int)keyPos.y] = "air";
 				if (GodControl.objective == "sequence") {
-					for (i = 0; i < jg.sequenceSpawnPositions.Count; i++) GodControl.map[(int)jg.sequenceSpawnPositions[i].x, (int)jg.sequenceSpawnPositions[i].y] = "air";
+					for (i = 0; i < owner.sequenceSpawnPositions.Count; i++) GodControl.map[(int)owner.sequenceSpawnPositions[i].x, (int)owner.sequenceSpawnPositions[i].y] = "air";
 				}
 				for (i = 0; i < pillarContainers.Count; i++) {
 					if (Time.realtimeSinceStartup - frameStart > 0.02f) {
@@ -1729,13 +1729,13 @@ public partial class GodControl : MonoBehaviour {
 					exteriorWalls[i].AddComponent(typeof(NoShadows));
 					exteriorWalls[i].layer = 9;
 				}
-				Vector3 aoPosition = jg.aoContainer.transform.position;
+				Vector3 aoPosition = owner.aoContainer.transform.position;
 				aoPosition.y = aoPosition.y + 0.25f;
-				jg.aoContainer.transform.position = aoPosition;
-				jg.aoContainer.AddComponent(typeof(CombineChildren));
-				jg.aoContainer.AddComponent(typeof(NoShadows));
-				jg.aoContainer.AddComponent(typeof(NoCastShadows));
-				jg.aoContainer.layer = 9;
+				owner.aoContainer.transform.position = aoPosition;
+				owner.aoContainer.AddComponent(typeof(CombineChildren));
+				owner.aoContainer.AddComponent(typeof(NoShadows));
+				owner.aoContainer.AddComponent(typeof(NoCastShadows));
+				owner.aoContainer.layer = 9;
 				GodControl.initializing = false;
 				Time.timeScale = 1f;
 				// During a splash preload the floor is built only to warm things up, and the menu
@@ -1747,7 +1747,7 @@ public partial class GodControl : MonoBehaviour {
 			/// A float overload so that offsets like i + panelCorner.x can be passed directly.
 			/// </summary>
 			private bool Wall(float x, float y) {
-				return jg.checkWallTile(new Vector2(x, y), GodControl.map);
+				return owner.checkWallTile(new Vector2(x, y), GodControl.map);
 			}
 
 			private static Vector2 RotateTile(int x, int y, float angle, Vector2 offset) {
@@ -1773,7 +1773,7 @@ public partial class GodControl : MonoBehaviour {
 				door.position = new Vector2(x, y);
 				door.direction = direction;
 				door.length = length;
-				jg.allDoors.Add(door);
+				owner.allDoors.Add(door);
 			}
 
 			/// <summary>
@@ -1824,7 +1824,7 @@ public partial class GodControl : MonoBehaviour {
 			private void AddExteriorWall(GameObject facadePrefab, Vector3 position, float yaw, Vector2 direction, int line, string axis, Transform capParent, List<BuildingEdge> edges, List<GameObject> exteriorWalls) {
 				Quaternion rotation = Quaternion.Euler(0, yaw, 0);
 				Transform facade = ((GameObject)Object.Instantiate(facadePrefab, position, rotation)).transform;
-				Transform cap = ((GameObject)Object.Instantiate(jg.buildingEdgeCapPrefab, position, rotation)).transform;
+				Transform cap = ((GameObject)Object.Instantiate(owner.buildingEdgeCapPrefab, position, rotation)).transform;
 				cap.parent = capParent;
 				BuildingEdge edge = null;
 				int edgeIndex = 0;
@@ -1842,7 +1842,7 @@ public partial class GodControl : MonoBehaviour {
 					edge.insideNormal = new Vector3(-direction.x, 0, -direction.y);
 					edge.gameObject = new GameObject();
 					edge.gameObject.layer = 9;
-					edge.gameObject.transform.parent = jg.wallContainer.transform;
+					edge.gameObject.transform.parent = owner.wallContainer.transform;
 					edge.gameObject.name = "Building Edge " + axis + line;
 					edges.Add(edge);
 					GameObject exterior = new GameObject();
@@ -1851,12 +1851,12 @@ public partial class GodControl : MonoBehaviour {
 					exterior.name = "Exterior Wall " + axis + line;
 				}
 				facade.parent = edge.gameObject.transform;
-				for (int floor = 0; floor < jg.floorHeight; floor++) {
-					Transform storey = ((GameObject)Object.Instantiate(jg.buildingWallPrefab, new Vector3(position.x, -floor * jg.buildingWallHeight, position.z), rotation)).transform;
+				for (int floor = 0; floor < owner.floorHeight; floor++) {
+					Transform storey = ((GameObject)Object.Instantiate(owner.buildingWallPrefab, new Vector3(position.x, -floor * owner.buildingWallHeight, position.z), rotation)).transform;
 					storey.parent = exteriorWalls[edgeIndex].transform;
 				}
-				Transform ambientOcclusion = ((GameObject)Object.Instantiate(jg.buildingAOPrefab, new Vector3(position.x, -jg.floorHeight * jg.buildingWallHeight + 0.01f, position.z), rotation)).transform;
-				ambientOcclusion.parent = jg.aoContainer.transform;
+				Transform ambientOcclusion = ((GameObject)Object.Instantiate(owner.buildingAOPrefab, new Vector3(position.x, -owner.floorHeight * owner.buildingWallHeight + 0.01f, position.z), rotation)).transform;
+				ambientOcclusion.parent = owner.aoContainer.transform;
 			}
 		}
 	}

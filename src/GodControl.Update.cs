@@ -935,18 +935,18 @@ public partial class GodControl : MonoBehaviour
 	{
 	}
 	[Serializable]
-	internal sealed partial class m : Boo.Lang.GenericGenerator<Coroutine>
+	internal sealed partial class LevelBuildRoutine : Boo.Lang.GenericGenerator<Coroutine>
 	{
-		internal GodControl cp;
+		internal GodControl owner;
 		
-		public m(GodControl self_)
+		public LevelBuildRoutine(GodControl self_)
 		{
-			this.cp = self_;
+			this.owner = self_;
 		}
 		
 		public override System.Collections.Generic.IEnumerator<Coroutine> GetEnumerator()
 		{
-			return new GodControl.m.n(cp);
+			return new GodControl.LevelBuildRoutine.LevelBuildEnumerator(owner);
 		}
 	}
 }
