@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J20: the boss fight on the middle ending floor, reached as in EndingTests: a campaign saved there (by a player who
+// The boss fight on the middle ending floor, reached as in EndingTests: a campaign saved there (by a player who
 // has read the first tips and holds one gadget slot), continued from the menu.
 public class BossTests : PlayHarness
 {

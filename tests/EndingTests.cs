@@ -2,11 +2,11 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// The ending floors of building 7 (J21) and the boss fight on its middle floor (J20), reached as a player does: a
+// The ending floors of building 7 and the boss fight on its middle floor, reached as a player does: a
 // campaign saved there, continued from the menu.
 public class EndingTests : PlayHarness
 {
-    // J21: on the last floor the lone sentry sees the hero step out; ten seconds of being watched win the campaign
+    // on the last floor the lone sentry sees the hero step out; ten seconds of being watched win the campaign
     // and fade to the "ending", whose walk, paused and let go on with Esc, then skipped from its pause screen, ends on
     // the stat screen.
     [Fact]

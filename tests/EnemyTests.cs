@@ -5,12 +5,12 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Enemies and traps (J19), the boss (J20) and the ending floors (J21), met on floors started from the menu.
+// Enemies and traps, the boss and the ending floors, met on floors started from the menu.
 public class EnemyTests : PlayHarness
 {
     static Vector2I TileOf(Vector3 p) { return new Vector2I((int)Mathf.Floor(p.x), (int)Mathf.Floor(p.z)); }
 
-    // J19: the sentry of "Young Lava" spots the hero and chases him: its path runs over open floor, a tile a step,
+    // the sentry of "Young Lava" spots the hero and chases him: its path runs over open floor, a tile a step,
     // from where it stands to the hero's tile, and it walks it up to him. The floor is random and the sentry sees
     // only ahead, so it may spot him at arm's length: then he runs for the open tile farthest from it (by the
     // game's own path) to make it chase him. It shoots him as it goes: his health falls (he is given enough to
@@ -57,7 +57,7 @@ public class EnemyTests : PlayHarness
         Assert.True(RunUntil(() => PlayerControl.health < 5f, 150) >= 0);
     }
 
-    // J19: in "Pawn Endgame" the hero goes for the nearest sensor bomb; within four tiles a bomb finds a path to him,
+    // in "Pawn Endgame" the hero goes for the nearest sensor bomb; within four tiles a bomb finds a path to him,
     // makes for him and bursts on him: half a bar of health each (the floor's sentry may shoot him too, a tenth a
     // shot), all this challenge gives, and the floor is lost.
     [Fact]

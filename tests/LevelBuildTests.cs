@@ -4,7 +4,7 @@ using System.Text;
 using UnityEngine;
 using Xunit;
 
-// J2 the preload floor and J15 the level build, with the rules the build rests on: the wall pieces, mirroring,
+// The preload floor and the level build, with the rules the build rests on: the wall pieces, mirroring,
 // the room fill and the building seed. Maps are written as the menu's drawing tool exports them: one row per
 // line from y = 0 up, '-' floor, '|' wall, '+' outside, '=' start.
 public class LevelBuildTests : Harness

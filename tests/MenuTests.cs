@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J4-J14: the little bird, the main menu and its keyboard, campaign, challenges, operations, the custom level with its
+// The little bird, the main menu and its keyboard, campaign, challenges, operations, the custom level with its
 // pickers, map tool and import/export, and the old debug menu; then the rules they rest on.
 public class MenuTests : Harness
 {
@@ -13,7 +13,7 @@ public class MenuTests : Harness
     // ---- the jobs ----
 
     [Fact]
-    public void J4_FirstRunMeetsTheLittleBirdOnceAndKeysLeadBackToTheMenu()
+    public void FirstRunMeetsTheLittleBirdOnceAndKeysLeadBackToTheMenu()
     {
         Engine.Start("menu");
         Assert.True(RunUntil(() => Application.loadedLevelName == "little bird", 10) > 0);
@@ -28,7 +28,7 @@ public class MenuTests : Harness
     }
 
     [Fact]
-    public void J5_MainMenuShowsWhatTheSaveUnlockedAndQuitEndsTheProgram()
+    public void MainMenuShowsWhatTheSaveUnlockedAndQuitEndsTheProgram()
     {
         OpenMenu(190f, "CLASSIC: Normal");
         Assert.Equal(new[] { "Campaign Button", "Operations Button", "Challenges Button", "Custom Button", "Options Button", "Credits Button", "Quit Button" }, Entries());
@@ -41,7 +41,7 @@ public class MenuTests : Harness
     }
 
     [Fact]
-    public void J6_SecretCodeRenamesTheGameOnTheMainPageAndWakesTheBirdInTheCredits()
+    public void SecretCodeRenamesTheGameOnTheMainPageAndWakesTheBirdInTheCredits()
     {
         OpenMenu(10f);
         Konami();
@@ -57,7 +57,7 @@ public class MenuTests : Harness
     }
 
     [Fact]
-    public void J7_CampaignOffersTheSavedBuildingAndStartingOverWipesIt()
+    public void CampaignOffersTheSavedBuildingAndStartingOverWipesIt()
     {
         PlayerPrefs.SetInt("SavedGameExists", 1);
         PlayerPrefs.SetInt("SG_buildingsCompleted", 2);
@@ -76,7 +76,7 @@ public class MenuTests : Harness
     }
 
     [Fact]
-    public void J8_ArrowKeysAndReturnStartTheFirstChallenge()
+    public void ArrowKeysAndReturnStartTheFirstChallenge()
     {
         OpenMenu(10f);
         Assert.Equal(new[] { "Campaign Button", "Challenges Button", "Options Button", "Credits Button", "Quit Button" }, Entries());
@@ -92,7 +92,7 @@ public class MenuTests : Harness
     }
 
     [Fact]
-    public void J9_ArrowKeysAndReturnStartAnUnlockedOperation()
+    public void ArrowKeysAndReturnStartAnUnlockedOperation()
     {
         OpenMenu(0f, "CLASSIC: Normal");
         Assert.Equal(new[] { "Campaign Button", "Operations Button", "Options Button", "Quit Button" }, Entries());
@@ -113,7 +113,7 @@ public class MenuTests : Harness
     [Theory]
     [InlineData("", null)]
     [InlineData("Vault 22<", "Vault 2")]
-    public void J10_CustomLevelStartsUnderTheTypedTitleOrAMadeUpOne(string typed, string title)
+    public void CustomLevelStartsUnderTheTypedTitleOrAMadeUpOne(string typed, string title)
     {
         OpenMenu(190f);
         Choose("Custom Button");
@@ -141,7 +141,7 @@ public class MenuTests : Harness
     }
 
     [Fact]
-    public void J11_PickersCountEnemiesAndItemsIntoTheLevelStrings()
+    public void PickersCountEnemiesAndItemsIntoTheLevelStrings()
     {
         OpenMenu(190f);
         Choose("Custom Button");
@@ -167,7 +167,7 @@ public class MenuTests : Harness
     }
 
     [Fact]
-    public void J12_MapToolPaintsWithTheMouseScrollsAndHandsTheMapBackOnClose()
+    public void MapToolPaintsWithTheMouseScrollsAndHandsTheMapBackOnClose()
     {
         OpenMenu(190f);
         Choose("Custom Button");
@@ -193,7 +193,7 @@ public class MenuTests : Harness
     }
 
     [Fact]
-    public void J13_ImportedLevelStartsAndABadStringShowsTheError()
+    public void ImportedLevelStartsAndABadStringShowsTheError()
     {
         OpenMenu(190f);
         Choose("Custom Button");
@@ -231,7 +231,7 @@ public class MenuTests : Harness
     [InlineData("Single Level", "Tab", "single")]
     [InlineData("Single Building", "START", "building")]
     [InlineData("Campaign", "NEW GAME", "campaign")]
-    public void J14_DebugMenuStartsEachModeAndWonFloorsLeadOn(string choice, string start, string mode)
+    public void DebugMenuStartsEachModeAndWonFloorsLeadOn(string choice, string start, string mode)
     {
         MenuControl.widthValue = 14;
         MenuControl.floorsValue = 2;
@@ -273,7 +273,7 @@ public class MenuTests : Harness
     // ---- the rules ----
 
     // unlock levels come from the experience in the save: challenge sets at levels 2, 6, 10, 15 and 20, custom only at
-    // 21 (J5); a locked row opens a popup with nothing to play
+    // 21; a locked row opens a popup with nothing to play
     [Theory]
     [InlineData(0f, 0)]
     [InlineData(10f, 4)]

@@ -4,13 +4,13 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Playing a floor (J16-J22): the game scene as the menu starts it, played through the keys the hero's code reads
+// Playing a floor: the game scene as the menu starts it, played through the keys the hero's code reads
 // (cInput actions bound by ControllerControl: W/A/S/D move, Space steals, LeftShift crouches, Mouse0 uses the gadget).
 public class PlayTests : PlayHarness
 {
     // ---- the jobs ----
 
-    // J16: a campaign floor, from the menu's Campaign button to the next floor: out of the elevator, a walk (which
+    // a campaign floor, from the menu's Campaign button to the next floor: out of the elevator, a walk (which
     // opens the crouch tip, and crouching opens eating), furniture eaten up to the burglary goal, back at the
     // start flag Steal wins, and three seconds later the building's next floor is built.
     [Fact]
@@ -45,7 +45,7 @@ public class PlayTests : PlayHarness
     }
 
 
-    // J16: P pauses a campaign floor (time stops, the pause screen and its options come up), P again lets time run;
+    // P pauses a campaign floor (time stops, the pause screen and its options come up), P again lets time run;
     // F held a second discards a freebie for a bonus; Esc pauses again and the pause screen's forfeit, confirmed, kills
     // the hero: the floor is lost, and three seconds later the campaign ends on the stat screen, which names the bonus.
     [Fact]
@@ -86,7 +86,7 @@ public class PlayTests : PlayHarness
         Assert.True(RunUntil(() => Find<BrickControl>() != null && Find<BrickControl>().bonusName == "eat a freebie", 300) >= 0);
     }
 
-    // J16: on a building's first floor, while the hero still waits in the elevator, Crouch held two seconds saves the
+    // on a building's first floor, while the hero still waits in the elevator, Crouch held two seconds saves the
     // campaign and quits to the menu; the menu's Continue brings that floor back, with the hero's health and gadgets.
     [Fact]
     public void CrouchHeldInTheElevatorSavesAndQuitsAndContinueBringsTheFloorBack()
@@ -119,7 +119,7 @@ public class PlayTests : PlayHarness
         Assert.Equal(1, PlayerControl.inventorySlots);
     }
 
-    // J17: the gadgets of "Fighters Strike; Writers Block" (two blocks+) through the keys: 2 selects the second slot,
+    // the gadgets of "Fighters Strike; Writers Block" (two blocks+) through the keys: 2 selects the second slot,
     // Mouse0 drops a block beside the hero that settles into a wall and costs a third of that slot's charge; Q goes back
     // to the first slot, whose block lands on another tile.
     [Fact]
@@ -147,7 +147,7 @@ public class PlayTests : PlayHarness
         Assert.Equal("high wall", GodControl.map[(int)GodControl.lastBlock.x, (int)GodControl.lastBlock.y]);
     }
 
-    // ---- gadgets (J17) ----
+    // ---- gadgets ----
 
     // food eaten charges every gadget by its own speed: mandatory ones twice as fast, and each quickcharge held adds
     // another multiple; a charge never passes its gadget's capacity.
@@ -222,7 +222,7 @@ public class PlayTests : PlayHarness
         Assert.Equal("defeat", GodControl.levelStatus);
     }
 
-    // ---- tiles (J18) ----
+    // ---- tiles ----
 
     // a steal takes a whole piece of furniture and scores its value, twice over once the floor's burglary goal is
     // passed; the emptied tiles are open floor, and stealing air or an out-of-range tile scores nothing.
@@ -332,7 +332,7 @@ public class PlayTests : PlayHarness
         Assert.Equal("high wall", GodControl.map[(int)GodControl.lastBlock.x, (int)GodControl.lastBlock.y]);
     }
 
-    // J22: the elevator waits below the floor until Steal, carries the hero up, opens, and the floor is on; the
+    // the elevator waits below the floor until Steal, carries the hero up, opens, and the floor is on; the
     // camera rig follows the hero; keys 6+8 set the camera on its tripod (7 lowers it) and take it off again.
     [Fact]
     public void ElevatorCarriesTheHeroUpAndTheCameraFollowsHim()

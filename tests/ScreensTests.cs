@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J23-J33: tutorial tooltips, intermission, the stat screen and experience, unlocks and achievements, story
+// Tutorial tooltips, intermission, the stat screen and experience, unlocks and achievements, story
 // entries, options, the campaign save, the Kongregate hook, music, the subtitle tool, congrats and the menu
 // backdrop; then the rules they rest on.
 public class ScreensTests : Harness

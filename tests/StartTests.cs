@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// J1 the splash screen and J3 the transitions, from the program's start
+// The splash screen and the transitions, from the program's start
 public class StartTests : Harness
 {
     [Fact]
