@@ -77,7 +77,7 @@ public class StoryWindowControl : MonoBehaviour
 	public static void AddButtons()
 	{
 		int i = 0;
-		int num = 0;
+		int entry = 0;
 		MenuControllerControl.ResetButtons();
 		if (StoryWindowControl.menuScript != null)
 		{
@@ -86,13 +86,13 @@ public class StoryWindowControl : MonoBehaviour
 		}
 		for (i = 0; i < StoryWindowControl.myScript.columns.Count; i++)
 		{
-			for (num = 0; num < StoryWindowControl.myScript.columns[i].myButtons.Length; num++)
+			for (entry = 0; entry < StoryWindowControl.myScript.columns[i].myButtons.Length; entry++)
 			{
 				// Columns index storyUnlocks directly, so columns.Count must never exceed its
 				// seven slots.
-				if (StoryWindowControl.storyUnlocks[i] > num)
+				if (StoryWindowControl.storyUnlocks[i] > entry)
 				{
-					MenuControllerControl.AddButton(StoryWindowControl.myScript.columns[i].myButtons[num]);
+					MenuControllerControl.AddButton(StoryWindowControl.myScript.columns[i].myButtons[entry]);
 				}
 			}
 		}
@@ -104,21 +104,21 @@ public class StoryWindowControl : MonoBehaviour
 	public new virtual void StoryClick(blindGUIButton sender)
 	{
 		int i = 0;
-		int num = 0;
+		int entry = 0;
 		buttonClickSound.pitch = 1.25f;
 		buttonClickSound.PlayOneShot(buttonClickSound.clip, AudioOptionsControl.soundsVolume);
 		if (StoryWindowControl.cEntry == null)
 		{
 			for (i = 0; i < columns.Count; i++)
 			{
-				for (num = 0; num < columns[i].myButtons.Length; num++)
+				for (entry = 0; entry < columns[i].myButtons.Length; entry++)
 				{
-					if (sender == columns[i].myButtons[num])
+					if (sender == columns[i].myButtons[entry])
 					{
 						StoryWindowControl.cEntry = (StoryEntryControl)((GameObject)Object.Instantiate(storyEntryPrefab, Vector3.zero, Quaternion.identity)).GetComponent(typeof(StoryEntryControl));
 						StoryWindowControl.cEntry.transform.parent = rootLayer.transform;
 						StoryWindowControl.cEntry.storyIndex = i;
-						StoryWindowControl.cEntry.entryIndex = num;
+						StoryWindowControl.cEntry.entryIndex = entry;
 						StoryWindowControl.cEntry.rootLayer = rootLayer;
 						// Navigation is narrowed to the back button so the controller cannot reach
 						// entry buttons behind the open entry.
@@ -141,17 +141,17 @@ public class StoryWindowControl : MonoBehaviour
 	public new virtual void LoadStoryProgress()
 	{
 		StoryWindowControl.storyUnlocks = new int[7];
-		int num = 0;
-		for (num = 0; num < 7; num++)
+		int story = 0;
+		for (story = 0; story < 7; story++)
 		{
-			if (JSONPlayerPrefs.HasKey("Story " + num) && !AlphaVersionControl.alphaVersion)
+			if (JSONPlayerPrefs.HasKey("Story " + story) && !AlphaVersionControl.alphaVersion)
 			{
-				StoryWindowControl.storyUnlocks[num] = JSONPlayerPrefs.GetInt("Story " + num);
+				StoryWindowControl.storyUnlocks[story] = JSONPlayerPrefs.GetInt("Story " + story);
 			}
 			else
 			{
-				JSONPlayerPrefs.SetInt("Story " + num, 0);
-				StoryWindowControl.storyUnlocks[num] = 0;
+				JSONPlayerPrefs.SetInt("Story " + story, 0);
+				StoryWindowControl.storyUnlocks[story] = 0;
 			}
 		}
 		if (JSONPlayerPrefs.HasKey("Story Unlocks") && !AlphaVersionControl.alphaVersion)
@@ -172,44 +172,44 @@ public class StoryWindowControl : MonoBehaviour
 	/// </summary>
 	public new virtual void AddStory()
 	{
-		List<int> list = new List<int>();
-		int num = 0;
-		int num2 = 0;
-		bool flag = false;
-		for (num = 0; num < 6; num++)
+		List<int> candidates = new List<int>();
+		int story = 0;
+		int chosen = 0;
+		bool unlocked = false;
+		for (story = 0; story < 6; story++)
 		{
 			if (AlphaVersionControl.demoVersion)
 			{
-				if (StoryWindowControl.storyUnlocks[num] == 0)
+				if (StoryWindowControl.storyUnlocks[story] == 0)
 				{
-					list.Add(num);
+					candidates.Add(story);
 				}
 			}
-			else if (StoryWindowControl.storyUnlocks[num] != 3)
+			else if (StoryWindowControl.storyUnlocks[story] != 3)
 			{
-				list.Add(num);
+				candidates.Add(story);
 			}
 		}
-		if (list.Count > 0)
+		if (candidates.Count > 0)
 		{
-			num2 = list[UnityEngine.Random.Range(0, list.Count)];
-			StoryWindowControl.storyUnlocks[num2] = StoryWindowControl.storyUnlocks[num2] + 1;
-			flag = true;
-			JSONPlayerPrefs.SetInt("Story " + num2, StoryWindowControl.storyUnlocks[num2]);
+			chosen = candidates[UnityEngine.Random.Range(0, candidates.Count)];
+			StoryWindowControl.storyUnlocks[chosen] = StoryWindowControl.storyUnlocks[chosen] + 1;
+			unlocked = true;
+			JSONPlayerPrefs.SetInt("Story " + chosen, StoryWindowControl.storyUnlocks[chosen]);
 		}
 		else if (!AlphaVersionControl.demoVersion && StoryWindowControl.storyUnlocks[6] != 3)
 		{
-			num2 = 6;
-			StoryWindowControl.storyUnlocks[num2] = StoryWindowControl.storyUnlocks[num2] + 1;
-			flag = true;
-			JSONPlayerPrefs.SetInt("Story " + num2, StoryWindowControl.storyUnlocks[num2]);
+			chosen = 6;
+			StoryWindowControl.storyUnlocks[chosen] = StoryWindowControl.storyUnlocks[chosen] + 1;
+			unlocked = true;
+			JSONPlayerPrefs.SetInt("Story " + chosen, StoryWindowControl.storyUnlocks[chosen]);
 		}
-		if (flag)
+		if (unlocked)
 		{
-			StoryWindowControl.lastStory = num2;
+			StoryWindowControl.lastStory = chosen;
 			// Zero-based index of the entry just unlocked, e.g. a count going from 1 to 2 gives
 			// entry 1.
-			StoryWindowControl.lastEntry = StoryWindowControl.storyUnlocks[num2] - 1;
+			StoryWindowControl.lastEntry = StoryWindowControl.storyUnlocks[chosen] - 1;
 			StoryWindowControl.storyLevelsUnlocked++;
 			JSONPlayerPrefs.SetInt("Story Unlocks", StoryWindowControl.storyLevelsUnlocked);
 		}
@@ -222,12 +222,12 @@ public class StoryWindowControl : MonoBehaviour
 		{
 			// Aspect relative to 16:9, capped at 1, so narrower screens shrink the window and
 			// wider ones keep full size. Example: 1024x768 gives 1.333/1.778 = 0.75.
-			float num = ((0f + (float)Screen.width) / (0f + (float)Screen.height) / 1.77777779f);
-			if (num > 1f)
+			float scale = ((0f + (float)Screen.width) / (0f + (float)Screen.height) / 1.77777779f);
+			if (scale > 1f)
 			{
-				num = 1f;
+				scale = 1f;
 			}
-			storyWindow.m_scale = num;
+			storyWindow.m_scale = scale;
 			StoryWindowControl.myScript = this;
 			if (Application.loadedLevelName == "menu")
 			{
@@ -238,7 +238,7 @@ public class StoryWindowControl : MonoBehaviour
 				StoryWindowControl.menuScript = null;
 			}
 			int i = 0;
-			int num2 = 0;
+			int entry = 0;
 			// The seventh column only appears once its first entry is unlocked.
 			if (StoryWindowControl.storyUnlocks[6] > 0)
 			{
@@ -248,21 +248,21 @@ public class StoryWindowControl : MonoBehaviour
 			{
 				numberOfStories = 6;
 			}
-			blindGUITexturedContainer blindGUITexturedContainer2 = null;
-			blindGUITexturedContainer blindGUITexturedContainer3 = null;
+			blindGUITexturedContainer columnContainer = null;
+			blindGUITexturedContainer dottedLine = null;
 			StoryColumnControl theColumn = null;
-			string[] array = new string[9] { "Recovered Data", "Folklore", "Parables", "Fables", "Stories", "Apologues", "Legends", "Myths", "Tales" };
-			windowTitle.m_text = array[UnityEngine.Random.Range(0, array.Length)];
+			string[] titles = new string[9] { "Recovered Data", "Folklore", "Parables", "Fables", "Stories", "Apologues", "Legends", "Myths", "Tales" };
+			windowTitle.m_text = titles[UnityEngine.Random.Range(0, titles.Length)];
 			storyNames = new string[7] { "SolarGroup\nand the\nTrash Cans", "The Designer\nand the AI", "Bob\nRobertson", "Tim, Beth, and\nthe Voice\nRecorder", "The\nComplaint\nForm", "The\nIdeal\nAdvert", "Revelations" };
 			columns = new List<StoryColumnControl>();
 			for (i = 0; i < numberOfStories; i++)
 			{
-				blindGUITexturedContainer2 = (blindGUITexturedContainer)((GameObject)Object.Instantiate(storyColumnPrefab, Vector3.zero, Quaternion.identity)).GetComponent(typeof(blindGUITexturedContainer));
-				blindGUITexturedContainer2.transform.parent = storyWindow.transform;
+				columnContainer = (blindGUITexturedContainer)((GameObject)Object.Instantiate(storyColumnPrefab, Vector3.zero, Quaternion.identity)).GetComponent(typeof(blindGUITexturedContainer));
+				columnContainer.transform.parent = storyWindow.transform;
 				// Columns are spread evenly across columnTotalWidth, centred on zero. With 6
 				// stories, i=0 sits at -W/2 and i=5 at +W/2.
-				blindGUITexturedContainer2.m_offset.x = (0f - columnTotalWidth) / 2f + (float)i / ((float)numberOfStories - 1f) * columnTotalWidth;
-				theColumn = (StoryColumnControl)blindGUITexturedContainer2.gameObject.GetComponent(typeof(StoryColumnControl));
+				columnContainer.m_offset.x = (0f - columnTotalWidth) / 2f + (float)i / ((float)numberOfStories - 1f) * columnTotalWidth;
+				theColumn = (StoryColumnControl)columnContainer.gameObject.GetComponent(typeof(StoryColumnControl));
 				if (StoryWindowControl.storyUnlocks[i] > 0)
 				{
 					theColumn.storyName.m_text = storyNames[i];
@@ -276,40 +276,40 @@ public class StoryWindowControl : MonoBehaviour
 				theColumn.rootLayer = rootLayer;
 				theColumn.storyWindow = storyWindow;
 				columns.Add(theColumn);
-				for (num2 = 0; num2 < theColumn.myButtons.Length; num2++)
+				for (entry = 0; entry < theColumn.myButtons.Length; entry++)
 				{
 					// Buttons are moved to the root layer, so their offset and scale are set by
 					// hand here and every frame in Update to track the window scale.
-					theColumn.myButtons[num2].transform.parent = rootLayer.transform;
+					theColumn.myButtons[entry].transform.parent = rootLayer.transform;
 					// Earlier entries get a higher z, keeping the stack ordered.
-					theColumn.myButtons[num2].z = 50 - num2;
-					theColumn.myButtons[num2].m_offset.x = ((0f - columnTotalWidth) / 2f + (float)i / ((float)numberOfStories - 1f) * columnTotalWidth) * num;
-					theColumn.myButtons[num2].m_scale = num;
-					if (StoryWindowControl.storyUnlocks[i] <= num2)
+					theColumn.myButtons[entry].z = 50 - entry;
+					theColumn.myButtons[entry].m_offset.x = ((0f - columnTotalWidth) / 2f + (float)i / ((float)numberOfStories - 1f) * columnTotalWidth) * scale;
+					theColumn.myButtons[entry].m_scale = scale;
+					if (StoryWindowControl.storyUnlocks[i] <= entry)
 					{
-						theColumn.myButtons[num2].m_enabled = false;
+						theColumn.myButtons[entry].m_enabled = false;
 					}
 					else
 					{
-						theColumn.myButtons[num2].m_buttonClickDelegate = StoryClick;
+						theColumn.myButtons[entry].m_buttonClickDelegate = StoryClick;
 					}
 				}
 			}
 			// One dotted line sits halfway between each pair of neighbouring columns.
 			for (i = 0; i < numberOfStories - 1; i++)
 			{
-				blindGUITexturedContainer3 = (blindGUITexturedContainer)((GameObject)Object.Instantiate(dottedLinePrefab, Vector3.zero, Quaternion.identity)).GetComponent(typeof(blindGUITexturedContainer));
-				blindGUITexturedContainer3.transform.parent = storyWindow.transform;
-				blindGUITexturedContainer3.m_offset.x = (0f - columnTotalWidth) / 2f + ((float)i + 0.5f) / ((float)numberOfStories - 1f) * columnTotalWidth;
-				blindGUITexturedContainer3.m_offset.y = 60f;
+				dottedLine = (blindGUITexturedContainer)((GameObject)Object.Instantiate(dottedLinePrefab, Vector3.zero, Quaternion.identity)).GetComponent(typeof(blindGUITexturedContainer));
+				dottedLine.transform.parent = storyWindow.transform;
+				dottedLine.m_offset.x = (0f - columnTotalWidth) / 2f + ((float)i + 0.5f) / ((float)numberOfStories - 1f) * columnTotalWidth;
+				dottedLine.m_offset.y = 60f;
 			}
 			// Everything starts invisible and is faded in by Update.
 			storyWindow.m_alpha = 0f;
 			for (i = 0; i < columns.Count; i++)
 			{
-				for (num2 = 0; num2 < columns[i].myButtons.Length; num2++)
+				for (entry = 0; entry < columns[i].myButtons.Length; entry++)
 				{
-					columns[i].myButtons[num2].m_alpha = 0f;
+					columns[i].myButtons[entry].m_alpha = 0f;
 				}
 			}
 			rootLayer.UpdateLayout();
@@ -325,19 +325,19 @@ public class StoryWindowControl : MonoBehaviour
 			return;
 		}
 		int i = 0;
-		int num = 0;
-		float num2 = ((0f + (float)Screen.width) / (0f + (float)Screen.height) / 1.77777779f);
-		if (num2 > 1f)
+		int entry = 0;
+		float scale = ((0f + (float)Screen.width) / (0f + (float)Screen.height) / 1.77777779f);
+		if (scale > 1f)
 		{
-			num2 = 1f;
+			scale = 1f;
 		}
-		storyWindow.m_scale = num2;
+		storyWindow.m_scale = scale;
 		for (i = 0; i < columns.Count; i++)
 		{
-			for (num = 0; num < columns[i].myButtons.Length; num++)
+			for (entry = 0; entry < columns[i].myButtons.Length; entry++)
 			{
-				columns[i].myButtons[num].m_offset.x = ((0f - columnTotalWidth) / 2f + (float)i / ((float)numberOfStories - 1f) * columnTotalWidth) * num2;
-				columns[i].myButtons[num].m_scale = num2;
+				columns[i].myButtons[entry].m_offset.x = ((0f - columnTotalWidth) / 2f + (float)i / ((float)numberOfStories - 1f) * columnTotalWidth) * scale;
+				columns[i].myButtons[entry].m_scale = scale;
 			}
 		}
 		if (StoryWindowControl.closeStories)
@@ -347,18 +347,18 @@ public class StoryWindowControl : MonoBehaviour
 		if (!deleteMe)
 		{
 			startTimer += Time.deltaTime;
-			float num3 = startTimer;
-			if (num3 > 1f)
+			float fade = startTimer;
+			if (fade > 1f)
 			{
-				num3 = 1f;
+				fade = 1f;
 			}
-			if (num3 < 0f)
+			if (fade < 0f)
 			{
-				num3 = 0f;
+				fade = 0f;
 			}
 			// Smoothstep 3t²-2t³ eases the fade in and out over the first second.
-			num3 = 3f * num3 * num3 - 2f * num3 * num3 * num3;
-			storyWindow.m_alpha = num3;
+			fade = 3f * fade * fade - 2f * fade * fade * fade;
+			storyWindow.m_alpha = fade;
 			return;
 		}
 		// Closing fades out at one alpha unit per second; the buttons live outside the window, so
@@ -366,18 +366,18 @@ public class StoryWindowControl : MonoBehaviour
 		storyWindow.m_alpha -= Time.deltaTime;
 		for (i = 0; i < columns.Count; i++)
 		{
-			for (num = 0; num < columns[i].myButtons.Length; num++)
+			for (entry = 0; entry < columns[i].myButtons.Length; entry++)
 			{
 				if (storyWindow.m_alpha <= 0f)
 				{
 					// Pushed off screen in the same frame Destroy is called, since Destroy only
 					// takes effect at the end of the frame.
-					columns[i].myButtons[num].m_offset.y = -1000f;
-					Object.Destroy(columns[i].myButtons[num].gameObject);
+					columns[i].myButtons[entry].m_offset.y = -1000f;
+					Object.Destroy(columns[i].myButtons[entry].gameObject);
 				}
 				else
 				{
-					columns[i].myButtons[num].m_alpha = storyWindow.m_alpha;
+					columns[i].myButtons[entry].m_alpha = storyWindow.m_alpha;
 				}
 			}
 		}
