@@ -72,9 +72,9 @@ public class ImportExportToolControl : MonoBehaviour
 			{
 				// The parent layer is fetched before the container is destroyed. The layer then
 				// relays out without this panel.
-				blindGUILayer blindGUILayer = (blindGUILayer)myContainer.transform.parent.GetComponent(typeof(blindGUILayer));
+				blindGUILayer parentLayer = (blindGUILayer)myContainer.transform.parent.GetComponent(typeof(blindGUILayer));
 				UnityEngine.Object.Destroy(myContainer);
-				blindGUILayer.UpdateLayout();
+				parentLayer.UpdateLayout();
 				UnityEngine.Object.Destroy(gameObject);
 			}
 		}
@@ -108,10 +108,10 @@ public class ImportExportToolControl : MonoBehaviour
 	{
 		// The format is exactly 16 backtick-separated fields. Any other count is rejected before
 		// any setting is touched.
-		string[] array = input.Split("`"[0]);
-		int result = default(int);
-		float result2 = default(float);
-		if (array.Length != 16)
+		string[] fields = input.Split("`"[0]);
+		int intValue = default(int);
+		float floatValue = default(float);
+		if (fields.Length != 16)
 		{
 			UnityEngine.Debug.Log("WRONG NUMBER OF CLIPS");
 		}
@@ -120,51 +120,51 @@ public class ImportExportToolControl : MonoBehaviour
 			// Fields 0 to 11 are all checked before anything is assigned. A bad string therefore
 			// leaves every setting unchanged, and the failing field index is logged. Fields 12 to
 			// 15 are free text and are not checked.
-			if (!int.TryParse(array[0], out result))
+			if (!int.TryParse(fields[0], out intValue))
 			{
 				UnityEngine.Debug.Log(0);
 			}
-			else if (!int.TryParse(array[1], out result))
+			else if (!int.TryParse(fields[1], out intValue))
 			{
 				UnityEngine.Debug.Log(1);
 			}
-			else if (!int.TryParse(array[2], out result))
+			else if (!int.TryParse(fields[2], out intValue))
 			{
 				UnityEngine.Debug.Log(2);
 			}
-			else if (!float.TryParse(array[3], out result2))
+			else if (!float.TryParse(fields[3], out floatValue))
 			{
 				UnityEngine.Debug.Log(3);
 			}
-			else if (!int.TryParse(array[4], out result))
+			else if (!int.TryParse(fields[4], out intValue))
 			{
 				UnityEngine.Debug.Log(4);
 			}
-			else if (!int.TryParse(array[5], out result))
+			else if (!int.TryParse(fields[5], out intValue))
 			{
 				UnityEngine.Debug.Log(5);
 			}
-			else if (!int.TryParse(array[6], out result))
+			else if (!int.TryParse(fields[6], out intValue))
 			{
 				UnityEngine.Debug.Log(6);
 			}
-			else if (!float.TryParse(array[7], out result2))
+			else if (!float.TryParse(fields[7], out floatValue))
 			{
 				UnityEngine.Debug.Log(7);
 			}
-			else if (array[8] != "1" && array[8] != "0")
+			else if (fields[8] != "1" && fields[8] != "0")
 			{
 				UnityEngine.Debug.Log(8);
 			}
-			else if (array[9] != "1" && array[9] != "0")
+			else if (fields[9] != "1" && fields[9] != "0")
 			{
 				UnityEngine.Debug.Log(9);
 			}
-			else if (array[10] != "1" && array[10] != "0")
+			else if (fields[10] != "1" && fields[10] != "0")
 			{
 				UnityEngine.Debug.Log(10);
 			}
-			else if (!int.TryParse(array[11], out result))
+			else if (!int.TryParse(fields[11], out intValue))
 			{
 				UnityEngine.Debug.Log(11);
 			}
@@ -172,59 +172,59 @@ public class ImportExportToolControl : MonoBehaviour
 			{
 				// This is the second parse pass, which does the assignment. After the checks above
 				// it should not fail.
-				if (!int.TryParse(array[0], out result))
+				if (!int.TryParse(fields[0], out intValue))
 				{
 					return false;
 				}
-				blindMenuControl.widthValue = result;
-				if (!int.TryParse(array[1], out result))
+				blindMenuControl.widthValue = intValue;
+				if (!int.TryParse(fields[1], out intValue))
 				{
 					return false;
 				}
-				blindMenuControl.heightValue = result;
-				if (!int.TryParse(array[2], out result))
+				blindMenuControl.heightValue = intValue;
+				if (!int.TryParse(fields[2], out intValue))
 				{
 					return false;
 				}
-				blindMenuControl.objectiveValue = result;
-				if (!float.TryParse(array[3], out result2))
+				blindMenuControl.objectiveValue = intValue;
+				if (!float.TryParse(fields[3], out floatValue))
 				{
 					return false;
 				}
-				blindMenuControl.objectSpawnValue = result2;
-				if (!int.TryParse(array[4], out result))
+				blindMenuControl.objectSpawnValue = floatValue;
+				if (!int.TryParse(fields[4], out intValue))
 				{
 					return false;
 				}
-				blindMenuControl.wallsValue = result;
-				if (!int.TryParse(array[5], out result))
+				blindMenuControl.wallsValue = intValue;
+				if (!int.TryParse(fields[5], out intValue))
 				{
 					return false;
 				}
-				blindMenuControl.healthValue = result;
-				if (!int.TryParse(array[6], out result))
+				blindMenuControl.healthValue = intValue;
+				if (!int.TryParse(fields[6], out intValue))
 				{
 					return false;
 				}
-				blindMenuControl.inventoryValue = result;
-				if (!float.TryParse(array[7], out result2))
+				blindMenuControl.inventoryValue = intValue;
+				if (!float.TryParse(fields[7], out floatValue))
 				{
 					return false;
 				}
-				blindMenuControl.burglaryValue = result2;
+				blindMenuControl.burglaryValue = floatValue;
 				// Flag fields accept only "1" or "0", and "1" means pushed.
-				blindMenuControl.myScript.infiniteChargeBox.m_pushed = array[8] == "1";
-				blindMenuControl.myScript.infiniteScannerBox.m_pushed = array[9] == "1";
-				blindMenuControl.myScript.infiniteSprintBox.m_pushed = array[10] == "1";
-				if (!int.TryParse(array[11], out result))
+				blindMenuControl.myScript.infiniteChargeBox.m_pushed = fields[8] == "1";
+				blindMenuControl.myScript.infiniteScannerBox.m_pushed = fields[9] == "1";
+				blindMenuControl.myScript.infiniteSprintBox.m_pushed = fields[10] == "1";
+				if (!int.TryParse(fields[11], out intValue))
 				{
 					return false;
 				}
-				blindMenuControl.healthPacksValue = result;
-				blindMenuControl.myScript.titleBox.m_text = array[12];
-				blindMenuControl.customEnemyValue = array[13];
-				blindMenuControl.customItemValue = array[14];
-				blindMenuControl.customMapValue = array[15];
+				blindMenuControl.healthPacksValue = intValue;
+				blindMenuControl.myScript.titleBox.m_text = fields[12];
+				blindMenuControl.customEnemyValue = fields[13];
+				blindMenuControl.customItemValue = fields[14];
+				blindMenuControl.customMapValue = fields[15];
 				return true;
 			}
 		}
@@ -236,28 +236,28 @@ public class ImportExportToolControl : MonoBehaviour
 		// The field order here must match the indices read in Import. The output has 16 fields and
 		// 15 separators, with none after the last field.
 		string text = string.Empty;
-		string text2 = "`";
-		text += RuntimeServices.op_Addition(blindMenuControl.widthValue.ToString(), text2);
-		text += RuntimeServices.op_Addition(blindMenuControl.heightValue.ToString(), text2);
-		text += RuntimeServices.op_Addition(blindMenuControl.objectiveValue.ToString(), text2);
+		string separator = "`";
+		text += RuntimeServices.op_Addition(blindMenuControl.widthValue.ToString(), separator);
+		text += RuntimeServices.op_Addition(blindMenuControl.heightValue.ToString(), separator);
+		text += RuntimeServices.op_Addition(blindMenuControl.objectiveValue.ToString(), separator);
 		// Both floats are written with two decimals, so precision beyond 0.01 is lost on a round
 		// trip.
-		text += RuntimeServices.op_Addition(blindMenuControl.objectSpawnValue.ToString("0.00"), text2);
-		text += RuntimeServices.op_Addition(blindMenuControl.wallsValue.ToString(), text2);
-		text += RuntimeServices.op_Addition(blindMenuControl.healthValue.ToString("0"), text2);
-		text += RuntimeServices.op_Addition(blindMenuControl.inventoryValue.ToString(), text2);
-		text += RuntimeServices.op_Addition(blindMenuControl.burglaryValue.ToString("0.00"), text2);
-		text = ((!blindMenuControl.myScript.infiniteChargeBox.m_pushed) ? (text + RuntimeServices.op_Addition("0", text2)) : (text + RuntimeServices.op_Addition("1", text2)));
-		text = ((!blindMenuControl.myScript.infiniteScannerBox.m_pushed) ? (text + RuntimeServices.op_Addition("0", text2)) : (text + RuntimeServices.op_Addition("1", text2)));
-		text = ((!blindMenuControl.myScript.infiniteSprintBox.m_pushed) ? (text + RuntimeServices.op_Addition("0", text2)) : (text + RuntimeServices.op_Addition("1", text2)));
-		text += RuntimeServices.op_Addition(blindMenuControl.healthPacksValue.ToString(), text2);
-		string text3 = blindMenuControl.myScript.titleBox.m_text;
+		text += RuntimeServices.op_Addition(blindMenuControl.objectSpawnValue.ToString("0.00"), separator);
+		text += RuntimeServices.op_Addition(blindMenuControl.wallsValue.ToString(), separator);
+		text += RuntimeServices.op_Addition(blindMenuControl.healthValue.ToString("0"), separator);
+		text += RuntimeServices.op_Addition(blindMenuControl.inventoryValue.ToString(), separator);
+		text += RuntimeServices.op_Addition(blindMenuControl.burglaryValue.ToString("0.00"), separator);
+		text = ((!blindMenuControl.myScript.infiniteChargeBox.m_pushed) ? (text + RuntimeServices.op_Addition("0", separator)) : (text + RuntimeServices.op_Addition("1", separator)));
+		text = ((!blindMenuControl.myScript.infiniteScannerBox.m_pushed) ? (text + RuntimeServices.op_Addition("0", separator)) : (text + RuntimeServices.op_Addition("1", separator)));
+		text = ((!blindMenuControl.myScript.infiniteSprintBox.m_pushed) ? (text + RuntimeServices.op_Addition("0", separator)) : (text + RuntimeServices.op_Addition("1", separator)));
+		text += RuntimeServices.op_Addition(blindMenuControl.healthPacksValue.ToString(), separator);
+		string title = blindMenuControl.myScript.titleBox.m_text;
 		// Backticks are removed from the title, which is free text, because a backtick would add a
 		// field and make Import reject the string.
-		text3 = text3.Replace(text2, string.Empty);
-		text += RuntimeServices.op_Addition(text3, text2);
-		text += RuntimeServices.op_Addition(blindMenuControl.customEnemyValue, text2);
-		text += RuntimeServices.op_Addition(blindMenuControl.customItemValue, text2);
+		title = title.Replace(separator, string.Empty);
+		text += RuntimeServices.op_Addition(title, separator);
+		text += RuntimeServices.op_Addition(blindMenuControl.customEnemyValue, separator);
+		text += RuntimeServices.op_Addition(blindMenuControl.customItemValue, separator);
 		return text + blindMenuControl.customMapValue;
 	}
 
@@ -268,11 +268,11 @@ public class ImportExportToolControl : MonoBehaviour
 		if (!(myContainer.m_alpha <= 0.9f))
 		{
 			GUI.depth = -1000;
-			Vector2 vector = new Vector2((float)Screen.width * 0.5f, (float)Screen.height * 0.5f);
+			Vector2 centre = new Vector2((float)Screen.width * 0.5f, (float)Screen.height * 0.5f);
 			// The area is 495x270 at 1080 pixels high and scales with screen height. For example,
 			// a 720-high screen gives 330x180, centred on the screen.
-			Vector2 vector2 = new Vector2(495f * (float)Screen.height / 1080f, 270f * (float)Screen.height / 1080f) * 0.5f;
-			Rect rect = new Rect(vector.x - vector2.x, vector.y - vector2.y, vector2.x * 2f, vector2.y * 2f);
+			Vector2 halfSize = new Vector2(495f * (float)Screen.height / 1080f, 270f * (float)Screen.height / 1080f) * 0.5f;
+			Rect rect = new Rect(centre.x - halfSize.x, centre.y - halfSize.y, halfSize.x * 2f, halfSize.y * 2f);
 			textEntryStyle.fontSize = (int)(30f * (float)Screen.height / 1080f);
 			GUI.SetNextControlName("Text Entry Field");
 			ioText = GUI.TextArea(rect, ioText, textEntryStyle);
