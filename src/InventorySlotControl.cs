@@ -151,64 +151,64 @@ public class InventorySlotControl : MonoBehaviour
 		iconDisplay.m_alpha = 1f;
 		// Each item and its "+" form share an icon, with the scale and offset tuned per icon. A
 		// name not listed here returns early and keeps the previous texture.
-		string text = myItem;
-		if (text == "invisible" || text == "invisible+")
+		string item = myItem;
+		if (item == "invisible" || item == "invisible+")
 		{
 			iconDisplay.m_backgroundTexture = itemIcons[0];
 			iconDisplay.m_scale = 1.1f;
 			iconDisplay.m_offset.y = -4f;
 			return;
 		}
-		if (text == "sprint" || text == "sprint+")
+		if (item == "sprint" || item == "sprint+")
 		{
 			iconDisplay.m_backgroundTexture = itemIcons[1];
 			iconDisplay.m_scale = 1f;
 			iconDisplay.m_offset.y = 4f;
 			return;
 		}
-		if (text == "blocks" || text == "blocks+")
+		if (item == "blocks" || item == "blocks+")
 		{
 			iconDisplay.m_backgroundTexture = itemIcons[2];
 			iconDisplay.m_scale = 0.8f;
 			iconDisplay.m_offset.y = 10f;
 			return;
 		}
-		if (text == "teleport" || text == "teleport+")
+		if (item == "teleport" || item == "teleport+")
 		{
 			iconDisplay.m_backgroundTexture = itemIcons[3];
 			iconDisplay.m_scale = 1.4f;
 			iconDisplay.m_offset.y = -5f;
 			return;
 		}
-		if (text == "dig" || text == "dig+")
+		if (item == "dig" || item == "dig+")
 		{
 			iconDisplay.m_backgroundTexture = itemIcons[4];
 			iconDisplay.m_scale = 1f;
 			iconDisplay.m_offset.y = 0f;
 			return;
 		}
-		if (text == "stun")
+		if (item == "stun")
 		{
 			iconDisplay.m_backgroundTexture = itemIcons[5];
 			iconDisplay.m_scale = 1f;
 			iconDisplay.m_offset.y = 0f;
 			return;
 		}
-		if (text == "freebie" || text == "freebie+")
+		if (item == "freebie" || item == "freebie+")
 		{
 			iconDisplay.m_backgroundTexture = itemIcons[6];
 			iconDisplay.m_scale = 1f;
 			iconDisplay.m_offset.y = 20f;
 			return;
 		}
-		if (text == "quickcharge" || text == "quickcharge+")
+		if (item == "quickcharge" || item == "quickcharge+")
 		{
 			iconDisplay.m_backgroundTexture = itemIcons[7];
 			iconDisplay.m_scale = 1.2f;
 			iconDisplay.m_offset.y = 25f;
 			return;
 		}
-		if (text == "armor")
+		if (item == "armor")
 		{
 			iconDisplay.m_backgroundTexture = itemIcons[8];
 			iconDisplay.m_scale = 0.7f;
@@ -216,7 +216,7 @@ public class InventorySlotControl : MonoBehaviour
 			return;
 		}
 		// The tagger shows a bracketed count of untagged enemies instead of an icon.
-		if (!(text == "tagger"))
+		if (!(item == "tagger"))
 		{
 			return;
 		}
@@ -228,7 +228,7 @@ public class InventorySlotControl : MonoBehaviour
 
 	public virtual void Start()
 	{
-		int num = default(int);
+		int i = default(int);
 		hintDisplay.m_alpha = 0f;
 		discardDisplay.m_alpha = 0f;
 		myContainer.m_offset.x = -200f;
@@ -240,18 +240,17 @@ public class InventorySlotControl : MonoBehaviour
 		if (RuntimeServices.EqualityOperator(encounteredItems, null))
 		{
 			encounteredItems = new List<string>();
-			for (num = 0; num < allItems.Length; num++)
+			for (i = 0; i < allItems.Length; i++)
 			{
-				if (JSONPlayerPrefs.HasKey("Item_" + allItems[num]))
+				if (JSONPlayerPrefs.HasKey("Item_" + allItems[i]))
 				{
-					encounteredItems.Add(allItems[num]);
+					encounteredItems.Add(allItems[i]);
 				}
 			}
 		}
 		// The integer Random.Range excludes its upper bound, so the result is 0 to 4 and every
 		// case below is covered.
-		int num2 = UnityEngine.Random.Range(0, 5);
-		switch (num2)
+		switch (UnityEngine.Random.Range(0, 5))
 		{
 		case 0:
 			brackets = new string[2] { "(", ")" };
@@ -274,8 +273,8 @@ public class InventorySlotControl : MonoBehaviour
 	public virtual void Update()
 	{
 		bool flag = true;
-		float num = default(float);
-		bool flag2 = default(bool);
+		float blend = default(float);
+		bool showChargeReadout = default(bool);
 		if (showHint && PlayerControl.spawned)
 		{
 			// The hint's lifetime counts scaled game time, so it pauses when time is paused, but
@@ -348,11 +347,11 @@ public class InventorySlotControl : MonoBehaviour
 			{
 				tagShake = 0f;
 			}
-			num = tagShake;
+			blend = tagShake;
 			// The square root makes the white flash fade slowly at first. For example, a shake of
 			// 0.25 still gives a 0.5 blend toward white.
-			num = Mathf.Pow(num, 0.5f);
-			taggerDisplay.m_fontColor = Color.Lerp(taggerDisplay.m_fontColor, Color.white, num);
+			blend = Mathf.Pow(blend, 0.5f);
+			taggerDisplay.m_fontColor = Color.Lerp(taggerDisplay.m_fontColor, Color.white, blend);
 		}
 		if (!(GodControl.realDeltaTime <= 0f))
 		{
@@ -363,11 +362,11 @@ public class InventorySlotControl : MonoBehaviour
 		{
 			if (!(enterTimer < 0f) && !(enterTimer > 1f))
 			{
-				num = enterTimer;
+				blend = enterTimer;
 				// This is the smoothstep 3t²−2t³. For example, t=0.5 gives 0.5, which places x at
 				// -85 between -200 and 30.
-				num = 3f * num * num - 2f * num * num * num;
-				myContainer.m_offset.x = Mathf.Lerp(-200f, 30f, num);
+				blend = 3f * blend * blend - 2f * blend * blend * blend;
+				myContainer.m_offset.x = Mathf.Lerp(-200f, 30f, blend);
 			}
 			else if (!(enterTimer <= 1f))
 			{
@@ -388,25 +387,25 @@ public class InventorySlotControl : MonoBehaviour
 				{
 					selectedTimer = 0f;
 				}
-				num = selectedTimer;
-				num = 3f * num * num - 2f * num * num * num;
-				myContainer.m_offset.x = Mathf.Lerp(30f, 70f, num);
+				blend = selectedTimer;
+				blend = 3f * blend * blend - 2f * blend * blend * blend;
+				myContainer.m_offset.x = Mathf.Lerp(30f, 70f, blend);
 			}
 		}
-		flag2 = true;
+		showChargeReadout = true;
 		// Challenge and single-player levels with infinite charge hide the charge readout.
 		if (LevelControl.gameType == "challenge" || LevelControl.gameType == "single")
 		{
 			if (ChallengeControl.selectedChallenge.infiniteCharge)
 			{
-				flag2 = false;
+				showChargeReadout = false;
 			}
 		}
 		if (!showCharge || myItem == string.Empty)
 		{
-			flag2 = false;
+			showChargeReadout = false;
 		}
-		if (flag2)
+		if (showChargeReadout)
 		{
 			chargeDisplay.m_alpha = 1f;
 			chargeDisplay.m_text = RuntimeServices.op_Addition((object)Mathf.Floor(myCharge), "%");
@@ -419,9 +418,9 @@ public class InventorySlotControl : MonoBehaviour
 			{
 				// Each extra full 100% of charge moves halfway toward the second style. 100–199
 				// gives 0, 200–299 gives 0.5, and 300 or more gives 1 or above, which Lerp clamps.
-				num = Mathf.Floor((myCharge - 100f) / 100f) / 2f;
-				chargeDisplay.m_scale = Mathf.Lerp(0.8f, 1f, num);
-				chargeDisplay.m_fontColor = Color.Lerp(chargeColor1, chargeColor2, num);
+				blend = Mathf.Floor((myCharge - 100f) / 100f) / 2f;
+				chargeDisplay.m_scale = Mathf.Lerp(0.8f, 1f, blend);
+				chargeDisplay.m_fontColor = Color.Lerp(chargeColor1, chargeColor2, blend);
 			}
 			if (oldCharge != myCharge)
 			{
@@ -439,8 +438,8 @@ public class InventorySlotControl : MonoBehaviour
 			{
 				// The white flash appears only while the shake is above 0.75, in its first
 				// quarter-second. Lower values go negative and Lerp clamps them to 0.
-				num = chargeShake * 4f - 3f;
-				chargeDisplay.m_fontColor = Color.Lerp(chargeDisplay.m_fontColor, Color.white, num);
+				blend = chargeShake * 4f - 3f;
+				chargeDisplay.m_fontColor = Color.Lerp(chargeDisplay.m_fontColor, Color.white, blend);
 				if (chargeOscillator == flag)
 				{
 					chargeOscillator = false;
@@ -451,7 +450,7 @@ public class InventorySlotControl : MonoBehaviour
 					chargeOscillator = true;
 					chargeDisplay.m_offset.y = baseChargeOffset;
 				}
-				chargeShake = (float)(chargeShake - GodControl.realDeltaTime);
+				chargeShake = chargeShake - GodControl.realDeltaTime;
 			}
 		}
 		else
@@ -473,9 +472,9 @@ public class InventorySlotControl : MonoBehaviour
 		{
 			if (flickerStyle == 0)
 			{
-				num = flickerTimer;
-				num = 3f * num * num - 2f * num * num * num;
-				noChargeIndicator.m_alpha = num;
+				blend = flickerTimer;
+				blend = 3f * blend * blend - 2f * blend * blend * blend;
+				noChargeIndicator.m_alpha = blend;
 			}
 			else if (flickerStyle == 1)
 			{
@@ -500,7 +499,7 @@ public class InventorySlotControl : MonoBehaviour
 					noChargeIndicator.m_alpha = 0f;
 				}
 			}
-			flickerTimer = (float)(flickerTimer - GodControl.realDeltaTime * 1.5f);
+			flickerTimer = flickerTimer - GodControl.realDeltaTime * 1.5f;
 		}
 		else
 		{
@@ -520,7 +519,7 @@ public class InventorySlotControl : MonoBehaviour
 				containerOscillator = true;
 				myContainer.m_offset.y = baseContainerOffset;
 			}
-			containerShake = (float)(containerShake - GodControl.realDeltaTime);
+			containerShake = containerShake - GodControl.realDeltaTime;
 		}
 		if (!(iconShake <= 0f) && Time.timeScale != 0f)
 		{
@@ -534,7 +533,7 @@ public class InventorySlotControl : MonoBehaviour
 				iconOscillator = true;
 				iconDisplay.m_offset.x = -iconShake * 5f;
 			}
-			iconShake = (float)(iconShake - GodControl.realDeltaTime * 2f);
+			iconShake = iconShake - GodControl.realDeltaTime * 2f;
 		}
 		nameDisplay.m_text = myItem.ToUpper();
 		// This longest name gets a smaller scale.
@@ -615,16 +614,16 @@ public class InventorySlotControl : MonoBehaviour
 			}
 			if (!(PlayerControl.dropGadgetTimerNormalized <= 0f))
 			{
-				num = PlayerControl.dropGadgetTimerNormalized;
+				blend = PlayerControl.dropGadgetTimerNormalized;
 				// As the drop timer goes from 0 to 1, the discard blink period shrinks from 12 to
 				// 2 frames and its on-time from 6 to 1. Resetting to -1 makes the next blink start
 				// at frame 0.
 				discardOscillator++;
-				if (discardOscillator >= Mathf.Lerp(12f, 2f, num))
+				if (discardOscillator >= Mathf.Lerp(12f, 2f, blend))
 				{
 					discardOscillator = 0;
 				}
-				if (discardOscillator < Mathf.Lerp(6f, 1f, num))
+				if (discardOscillator < Mathf.Lerp(6f, 1f, blend))
 				{
 					discardDisplay.m_alpha = 1f;
 				}
