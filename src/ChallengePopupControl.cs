@@ -85,22 +85,22 @@ public class ChallengePopupControl : MonoBehaviour
 				altDescription = ChallengeControl.selectedChallenge.altDescription;
 				myFastestTime = ChallengeControl.selectedChallenge.fastestTime;
 			}
-			string text = null;
+			string timeText = null;
 			if (myFastestTime != 999999f)
 			{
-				text = "";
+				timeText = "";
 				// Formats with two fixed decimals by flooring each digit separately: 12.345 gives
 				// "12.34".
-				text = text + Mathf.Floor(myFastestTime) + "";
-				text = text + "." + Mathf.Floor(myFastestTime * 10f % 10f) + "";
-				text = text + Mathf.Floor(myFastestTime * 100f % 10f) + "";
+				timeText = timeText + Mathf.Floor(myFastestTime) + "";
+				timeText = timeText + "." + Mathf.Floor(myFastestTime * 10f % 10f) + "";
+				timeText = timeText + Mathf.Floor(myFastestTime * 100f % 10f) + "";
 			}
 			else
 			{
-				text = "N/A";
+				timeText = "N/A";
 				fastestTimeDisplay.m_fontColor = noTimeColor;
 			}
-			fastestTimeDisplay.m_text = text;
+			fastestTimeDisplay.m_text = timeText;
 		}
 		else if (blindMenuControl.menuState == "operations")
 		{
@@ -113,13 +113,13 @@ public class ChallengePopupControl : MonoBehaviour
 			}
 			else
 			{
-				string[] array = new string[8] { "[ Locked ]", "[ Unavailable ]", "[ Hidden ]", "[ Redacted ]", "[ Unlockable ]", "[ Ask Again Later ]", "[ Not Now ]", "[ Not Yet ]" };
-				myTitle = array[UnityEngine.Random.Range(0, array.Length)];
+				string[] choices = new string[8] { "[ Locked ]", "[ Unavailable ]", "[ Hidden ]", "[ Redacted ]", "[ Unlockable ]", "[ Ask Again Later ]", "[ Not Now ]", "[ Not Yet ]" };
+				myTitle = choices[UnityEngine.Random.Range(0, choices.Length)];
 				myDescription = myOperation.unlockHint;
 				if (myDescription == "vengeance")
 				{
-					array = new string[8] { "Get revenge...", "Dispense justice...", "Deliver vengeance...", "Bring forth judgement...", "Achieve retribution...", "Experience schadenfreude...", "Provide punishment...", "Effectuate retaliation..." };
-					myDescription = array[UnityEngine.Random.Range(0, array.Length)];
+					choices = new string[8] { "Get revenge...", "Dispense justice...", "Deliver vengeance...", "Bring forth judgement...", "Achieve retribution...", "Experience schadenfreude...", "Provide punishment...", "Effectuate retaliation..." };
+					myDescription = choices[UnityEngine.Random.Range(0, choices.Length)];
 				}
 			}
 			fastestTimeDisplay.m_text = "x" + myOperation.multiplier;
@@ -161,23 +161,23 @@ public class ChallengePopupControl : MonoBehaviour
 			descriptionDisplay.m_text = myDescription;
 			if (blindMenuControl.menuState == "challenges")
 			{
-				string text = null;
+				string timeText = null;
 				if (myFastestTime != 999999f)
 				{
-					text = "";
-					text = text + Mathf.Floor(myFastestTime) + "";
-					text = text + "." + Mathf.Floor(myFastestTime * 10f % 10f) + "";
-					text = text + Mathf.Floor(myFastestTime * 100f % 10f) + "";
+					timeText = "";
+					timeText = timeText + Mathf.Floor(myFastestTime) + "";
+					timeText = timeText + "." + Mathf.Floor(myFastestTime * 10f % 10f) + "";
+					timeText = timeText + Mathf.Floor(myFastestTime * 100f % 10f) + "";
 				}
 				else
 				{
-					text = "N/A";
+					timeText = "N/A";
 					fastestTimeDisplay.m_fontColor = noTimeColor;
 				}
-				fastestTimeDisplay.m_text = text;
+				fastestTimeDisplay.m_text = timeText;
 			}
 		}
-		float num = 0f;
+		float ease = 0f;
 		if (deleteMe && !playedCloseSound)
 		{
 			playedCloseSound = true;
@@ -187,9 +187,9 @@ public class ChallengePopupControl : MonoBehaviour
 		// with smoothstep, and the text appears only in the last third (enterTimer*3-2).
 		if (enterTimer <= 1f)
 		{
-			num = enterTimer;
-			num = 3f * num * num - 2f * num * num * num;
-			myContainer.m_size.y = 350f * num;
+			ease = enterTimer;
+			ease = 3f * ease * ease - 2f * ease * ease * ease;
+			myContainer.m_size.y = 350f * ease;
 			if (!deleteMe)
 			{
 				enterTimer += Time.deltaTime * 2f;
@@ -198,28 +198,28 @@ public class ChallengePopupControl : MonoBehaviour
 			{
 				enterTimer -= Time.deltaTime * 2f;
 			}
-			num = enterTimer * 3f - 2f;
-			if (num < 0f)
+			ease = enterTimer * 3f - 2f;
+			if (ease < 0f)
 			{
-				num = 0f;
+				ease = 0f;
 			}
-			num = 3f * num * num - 2f * num * num * num;
-			titleDisplay.m_alpha = num;
-			descriptionDisplay.m_alpha = num;
-			fastestTimeDisplay.m_alpha = num;
-			timeTitleDisplay.m_alpha = num;
+			ease = 3f * ease * ease - 2f * ease * ease * ease;
+			titleDisplay.m_alpha = ease;
+			descriptionDisplay.m_alpha = ease;
+			fastestTimeDisplay.m_alpha = ease;
+			timeTitleDisplay.m_alpha = ease;
 			if (blindMenuControl.menuState == "operations")
 			{
 				if (UnlockControl.IsOperationUnlocked(myOperationIndex))
 				{
-					myPlayButton.m_alpha = num;
-					buildingsDisplay.m_alpha = num;
-					buildingsTitleDisplay.m_alpha = num;
+					myPlayButton.m_alpha = ease;
+					buildingsDisplay.m_alpha = ease;
+					buildingsTitleDisplay.m_alpha = ease;
 				}
 			}
 			else if (challengeIndex < UnlockControl.GetUnlockedChallenges())
 			{
-				myPlayButton.m_alpha = num;
+				myPlayButton.m_alpha = ease;
 			}
 		}
 		else
