@@ -37,14 +37,14 @@ public class OverscanControl : MonoBehaviour
 	/// </summary>
 	public new virtual void ApplyOverscan()
 	{
-		int num = 0;
-		for (num = 0; num < OverscanControl.layers.Length; num++)
+		int i = 0;
+		for (i = 0; i < OverscanControl.layers.Length; i++)
 		{
-			OverscanControl.layers[num].m_horizontalAlign = blindGUIParentElement.HALIGN.Center;
-			OverscanControl.layers[num].m_verticalAlign = blindGUIParentElement.VALIGN.Center;
-			if (!OverscanControl.layers[num].gameObject.CompareTag("Menu Pointer"))
+			OverscanControl.layers[i].m_horizontalAlign = blindGUIParentElement.HALIGN.Center;
+			OverscanControl.layers[i].m_verticalAlign = blindGUIParentElement.VALIGN.Center;
+			if (!OverscanControl.layers[i].gameObject.CompareTag("Menu Pointer"))
 			{
-				OverscanControl.layers[num].m_scale = OverscanControl.smoothOverscan;
+				OverscanControl.layers[i].m_scale = OverscanControl.smoothOverscan;
 			}
 		}
 	}
@@ -54,14 +54,14 @@ public class OverscanControl : MonoBehaviour
 	/// </summary>
 	public static void CycleOverscan()
 	{
-		int num = (int)OverscanControl.overscanSetting;
-		num++;
-		if (num > 2)
+		int setting = (int)OverscanControl.overscanSetting;
+		setting++;
+		if (setting > 2)
 		{
-			num = 0;
+			setting = 0;
 		}
-		OverscanControl.overscanSetting = (OverscanMode)num;
-		PlayerPrefs.SetInt("Overscan", num);
+		OverscanControl.overscanSetting = (OverscanMode)setting;
+		PlayerPrefs.SetInt("Overscan", setting);
 	}
 
 	public new virtual void Start()
@@ -110,27 +110,27 @@ public class OverscanControl : MonoBehaviour
 		realDeltaTime = Time.realtimeSinceStartup - previousTime;
 		realDeltaTime = Mathf.Clamp(realDeltaTime, 0f, Time.maximumDeltaTime);
 		previousTime = Time.realtimeSinceStartup;
-		float num = 0f;
+		float targetScale = 0f;
 		switch (OverscanControl.overscanSetting)
 		{
 		case OverscanMode.Off:
-			num = 1f;
+			targetScale = 1f;
 			break;
 		case OverscanMode.Mild:
-			num = 0.95f;
+			targetScale = 0.95f;
 			break;
 		case OverscanMode.Heavy:
-			num = 0.9f;
+			targetScale = 0.9f;
 			break;
 		}
 		// Within 0.001 of the target it snaps exactly, ending the Lerp's endless approach.
-		if (!(Mathf.Abs(OverscanControl.smoothOverscan - num) <= 0.001f))
+		if (!(Mathf.Abs(OverscanControl.smoothOverscan - targetScale) <= 0.001f))
 		{
-			OverscanControl.smoothOverscan = Mathf.Lerp(OverscanControl.smoothOverscan, num, OverscanControl.cycleSmooth * realDeltaTime);
+			OverscanControl.smoothOverscan = Mathf.Lerp(OverscanControl.smoothOverscan, targetScale, OverscanControl.cycleSmooth * realDeltaTime);
 		}
 		else
 		{
-			OverscanControl.smoothOverscan = num;
+			OverscanControl.smoothOverscan = targetScale;
 		}
 		ApplyOverscan();
 	}
