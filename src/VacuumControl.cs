@@ -45,27 +45,27 @@ public class VacuumControl : MonoBehaviour
 	public virtual Vector3 GetSegmentPosition(int i)
 	{
 		// World positions are 100 times the local segment spacing, along world up.
-		return transform.position + (new Vector3((float)0, (float)i * segmentLength, (float)0) * 100f);
+		return transform.position + (new Vector3(0f, (float)i * segmentLength, 0f) * 100f);
 	}
 
 	public virtual Vector3 GetLocalSegmentPosition(int i)
 	{
-		return new Vector3((float)0, (float)0, (float)i * segmentLength);
+		return new Vector3(0f, 0f, (float)i * segmentLength);
 	}
 
 	public virtual void LateUpdate()
 	{
 		// The fixed -90 degree x rotation is why the y and z swaps below convert world offsets
 		// into mesh space.
-		transform.eulerAngles = new Vector3(-90f, (float)0, (float)0);
+		transform.eulerAngles = new Vector3(-90f, 0f, 0f);
 		int i = default(int);
-		int num = default(int);
+		int segment = default(int);
 		Vector3[] vertices = meshFilter.mesh.vertices;
-		Vector3 vector = default(Vector3);
-		Vector3[] array = new Vector3[numberOfSegments];
-		Quaternion[] array2 = new Quaternion[numberOfSegments];
+		Vector3 vertexOffset = default(Vector3);
+		Vector3[] segmentOffsets = new Vector3[numberOfSegments];
+		Quaternion[] segmentRotations = new Quaternion[numberOfSegments];
 		Vector3 up = default(Vector3);
-		Vector3 lhs = default(Vector3);
+		Vector3 pointOffset = default(Vector3);
 		Quaternion rotation = default(Quaternion);
 		i = 0;
 		for (; i < Extensions.get_length(myPoints); i++)
@@ -84,19 +84,19 @@ public class VacuumControl : MonoBehaviour
 			{
 				up = (myPoints[i + 1] - myPoints[i - 1]).normalized;
 			}
-			rotation = Quaternion.FromToRotation(new Vector3((float)0, (float)0, (float)1), new Vector3(up.x, -up.z, up.y));
-			lhs = (myPoints[i] - GetSegmentPosition(i)) / 100f;
-			array[i] = new Vector3(lhs.x, -lhs.z, lhs.y);
-			array2[i] = rotation;
+			rotation = Quaternion.FromToRotation(Vector3.forward, new Vector3(up.x, -up.z, up.y));
+			pointOffset = (myPoints[i] - GetSegmentPosition(i)) / 100f;
+			segmentOffsets[i] = new Vector3(pointOffset.x, -pointOffset.z, pointOffset.y);
+			segmentRotations[i] = rotation;
 		}
 		i = 0;
 		for (; i < Extensions.get_length(vertices); i++)
 		{
-			num = GetVertexSegment(i);
-			vector = startingVerts[i] - GetLocalSegmentPosition(num);
+			segment = GetVertexSegment(i);
+			vertexOffset = startingVerts[i] - GetLocalSegmentPosition(segment);
 			// Each vertex is rotated about its segment origin, then moved by that segment's offset
 			// from the rest pose.
-			vertices[i] = GetLocalSegmentPosition(num) + array[num] + Matrix4x4.TRS(Vector3.zero, array2[num], Vector3.one).MultiplyPoint3x4(vector);
+			vertices[i] = GetLocalSegmentPosition(segment) + segmentOffsets[segment] + Matrix4x4.TRS(Vector3.zero, segmentRotations[segment], Vector3.one).MultiplyPoint3x4(vertexOffset);
 		}
 		meshFilter.mesh.vertices = vertices;
 		// Bounds are recalculated so the bent mesh is not culled by its old bounds.
