@@ -11,7 +11,7 @@ public class PickFloorMaterial : MonoBehaviour
 		{
 			renderer.material = new Material(Shader.Find("Bumped Specular"));
 			GodControl godControl = (GodControl)GameObject.FindWithTag("God").GetComponent(typeof(GodControl));
-			int[] array = new int[]
+			int[] set1Floors = new int[]
 			{
 				0,
 				1,
@@ -20,7 +20,7 @@ public class PickFloorMaterial : MonoBehaviour
 				10,
 				11
 			};
-			int[] array2 = new int[]
+			int[] set2Floors = new int[]
 			{
 				2,
 				3,
@@ -29,7 +29,7 @@ public class PickFloorMaterial : MonoBehaviour
 				8,
 				9
 			};
-			int[] array3 = new int[]
+			int[] set3Floors = new int[]
 			{
 				12,
 				13,
@@ -40,21 +40,21 @@ public class PickFloorMaterial : MonoBehaviour
 			};
 			// Any furniture set other than 1, 2 or 3 falls back to texture index 0, so
 			// floorTextures and floorNormals need at least 18 entries and matching order.
-			int num = 0;
+			int floorIndex = 0;
 			if (GodControl.furnitureSet == 1)
 			{
-				num = array[UnityEngine.Random.Range(0, array.Length)];
+				floorIndex = set1Floors[UnityEngine.Random.Range(0, set1Floors.Length)];
 			}
 			else if (GodControl.furnitureSet == 2)
 			{
-				num = array2[UnityEngine.Random.Range(0, array2.Length)];
+				floorIndex = set2Floors[UnityEngine.Random.Range(0, set2Floors.Length)];
 			}
 			else if (GodControl.furnitureSet == 3)
 			{
-				num = array3[UnityEngine.Random.Range(0, array3.Length)];
+				floorIndex = set3Floors[UnityEngine.Random.Range(0, set3Floors.Length)];
 			}
-			renderer.material.mainTexture = godControl.floorTextures[num];
-			renderer.material.SetTexture("_BumpMap",godControl.floorNormals[num]);
+			renderer.material.mainTexture = godControl.floorTextures[floorIndex];
+			renderer.material.SetTexture("_BumpMap",godControl.floorNormals[floorIndex]);
 		}
 	}
 
