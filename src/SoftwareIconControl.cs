@@ -38,11 +38,9 @@ public class SoftwareIconControl : MonoBehaviour
 	public void IconClick(blindGUIButton sender)
 	{
 		int i;
-		blindGUIButton blindGUIButton2 = null;
 		for (i = 0; i < iconButtons.Length; i++)
 		{
-			blindGUIButton2 = iconButtons[i];
-			if (sender == blindGUIButton2)
+			if (sender == iconButtons[i])
 			{
 				Application.OpenURL(URLs[i]);
 			}
@@ -53,22 +51,22 @@ public class SoftwareIconControl : MonoBehaviour
 	{
 		int i;
 		fadeTimer += Time.deltaTime;
-		float num;
+		float fade;
 		for (i = 0; i < icons.Length; i++)
 		{
 			// Icon i starts fading at startDelay + i^1.5 * fadeInterval, so later icons lag more:
 			// i=4 waits 8 intervals.
-			num = (fadeTimer - startDelay - Mathf.Pow((float)i, 1.5f) * fadeInterval) / fadeDuration;
+			fade = (fadeTimer - startDelay - Mathf.Pow((float)i, 1.5f) * fadeInterval) / fadeDuration;
 
-			if (!(num >= 0))
-				num = 0f;
-			if (!(num <= 1f))
-				num = 1f;
+			if (!(fade >= 0))
+				fade = 0f;
+			if (!(fade <= 1f))
+				fade = 1f;
 			// Smoothstep 3t^2-2t^3 eases both alpha and slide so motion starts and stops gently.
-			num = 3f * num * num - 2f * num * num * num;
-			icons[i].m_alpha = num;
+			fade = 3f * fade * fade - 2f * fade * fade * fade;
+			icons[i].m_alpha = fade;
 			// Slides each icon from the rightmost slot to its own 220-unit slot centred on zero.
-			icons[i].m_offset.x = Mathf.Lerp(((float)icons.Length - 1f) / 2f * 220f, 0f - ((float)icons.Length - 1f) / 2f * 220f + (float)i * 220f, num);
+			icons[i].m_offset.x = Mathf.Lerp(((float)icons.Length - 1f) / 2f * 220f, 0f - ((float)icons.Length - 1f) / 2f * 220f + (float)i * 220f, fade);
 		}
 	}
 
