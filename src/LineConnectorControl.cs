@@ -24,7 +24,7 @@ public class LineConnectorControl : MonoBehaviour
 
     public virtual void Update()
     {
-        if (Time.timeScale != (float)0)
+        if (Time.timeScale != 0f)
         {
             started = true;
             if ((transform1 != null) && (transform2 != null))
@@ -49,7 +49,7 @@ public class LineConnectorControl : MonoBehaviour
             float fade;
             for (i = 0; i < numberOfPoints; i += 1)
             {
-                localPos = Vector3.Lerp(Vector3.zero, targetOffset, ((float)i + (float)0) / (numberOfPoints - 1));
+                localPos = Vector3.Lerp(Vector3.zero, targetOffset, ((float)i + 0f) / (numberOfPoints - 1));
                 // The jitter is 0 at both ends and full at the middle; with 5 points the weights
                 // are 0, 0.5, 1, 0.5, 0.
                 jitterScale = 1 - Mathf.Abs(i - (numberOfPoints - 1) / (float)2) / ((numberOfPoints - 1) / (float)2);
