@@ -23,10 +23,10 @@ public class KongAPIControl : MonoBehaviour
         Debug.Log("ON KONG");
         // Logs everything before the last bar, so the token is left out of the log.
         Debug.Log(userInfoString.Substring(0, Math.Max(0, userInfoString.LastIndexOf('|'))));
-        string[] array = userInfoString.Split("|"[0]);
-        userId = UnityBuiltins.parseInt(array[0]);
-        username = array[1];
-        gameAuthToken = array[2];
+        string[] userInfo = userInfoString.Split("|"[0]);
+        userId = UnityBuiltins.parseInt(userInfo[0]);
+        username = userInfo[1];
+        gameAuthToken = userInfo[2];
     }
 
     public virtual void Awake()
