@@ -461,15 +461,15 @@ public class PlayerControl : MonoBehaviour
 		}
 		if (type == "armor")
 		{
-			int num = 0;
+			int armorCount = 0;
 			for (int i = 0; i < inventory.Count; i++)
 			{
 				if (inventory[i].type == "armor")
 				{
-					num++;
+					armorCount++;
 				}
 			}
-			if (num >= 3)
+			if (armorCount >= 3)
 			{
 				UnlockControl.UnlockOperation("MANDATORY: Teleport / Armor");
 			}
@@ -480,49 +480,49 @@ public class PlayerControl : MonoBehaviour
 
 	public virtual void chargeGadgets(float juice)
 	{
-		int num = 0;
-		int num2 = 1;
-		num = 0;
-		while (num < inventory.Count)
+		int i = 0;
+		int chargeMultiplier = 1;
+		i = 0;
+		while (i < inventory.Count)
 		{
-			if (inventory[num].type == "quickcharge")
+			if (inventory[i].type == "quickcharge")
 			{
-				num2++;
-				InterfaceControl.inventorySlots[num].iconShake = 1f;
+				chargeMultiplier++;
+				InterfaceControl.inventorySlots[i].iconShake = 1f;
 			}
-			num++;
+			i++;
 		}
-		num = 0;
-		while (num < inventory.Count)
+		i = 0;
+		while (i < inventory.Count)
 		{
-			if (inventory[num].mandatory)
+			if (inventory[i].mandatory)
 			{
 				// Each quickcharge held adds one more multiple of charging speed. Mandatory items
 				// charge twice as fast. Charge is capped at maxCharge.
-				inventory[num].charge = inventory[num].charge + juice * globalChargeSpeed * inventory[num].chargeSpeed * 2f * (float)num2;
+				inventory[i].charge = inventory[i].charge + juice * globalChargeSpeed * inventory[i].chargeSpeed * 2f * (float)chargeMultiplier;
 			}
 			else
 			{
-				inventory[num].charge = inventory[num].charge + juice * globalChargeSpeed * inventory[num].chargeSpeed * (float)num2;
+				inventory[i].charge = inventory[i].charge + juice * globalChargeSpeed * inventory[i].chargeSpeed * (float)chargeMultiplier;
 			}
-			if (inventory[num].charge > inventory[num].maxCharge)
+			if (inventory[i].charge > inventory[i].maxCharge)
 			{
-				inventory[num].charge = inventory[num].maxCharge;
+				inventory[i].charge = inventory[i].maxCharge;
 			}
-			num++;
+			i++;
 		}
 	}
 
 	public virtual void SetInvisibleMaterials()
 	{
-		int num = 0;
+		int i = 0;
 		Material[] materials = null;
-		for (num = 0; num < renderers.Length; num++)
+		for (i = 0; i < renderers.Length; i++)
 		{
-			materials = renderers[num].sharedMaterials;
+			materials = renderers[i].sharedMaterials;
 			// Index 1 is the body material slot; index 0 keeps the highlight.
 			materials[1] = invisibleMaterial;
-			renderers[num].sharedMaterials = materials;
+			renderers[i].sharedMaterials = materials;
 		}
 	}
 
@@ -605,7 +605,7 @@ public class PlayerControl : MonoBehaviour
 			gadgetTooltips.Add("quickcharge", "Makes your other gadgets recharge faster.");
 			gadgetTooltips.Add("quickcharge+", "Instantly recharges your other gadgets.");
 			gadgetTooltips.Add("armor", "Absorbs damage.  Stacks with other Armors.");
-			int num = 0;
+			int i = 0;
 			heroGraphic.GetComponent<Animation>()["Crouch"].wrapMode = WrapMode.ClampForever;
 			startingPosition = new Vector2(base.transform.position.x, base.transform.position.z);
 			Vector3 center = myCollider.center;
@@ -617,12 +617,12 @@ public class PlayerControl : MonoBehaviour
 				inventory = new List<Gadget>();
 				selectedGadget = 0;
 				health = loadedHealth;
-				num = 0;
-				while (num < loadedGadgets.Count)
+				i = 0;
+				while (i < loadedGadgets.Count)
 				{
-					inventory.Add(new Gadget(loadedGadgets[num]));
-					inventory[num].charge = loadedGadgetCharges[num];
-					num++;
+					inventory.Add(new Gadget(loadedGadgets[i]));
+					inventory[i].charge = loadedGadgetCharges[i];
+					i++;
 				}
 				loadedGadgets = new List<string>();
 				loadedGadgetCharges = new List<float>();
@@ -644,12 +644,12 @@ public class PlayerControl : MonoBehaviour
 			// an operation. Otherwise it carries over minus taggers.
 			if (inventory == null || LevelControl.gameType == "single" || LevelControl.gameType == "challenge" || (LevelControl.gameType == "building" && LevelControl.cBuilding.currentFloor == 0) || (LevelControl.gameType == "tutorial") || (LevelControl.gameType == "campaign" && LevelControl.cBuilding.currentFloor == 0 && LevelControl.cCampaign.buildingsCompleted == 0) || LevelControl.gameType == "operation")
 			{
-				bool flag = true;
+				bool resetInventory = true;
 				if (LevelControl.gameType == "operation" && ChallengeControl.selectedOperation.cLevelIndex != 0)
 				{
-					flag = false;
+					resetInventory = false;
 				}
-				if (flag)
+				if (resetInventory)
 				{
 					inventory = new List<Gadget>();
 					selectedGadget = 0;
@@ -688,16 +688,16 @@ public class PlayerControl : MonoBehaviour
 					{
 						health = ChallengeControl.selectedChallenge.startingHealth;
 						inventorySlots = ChallengeControl.selectedChallenge.inventorySlots;
-						for (num = 0; num < ChallengeControl.selectedChallenge.inventoryItems.Count; num++)
+						for (i = 0; i < ChallengeControl.selectedChallenge.inventoryItems.Count; i++)
 						{
-							pickupGadget(ChallengeControl.selectedChallenge.inventoryItems[num]);
+							pickupGadget(ChallengeControl.selectedChallenge.inventoryItems[i]);
 						}
 					}
 					if (LevelControl.gameType == "operation" && ChallengeControl.selectedOperation.mandatoryItems.Length > 0)
 					{
-						for (num = 0; num < ChallengeControl.selectedOperation.mandatoryItems.Length; num++)
+						for (i = 0; i < ChallengeControl.selectedOperation.mandatoryItems.Length; i++)
 						{
-							pickupGadget(ChallengeControl.selectedOperation.mandatoryItems[num]);
+							pickupGadget(ChallengeControl.selectedOperation.mandatoryItems[i]);
 							// Mandatory items are flagged on the item just appended, which assumes
 							// pickupGadget had room.
 							inventory[inventory.Count - 1].mandatory = true;
@@ -707,22 +707,22 @@ public class PlayerControl : MonoBehaviour
 			}
 			else
 			{
-				for (num = 0; num < inventory.Count; num++)
+				for (i = 0; i < inventory.Count; i++)
 				{
-					if (inventory[num].type == "tagger")
+					if (inventory[i].type == "tagger")
 					{
-						inventory.RemoveAt(num);
-						num--;
+						inventory.RemoveAt(i);
+						i--;
 					}
 				}
 			}
-			for (num = 0; num < renderers.Length; num++)
+			for (i = 0; i < renderers.Length; i++)
 			{
-				renderers[num].enabled = false;
+				renderers[i].enabled = false;
 			}
-			for (num = 0; num < lights.Length; num++)
+			for (i = 0; i < lights.Length; i++)
 			{
-				lights[num].enabled = false;
+				lights[i].enabled = false;
 			}
 			teleportX.transform.parent = null;
 			oldHealth = health;
