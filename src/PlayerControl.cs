@@ -2558,8 +2558,8 @@ public class PlayerControl : MonoBehaviour
 
 	public virtual void OnCollisionStay(Collision collisionInfo)
 	{
-		Vector3 vector = default(Vector3);
-		Vector2 vector2 = default(Vector2);
+		Vector3 averagePoint = default(Vector3);
+		Vector2 outward = default(Vector2);
 		bool flag = false;
 		if (collisionInfo.gameObject.layer == 8)
 		{
@@ -2569,19 +2569,19 @@ public class PlayerControl : MonoBehaviour
 		{
 			flag = true;
 		}
-		vector = Vector3.zero;
+		averagePoint = Vector3.zero;
 		// While eating, contact points with furniture (layer 8, or a child of it) are averaged.
 		// Placed blocks are skipped unless tapped, and permawalls and whatever is overhead are
 		// always skipped. The grab tile is the average point pushed outward again by its offset
 		// from the hero.
 		if (stealing > 0 && flag && !teleporting)
 		{
-			int num = 0;
+			int contactCount = 0;
 			RaycastHit info = default(RaycastHit);
-			Collider a = null;
+			Collider overhead = null;
 			if (GetComponent<Rigidbody>().SweepTest(Vector3.up, out info, 1f))
 			{
-				a = info.collider;
+				overhead = info.collider;
 			}
 			ContactPoint[] contacts = collisionInfo.contacts;
 			for (int i = 0; i < contacts.Length; i++)
@@ -2595,23 +2595,23 @@ public class PlayerControl : MonoBehaviour
 				if (!(contactPoint2.otherCollider.tag == "Permawall"))
 				{
 					ContactPoint contactPoint3 = contacts[i];
-					if (contactPoint3.otherCollider != a)
+					if (contactPoint3.otherCollider != overhead)
 					{
 						ContactPoint contactPoint4 = contacts[i];
-						vector += contactPoint4.point;
-						num++;
+						averagePoint += contactPoint4.point;
+						contactCount++;
 					}
 				}
 			}
-			if (num > 0)
+			if (contactCount > 0)
 			{
-				vector /= (float)num;
-				vector2 = new Vector2(vector.x - base.transform.position.x, vector.z - base.transform.position.z);
-				grabTiles.Add(new Vector2(Mathf.Floor(vector.x + vector2.x), Mathf.Floor(vector.z + vector2.y)));
+				averagePoint /= (float)contactCount;
+				outward = new Vector2(averagePoint.x - base.transform.position.x, averagePoint.z - base.transform.position.z);
+				grabTiles.Add(new Vector2(Mathf.Floor(averagePoint.x + outward.x), Mathf.Floor(averagePoint.z + outward.y)));
 				newObstaclesStolen++;
 			}
 		}
-		vector = Vector3.zero;
+		averagePoint = Vector3.zero;
 		if (digging <= 0 || !flag)
 		{
 			return;
@@ -2620,13 +2620,13 @@ public class PlayerControl : MonoBehaviour
 		for (int i = 0; i < contacts2.Length; i++)
 		{
 			ContactPoint contactPoint5 = contacts2[i];
-			vector += contactPoint5.point;
+			averagePoint += contactPoint5.point;
 		}
 		// While digging, the average contact point projected outward picks one permawall tile per
 		// call. Charge is not spent here, only counted toward the FixedUpdate result.
-		vector /= (float)collisionInfo.contacts.Length;
-		vector2 = new Vector2(vector.x - base.transform.position.x, vector.z - base.transform.position.z);
-		if (GodControl.StealPermawall(new Vector2(Mathf.Floor(vector.x + vector2.x), Mathf.Floor(vector.z + vector2.y))) != 1)
+		averagePoint /= (float)collisionInfo.contacts.Length;
+		outward = new Vector2(averagePoint.x - base.transform.position.x, averagePoint.z - base.transform.position.z);
+		if (GodControl.StealPermawall(new Vector2(Mathf.Floor(averagePoint.x + outward.x), Mathf.Floor(averagePoint.z + outward.y))) != 1)
 		{
 			return;
 		}
@@ -2667,24 +2667,24 @@ public class PlayerControl : MonoBehaviour
 	{
 		if (Application.loadedLevelName == "game")
 		{
-			int num = 0;
-			float num2 = (float)Screen.height / 1200f;
+			int i = 0;
+			float guiScale = (float)Screen.height / 1200f;
 			if (!(GodControl.scanlineAlpha <= 0.01f) && cheatMode)
 			{
 				GUI.depth = 0;
-				string text = null;
+				string itemName = null;
 				GUILayout.BeginArea(new Rect(Screen.width - 100, 0f, 100f, Screen.height));
-				for (num = 0; num < godScript.unlockedItems.Length; num++)
+				for (i = 0; i < godScript.unlockedItems.Length; i++)
 				{
-					text = godScript.unlockedItems[num];
+					itemName = godScript.unlockedItems[i];
 					// Cheat mode lists each unlocked item; a "+" item also offers its base form.
-					if (text.Substring(text.Length - 1, 1) == "+" && GUILayout.Button(text.Substring(0, text.Length - 1), new GUILayoutOption[0]) && inventory.Count < inventorySlots)
+					if (itemName.Substring(itemName.Length - 1, 1) == "+" && GUILayout.Button(itemName.Substring(0, itemName.Length - 1), new GUILayoutOption[0]) && inventory.Count < inventorySlots)
 					{
-						inventory.Add(new Gadget(text.Substring(0, text.Length - 1)));
+						inventory.Add(new Gadget(itemName.Substring(0, itemName.Length - 1)));
 					}
-					if (GUILayout.Button(text, new GUILayoutOption[0]) && inventory.Count < inventorySlots)
+					if (GUILayout.Button(itemName, new GUILayoutOption[0]) && inventory.Count < inventorySlots)
 					{
-						inventory.Add(new Gadget(text));
+						inventory.Add(new Gadget(itemName));
 					}
 				}
 				GUILayout.EndArea();
