@@ -2586,19 +2586,15 @@ public class PlayerControl : MonoBehaviour
 			ContactPoint[] contacts = collisionInfo.contacts;
 			for (int i = 0; i < contacts.Length; i++)
 			{
-				ContactPoint contactPoint = contacts[i];
-				if (contactPoint.otherCollider.tag == "PlacedBlock" && !tappingEat)
+				if (contacts[i].otherCollider.tag == "PlacedBlock" && !tappingEat)
 				{
 					continue;
 				}
-				ContactPoint contactPoint2 = contacts[i];
-				if (!(contactPoint2.otherCollider.tag == "Permawall"))
+				if (!(contacts[i].otherCollider.tag == "Permawall"))
 				{
-					ContactPoint contactPoint3 = contacts[i];
-					if (contactPoint3.otherCollider != overhead)
+					if (contacts[i].otherCollider != overhead)
 					{
-						ContactPoint contactPoint4 = contacts[i];
-						averagePoint += contactPoint4.point;
+						averagePoint += contacts[i].point;
 						contactCount++;
 					}
 				}
@@ -2619,8 +2615,7 @@ public class PlayerControl : MonoBehaviour
 		ContactPoint[] contacts2 = collisionInfo.contacts;
 		for (int i = 0; i < contacts2.Length; i++)
 		{
-			ContactPoint contactPoint5 = contacts2[i];
-			averagePoint += contactPoint5.point;
+			averagePoint += contacts2[i].point;
 		}
 		// While digging, the average contact point projected outward picks one permawall tile per
 		// call. Charge is not spent here, only counted toward the FixedUpdate result.
