@@ -734,10 +734,10 @@ public class PlayerControl : MonoBehaviour
 		bool flag = true;
 		if (!(Application.loadedLevelName != "game") && !GodControl.initializing)
 		{
-			int num = 0;
+			int i = 0;
 			RaycastHit info = default(RaycastHit);
-			Vector2 zero = Vector2.zero;
-			Vector2 vector = Vector2.zero;
+			Vector2 hitPoint = Vector2.zero;
+			Vector2 outward = Vector2.zero;
 			// Digging counts down over two physics steps so collisions (OnCollisionStay) can
 			// register dug walls first. Only if none were found does the sphere-cast fallback run.
 			if (digging > 0)
@@ -747,53 +747,53 @@ public class PlayerControl : MonoBehaviour
 				{
 					if (newPermawallsStolen == 0)
 					{
-						int num2 = 0;
+						int wallsDug = 0;
 						// The sphere cast starts 4 units up and looks down on layer mask 256. Each
 						// hit point is nudged 0.15 outward from the hero so it falls inside the
 						// wall tile, not on its edge.
-						RaycastHit[] array = Physics.SphereCastAll(new Vector3(base.transform.position.x, 4f, base.transform.position.z), 0.3f, -Vector3.up, 4f, 256);
-						num = 0;
-						while (num < array.Length)
+						RaycastHit[] hits = Physics.SphereCastAll(new Vector3(base.transform.position.x, 4f, base.transform.position.z), 0.3f, -Vector3.up, 4f, 256);
+						i = 0;
+						while (i < hits.Length)
 						{
-							zero = new Vector2(array[num].point.x, array[num].point.z);
-							vector = new Vector2(zero.x - base.transform.position.x, zero.y - base.transform.position.z);
-							zero += vector.normalized * 0.15f;
-							num2 += GodControl.StealPermawall(new Vector2(Mathf.Floor(zero.x), Mathf.Floor(zero.y)));
-							num++;
+							hitPoint = new Vector2(hits[i].point.x, hits[i].point.z);
+							outward = new Vector2(hitPoint.x - base.transform.position.x, hitPoint.y - base.transform.position.z);
+							hitPoint += outward.normalized * 0.15f;
+							wallsDug += GodControl.StealPermawall(new Vector2(Mathf.Floor(hitPoint.x), Mathf.Floor(hitPoint.y)));
+							i++;
 						}
 						// If the narrow cast finds nothing, a wider 0.85 radius cast is tried.
-						if (array.Length == 0)
+						if (hits.Length == 0)
 						{
-							array = Physics.SphereCastAll(new Vector3(base.transform.position.x, 4f, base.transform.position.z), 0.85f, -Vector3.up, 4f, 256);
-							num = 0;
-							while (num < array.Length)
+							hits = Physics.SphereCastAll(new Vector3(base.transform.position.x, 4f, base.transform.position.z), 0.85f, -Vector3.up, 4f, 256);
+							i = 0;
+							while (i < hits.Length)
 							{
-								zero = new Vector2(array[num].point.x, array[num].point.z);
-								vector = new Vector2(zero.x - base.transform.position.x, zero.y - base.transform.position.z);
-								zero += vector.normalized * 0.15f;
-								num2 += GodControl.StealPermawall(new Vector2(Mathf.Floor(zero.x), Mathf.Floor(zero.y)));
-								num++;
+								hitPoint = new Vector2(hits[i].point.x, hits[i].point.z);
+								outward = new Vector2(hitPoint.x - base.transform.position.x, hitPoint.y - base.transform.position.z);
+								hitPoint += outward.normalized * 0.15f;
+								wallsDug += GodControl.StealPermawall(new Vector2(Mathf.Floor(hitPoint.x), Mathf.Floor(hitPoint.y)));
+								i++;
 							}
 						}
-						if (num2 > 0)
+						if (wallsDug > 0)
 						{
-							bool flag2 = true;
+							bool countFood = true;
 							digSound.Play();
 							if (LevelControl.gameType == "challenge" && ChallengeControl.selectedChallenge.infiniteCharge)
 							{
-								flag2 = false;
+								countFood = false;
 							}
-							if (flag2)
+							if (countFood)
 							{
 								if (digPlus)
 								{
-									GodControl.stolenObstacles += num2 * 2;
-									GodControl.totalFood += num2 * 2;
+									GodControl.stolenObstacles += wallsDug * 2;
+									GodControl.totalFood += wallsDug * 2;
 								}
 								else
 								{
-									GodControl.stolenObstacles += num2;
-									GodControl.totalFood += num2;
+									GodControl.stolenObstacles += wallsDug;
+									GodControl.totalFood += wallsDug;
 								}
 							}
 							// In challenge and single games, digging uses 100 charge unless the
@@ -841,29 +841,29 @@ public class PlayerControl : MonoBehaviour
 			}
 			if (!dead)
 			{
-				float num3 = (0f - cameraScript.goalRot) * 3.14159274f / 180f;
-				num3 += Mathf.Atan2(cInput.GetAxisRaw("Vertical"), cInput.GetAxisRaw("Horizontal"));
+				float angle = (0f - cameraScript.goalRot) * 3.14159274f / 180f;
+				angle += Mathf.Atan2(cInput.GetAxisRaw("Vertical"), cInput.GetAxisRaw("Horizontal"));
 				// Snap to the nearest axis when the input angle lies within roughly pi/11 of it,
 				// so near-cardinal stick input moves straight. The test compares the angle rounded
 				// to eighths of pi against the angle rounded to halves of pi.
-				if (Mathf.Abs(Mathf.Round(num3 / 3.14159274f * 8f) * 3.14159274f / 8f - Mathf.Round(num3 / 3.14159274f * 2f) * 3.14159274f / 2f) < 0.28559935f)
+				if (Mathf.Abs(Mathf.Round(angle / 3.14159274f * 8f) * 3.14159274f / 8f - Mathf.Round(angle / 3.14159274f * 2f) * 3.14159274f / 2f) < 0.28559935f)
 				{
-					num3 = Mathf.Round(num3 / 3.14159274f * 2f) * 3.14159274f / 2f;
+					angle = Mathf.Round(angle / 3.14159274f * 2f) * 3.14159274f / 2f;
 				}
 				// Each axis is scaled by 1.4 before the length is taken, so partial stick
 				// deflection reaches full speed sooner; the result is then capped at 1.
-				float num4 = Mathf.Sqrt(cInput.GetAxisRaw("Horizontal") * 1.4f * cInput.GetAxisRaw("Horizontal") * 1.4f + cInput.GetAxisRaw("Vertical") * 1.4f * cInput.GetAxisRaw("Vertical") * 1.4f);
-				if (num4 > 1f)
+				float throttle = Mathf.Sqrt(cInput.GetAxisRaw("Horizontal") * 1.4f * cInput.GetAxisRaw("Horizontal") * 1.4f + cInput.GetAxisRaw("Vertical") * 1.4f * cInput.GetAxisRaw("Vertical") * 1.4f);
+				if (throttle > 1f)
 				{
-					num4 = 1f;
+					throttle = 1f;
 				}
 				// Input is ignored while stationary-invisible, after victory, while the elevator
 				// still moves a spawned player, and during the early part of the boss intro.
 				if (invisibility == 1 || GodControl.levelStatus == "victory" || (ElevatorControl.platformPosition != 0f && spawned) || CameraControl.bossIntroTimer < 0.9f)
 				{
-					num4 = 0f;
+					throttle = 0f;
 				}
-				if (num4 == 0f)
+				if (throttle == 0f)
 				{
 					startRollTimer += Time.fixedDeltaTime;
 				}
@@ -875,13 +875,13 @@ public class PlayerControl : MonoBehaviour
 				// slowed.
 				if (crouching && spawned && sprint != 2)
 				{
-					num4 *= crouchSpeedMultiplier;
+					throttle *= crouchSpeedMultiplier;
 				}
 				// totalMovement counts distance moved until it passes 2, then is parked at -1 so
 				// the tutorial switch happens only once.
 				if (totalMovement >= 0f && spawned)
 				{
-					totalMovement += num4 * Time.fixedDeltaTime;
+					totalMovement += throttle * Time.fixedDeltaTime;
 					if (totalMovement > 2f)
 					{
 						totalMovement = -1f;
@@ -894,46 +894,46 @@ public class PlayerControl : MonoBehaviour
 				if (sprint == 0 && !teleporting && spawned == flag)
 				{
 					Vector3 velocity = GetComponent<Rigidbody>().velocity;
-					velocity.x += Mathf.Cos(num3) * accel * num4;
+					velocity.x += Mathf.Cos(angle) * accel * throttle;
 					GetComponent<Rigidbody>().velocity = velocity;
 					velocity = GetComponent<Rigidbody>().velocity;
-					velocity.z += Mathf.Sin(num3) * accel * num4;
+					velocity.z += Mathf.Sin(angle) * accel * throttle;
 					GetComponent<Rigidbody>().velocity = velocity;
-					characterArtVelocity.x -= Mathf.Cos(num3) * accel * num4 * 0.15f;
-					characterArtVelocity.z -= Mathf.Sin(num3) * accel * num4 * 0.15f;
+					characterArtVelocity.x -= Mathf.Cos(angle) * accel * throttle * 0.15f;
+					characterArtVelocity.z -= Mathf.Sin(angle) * accel * throttle * 0.15f;
 				}
 				else if (spawned == flag)
 				{
-					Vector3 velocity4 = GetComponent<Rigidbody>().velocity;
-					velocity4.x += Mathf.Cos(num3) * sprintAccel * num4;
-					GetComponent<Rigidbody>().velocity = velocity4;
-					velocity4 = GetComponent<Rigidbody>().velocity;
-					velocity4.z += Mathf.Sin(num3) * sprintAccel * num4;
-					GetComponent<Rigidbody>().velocity = velocity4;
-					characterArtVelocity.x -= Mathf.Cos(num3) * sprintAccel * num4 * 0.15f;
-					characterArtVelocity.z -= Mathf.Sin(num3) * sprintAccel * num4 * 0.15f;
+					Vector3 velocity = GetComponent<Rigidbody>().velocity;
+					velocity.x += Mathf.Cos(angle) * sprintAccel * throttle;
+					GetComponent<Rigidbody>().velocity = velocity;
+					velocity = GetComponent<Rigidbody>().velocity;
+					velocity.z += Mathf.Sin(angle) * sprintAccel * throttle;
+					GetComponent<Rigidbody>().velocity = velocity;
+					characterArtVelocity.x -= Mathf.Cos(angle) * sprintAccel * throttle * 0.15f;
+					characterArtVelocity.z -= Mathf.Sin(angle) * sprintAccel * throttle * 0.15f;
 				}
 				else
 				{
-					Vector3 velocity7 = GetComponent<Rigidbody>().velocity;
-					velocity7.x += Mathf.Cos(num3) * spawnAccel * num4;
-					GetComponent<Rigidbody>().velocity = velocity7;
-					velocity7 = GetComponent<Rigidbody>().velocity;
-					velocity7.z += Mathf.Sin(num3) * spawnAccel * num4;
-					GetComponent<Rigidbody>().velocity = velocity7;
-					characterArtVelocity.x -= Mathf.Cos(num3) * spawnAccel * num4 * 0.15f;
-					characterArtVelocity.z -= Mathf.Sin(num3) * spawnAccel * num4 * 0.15f;
+					Vector3 velocity = GetComponent<Rigidbody>().velocity;
+					velocity.x += Mathf.Cos(angle) * spawnAccel * throttle;
+					GetComponent<Rigidbody>().velocity = velocity;
+					velocity = GetComponent<Rigidbody>().velocity;
+					velocity.z += Mathf.Sin(angle) * spawnAccel * throttle;
+					GetComponent<Rigidbody>().velocity = velocity;
+					characterArtVelocity.x -= Mathf.Cos(angle) * spawnAccel * throttle * 0.15f;
+					characterArtVelocity.z -= Mathf.Sin(angle) * spawnAccel * throttle * 0.15f;
 				}
 				// Damping is applied to horizontal speed only, rebuilding x and z from angle and
 				// magnitude; the vertical velocity is left untouched.
-				num3 = Mathf.Atan2(GetComponent<Rigidbody>().velocity.z, GetComponent<Rigidbody>().velocity.x);
-				float num5 = Mathf.Sqrt(GetComponent<Rigidbody>().velocity.x * GetComponent<Rigidbody>().velocity.x + GetComponent<Rigidbody>().velocity.z * GetComponent<Rigidbody>().velocity.z);
-				num5 *= damping;
+				angle = Mathf.Atan2(GetComponent<Rigidbody>().velocity.z, GetComponent<Rigidbody>().velocity.x);
+				float horizontalSpeed = Mathf.Sqrt(GetComponent<Rigidbody>().velocity.x * GetComponent<Rigidbody>().velocity.x + GetComponent<Rigidbody>().velocity.z * GetComponent<Rigidbody>().velocity.z);
+				horizontalSpeed *= damping;
 				Vector3 dampedVelocity = GetComponent<Rigidbody>().velocity;
-				dampedVelocity.x = Mathf.Cos(num3) * num5;
+				dampedVelocity.x = Mathf.Cos(angle) * horizontalSpeed;
 				GetComponent<Rigidbody>().velocity = dampedVelocity;
 				dampedVelocity = GetComponent<Rigidbody>().velocity;
-				dampedVelocity.z = Mathf.Sin(num3) * num5;
+				dampedVelocity.z = Mathf.Sin(angle) * horizontalSpeed;
 				GetComponent<Rigidbody>().velocity = dampedVelocity;
 				// Before spawning, the collider is off and the position is clamped to the level
 				// rectangle so the hero cannot leave it.
