@@ -1071,16 +1071,16 @@ public class PlayerControl : MonoBehaviour
 			}
 			if ((GodControl.levelStatus == "playing" || (GodControl.levelStatus == "elevator arrive" && spawned)) && !vacuumDeath)
 			{
-				Color b = highlightColor;
+				Color targetHighlight = highlightColor;
 				if (invisibility > 0)
 				{
-					b = invisibleHighlightColor;
+					targetHighlight = invisibleHighlightColor;
 				}
 				if (teleporting)
 				{
-					b = teleportHighlightColor;
+					targetHighlight = teleportHighlightColor;
 				}
-				highlightMaterial.SetColor("_Color", Color.Lerp(highlightMaterial.GetColor("_Color"), b, 3f * Time.deltaTime));
+				highlightMaterial.SetColor("_Color", Color.Lerp(highlightMaterial.GetColor("_Color"), targetHighlight, 3f * Time.deltaTime));
 			}
 			else
 			{
@@ -1088,31 +1088,31 @@ public class PlayerControl : MonoBehaviour
 			}
 			// movementDragger is held at most 0.5 behind the hero; movementDirection is the unit
 			// vector from it to the hero, which smooths jittery direction changes.
-			Vector2 vector = movementDragger - new Vector2(base.transform.position.x, base.transform.position.z);
-			if (vector.magnitude > 0.5f)
+			Vector2 draggerOffset = movementDragger - new Vector2(base.transform.position.x, base.transform.position.z);
+			if (draggerOffset.magnitude > 0.5f)
 			{
-				movementDragger = new Vector2(base.transform.position.x, base.transform.position.z) + vector.normalized * 0.5f;
+				movementDragger = new Vector2(base.transform.position.x, base.transform.position.z) + draggerOffset.normalized * 0.5f;
 			}
 			movementDirection = (new Vector2(base.transform.position.x, base.transform.position.z) - movementDragger).normalized;
-			int num = 0;
-			int index = 0;
-			float num2 = 0f;
+			int i = 0;
+			int soundIndex = 0;
+			float angle = 0f;
 			LineConnectorControl lineConnectorControl = null;
 			RaycastHit info = default(RaycastHit);
-			Vector2 zero = Vector2.zero;
-			RaycastHit[] array = null;
-			Vector2 vector2 = Vector2.zero;
+			Vector2 tile = Vector2.zero;
+			RaycastHit[] hits = null;
+			Vector2 outward = Vector2.zero;
 			dropGadgetTimerNormalized = dropGadgetTimer / dropGadgetTime;
 			// On victory, taggers are removed from the inventory. Index decrements after RemoveAt
 			// so the next item is not skipped.
 			if (GodControl.levelStatus == "victory")
 			{
-				for (num = 0; num < inventory.Count; num++)
+				for (i = 0; i < inventory.Count; i++)
 				{
-					if (inventory[num].type == "tagger")
+					if (inventory[i].type == "tagger")
 					{
-						inventory.RemoveAt(num);
-						num--;
+						inventory.RemoveAt(i);
+						i--;
 					}
 				}
 			}
@@ -1141,20 +1141,20 @@ public class PlayerControl : MonoBehaviour
 				characterArtPosition.x = Mathf.Lerp(characterArtPosition.x, GodControl.heroSpawnPosition.x, elevatorSmooth * Time.deltaTime);
 				characterArtPosition.z = Mathf.Lerp(characterArtPosition.z, GodControl.heroSpawnPosition.y, elevatorSmooth * Time.deltaTime);
 			}
-			bool flag2 = false;
+			bool forceDoneLights = false;
 			if (GodControl.endingLevel == 2 && BossControl.currentStage == 5)
 			{
-				flag2 = true;
+				forceDoneLights = true;
 			}
-			bool flag3 = false;
+			bool mashySmashy = false;
 			if (LevelControl.gameType == "operation" && ChallengeControl.selectedOperation.mashySmashyMode)
 			{
-				flag3 = true;
+				mashySmashy = true;
 			}
 			// The done-lights blink only when no mandatory item was dropped, the objective (or no
 			// objective, outside mashy smashy) is met, the steal quota is reached or absent, and
 			// this is not ending level 2. Boss stage 5 of ending 2 forces the blink regardless.
-			if (droppedMandatories == 0 && ((GodControl.objectiveComplete || (GodControl.objective == "none" && !flag3)) && (GodControl.stolenObstacles >= GodControl.totalObstacles * godScript.burglaryGoal || godScript.burglaryGoal == 0f || GodControl.totalObstacles == 0) && GodControl.endingLevel != 2) || flag2)
+			if (droppedMandatories == 0 && ((GodControl.objectiveComplete || (GodControl.objective == "none" && !mashySmashy)) && (GodControl.stolenObstacles >= GodControl.totalObstacles * godScript.burglaryGoal || godScript.burglaryGoal == 0f || GodControl.totalObstacles == 0) && GodControl.endingLevel != 2) || forceDoneLights)
 			{
 				if (evaluatedLightCurve > 1f)
 				{
@@ -1174,25 +1174,25 @@ public class PlayerControl : MonoBehaviour
 			}
 			if (!(lightTimer <= 0f))
 			{
-				Color color = default(Color);
+				Color statusColor = default(Color);
 				if (lightMode == "steal")
 				{
-					color = lightsStealingColor;
+					statusColor = lightsStealingColor;
 				}
 				else if (lightMode == "error")
 				{
-					color = lightsErrorColor;
+					statusColor = lightsErrorColor;
 				}
 				else if (lightMode == "item")
 				{
-					color = lightsItemColor;
+					statusColor = lightsItemColor;
 				}
 				// Status colours fade out over half a second, because the timer drops at twice
 				// real time from 1. The lerp weight is squared, so the fade tails off.
-				lightMaterial.color = Color.Lerp(lightMaterial.color, color, Mathf.Pow(lightTimer, 2f));
+				lightMaterial.color = Color.Lerp(lightMaterial.color, statusColor, Mathf.Pow(lightTimer, 2f));
 				if (doneLightCurve.Evaluate(lightTimer) > 1f)
 				{
-					lightMaterial.color = color;
+					lightMaterial.color = statusColor;
 				}
 				lightTimer -= Time.deltaTime * 2f;
 				if (lightTimer < 0f)
@@ -1202,14 +1202,14 @@ public class PlayerControl : MonoBehaviour
 			}
 			if (!dead)
 			{
-				GameObject gameObject = null;
+				GameObject tileObject = null;
 				Transform enemy = null;
-				Vector2 location = Vector2.zero;
+				Vector2 enemyOffset = Vector2.zero;
 				Gadget gadget = null;
-				float num7 = 0f;
-				bool flag4 = false;
+				float deflection = 0f;
+				bool holdingTagger = false;
 				gadgetChargesStyle.normal.textColor = Color.Lerp(gadgetChargesStyle.normal.textColor, normalChargeColor, chargeColorSmooth * Time.deltaTime);
-				bool flag5 = true;
+				bool playEatSound = true;
 				// On ending level 2 charge flows in continuously: 100/6 per second, four times
 				// that in fast-forward. The eat sound is suppressed when no food was eaten this
 				// frame.
@@ -1217,7 +1217,7 @@ public class PlayerControl : MonoBehaviour
 				{
 					if (newCharge == 0f)
 					{
-						flag5 = false;
+						playEatSound = false;
 					}
 					if (BossControl.fastForward)
 					{
@@ -1233,16 +1233,16 @@ public class PlayerControl : MonoBehaviour
 				{
 					InterfaceControl.lastFood = (int)newCharge;
 					chargeGadgets(newCharge);
-					if (flag5)
+					if (playEatSound)
 					{
-						index = UnityEngine.Random.Range(0, eatSounds.Length);
-						eatSounds[index].PlayOneShot(eatSounds[index].clip, 0.5f + newCharge * 0.1f);
+						soundIndex = UnityEngine.Random.Range(0, eatSounds.Length);
+						eatSounds[soundIndex].PlayOneShot(eatSounds[soundIndex].clip, 0.5f + newCharge * 0.1f);
 						// Pitch rises 0.1 per unit eaten from 0.75 and is capped at 1.5, e.g. 5
 						// units gives 1.25.
-						eatSounds[index].pitch = 0.75f + newCharge * 0.1f;
-						if (eatSounds[index].pitch > 1.5f)
+						eatSounds[soundIndex].pitch = 0.75f + newCharge * 0.1f;
+						if (eatSounds[soundIndex].pitch > 1.5f)
 						{
-							eatSounds[index].pitch = 1.5f;
+							eatSounds[soundIndex].pitch = 1.5f;
 						}
 					}
 					newCharge = 0f;
@@ -1330,7 +1330,7 @@ public class PlayerControl : MonoBehaviour
 						dropGadgetTimer = -1f;
 						if (inventory.Count > 0)
 						{
-							bool flag6 = true;
+							bool discarded = true;
 							// On ending level 2, stun and blocks cannot be discarded in certain
 							// boss stages.
 							if (LevelControl.gameType == "campaign" && GodControl.endingLevel == 2)
@@ -1339,12 +1339,12 @@ public class PlayerControl : MonoBehaviour
 								{
 									if (BossControl.currentStage == 0 || BossControl.currentStage == 2 || BossControl.currentStage == 3 || BossControl.currentStage == 4)
 									{
-										flag6 = false;
+										discarded = false;
 									}
 								}
 								else if (inventory[selectedGadget].type == "blocks" && BossControl.currentStage == 1)
 								{
-									flag6 = false;
+									discarded = false;
 								}
 							}
 							if (selectedGadget < inventory.Count)
@@ -1353,7 +1353,7 @@ public class PlayerControl : MonoBehaviour
 								{
 									if (!godScript.PlaceBlock(new Vector2(Mathf.Floor(base.transform.position.x), Mathf.Floor(base.transform.position.z)), inventory[selectedGadget].type))
 									{
-										flag6 = false;
+										discarded = false;
 										blockMisfireSound.Play();
 									}
 									else
@@ -1366,7 +1366,7 @@ public class PlayerControl : MonoBehaviour
 								{
 									if (!godScript.PlaceBlock(new Vector2(Mathf.Floor(base.transform.position.x), Mathf.Floor(base.transform.position.z)), "tagger"))
 									{
-										flag6 = false;
+										discarded = false;
 										blockMisfireSound.Play();
 									}
 									else
@@ -1378,9 +1378,9 @@ public class PlayerControl : MonoBehaviour
 							}
 							else
 							{
-								flag6 = false;
+								discarded = false;
 							}
-							if (flag6)
+							if (discarded)
 							{
 								// Discarding a freebie in campaign or operation rewards food: 7
 								// for freebie+, 4 for freebie.
@@ -1483,13 +1483,13 @@ public class PlayerControl : MonoBehaviour
 									spawnPosition.z = startingPosition.y;
 									base.transform.position = spawnPosition;
 									characterArtPosition = base.transform.position;
-									for (num = 0; num < renderers.Length; num++)
+									for (i = 0; i < renderers.Length; i++)
 									{
-										renderers[num].enabled = true;
+										renderers[i].enabled = true;
 									}
-									for (num = 0; num < lights.Length; num++)
+									for (i = 0; i < lights.Length; i++)
 									{
-										lights[num].enabled = true;
+										lights[i].enabled = true;
 									}
 								}
 								else
@@ -1556,30 +1556,30 @@ public class PlayerControl : MonoBehaviour
 								{
 									if (GetComponent<Rigidbody>().SweepTest(Vector3.up, out info, 1f))
 									{
-										zero = new Vector2(Mathf.Floor(base.transform.position.x), Mathf.Floor(base.transform.position.z));
-										grabTiles.Add(zero);
-										zero = new Vector2(Mathf.Floor(info.transform.position.x), Mathf.Floor(info.transform.position.z));
-										grabTiles.Add(zero);
+										tile = new Vector2(Mathf.Floor(base.transform.position.x), Mathf.Floor(base.transform.position.z));
+										grabTiles.Add(tile);
+										tile = new Vector2(Mathf.Floor(info.transform.position.x), Mathf.Floor(info.transform.position.z));
+										grabTiles.Add(tile);
 									}
 									else
 									{
-										bool flag7 = false;
-										array = Physics.SphereCastAll(new Vector3(base.transform.position.x, 4f, base.transform.position.z), 0.3f, -Vector3.up, 4f, 256);
-										for (num = 0; num < array.Length; num++)
+										bool foundTile = false;
+										hits = Physics.SphereCastAll(new Vector3(base.transform.position.x, 4f, base.transform.position.z), 0.3f, -Vector3.up, 4f, 256);
+										for (i = 0; i < hits.Length; i++)
 										{
-											if (array[num].collider.tag != "Permawall")
+											if (hits[i].collider.tag != "Permawall")
 											{
-												zero = new Vector2(array[num].point.x, array[num].point.z);
-												vector2 = new Vector2(zero.x - base.transform.position.x, zero.y - base.transform.position.z);
-												zero += vector2 * 0.15f;
+												tile = new Vector2(hits[i].point.x, hits[i].point.z);
+												outward = new Vector2(tile.x - base.transform.position.x, tile.y - base.transform.position.z);
+												tile += outward * 0.15f;
 												flag = false;
 												// A hit only counts if the line from the head
 												// reaches that same object first, so nothing is
 												// eaten through another obstacle. Placed blocks are
 												// only eaten on a fresh tap.
-												if (Physics.Linecast(headLocation.position, array[num].point, out info, 256))
+												if (Physics.Linecast(headLocation.position, hits[i].point, out info, 256))
 												{
-													if (info.transform == array[num].transform)
+													if (info.transform == hits[i].transform)
 													{
 														flag = true;
 													}
@@ -1588,29 +1588,29 @@ public class PlayerControl : MonoBehaviour
 												{
 													flag = true;
 												}
-												if (array[num].transform.tag == "PlacedBlock" && !tappingEat)
+												if (hits[i].transform.tag == "PlacedBlock" && !tappingEat)
 												{
 													flag = false;
 												}
 												if (flag)
 												{
-													flag7 = true;
-													grabTiles.Add(new Vector2(Mathf.Floor(zero.x), Mathf.Floor(zero.y)));
+													foundTile = true;
+													grabTiles.Add(new Vector2(Mathf.Floor(tile.x), Mathf.Floor(tile.y)));
 												}
 											}
 										}
-										if (!flag7)
+										if (!foundTile)
 										{
-											array = Physics.SphereCastAll(new Vector3(base.transform.position.x, 4f, base.transform.position.z), 1f, -Vector3.up, 4f, 256);
-											for (num = 0; num < array.Length; num++)
+											hits = Physics.SphereCastAll(new Vector3(base.transform.position.x, 4f, base.transform.position.z), 1f, -Vector3.up, 4f, 256);
+											for (i = 0; i < hits.Length; i++)
 											{
-												zero = new Vector2(array[num].point.x, array[num].point.z);
-												vector2 = new Vector2(zero.x - base.transform.position.x, zero.y - base.transform.position.z);
-												zero += vector2 * 0.15f;
+												tile = new Vector2(hits[i].point.x, hits[i].point.z);
+												outward = new Vector2(tile.x - base.transform.position.x, tile.y - base.transform.position.z);
+												tile += outward * 0.15f;
 												flag = false;
-												if (Physics.Linecast(headLocation.position, array[num].point, out info, 256))
+												if (Physics.Linecast(headLocation.position, hits[i].point, out info, 256))
 												{
-													if (info.transform == array[num].transform)
+													if (info.transform == hits[i].transform)
 													{
 														flag = true;
 													}
@@ -1619,13 +1619,13 @@ public class PlayerControl : MonoBehaviour
 												{
 													flag = true;
 												}
-												if (array[num].transform.tag == "PlacedBlock" && !tappingEat)
+												if (hits[i].transform.tag == "PlacedBlock" && !tappingEat)
 												{
 													flag = false;
 												}
 												if (flag)
 												{
-													grabTiles.Add(new Vector2(Mathf.Floor(zero.x), Mathf.Floor(zero.y)));
+													grabTiles.Add(new Vector2(Mathf.Floor(tile.x), Mathf.Floor(tile.y)));
 												}
 											}
 										}
@@ -1636,61 +1636,61 @@ public class PlayerControl : MonoBehaviour
 							{
 								if (grabTiles.Count > 0 && stealing == 0)
 								{
-									int num15 = 0;
+									int tileIndex = 0;
 									grabObjects = new List<GameObject>();
-									gameObject = null;
+									tileObject = null;
 									FurnitureShineControl furnitureShineControl = null;
 									TileTracker tileTracker = null;
-									for (num = 0; num < grabTiles.Count; num++)
+									for (i = 0; i < grabTiles.Count; i++)
 									{
 										// Tiles are rounded and bounds-checked. Layer 1 of
 										// tileObjects is preferred, layer 0 is the fallback, and
 										// each object is taken once.
-										grabTiles[num] = new Vector2(Mathf.RoundToInt(grabTiles[num].x), Mathf.RoundToInt(grabTiles[num].y));
-										gameObject = null;
-										if (!(grabTiles[num].x < 0f) && !(grabTiles[num].x >= (float)GodControl.levelWidth) && !(grabTiles[num].y < 0f) && !(grabTiles[num].y >= (float)GodControl.levelHeight) && GodControl.map[(int)grabTiles[num].x, (int)grabTiles[num].y] != null && GodControl.map[(int)grabTiles[num].x, (int)grabTiles[num].y] != "permawall")
+										grabTiles[i] = new Vector2(Mathf.RoundToInt(grabTiles[i].x), Mathf.RoundToInt(grabTiles[i].y));
+										tileObject = null;
+										if (!(grabTiles[i].x < 0f) && !(grabTiles[i].x >= (float)GodControl.levelWidth) && !(grabTiles[i].y < 0f) && !(grabTiles[i].y >= (float)GodControl.levelHeight) && GodControl.map[(int)grabTiles[i].x, (int)grabTiles[i].y] != null && GodControl.map[(int)grabTiles[i].x, (int)grabTiles[i].y] != "permawall")
 										{
-											if (GodControl.tileObjects[(int)grabTiles[num].x, (int)grabTiles[num].y, 1] != null)
+											if (GodControl.tileObjects[(int)grabTiles[i].x, (int)grabTiles[i].y, 1] != null)
 											{
-												if (grabObjects.IndexOf(GodControl.tileObjects[(int)grabTiles[num].x, (int)grabTiles[num].y, 1]) == -1)
+												if (grabObjects.IndexOf(GodControl.tileObjects[(int)grabTiles[i].x, (int)grabTiles[i].y, 1]) == -1)
 												{
-													grabObjects.Add(GodControl.tileObjects[(int)grabTiles[num].x, (int)grabTiles[num].y, 1]);
+													grabObjects.Add(GodControl.tileObjects[(int)grabTiles[i].x, (int)grabTiles[i].y, 1]);
 												}
-												else if (GodControl.tileObjects[(int)grabTiles[num].x, (int)grabTiles[num].y, 0] != null && grabObjects.IndexOf(GodControl.tileObjects[(int)grabTiles[num].x, (int)grabTiles[num].y, 0]) == -1)
+												else if (GodControl.tileObjects[(int)grabTiles[i].x, (int)grabTiles[i].y, 0] != null && grabObjects.IndexOf(GodControl.tileObjects[(int)grabTiles[i].x, (int)grabTiles[i].y, 0]) == -1)
 												{
-													gameObject = GodControl.tileObjects[(int)grabTiles[num].x, (int)grabTiles[num].y, 0];
-													grabObjects.Add(gameObject);
+													tileObject = GodControl.tileObjects[(int)grabTiles[i].x, (int)grabTiles[i].y, 0];
+													grabObjects.Add(tileObject);
 												}
 											}
-											else if (GodControl.tileObjects[(int)grabTiles[num].x, (int)grabTiles[num].y, 0] != null && grabObjects.IndexOf(GodControl.tileObjects[(int)grabTiles[num].x, (int)grabTiles[num].y, 0]) == -1)
+											else if (GodControl.tileObjects[(int)grabTiles[i].x, (int)grabTiles[i].y, 0] != null && grabObjects.IndexOf(GodControl.tileObjects[(int)grabTiles[i].x, (int)grabTiles[i].y, 0]) == -1)
 											{
-												gameObject = GodControl.tileObjects[(int)grabTiles[num].x, (int)grabTiles[num].y, 0];
-												grabObjects.Add(gameObject);
+												tileObject = GodControl.tileObjects[(int)grabTiles[i].x, (int)grabTiles[i].y, 0];
+												grabObjects.Add(tileObject);
 											}
 										}
-										if (!(gameObject != null))
+										if (!(tileObject != null))
 										{
 											continue;
 										}
 										if (TutorialControl.HasReadTutorial("player move"))
 										{
-											TutorialControl.ShowTutorial("furniture", gameObject.transform);
+											TutorialControl.ShowTutorial("furniture", tileObject.transform);
 										}
-										tileTracker = (TileTracker)gameObject.GetComponent(typeof(TileTracker));
+										tileTracker = (TileTracker)tileObject.GetComponent(typeof(TileTracker));
 										if (!(tileTracker != null))
 										{
 											continue;
 										}
-										num15 = 0;
+										tileIndex = 0;
 										// Every tile of a multi-tile piece is added, so the whole
 										// piece shines.
-										while (num15 < tileTracker.tiles.Length)
+										while (tileIndex < tileTracker.tiles.Length)
 										{
-											if (GodControl.tileObjects[(int)tileTracker.tiles[num15].x, (int)tileTracker.tiles[num15].y, 1] != null && grabObjects.IndexOf(GodControl.tileObjects[(int)tileTracker.tiles[num15].x, (int)tileTracker.tiles[num15].y, 1]) == -1)
+											if (GodControl.tileObjects[(int)tileTracker.tiles[tileIndex].x, (int)tileTracker.tiles[tileIndex].y, 1] != null && grabObjects.IndexOf(GodControl.tileObjects[(int)tileTracker.tiles[tileIndex].x, (int)tileTracker.tiles[tileIndex].y, 1]) == -1)
 											{
-												grabObjects.Add(GodControl.tileObjects[(int)tileTracker.tiles[num15].x, (int)tileTracker.tiles[num15].y, 1]);
+												grabObjects.Add(GodControl.tileObjects[(int)tileTracker.tiles[tileIndex].x, (int)tileTracker.tiles[tileIndex].y, 1]);
 											}
-											num15++;
+											tileIndex++;
 										}
 									}
 									flag = true;
@@ -1704,12 +1704,12 @@ public class PlayerControl : MonoBehaviour
 									}
 									if (flag)
 									{
-										for (num = 0; num < grabObjects.Count; num++)
+										for (i = 0; i < grabObjects.Count; i++)
 										{
-											furnitureShineControl = (FurnitureShineControl)grabObjects[num].GetComponent(typeof(FurnitureShineControl));
+											furnitureShineControl = (FurnitureShineControl)grabObjects[i].GetComponent(typeof(FurnitureShineControl));
 											if (furnitureShineControl == null)
 											{
-												grabObjects[num].AddComponent(typeof(FurnitureShineControl));
+												grabObjects[i].AddComponent(typeof(FurnitureShineControl));
 											}
 											else
 											{
@@ -1721,13 +1721,13 @@ public class PlayerControl : MonoBehaviour
 									{
 										lightMode = "steal";
 										lightTimer = 1f;
-										num = 0;
-										while (num < grabTiles.Count)
+										i = 0;
+										while (i < grabTiles.Count)
 										{
 											// Tiles are stolen only when eat was pressed;
 											// otherwise they are just highlighted.
-											GodControl.StealTile(grabTiles[num]);
-											num++;
+											GodControl.StealTile(grabTiles[i]);
+											i++;
 										}
 									}
 								}
@@ -1805,11 +1805,11 @@ public class PlayerControl : MonoBehaviour
 							else if (teleporting)
 							{
 								spamProtectTimer += Time.deltaTime;
-								zero = new Vector2(Mathf.Floor(base.transform.position.x), Mathf.Floor(base.transform.position.z));
-								flag4 = false;
+								tile = new Vector2(Mathf.Floor(base.transform.position.x), Mathf.Floor(base.transform.position.z));
+								holdingTagger = false;
 								if (inventory.Count > 0 && inventory[selectedGadget].type == "tagger")
 								{
-									flag4 = true;
+									holdingTagger = true;
 								}
 								if (freebieTeleport)
 								{
@@ -1827,19 +1827,19 @@ public class PlayerControl : MonoBehaviour
 								// tile when the inventory is full, and on objective tiles before
 								// the objective and quota are met. Each StealTile call is made
 								// twice on the landing tile.
-								if (cInput.GetButtonDown("UseGadget") && GodControl.map[(int)zero.x, (int)zero.y] != "permawall" && !flag4)
+								if (cInput.GetButtonDown("UseGadget") && GodControl.map[(int)tile.x, (int)tile.y] != "permawall" && !holdingTagger)
 								{
 									if (spamProtectTimer > 0.75f)
 									{
 										flag = true;
-										if (GodControl.map[(int)zero.x, (int)zero.y] == "gadget")
+										if (GodControl.map[(int)tile.x, (int)tile.y] == "gadget")
 										{
 											if (inventory.Count == inventorySlots)
 											{
 												flag = false;
 											}
 										}
-										else if (GodControl.map[(int)zero.x, (int)zero.y] == "inventory" || GodControl.map[(int)zero.x, (int)zero.y] == "scanner" || GodControl.map[(int)zero.x, (int)zero.y] == "multiplier")
+										else if (GodControl.map[(int)tile.x, (int)tile.y] == "inventory" || GodControl.map[(int)tile.x, (int)tile.y] == "scanner" || GodControl.map[(int)tile.x, (int)tile.y] == "multiplier")
 										{
 											if (!GodControl.objectiveComplete || !(GodControl.stolenObstacles >= GodControl.totalObstacles * godScript.burglaryGoal))
 											{
@@ -1848,10 +1848,10 @@ public class PlayerControl : MonoBehaviour
 										}
 										if (flag)
 										{
-											if (GodControl.map[(int)zero.x, (int)zero.y] != "air")
+											if (GodControl.map[(int)tile.x, (int)tile.y] != "air")
 											{
-												GodControl.StealTile(zero);
-												GodControl.StealTile(zero);
+												GodControl.StealTile(tile);
+												GodControl.StealTile(tile);
 											}
 											teleportPlusDeactivateSound.Play();
 											teleportLoopSound.Stop();
@@ -1859,12 +1859,12 @@ public class PlayerControl : MonoBehaviour
 											freebieTeleport = false;
 											cancelItems = true;
 											TeleportFlashControl.flashAlpha = 1;
-											for (num = 0; num < renderers.Length; num++)
+											for (i = 0; i < renderers.Length; i++)
 											{
-												materials = renderers[num].sharedMaterials;
+												materials = renderers[i].sharedMaterials;
 												materials[0] = highlightMaterial;
 												materials[1] = standardMaterial;
-												renderers[num].sharedMaterials = materials;
+												renderers[i].sharedMaterials = materials;
 											}
 											Vector3 colliderCenter = myCollider.center;
 											colliderCenter.y = 2f;
@@ -1872,10 +1872,10 @@ public class PlayerControl : MonoBehaviour
 											ParticleGod.Instantiate(teleportPrefab, startTeleportPosition, Quaternion.identity);
 											// The effect yaw comes from the jump direction; x is
 											// negated to match the effect's facing.
-											num2 = Mathf.Atan2(base.transform.position.z - startTeleportPosition.z, 0f - (base.transform.position.x - startTeleportPosition.x)) * 180f / 3.14159274f;
-											ParticleGod.Instantiate(teleportFromEffect, startTeleportPosition, Quaternion.Euler(0f, num2 - 90f, 0f));
+											angle = Mathf.Atan2(base.transform.position.z - startTeleportPosition.z, 0f - (base.transform.position.x - startTeleportPosition.x)) * 180f / 3.14159274f;
+											ParticleGod.Instantiate(teleportFromEffect, startTeleportPosition, Quaternion.Euler(0f, angle - 90f, 0f));
 											ParticleGod.Instantiate(teleportPrefab, base.transform.position, Quaternion.identity);
-											ParticleGod.Instantiate(teleportToEffect, base.transform.position, Quaternion.Euler(0f, num2 + 90f, 0f));
+											ParticleGod.Instantiate(teleportToEffect, base.transform.position, Quaternion.Euler(0f, angle + 90f, 0f));
 										}
 										else
 										{
@@ -1903,36 +1903,36 @@ public class PlayerControl : MonoBehaviour
 									{
 										TutorialControl.CloseTutorial("pick up gadget");
 										flag = false;
-										bool flag8 = default(bool);
+										bool lineClear = default(bool);
 										if (gadget.type == "tagger")
 										{
-											int num17 = 0;
-											for (num = 0; num < GodControl.untaggedEnemies.Count; num++)
+											int tagCount = 0;
+											for (i = 0; i < GodControl.untaggedEnemies.Count; i++)
 											{
 												// While teleporting, at most 5 tags count.
 												if (teleTags >= 5 && teleporting)
 												{
 													continue;
 												}
-												enemy = GodControl.untaggedEnemies[num];
-												location = new Vector2(base.transform.position.x - enemy.position.x, base.transform.position.z - enemy.position.z);
+												enemy = GodControl.untaggedEnemies[i];
+												enemyOffset = new Vector2(base.transform.position.x - enemy.position.x, base.transform.position.z - enemy.position.z);
 												// Tagging reaches enemies within 2 units with a
 												// clear line, or a line blocked only by a laser. The
 												// index decrements because removal shifts the list.
-												if (!(location.magnitude >= 2f))
+												if (!(enemyOffset.magnitude >= 2f))
 												{
-													flag8 = false;
+													lineClear = false;
 													if (!Physics.Linecast(headLocation.position, enemy.position, out info, 256))
 													{
-														flag8 = true;
+														lineClear = true;
 													}
 													else if (info.collider.tag == "Laser")
 													{
-														flag8 = true;
+														lineClear = true;
 													}
-													if (flag8)
+													if (lineClear)
 													{
-														num17++;
+														tagCount++;
 														if (teleporting)
 														{
 															teleTags++;
@@ -1943,13 +1943,13 @@ public class PlayerControl : MonoBehaviour
 														lineConnectorControl.targetOffset.y = 1f - headLocation.position.y;
 														lineConnectorControl.transform1 = headLocation;
 														lineConnectorControl.transform2 = enemy;
-														GodControl.untaggedEnemies.RemoveAt(num);
+														GodControl.untaggedEnemies.RemoveAt(i);
 														GodControl.taggedEnemies.Add(enemy);
-														num--;
+														i--;
 													}
 												}
 											}
-											if (num17 == 0)
+											if (tagCount == 0)
 											{
 												InterfaceControl.inventorySlots[selectedGadget].noCharge = true;
 												taggerMisfireSound.Play();
@@ -2023,8 +2023,8 @@ public class PlayerControl : MonoBehaviour
 												GodControl.StealTile(teleportTile);
 												GodControl.StealTile(teleportTile);
 												ParticleGod.Instantiate(teleportPrefab, base.transform.position, Quaternion.identity);
-												num2 = Mathf.Atan2(teleportTile.y + 0.5f - base.transform.position.z, 0f - (teleportTile.x + 0.5f - base.transform.position.x)) * 180f / 3.14159274f;
-												ParticleGod.Instantiate(teleportFromEffect, base.transform.position, Quaternion.Euler(0f, num2 - 90f, 0f));
+												angle = Mathf.Atan2(teleportTile.y + 0.5f - base.transform.position.z, 0f - (teleportTile.x + 0.5f - base.transform.position.x)) * 180f / 3.14159274f;
+												ParticleGod.Instantiate(teleportFromEffect, base.transform.position, Quaternion.Euler(0f, angle - 90f, 0f));
 												Vector3 position = base.transform.position;
 												position.x = teleportTile.x + 0.5f;
 												base.transform.position = position;
@@ -2033,7 +2033,7 @@ public class PlayerControl : MonoBehaviour
 												base.transform.position = position;
 												characterArtPosition = base.transform.position;
 												ParticleGod.Instantiate(teleportPrefab, base.transform.position, Quaternion.identity);
-												ParticleGod.Instantiate(teleportToEffect, base.transform.position, Quaternion.Euler(0f, num2 + 90f, 0f));
+												ParticleGod.Instantiate(teleportToEffect, base.transform.position, Quaternion.Euler(0f, angle + 90f, 0f));
 											}
 											else
 											{
@@ -2090,9 +2090,9 @@ public class PlayerControl : MonoBehaviour
 										}
 										else if (gadget.type == "stun")
 										{
-											GameObject gameObject2 = ParticleGod.Instantiate(trapPrefab, new Vector3(base.transform.position.x, 1f, base.transform.position.z), Quaternion.identity);
+											GameObject trap = ParticleGod.Instantiate(trapPrefab, new Vector3(base.transform.position.x, 1f, base.transform.position.z), Quaternion.identity);
 											stunDeploySound.Play();
-											GodControl.traps.Add(gameObject2.transform);
+											GodControl.traps.Add(trap.transform);
 											if (GodControl.endingLevel == 2 && BossControl.currentStage == 3 && BossControl.playerInsideOven)
 											{
 												BossControl.currentStage = 4;
@@ -2104,13 +2104,13 @@ public class PlayerControl : MonoBehaviour
 											// quickcharge+ counts as used only if it filled at
 											// least one other gadget.
 											flag = false;
-											for (num = 0; num < inventory.Count; num++)
+											for (i = 0; i < inventory.Count; i++)
 											{
-												if (inventory[num].maxCharge <= 0f || inventory[num].type == "quickcharge+" || inventory[num].charge == inventory[num].maxCharge)
+												if (inventory[i].maxCharge <= 0f || inventory[i].type == "quickcharge+" || inventory[i].charge == inventory[i].maxCharge)
 												{
 													continue;
 												}
-												inventory[num].charge = inventory[num].maxCharge;
+												inventory[i].charge = inventory[i].maxCharge;
 												flag = true;
 											}
 										}
@@ -2148,9 +2148,9 @@ public class PlayerControl : MonoBehaviour
 					if (inventoryFull)
 					{
 						inventoryFull = false;
-						for (num = 0; num < InterfaceControl.inventorySlots.Count; num++)
+						for (i = 0; i < InterfaceControl.inventorySlots.Count; i++)
 						{
-							InterfaceControl.inventorySlots[num].noCharge = true;
+							InterfaceControl.inventorySlots[i].noCharge = true;
 						}
 						TutorialControl.ShowTutorial("use gadget", headLocation);
 					}
@@ -2164,11 +2164,11 @@ public class PlayerControl : MonoBehaviour
 					float t = invisibilityTimer / invisibleTime;
 					if (Time.timeScale != 0f)
 					{
-						Color color2 = invisibleMaterial.color;
+						Color invisibleColor = invisibleMaterial.color;
 						// Invisibility flickers, and flickers more as the timer runs down: alpha
 						// lies between 0.25 and 0.55.
-						color2.a = Mathf.Pow(UnityEngine.Random.value, t) * 0.3f + 0.25f;
-						invisibleMaterial.color = color2;
+						invisibleColor.a = Mathf.Pow(UnityEngine.Random.value, t) * 0.3f + 0.25f;
+						invisibleMaterial.color = invisibleColor;
 					}
 					// Only invisible+ times out; stationary invisibility ends by button or a zero
 					// timer.
@@ -2182,12 +2182,12 @@ public class PlayerControl : MonoBehaviour
 						invisibility = 0;
 						invisibleLoopSound.Stop();
 						invisibleDeactivateSound.Play();
-						for (num = 0; num < renderers.Length; num++)
+						for (i = 0; i < renderers.Length; i++)
 						{
-							materials = renderers[num].sharedMaterials;
+							materials = renderers[i].sharedMaterials;
 							materials[0] = highlightMaterial;
 							materials[1] = standardMaterial;
-							renderers[num].sharedMaterials = materials;
+							renderers[i].sharedMaterials = materials;
 						}
 					}
 				}
@@ -2232,28 +2232,28 @@ public class PlayerControl : MonoBehaviour
 				teleportX.GetComponent<Renderer>().enabled = false;
 				if (gadget != null && gadget.type == "teleport")
 				{
-					num2 = (0f - cameraScript.goalRot) * 3.14159274f / 180f;
-					num2 += Mathf.Atan2(cInput.GetAxisRaw("Vertical"), cInput.GetAxisRaw("Horizontal"));
-					if (Mathf.Abs(Mathf.Round(num2 / 3.14159274f * 8f) * 3.14159274f / 8f - Mathf.Round(num2 / 3.14159274f * 2f) * 3.14159274f / 2f) < 0.28559935f)
+					angle = (0f - cameraScript.goalRot) * 3.14159274f / 180f;
+					angle += Mathf.Atan2(cInput.GetAxisRaw("Vertical"), cInput.GetAxisRaw("Horizontal"));
+					if (Mathf.Abs(Mathf.Round(angle / 3.14159274f * 8f) * 3.14159274f / 8f - Mathf.Round(angle / 3.14159274f * 2f) * 3.14159274f / 2f) < 0.28559935f)
 					{
-						num2 = Mathf.Round(num2 / 3.14159274f * 2f) * 3.14159274f / 2f;
+						angle = Mathf.Round(angle / 3.14159274f * 2f) * 3.14159274f / 2f;
 					}
 					// The teleport target scales with stick deflection up to teleportDistance, is
 					// clamped to the level, and stepped back one unit at a time out of outside
 					// tiles.
-					num7 = Mathf.Sqrt(cInput.GetAxisRaw("Horizontal") * cInput.GetAxisRaw("Horizontal") + cInput.GetAxisRaw("Vertical") * cInput.GetAxisRaw("Vertical"));
-					if (num7 > 1f)
+					deflection = Mathf.Sqrt(cInput.GetAxisRaw("Horizontal") * cInput.GetAxisRaw("Horizontal") + cInput.GetAxisRaw("Vertical") * cInput.GetAxisRaw("Vertical"));
+					if (deflection > 1f)
 					{
-						num7 = 1f;
+						deflection = 1f;
 					}
 					teleportTile = Vector2.zero;
 					canTeleport = false;
-					if (!(num7 <= 0f))
+					if (!(deflection <= 0f))
 					{
 						teleportTile.x = base.transform.position.x;
 						teleportTile.y = base.transform.position.z;
-						teleportTile.x += Mathf.Cos(num2) * num7 * teleportDistance;
-						teleportTile.y += Mathf.Sin(num2) * num7 * teleportDistance;
+						teleportTile.x += Mathf.Cos(angle) * deflection * teleportDistance;
+						teleportTile.y += Mathf.Sin(angle) * deflection * teleportDistance;
 						if (teleportTile.x < 0f)
 						{
 							teleportTile.x = 0f;
@@ -2272,8 +2272,8 @@ public class PlayerControl : MonoBehaviour
 						}
 						while (GodControl.map[(int)Mathf.Floor(teleportTile.x), (int)Mathf.Floor(teleportTile.y)] == "outside")
 						{
-							teleportTile.x -= Mathf.Cos(num2);
-							teleportTile.y -= Mathf.Sin(num2);
+							teleportTile.x -= Mathf.Cos(angle);
+							teleportTile.y -= Mathf.Sin(angle);
 						}
 						teleportTile.x = Mathf.Floor(teleportTile.x);
 						teleportTile.y = Mathf.Floor(teleportTile.y);
@@ -2333,22 +2333,22 @@ public class PlayerControl : MonoBehaviour
 					{
 						bossDamage = false;
 					}
-					float num22 = 1f;
-					num = 0;
-					while (num < inventory.Count)
+					float armorFactor = 1f;
+					i = 0;
+					while (i < inventory.Count)
 					{
-						if (inventory[num].type == "armor")
+						if (inventory[i].type == "armor")
 						{
-							num22 += 1f;
+							armorFactor += 1f;
 						}
-						num++;
+						i++;
 					}
 					float num23 = oldHealth - health;
 					// Armour reduces each hit by giving back part of the loss: with k armour items
-					// (num22 = 1 + k) the refund fraction is 1 - 3/(2 + num22). No armour: 1 - 3/3
+					// (armorFactor = 1 + k) the refund fraction is 1 - 3/(2 + armorFactor). No armour: 1 - 3/3
 					// = 0, full damage. One armour: 1 - 3/4 = 0.25, so a 0.2 hit costs 0.15. Two:
 					// 0.4 refunded. The fraction approaches but never reaches 1.
-					health += num23 * (1f - 3f / (2f + num22));
+					health += num23 * (1f - 3f / (2f + armorFactor));
 					MusicControl.ReportIntensity((oldHealth - health) * 2f, Mathf.Min(MusicControl.intensity + (oldHealth - health) * 100f * Time.deltaTime, 1f));
 				}
 				// Invincibility pins health after the armour refund, so the refund never pushes
@@ -2374,13 +2374,13 @@ public class PlayerControl : MonoBehaviour
 					// A forfeit bypasses freebies so the player dies even while holding one.
 					if (!forfeitDeath)
 					{
-						for (num = 0; num < inventory.Count; num++)
+						for (i = 0; i < inventory.Count; i++)
 						{
-							if (inventory[num].type == "freebie" || inventory[num].type == "freebie+")
+							if (inventory[i].type == "freebie" || inventory[i].type == "freebie+")
 							{
 								flag = false;
 								freebieActivateSound.Play();
-								if (inventory[num].type == "freebie")
+								if (inventory[i].type == "freebie")
 								{
 									health = 0.25f;
 									// In a challenge that starts below 0.25 health, the freebie
@@ -2416,7 +2416,7 @@ public class PlayerControl : MonoBehaviour
 									lineConnectorControl.targetOffset = startTeleportPosition - headLocation.position;
 									lineConnectorControl.transform1 = headLocation;
 								}
-								inventory.RemoveAt(num);
+								inventory.RemoveAt(i);
 								GetComponent<Rigidbody>().velocity = Vector3.zero;
 								spamProtectTimer = 0f;
 								break;
@@ -2448,13 +2448,13 @@ public class PlayerControl : MonoBehaviour
 							}
 						}
 						bleedingOut = false;
-						for (num = 0; num < renderers.Length; num++)
+						for (i = 0; i < renderers.Length; i++)
 						{
-							renderers[num].enabled = false;
+							renderers[i].enabled = false;
 						}
-						for (num = 0; num < lights.Length; num++)
+						for (i = 0; i < lights.Length; i++)
 						{
-							lights[num].enabled = false;
+							lights[i].enabled = false;
 						}
 					}
 					// Screen Y is flipped because GUI coordinates count down from the top while
@@ -2485,12 +2485,12 @@ public class PlayerControl : MonoBehaviour
 						heroGraphic.GetComponent<Animation>().enabled = false;
 						GetComponent<Rigidbody>().velocity = Vector3.zero;
 						heroGraphic.position = Vector3.Lerp(heroGraphic.position, BossControl.vacuumTarget, 4f * Time.deltaTime);
-						Vector3 vector49 = BossControl.vacuumTarget - GodControl.cBoss.transform.position;
-						vector49.y = 0f;
-						vector49 = vector49.normalized;
-						Quaternion quaternion = Quaternion.identity;
-						quaternion *= Quaternion.FromToRotation(Vector3.up, BossControl.vacuumEndVector);
-						heroGraphic.rotation = Quaternion.Slerp(heroGraphic.rotation, quaternion, 4f * Time.deltaTime);
+						Vector3 bossToTarget = BossControl.vacuumTarget - GodControl.cBoss.transform.position;
+						bossToTarget.y = 0f;
+						bossToTarget = bossToTarget.normalized;
+						Quaternion vacuumRotation = Quaternion.identity;
+						vacuumRotation *= Quaternion.FromToRotation(Vector3.up, BossControl.vacuumEndVector);
+						heroGraphic.rotation = Quaternion.Slerp(heroGraphic.rotation, vacuumRotation, 4f * Time.deltaTime);
 						// Pulling the hero into the vacuum target ends with a huge health loss,
 						// which triggers the vacuum death path.
 						if ((heroGraphic.position - BossControl.vacuumTarget).magnitude < 0.1f)
@@ -2501,22 +2501,22 @@ public class PlayerControl : MonoBehaviour
 				}
 				float num26 = characterArtVelocity.x + brownianVelocity.x;
 				float num27 = characterArtVelocity.z + brownianVelocity.y;
-				num2 = Mathf.Atan2(num27, num26) - 1.57079637f;
-				float num28 = Mathf.Sqrt(num26 * num26 + num27 * num27);
-				rollyBall.Rotate(new Vector3(Mathf.Cos(num2), 0f, Mathf.Sin(num2)), num28 * rollMult * 0.6f * 3.14159274f * Time.deltaTime, Space.World);
-				num2 = (0f - cameraScript.goalRot) * 3.14159274f / 180f;
-				num2 += Mathf.Atan2(cInput.GetAxisRaw("Vertical"), cInput.GetAxisRaw("Horizontal"));
-				num7 = new Vector2(cInput.GetAxisRaw("Horizontal"), cInput.GetAxisRaw("Vertical")).magnitude;
-				if (num7 > 1f)
+				angle = Mathf.Atan2(num27, num26) - 1.57079637f;
+				float rollSpeed = Mathf.Sqrt(num26 * num26 + num27 * num27);
+				rollyBall.Rotate(new Vector3(Mathf.Cos(angle), 0f, Mathf.Sin(angle)), rollSpeed * rollMult * 0.6f * 3.14159274f * Time.deltaTime, Space.World);
+				angle = (0f - cameraScript.goalRot) * 3.14159274f / 180f;
+				angle += Mathf.Atan2(cInput.GetAxisRaw("Vertical"), cInput.GetAxisRaw("Horizontal"));
+				deflection = new Vector2(cInput.GetAxisRaw("Horizontal"), cInput.GetAxisRaw("Vertical")).magnitude;
+				if (deflection > 1f)
 				{
-					num7 = 1f;
+					deflection = 1f;
 				}
 				if (ElevatorControl.platformPosition != 0f)
 				{
-					num7 = 0f;
+					deflection = 0f;
 				}
-				// num7 is computed but the tilt below uses only the art lag and wobble.
-				num7 *= 3f;
+				// deflection is computed but the tilt below uses only the art lag and wobble.
+				deflection *= 3f;
 				num26 = (base.transform.position - characterArtPosition).x * 4f - brownianOffset.x * brownianTilt;
 				num27 = (base.transform.position - characterArtPosition).z * 4f - brownianOffset.y * brownianTilt;
 				if (spawned && !vacuumDeath)
@@ -2525,18 +2525,18 @@ public class PlayerControl : MonoBehaviour
 				}
 			}
 			currentItemHint = string.Empty;
-			RaycastHit info2 = default(RaycastHit);
+			RaycastHit groundHit = default(RaycastHit);
 			groundHeight = 0f;
 			// The ground height is the highest of four downward rays around the hero on layer mask
 			// 32768. The graphic falls at gravity 8 and rests on it.
-			for (num = 0; num < 4; num++)
+			for (i = 0; i < 4; i++)
 			{
-				Vector3 zero2 = Vector3.zero;
-				zero2.x = new float[4] { -0.1f, -0.1f, 0.1f, 0.1f }[num];
-				zero2.y = new float[4] { -0.1f, 0.1f, -0.1f, 0.1f }[num];
-				if (Physics.Raycast(new Vector3(base.transform.position.x, 1f, base.transform.position.z) + zero2, -Vector3.up, out info2, 2f, 32768) && groundHeight < info2.point.y)
+				Vector3 rayOffset = Vector3.zero;
+				rayOffset.x = new float[4] { -0.1f, -0.1f, 0.1f, 0.1f }[i];
+				rayOffset.y = new float[4] { -0.1f, 0.1f, -0.1f, 0.1f }[i];
+				if (Physics.Raycast(new Vector3(base.transform.position.x, 1f, base.transform.position.z) + rayOffset, -Vector3.up, out groundHit, 2f, 32768) && groundHeight < groundHit.point.y)
 				{
-					groundHeight = info2.point.y;
+					groundHeight = groundHit.point.y;
 				}
 			}
 			rise -= 8f * Time.deltaTime;
