@@ -841,14 +841,14 @@ public class PlayerControl : MonoBehaviour
 			}
 			if (!dead)
 			{
-				float angle = (0f - cameraScript.goalRot) * 3.14159274f / 180f;
+				float angle = (0f - cameraScript.goalRot) * Mathf.PI / 180f;
 				angle += Mathf.Atan2(cInput.GetAxisRaw("Vertical"), cInput.GetAxisRaw("Horizontal"));
 				// Snap to the nearest axis when the input angle lies within roughly pi/11 of it,
 				// so near-cardinal stick input moves straight. The test compares the angle rounded
 				// to eighths of pi against the angle rounded to halves of pi.
-				if (Mathf.Abs(Mathf.Round(angle / 3.14159274f * 8f) * 3.14159274f / 8f - Mathf.Round(angle / 3.14159274f * 2f) * 3.14159274f / 2f) < 0.28559935f)
+				if (Mathf.Abs(Mathf.Round(angle / Mathf.PI * 8f) * Mathf.PI / 8f - Mathf.Round(angle / Mathf.PI * 2f) * Mathf.PI / 2f) < 0.28559935f)
 				{
-					angle = Mathf.Round(angle / 3.14159274f * 2f) * 3.14159274f / 2f;
+					angle = Mathf.Round(angle / Mathf.PI * 2f) * Mathf.PI / 2f;
 				}
 				// Each axis is scaled by 1.4 before the length is taken, so partial stick
 				// deflection reaches full speed sooner; the result is then capped at 1.
@@ -1872,7 +1872,7 @@ public class PlayerControl : MonoBehaviour
 											ParticleGod.Instantiate(teleportPrefab, startTeleportPosition, Quaternion.identity);
 											// The effect yaw comes from the jump direction; x is
 											// negated to match the effect's facing.
-											angle = Mathf.Atan2(base.transform.position.z - startTeleportPosition.z, 0f - (base.transform.position.x - startTeleportPosition.x)) * 180f / 3.14159274f;
+											angle = Mathf.Atan2(base.transform.position.z - startTeleportPosition.z, 0f - (base.transform.position.x - startTeleportPosition.x)) * 180f / Mathf.PI;
 											ParticleGod.Instantiate(teleportFromEffect, startTeleportPosition, Quaternion.Euler(0f, angle - 90f, 0f));
 											ParticleGod.Instantiate(teleportPrefab, base.transform.position, Quaternion.identity);
 											ParticleGod.Instantiate(teleportToEffect, base.transform.position, Quaternion.Euler(0f, angle + 90f, 0f));
@@ -2023,7 +2023,7 @@ public class PlayerControl : MonoBehaviour
 												GodControl.StealTile(teleportTile);
 												GodControl.StealTile(teleportTile);
 												ParticleGod.Instantiate(teleportPrefab, base.transform.position, Quaternion.identity);
-												angle = Mathf.Atan2(teleportTile.y + 0.5f - base.transform.position.z, 0f - (teleportTile.x + 0.5f - base.transform.position.x)) * 180f / 3.14159274f;
+												angle = Mathf.Atan2(teleportTile.y + 0.5f - base.transform.position.z, 0f - (teleportTile.x + 0.5f - base.transform.position.x)) * 180f / Mathf.PI;
 												ParticleGod.Instantiate(teleportFromEffect, base.transform.position, Quaternion.Euler(0f, angle - 90f, 0f));
 												Vector3 position = base.transform.position;
 												position.x = teleportTile.x + 0.5f;
@@ -2232,11 +2232,11 @@ public class PlayerControl : MonoBehaviour
 				teleportX.GetComponent<Renderer>().enabled = false;
 				if (gadget != null && gadget.type == "teleport")
 				{
-					angle = (0f - cameraScript.goalRot) * 3.14159274f / 180f;
+					angle = (0f - cameraScript.goalRot) * Mathf.PI / 180f;
 					angle += Mathf.Atan2(cInput.GetAxisRaw("Vertical"), cInput.GetAxisRaw("Horizontal"));
-					if (Mathf.Abs(Mathf.Round(angle / 3.14159274f * 8f) * 3.14159274f / 8f - Mathf.Round(angle / 3.14159274f * 2f) * 3.14159274f / 2f) < 0.28559935f)
+					if (Mathf.Abs(Mathf.Round(angle / Mathf.PI * 8f) * Mathf.PI / 8f - Mathf.Round(angle / Mathf.PI * 2f) * Mathf.PI / 2f) < 0.28559935f)
 					{
-						angle = Mathf.Round(angle / 3.14159274f * 2f) * 3.14159274f / 2f;
+						angle = Mathf.Round(angle / Mathf.PI * 2f) * Mathf.PI / 2f;
 					}
 					// The teleport target scales with stick deflection up to teleportDistance, is
 					// clamped to the level, and stepped back one unit at a time out of outside
@@ -2503,8 +2503,8 @@ public class PlayerControl : MonoBehaviour
 				float num27 = characterArtVelocity.z + brownianVelocity.y;
 				angle = Mathf.Atan2(num27, num26) - 1.57079637f;
 				float rollSpeed = Mathf.Sqrt(num26 * num26 + num27 * num27);
-				rollyBall.Rotate(new Vector3(Mathf.Cos(angle), 0f, Mathf.Sin(angle)), rollSpeed * rollMult * 0.6f * 3.14159274f * Time.deltaTime, Space.World);
-				angle = (0f - cameraScript.goalRot) * 3.14159274f / 180f;
+				rollyBall.Rotate(new Vector3(Mathf.Cos(angle), 0f, Mathf.Sin(angle)), rollSpeed * rollMult * 0.6f * Mathf.PI * Time.deltaTime, Space.World);
+				angle = (0f - cameraScript.goalRot) * Mathf.PI / 180f;
 				angle += Mathf.Atan2(cInput.GetAxisRaw("Vertical"), cInput.GetAxisRaw("Horizontal"));
 				deflection = new Vector2(cInput.GetAxisRaw("Horizontal"), cInput.GetAxisRaw("Vertical")).magnitude;
 				if (deflection > 1f)
