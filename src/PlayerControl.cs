@@ -2343,12 +2343,11 @@ public class PlayerControl : MonoBehaviour
 						}
 						i++;
 					}
-					float num23 = oldHealth - health;
 					// Armour reduces each hit by giving back part of the loss: with k armour items
 					// (armorFactor = 1 + k) the refund fraction is 1 - 3/(2 + armorFactor). No armour: 1 - 3/3
 					// = 0, full damage. One armour: 1 - 3/4 = 0.25, so a 0.2 hit costs 0.15. Two:
 					// 0.4 refunded. The fraction approaches but never reaches 1.
-					health += num23 * (1f - 3f / (2f + armorFactor));
+					health += (oldHealth - health) * (1f - 3f / (2f + armorFactor));
 					MusicControl.ReportIntensity((oldHealth - health) * 2f, Mathf.Min(MusicControl.intensity + (oldHealth - health) * 100f * Time.deltaTime, 1f));
 				}
 				// Invincibility pins health after the armour refund, so the refund never pushes
