@@ -55,11 +55,11 @@ public class LevelControl : MonoBehaviour
         {
             for (i = 0; (i < cCampaign.collectedBonuses.Count); ++i)
             {
-                PlayerPrefs.SetString((("SG_bonus" + i) as string), ((string)(cCampaign.collectedBonuses[i])));
+                PlayerPrefs.SetString(("SG_bonus" + i), cCampaign.collectedBonuses[i]);
             }
-            for (; PlayerPrefs.HasKey((("SG_bonus" + i) as string)); ++i)
+            for (; PlayerPrefs.HasKey(("SG_bonus" + i)); ++i)
             {
-                PlayerPrefs.DeleteKey((("SG_bonus" + i) as string));
+                PlayerPrefs.DeleteKey(("SG_bonus" + i));
             }
         }
         PlayerPrefs.SetInt("SG_roundsSinceHealth", cCampaign.roundsSinceHealth);
@@ -73,13 +73,13 @@ public class LevelControl : MonoBehaviour
         {
             for (i = 0; (i < PlayerControl.inventory.Count); ++i)
             {
-                PlayerPrefs.SetString((("SG_inventoryType" + i) as string), ((string)(((Gadget)(PlayerControl.inventory[i])).type)));
-                PlayerPrefs.SetFloat((("SG_inventoryCharge" + i) as string), ((float)(((Gadget)(PlayerControl.inventory[i])).charge)));
+                PlayerPrefs.SetString(("SG_inventoryType" + i), PlayerControl.inventory[i].type);
+                PlayerPrefs.SetFloat(("SG_inventoryCharge" + i), PlayerControl.inventory[i].charge);
             }
-            for (; PlayerPrefs.HasKey((("SG_inventoryType" + i) as string)); ++i)
+            for (; PlayerPrefs.HasKey(("SG_inventoryType" + i)); ++i)
             {
-                PlayerPrefs.DeleteKey((("SG_inventoryType" + i) as string));
-                PlayerPrefs.DeleteKey((("SG_inventoryCharge" + i) as string));
+                PlayerPrefs.DeleteKey(("SG_inventoryType" + i));
+                PlayerPrefs.DeleteKey(("SG_inventoryCharge" + i));
             }
         }
         // The key is written only when true. Loading tests whether the key exists, not what value
@@ -99,26 +99,26 @@ public class LevelControl : MonoBehaviour
         if (PlayerPrefs.HasKey("SavedGameExists"))
         {
             int i = 0;
-            cCampaign.startingDifficulty = ((float)(PlayerPrefs.GetFloat("SG_startingDifficulty")));
-            cCampaign.descriptiveDifficulty = ((float)(PlayerPrefs.GetFloat("SG_descriptiveDifficulty")));
-            cCampaign.currentDifficulty = ((float)(PlayerPrefs.GetFloat("SG_currentDifficulty")));
-            cCampaign.buildingsCompleted = ((int)(PlayerPrefs.GetInt("SG_buildingsCompleted")));
-            cCampaign.floorsCompleted = ((int)(PlayerPrefs.GetInt("SG_floorsCompleted")));
-            cCampaign.score = ((float)(PlayerPrefs.GetFloat("SG_score")));
-            cCampaign.multiplier = ((float)(PlayerPrefs.GetFloat("SG_multiplier")));
-            cCampaign.bonuses = ((float)(PlayerPrefs.GetFloat("SG_bonuses")));
+            cCampaign.startingDifficulty = PlayerPrefs.GetFloat("SG_startingDifficulty");
+            cCampaign.descriptiveDifficulty = PlayerPrefs.GetFloat("SG_descriptiveDifficulty");
+            cCampaign.currentDifficulty = PlayerPrefs.GetFloat("SG_currentDifficulty");
+            cCampaign.buildingsCompleted = PlayerPrefs.GetInt("SG_buildingsCompleted");
+            cCampaign.floorsCompleted = PlayerPrefs.GetInt("SG_floorsCompleted");
+            cCampaign.score = PlayerPrefs.GetFloat("SG_score");
+            cCampaign.multiplier = PlayerPrefs.GetFloat("SG_multiplier");
+            cCampaign.bonuses = PlayerPrefs.GetFloat("SG_bonuses");
             {
                 // Reads consecutive indices until the first missing key. A gap in the numbering
                 // ends the list there.
-                for (i = 0; PlayerPrefs.HasKey((("SG_bonus" + i) as string)); ++i)
+                for (i = 0; PlayerPrefs.HasKey(("SG_bonus" + i)); ++i)
                 {
-                    cCampaign.collectedBonuses.Add(((string)(PlayerPrefs.GetString((("SG_bonus" + i) as string)))));
+                    cCampaign.collectedBonuses.Add(PlayerPrefs.GetString(("SG_bonus" + i)));
                 }
             }
-            cCampaign.roundsSinceHealth = ((int)(PlayerPrefs.GetInt("SG_roundsSinceHealth")));
-            cCampaign.roundsSinceUpgrade = ((int)(PlayerPrefs.GetInt("SG_roundsSinceUpgrade")));
-            cCampaign.totalUpgrades = ((int)(PlayerPrefs.GetInt("SG_totalUpgrades")));
-            cCampaign.maxFoodNoDamageCounter = ((int)(PlayerPrefs.GetInt("SG_maxFoodNoDamageCounter")));
+            cCampaign.roundsSinceHealth = PlayerPrefs.GetInt("SG_roundsSinceHealth");
+            cCampaign.roundsSinceUpgrade = PlayerPrefs.GetInt("SG_roundsSinceUpgrade");
+            cCampaign.totalUpgrades = PlayerPrefs.GetInt("SG_totalUpgrades");
+            cCampaign.maxFoodNoDamageCounter = PlayerPrefs.GetInt("SG_maxFoodNoDamageCounter");
             PlayerControl.scanners = PlayerPrefs.GetInt("SG_scanners");
             // loading tells PlayerControl to take health and gadgets from the loaded fields
             // instead of its starting values.
@@ -126,13 +126,13 @@ public class LevelControl : MonoBehaviour
             PlayerControl.loadedHealth = PlayerPrefs.GetFloat("SG_health");
             PlayerControl.loadedGadgets = new List<string>();
             PlayerControl.loadedGadgetCharges = new List<float>();
-            PlayerControl.inventorySlots = ((int)(PlayerPrefs.GetInt("SG_inventorySlots")));
+            PlayerControl.inventorySlots = PlayerPrefs.GetInt("SG_inventorySlots");
             {
                 // Reads one entry per saved gadget, at most one per slot.
-                for (i = 0; (i < PlayerControl.inventorySlots) && PlayerPrefs.HasKey((("SG_inventoryType" + i) as string)); ++i)
+                for (i = 0; (i < PlayerControl.inventorySlots) && PlayerPrefs.HasKey(("SG_inventoryType" + i)); ++i)
                 {
-                    PlayerControl.loadedGadgets.Add(((string)(PlayerPrefs.GetString((("SG_inventoryType" + i) as string)))));
-                    PlayerControl.loadedGadgetCharges.Add(((float)(PlayerPrefs.GetFloat((("SG_inventoryCharge" + i) as string)))));
+                    PlayerControl.loadedGadgets.Add(PlayerPrefs.GetString(("SG_inventoryType" + i)));
+                    PlayerControl.loadedGadgetCharges.Add(PlayerPrefs.GetFloat(("SG_inventoryCharge" + i)));
                 }
             }
             // This rebuilds the building from the restored difficulty and buildingsCompleted. It
@@ -141,7 +141,7 @@ public class LevelControl : MonoBehaviour
             myScript.MakeCampaignBuilding();
             // The floor is restored only after the building exists. Setting it earlier would apply
             // it to the building that is about to be thrown away.
-            LevelControl.cBuilding.currentFloor = ((int)(PlayerPrefs.GetInt("SG_currentFloor")));
+            LevelControl.cBuilding.currentFloor = PlayerPrefs.GetInt("SG_currentFloor");
             if (PlayerPrefs.HasKey("SG_infiniteCampaign"))
             {
                 infiniteCampaign = true;
@@ -166,9 +166,9 @@ public class LevelControl : MonoBehaviour
         PlayerPrefs.DeleteKey("SG_bonuses");
         {
             // Deletes up to the first missing index, the same rule the loader uses.
-            for (i = 0; PlayerPrefs.HasKey((("SG_bonus" + i) as string)); ++i)
+            for (i = 0; PlayerPrefs.HasKey(("SG_bonus" + i)); ++i)
             {
-                PlayerPrefs.DeleteKey((("SG_bonus" + i) as string));
+                PlayerPrefs.DeleteKey(("SG_bonus" + i));
             }
         }
         PlayerPrefs.DeleteKey("SG_roundsSinceHealth");
@@ -181,10 +181,10 @@ public class LevelControl : MonoBehaviour
         PlayerPrefs.DeleteKey("SG_inventorySlots");
         {
             // Type and charge keys share an index, so the type key alone decides when to stop.
-            for (i = 0; PlayerPrefs.HasKey((("SG_inventoryType" + i) as string)); ++i)
+            for (i = 0; PlayerPrefs.HasKey(("SG_inventoryType" + i)); ++i)
             {
-                PlayerPrefs.DeleteKey((("SG_inventoryType" + i) as string));
-                PlayerPrefs.DeleteKey((("SG_inventoryCharge" + i) as string));
+                PlayerPrefs.DeleteKey(("SG_inventoryType" + i));
+                PlayerPrefs.DeleteKey(("SG_inventoryCharge" + i));
             }
         }
         PlayerPrefs.DeleteKey("SG_infiniteCampaign");
@@ -200,12 +200,10 @@ public class LevelControl : MonoBehaviour
     public virtual void MakeCampaignBuilding()
     {
         GodControl.storyLevel = false;
-        float startingDifficulty = 0;
-        float finalDifficulty = 0;
         // Each building spans currentDifficulty plus or minus 0.15, clamped to 0..1. For example,
         // 0.1 gives a span of 0 to 0.25.
-        startingDifficulty = (LevelControl.cCampaign.currentDifficulty - 0.15f);
-        finalDifficulty = (LevelControl.cCampaign.currentDifficulty + 0.15f);
+        float startingDifficulty = (LevelControl.cCampaign.currentDifficulty - 0.15f);
+        float finalDifficulty = (LevelControl.cCampaign.currentDifficulty + 0.15f);
         if (!(startingDifficulty >= 0))
         {
             startingDifficulty = 0;
@@ -321,12 +319,11 @@ public class LevelControl : MonoBehaviour
         GodControl.storyLevel = false;
         if ((LevelControl.gameType != "operation"))
         {
-            float difficulty = 0;
             // Linear progress through the building, from 0 on the first floor to 1 on the last.
             // This needs floors of at least 2. With 2 floors, floor 0 gets startDifficulty and
             // floor 1 gets finalDifficulty.
-            float percent = ((float)((cBuilding.currentFloor / (cBuilding.floors - 1f))));
-            difficulty = (cBuilding.startDifficulty + ((cBuilding.finalDifficulty - cBuilding.startDifficulty) * percent));
+            float percent = (cBuilding.currentFloor / (cBuilding.floors - 1f));
+            float difficulty = (cBuilding.startDifficulty + ((cBuilding.finalDifficulty - cBuilding.startDifficulty) * percent));
             MakeLevelDifficulty(cBuilding.levelWidth, cBuilding.levelHeight, difficulty);
         }
         else
@@ -348,11 +345,11 @@ public class LevelControl : MonoBehaviour
         cLevel.autoDifficulty = true;
         cLevel.difficulty = difficulty;
         // Enemy density runs from 0.1 at difficulty 0 to 2.0 at difficulty 1.
-        float enemyDensity = ((float)(((cLevel.difficulty * 1.9f) + 0.1f)));
-        cLevel.spawnEnemies = ((int)(Mathf.Ceil(((float)(((w * h) / 100f) * enemyDensity)))));
+        float enemyDensity = ((cLevel.difficulty * 1.9f) + 0.1f);
+        cLevel.spawnEnemies = ((int)(Mathf.Ceil(((w * h) / 100f) * enemyDensity)));
         // Both steps round up, so any level has at least one enemy. For a 20x20 level at
         // difficulty 0.5: 4 × 1.05 = 4.2, which becomes 5, then 5 × 0.7 = 3.5, which becomes 4.
-        cLevel.spawnEnemies = ((int)(Mathf.Ceil(((float)(cLevel.spawnEnemies * 0.7f)))));
+        cLevel.spawnEnemies = ((int)(Mathf.Ceil(cLevel.spawnEnemies * 0.7f)));
         // The integer Random.Range excludes its top value, so the offset is -1..2. The result can
         // reach -1, hence the clamp below.
         cLevel.numberOfWalls = ((int)(Mathf.Round(((float)((cLevel.spawnEnemies * 1) + UnityEngine.Random.Range(-1, 3))))));
@@ -360,14 +357,14 @@ public class LevelControl : MonoBehaviour
         {
             cLevel.numberOfWalls = 0;
         }
-        cLevel.burglaryGoal = ((float)(Mathf.Lerp(0.6f, 0.8f, cLevel.difficulty)));
+        cLevel.burglaryGoal = Mathf.Lerp(0.6f, 0.8f, cLevel.difficulty);
         // Size is 1 at 1600 cells (for example 40x40) and above. A 20x20 level gives about 0.35.
-        float size = ((float)(Mathf.Pow(((w * h) / 1600f), 0.75f)));
+        float size = Mathf.Pow(((w * h) / 1600f), 0.75f);
         if (!(size <= 1))
         {
             size = 1;
         }
-        float maxSpots = ((float)(Mathf.Lerp(((float)(2)), ((float)(6)), size)));
+        float maxSpots = Mathf.Lerp(((float)(2)), ((float)(6)), size);
         if (!(TutorialControl.HasReadTutorial("pick up gadget")))
         {
             // Until the gadget pickup tutorial has been read, only one gadget spot is allowed.
@@ -375,14 +372,14 @@ public class LevelControl : MonoBehaviour
         }
         if ((LevelControl.gameType != "operation"))
         {
-            cLevel.objectSpawnChance = ((float)(Mathf.Lerp(0.4f, 0.25f, size)));
+            cLevel.objectSpawnChance = Mathf.Lerp(0.4f, 0.25f, size);
             // Ranges from 1 to 4 with difficulty, plus a random offset of -1..2, then is clamped
             // to 1..maxSpots. The lower clamp runs last, so 1 wins if maxSpots were ever below 1.
-            cLevel.targetGadgets = ((float)(Mathf.Lerp(((float)(1)), ((float)(4)), cLevel.difficulty)));
-            cLevel.targetGadgets = ((float)(cLevel.targetGadgets + UnityEngine.Random.Range(-1f, 2f)));
+            cLevel.targetGadgets = Mathf.Lerp(((float)(1)), ((float)(4)), cLevel.difficulty);
+            cLevel.targetGadgets = (cLevel.targetGadgets + UnityEngine.Random.Range(-1f, 2f));
             if (!(cLevel.targetGadgets <= maxSpots))
             {
-                cLevel.targetGadgets = ((float)(maxSpots));
+                cLevel.targetGadgets = maxSpots;
             }
             if (!(cLevel.targetGadgets >= 1))
             {
@@ -396,9 +393,9 @@ public class LevelControl : MonoBehaviour
             {
                 cLevel.burglaryGoal = ChallengeControl.selectedOperation.cLevel.burglaryGoal;
             }
-            cLevel.objectSpawnChance = ((float)(ChallengeControl.selectedOperation.cLevel.density));
+            cLevel.objectSpawnChance = ChallengeControl.selectedOperation.cLevel.density;
             // An operation has one target gadget per character of its item string.
-            cLevel.targetGadgets = ((int)(ChallengeControl.selectedOperation.cLevel.itemString.Length));
+            cLevel.targetGadgets = ChallengeControl.selectedOperation.cLevel.itemString.Length;
             cLevel.objective = ChallengeControl.selectedOperation.cLevel.objective;
         }
         // storyLevel is reset here so the checks below are the only way it becomes true.
