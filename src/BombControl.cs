@@ -60,40 +60,33 @@ public class BombControl : UnityEngine.MonoBehaviour
 	{
 		frozen = false;
 		timer = timerDuration;
-		UnityEngine.Vector2 vector2;
-		vector2 = (UnityEngine.Random.insideUnitCircle * 0.5f);
-		float velX = 0f;
+		UnityEngine.Vector2 jitter = (UnityEngine.Random.insideUnitCircle * 0.5f);
 		UnityEngine.Quaternion quat = new UnityEngine.Quaternion();
 		// Throw at twice the hero's horizontal speed plus up to 0.5 of random jitter, e.g. hero x
 		// 3 gives 6 plus or minus 0.5.
-		velX = (hero.velocity.x * 2f + vector2.x);
-		UnityEngine.Vector3 velocity;
-		velocity = ((UnityEngine.Component)this).rigidbody.velocity;
+		float velX = (hero.velocity.x * 2f + jitter.x);
+		UnityEngine.Vector3 velocity = rigidbody.velocity;
 		velocity.x = velX;
-		((UnityEngine.Component)this).rigidbody.velocity = velocity;
-		float velZ;
-		velZ = (hero.velocity.z * 2f + vector2.y);
-		velocity = ((UnityEngine.Component)this).rigidbody.velocity;
+		rigidbody.velocity = velocity;
+		float velZ = (hero.velocity.z * 2f + jitter.y);
+		velocity = rigidbody.velocity;
 		velocity.z = velZ;
-		((UnityEngine.Component)this).rigidbody.velocity = velocity;
-		float velY;
-		velY = upForce;
-		velocity = ((UnityEngine.Component)this).rigidbody.velocity;
+		rigidbody.velocity = velocity;
+		float velY = upForce;
+		velocity = rigidbody.velocity;
 		velocity.y = velY;
-		((UnityEngine.Component)this).rigidbody.velocity = velocity;
-		if (!((object)BombControl.allBombs != null))
+		rigidbody.velocity = velocity;
+		if (!(BombControl.allBombs != null))
 		{
 			BombControl.allBombs = (new System.Collections.Generic.List<UnityEngine.Transform>());
 		}
-		BombControl.allBombs.Add(((UnityEngine.Component)this).transform);
-		((UnityEngine.Component)this).renderer.enabled = false;
-		float f;
-		f = UnityEngine.Random.value;
-		((UnityEngine.Component)this).renderer.material.color = (new UnityEngine.Color(1, f, f, 1));
-		float scale;
+		BombControl.allBombs.Add(transform);
+		renderer.enabled = false;
+		float f = UnityEngine.Random.value;
+		renderer.material.color = (new UnityEngine.Color(1, f, f, 1));
 		// Spawn puff strength follows throw speed: 10 or more gives full scale, under 1 gives none
 		// and points it straight down.
-		scale = this.rigidbody.velocity.magnitude / 10f;
+		float scale = this.rigidbody.velocity.magnitude / 10f;
 		if (scale > 1f)
 		{
 			scale = 1f;
@@ -104,14 +97,13 @@ public class BombControl : UnityEngine.MonoBehaviour
 		}
 		if (scale > 0)
 		{
-			quat = UnityEngine.Quaternion.LookRotation(((UnityEngine.Component)this).rigidbody.velocity);
+			quat = UnityEngine.Quaternion.LookRotation(rigidbody.velocity);
 		}
 		else
 		{
 			quat = UnityEngine.Quaternion.identity * UnityEngine.Quaternion.FromToRotation(UnityEngine.Vector3.up, (-UnityEngine.Vector3.up));
 		}
-		UnityEngine.ParticleSystem particleEffect;
-		particleEffect = ParticleGod.Instantiate(spawnEffect, ((UnityEngine.Component)this).transform.position + (((UnityEngine.Component)this).rigidbody.velocity * UnityEngine.Time.deltaTime * 1f), quat).particleSystem;
+		UnityEngine.ParticleSystem particleEffect = ParticleGod.Instantiate(spawnEffect, transform.position + (rigidbody.velocity * UnityEngine.Time.deltaTime * 1f), quat).particleSystem;
 		particleEffect.startSpeed = 25f * scale;
 	}
 	
@@ -119,30 +111,24 @@ public class BombControl : UnityEngine.MonoBehaviour
 	{
 		// Manual floor at 0.15: each touch reverses vertical speed at a fifth and keeps 96% of
 		// horizontal speed, so bounces die out.
-		if (((UnityEngine.Component)this).rigidbody.position.y < 0.15f)
+		if (rigidbody.position.y < 0.15f)
 		{
-			float posY = 0f;
-			posY = 0.15f;
-			UnityEngine.Vector3 position;
-			position = ((UnityEngine.Component)this).rigidbody.position;
+			float posY = 0.15f;
+			UnityEngine.Vector3 position = rigidbody.position;
 			position.y = posY;
-			((UnityEngine.Component)this).rigidbody.position = position;
-			float velY = 0f;
-			velY = ((UnityEngine.Component)this).rigidbody.velocity.y * -0.2f;
-			UnityEngine.Vector3 velocity;
-			velocity = ((UnityEngine.Component)this).rigidbody.velocity;
+			rigidbody.position = position;
+			float velY = rigidbody.velocity.y * -0.2f;
+			UnityEngine.Vector3 velocity = rigidbody.velocity;
 			velocity.y = velY;
-			((UnityEngine.Component)this).rigidbody.velocity = velocity;
-			float velX = 0f;
-			velX = ((UnityEngine.Component)this).rigidbody.velocity.x * 0.96f;
-			velocity = ((UnityEngine.Component)this).rigidbody.velocity;
+			rigidbody.velocity = velocity;
+			float velX = rigidbody.velocity.x * 0.96f;
+			velocity = rigidbody.velocity;
 			velocity.x = velX;
-			((UnityEngine.Component)this).rigidbody.velocity = velocity;
-			float velZ = 0f;
-			velZ = ((UnityEngine.Component)this).rigidbody.velocity.z * 0.96f;
-			velocity = ((UnityEngine.Component)this).rigidbody.velocity;
+			rigidbody.velocity = velocity;
+			float velZ = rigidbody.velocity.z * 0.96f;
+			velocity = rigidbody.velocity;
 			velocity.z = velZ;
-			((UnityEngine.Component)this).rigidbody.velocity = velocity;
+			rigidbody.velocity = velocity;
 		}
 	}
 	
@@ -165,11 +151,11 @@ public class BombControl : UnityEngine.MonoBehaviour
 		{
 			if (GodControl.levelStatus != "playing")
 			{
-				ParticleGod.Destroy(((UnityEngine.Component)this).gameObject, ((PooledParticleControl)((UnityEngine.Component)this).GetComponent(typeof(PooledParticleControl))).myPrefab);
+				ParticleGod.Destroy(gameObject, ((PooledParticleControl)GetComponent(typeof(PooledParticleControl))).myPrefab);
 			}
 			else
 			{
-				((UnityEngine.Component)this).renderer.enabled = true;
+				renderer.enabled = true;
 				this.spawnFrame = (this.spawnFrame + 1);
 			}
 		}
@@ -184,12 +170,11 @@ public class BombControl : UnityEngine.MonoBehaviour
 			if (this.frozen)
 			{
 				this.frozen = false;
-				((UnityEngine.Component)this).rigidbody.velocity = this.oldVelocity;
-				((UnityEngine.Component)this).rigidbody.useGravity = true;
+				rigidbody.velocity = this.oldVelocity;
+				rigidbody.useGravity = true;
 			}
-			float f;
-			f = UnityEngine.Random.value;
-			((UnityEngine.Component)this).renderer.material.color = (new UnityEngine.Color(1, f, f, 1));
+			float f = UnityEngine.Random.value;
+			renderer.material.color = (new UnityEngine.Color(1, f, f, 1));
 			if (!this.chained)
 			{
 				this.timer -= UnityEngine.Time.deltaTime;
@@ -201,23 +186,22 @@ public class BombControl : UnityEngine.MonoBehaviour
 			}
 			if (this.timer <= 0)
 			{
-				UnityEngine.Vector2 target;
 				float distMult;
-				UnityEngine.Transform n;
+				UnityEngine.Transform enemy;
 				UnityEngine.RaycastHit hit;
 				UnityEngine.Vector3 pos;
 				// Break every tile whose centre is within 2 units in the floor plane, scanning the
 				// 5 by 5 cells around the bomb's cell.
-				target = (new UnityEngine.Vector2(UnityEngine.Mathf.FloorToInt(((UnityEngine.Component)this).transform.position.x), UnityEngine.Mathf.FloorToInt(((UnityEngine.Component)this).transform.position.z)));
+				UnityEngine.Vector2 target = (new UnityEngine.Vector2(UnityEngine.Mathf.FloorToInt(transform.position.x), UnityEngine.Mathf.FloorToInt(transform.position.z)));
 				tx = ((int)(target.x - 2));
 				while (tx <= target.x + 2)
 				{
 					ty = ((int)(target.y - 2));
 					while (ty <= target.y + 2)
 					{
-						if (!((new UnityEngine.Vector2(((UnityEngine.Component)this).transform.position.x, ((UnityEngine.Component)this).transform.position.z) - new UnityEngine.Vector2(tx + 0.5f, ty + 0.5f)).magnitude >= 2f))
+						if (!((new UnityEngine.Vector2(transform.position.x, transform.position.z) - new UnityEngine.Vector2(tx + 0.5f, ty + 0.5f)).magnitude >= 2f))
 						{
-							GodControl.BreakTile(new UnityEngine.Vector2(((int)tx), ((int)ty)));
+							GodControl.BreakTile(new UnityEngine.Vector2(tx, ty));
 						}
 						ty++;
 					}
@@ -225,15 +209,15 @@ public class BombControl : UnityEngine.MonoBehaviour
 				}
 				// Removed before the chain scan so the bomb does not chain itself; IndexOf must
 				// find it, which LateEnable ensures.
-				BombControl.allBombs.RemoveAt(BombControl.allBombs.IndexOf(((UnityEngine.Component)this).transform));
+				BombControl.allBombs.RemoveAt(BombControl.allBombs.IndexOf(transform));
 				tx = 0;
 				while (tx < BombControl.allBombs.Count)
 				{
 					if (BombControl.allBombs[tx] != null)
 					{
-						if (!((((UnityEngine.Component)this).transform.position - BombControl.allBombs[tx].position).sqrMagnitude >= 4f))
+						if (!((transform.position - BombControl.allBombs[tx].position).sqrMagnitude >= 4f))
 						{
-							((BombControl)((UnityEngine.Component)BombControl.allBombs[tx]).GetComponent(typeof(BombControl))).chained = true;
+							((BombControl)BombControl.allBombs[tx].GetComponent(typeof(BombControl))).chained = true;
 						}
 					}
 					else
@@ -245,7 +229,7 @@ public class BombControl : UnityEngine.MonoBehaviour
 					tx++;
 				}
 				// Shake grows as the hero gets closer: 0.25 at 10 or more units, 3.75 at the bomb.
-				distMult = 1f - (((UnityEngine.Component)this).transform.position - ((UnityEngine.Component)BombControl.hero).transform.position).magnitude / 10f;
+				distMult = 1f - (transform.position - BombControl.hero.transform.position).magnitude / 10f;
 				if (distMult < 0)
 				{
 					distMult = 0;
@@ -255,53 +239,53 @@ public class BombControl : UnityEngine.MonoBehaviour
 					distMult = 1;
 				}
 				CameraControl.shake += (0.25f + distMult * 3.5f);
-				ParticleGod.Instantiate(this.explosionPrefab, ((UnityEngine.Component)this).transform.position + UnityEngine.Vector3.up * 0.5f, UnityEngine.Quaternion.identity);
-				n = null;
+				ParticleGod.Instantiate(this.explosionPrefab, transform.position + UnityEngine.Vector3.up * 0.5f, UnityEngine.Quaternion.identity);
+				enemy = null;
 				hit = new UnityEngine.RaycastHit();
 				pos = new UnityEngine.Vector3();
 				tx = 0;
 				while (tx < GodControl.untaggedEnemies.Count)
 				{
-					n = GodControl.untaggedEnemies[tx];
-					if (n != null)
+					enemy = GodControl.untaggedEnemies[tx];
+					if (enemy != null)
 					{
-						if (((UnityEngine.Object)((UnityEngine.Component)n).gameObject).name == "Spotlight(Clone)")
+						if (enemy.gameObject.name == "Spotlight(Clone)")
 						{
 							// Spotlights are hit only by low bombs, over a flat radius of 2.1
 							// times their scale and without a line-of-sight check.
-							if (!(((UnityEngine.Component)this).transform.position.y > 2f))
+							if (!(transform.position.y > 2f))
 							{
-								if (!((new UnityEngine.Vector2(((UnityEngine.Component)this).transform.position.x, ((UnityEngine.Component)this).transform.position.z) - new UnityEngine.Vector2(n.position.x, n.position.z)).magnitude >= 2.1f * n.localScale.x))
+								if (!((new UnityEngine.Vector2(transform.position.x, transform.position.z) - new UnityEngine.Vector2(enemy.position.x, enemy.position.z)).magnitude >= 2.1f * enemy.localScale.x))
 								{
-									pos = ((UnityEngine.Component)n).transform.position;
+									pos = enemy.transform.position;
 									pos.y = 1f;
 									ParticleGod.Instantiate(this.enemySmashyEffect, pos, UnityEngine.Quaternion.Euler(-90, 0, 0));
-									((UnityEngine.Component)n).gameObject.SetActive(false);
+									enemy.gameObject.SetActive(false);
 								}
 							}
 						}
 						else
 						{
-							if (!((n.position - ((UnityEngine.Component)this).transform.position).sqrMagnitude >= 4f))
+							if (!((enemy.position - transform.position).sqrMagnitude >= 4f))
 							{
 								// Other enemies within 2 units go down if nothing lies between
 								// them and the bomb, or the first hit is the enemy or a direct
 								// child of it.
-								if (!UnityEngine.Physics.Linecast(((UnityEngine.Component)this).transform.position, n.position, out hit))
+								if (!UnityEngine.Physics.Linecast(transform.position, enemy.position, out hit))
 								{
-									pos = ((UnityEngine.Component)n).transform.position;
+									pos = enemy.transform.position;
 									pos.y = 1f;
 									ParticleGod.Instantiate(this.enemySmashyEffect, pos, UnityEngine.Quaternion.Euler(-90, 0, 0));
-									((UnityEngine.Component)n).gameObject.SetActive(false);
+									enemy.gameObject.SetActive(false);
 								}
 								else
 								{
-									if ((((UnityEngine.Object)hit.transform == (UnityEngine.Object)n) || ((UnityEngine.Object)hit.transform.parent == (UnityEngine.Object)n)))
+									if ((((UnityEngine.Object)hit.transform == (UnityEngine.Object)enemy) || ((UnityEngine.Object)hit.transform.parent == (UnityEngine.Object)enemy)))
 									{
-										pos = ((UnityEngine.Component)n).transform.position;
+										pos = enemy.transform.position;
 										pos.y = 1f;
 										ParticleGod.Instantiate(this.enemySmashyEffect, pos, UnityEngine.Quaternion.Euler(-90, 0, 0));
-										((UnityEngine.Component)n).gameObject.SetActive(false);
+										enemy.gameObject.SetActive(false);
 									}
 								}
 							}
@@ -313,19 +297,19 @@ public class BombControl : UnityEngine.MonoBehaviour
 				// distMult is 0.5, taking 0.25 health and adding 2.5 shake.
 				if (GodControl.levelStatus == "playing" && PlayerControl.invisibility == 0)
 				{
-					if (!((((UnityEngine.Component)BombControl.hero).transform.position - ((UnityEngine.Component)this).transform.position).sqrMagnitude >= 4f))
+					if (!((BombControl.hero.transform.position - transform.position).sqrMagnitude >= 4f))
 					{
-						if (!UnityEngine.Physics.Linecast(((UnityEngine.Component)this).transform.position, ((UnityEngine.Component)BombControl.hero).transform.position, out hit))
+						if (!UnityEngine.Physics.Linecast(transform.position, BombControl.hero.transform.position, out hit))
 						{
-							distMult = 1f - (new UnityEngine.Vector2(((UnityEngine.Component)this).transform.position.x, ((UnityEngine.Component)this).transform.position.z) - new UnityEngine.Vector2(((UnityEngine.Component)BombControl.hero).transform.position.x, ((UnityEngine.Component)BombControl.hero).transform.position.z)).magnitude / 2f;
+							distMult = 1f - (new UnityEngine.Vector2(transform.position.x, transform.position.z) - new UnityEngine.Vector2(BombControl.hero.transform.position.x, BombControl.hero.transform.position.z)).magnitude / 2f;
 							PlayerControl.health -= 0.5f * distMult;
 							CameraControl.shake += 5f * distMult;
 						}
 						else
 						{
-							if ((((UnityEngine.Object)hit.transform == (UnityEngine.Object)((UnityEngine.Component)BombControl.hero).transform) || ((UnityEngine.Object)hit.transform.parent == (UnityEngine.Object)((UnityEngine.Component)BombControl.hero).transform)))
+							if ((((UnityEngine.Object)hit.transform == (UnityEngine.Object)BombControl.hero.transform) || ((UnityEngine.Object)hit.transform.parent == (UnityEngine.Object)BombControl.hero.transform)))
 							{
-								distMult = 1f - (new UnityEngine.Vector2(((UnityEngine.Component)this).transform.position.x, ((UnityEngine.Component)this).transform.position.z) - new UnityEngine.Vector2(((UnityEngine.Component)BombControl.hero).transform.position.x, ((UnityEngine.Component)BombControl.hero).transform.position.z)).magnitude / 2f;
+								distMult = 1f - (new UnityEngine.Vector2(transform.position.x, transform.position.z) - new UnityEngine.Vector2(BombControl.hero.transform.position.x, BombControl.hero.transform.position.z)).magnitude / 2f;
 								PlayerControl.health -= 0.5f * distMult;
 								CameraControl.shake += 5f * distMult;
 							}
@@ -334,7 +318,7 @@ public class BombControl : UnityEngine.MonoBehaviour
 				}
 				// Returned to the pool under its own prefab rather than destroyed, so the next use
 				// starts with OnEnable again.
-				ParticleGod.Destroy(((UnityEngine.Component)this).gameObject, ((PooledParticleControl)((UnityEngine.Component)this).GetComponent(typeof(PooledParticleControl))).myPrefab);
+				ParticleGod.Destroy(gameObject, ((PooledParticleControl)GetComponent(typeof(PooledParticleControl))).myPrefab);
 			}
 		}
 		else
@@ -342,10 +326,10 @@ public class BombControl : UnityEngine.MonoBehaviour
 			if (!this.frozen)
 			{
 				this.frozen = true;
-				this.oldVelocity = ((UnityEngine.Component)this).rigidbody.velocity;
-				((UnityEngine.Component)this).rigidbody.useGravity = false;
+				this.oldVelocity = rigidbody.velocity;
+				rigidbody.useGravity = false;
 			}
-			((UnityEngine.Component)this).rigidbody.velocity = UnityEngine.Vector3.zero;
+			rigidbody.velocity = UnityEngine.Vector3.zero;
 		}
 		}
 		}
