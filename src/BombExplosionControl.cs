@@ -12,21 +12,20 @@ public class BombExplosionControl : UnityEngine.MonoBehaviour
 	
 	public virtual void  Start()
 	{
-		((UnityEngine.Component)this).transform.localScale = UnityEngine.Vector3.zero;
+		transform.localScale = UnityEngine.Vector3.zero;
 	}
 	
 	public virtual void  Update()
 	{
 		if (!PlayerControl.teleporting && !GodControl.paused)
 		{
-			((UnityEngine.Component)this).transform.localScale = UnityEngine.Vector3.Lerp(((UnityEngine.Component)this).transform.localScale, new UnityEngine.Vector3(this.explosionSize, this.explosionSize, this.explosionSize), this.expandSmooth * UnityEngine.Time.deltaTime);
-			float f;
-			f = UnityEngine.Random.value;
-			((UnityEngine.Component)this).renderer.material.SetColor("_Color", (new UnityEngine.Color(1, f, f, ((UnityEngine.Component)this).renderer.material.GetColor("_Color").a - this.alphaFalloff * UnityEngine.Time.deltaTime)));
+			transform.localScale = UnityEngine.Vector3.Lerp(transform.localScale, new UnityEngine.Vector3(this.explosionSize, this.explosionSize, this.explosionSize), this.expandSmooth * UnityEngine.Time.deltaTime);
+			float f = UnityEngine.Random.value;
+			renderer.material.SetColor("_Color", (new UnityEngine.Color(1, f, f, renderer.material.GetColor("_Color").a - this.alphaFalloff * UnityEngine.Time.deltaTime)));
 			// Destroyed once alpha reaches zero; a zero alphaFalloff keeps it alive forever.
-			if (!(((UnityEngine.Component)this).renderer.material.GetColor("_Color").a > 0))
+			if (!(renderer.material.GetColor("_Color").a > 0))
 			{
-				UnityEngine.Object.Destroy(((UnityEngine.Component)this).gameObject);
+				UnityEngine.Object.Destroy(gameObject);
 			}
 		}
 	}
