@@ -350,14 +350,14 @@ public partial class GodControl : MonoBehaviour
 			//dynamic ssao
 			if (VideoOptionsControl.SSAO)
 			{
-				if (!(((Behaviour)ssao).enabled))
+				if (!(ssao.enabled))
 				{
-					((Behaviour)ssao).enabled = true;
+					ssao.enabled = true;
 				}
 			}
-			else if (((Behaviour)ssao).enabled == boolean)
+			else if (ssao.enabled == boolean)
 			{
-				((Behaviour)ssao).enabled = false;
+				ssao.enabled = false;
 			}
 			
 			//PRE-GAME//
@@ -373,11 +373,11 @@ public partial class GodControl : MonoBehaviour
 				for (index = 0; index < traps.Count; index++)
 				{
 					newTrap = traps[index];
-					if (new UnityEngine.Vector2(cBoss.transform.position.x - newTrap.position.x, cBoss.transform.position.z - newTrap.position.z).magnitude < 1.5 || ((TrapControl)((UnityEngine.Component)newTrap).GetComponent(typeof(TrapControl))).killTimer > 7)
+					if (new UnityEngine.Vector2(cBoss.transform.position.x - newTrap.position.x, cBoss.transform.position.z - newTrap.position.z).magnitude < 1.5 || ((TrapControl)newTrap.GetComponent(typeof(TrapControl))).killTimer > 7)
 					{
 						traps.RemoveAt(index);
 						ParticleGod.Instantiate(TrapControl.explodeEffect, newTrap.position, Quaternion.identity);
-						ParticleGod.Destroy(((UnityEngine.Component)newTrap).gameObject, ((PooledParticleControl)((UnityEngine.Component)newTrap).gameObject.GetComponent(typeof(PooledParticleControl))).myPrefab);
+						ParticleGod.Destroy(newTrap.gameObject, ((PooledParticleControl)newTrap.gameObject.GetComponent(typeof(PooledParticleControl))).myPrefab);
 						index--;
 					}
 				}
@@ -391,14 +391,14 @@ public partial class GodControl : MonoBehaviour
 				enemy = enemies[index];
 				// Destroyed or inactive enemies are pruned here, with index-- for the same reason;
 				// entries later in the list may not be pruned yet when the inner loops read them.
-				if (enemy == null || !(((UnityEngine.Component)enemy).gameObject.activeSelf))
+				if (enemy == null || !(enemy.gameObject.activeSelf))
 				{
 					enemies.RemoveAt(index);
 					index--;
 				}
 				else
 				{
-					if (((UnityEngine.Component)enemy).tag == "Guard" || ((UnityEngine.Component)enemy).tag == "Thief")
+					if (enemy.tag == "Guard" || enemy.tag == "Thief")
 					{
 						for (i = 0; i < traps.Count; i++)
 						{
@@ -413,14 +413,14 @@ public partial class GodControl : MonoBehaviour
 								for (y = 0; y < enemies.Count; y++)
 								{
 									nearbyEnemy = enemies[y];
-									if (nearbyEnemy != null && (((UnityEngine.Component)nearbyEnemy).tag == "Guard" || ((UnityEngine.Component)nearbyEnemy).tag == "Thief"))
+									if (nearbyEnemy != null && (nearbyEnemy.tag == "Guard" || nearbyEnemy.tag == "Thief"))
 									{
 										DistanceBetweenThiefAndTrap = new UnityEngine.Vector2(nearbyEnemy.position.x - newTrap.position.x, nearbyEnemy.position.z - newTrap.position.z);
 										if (DistanceBetweenThiefAndTrap.magnitude < 2.5)
 										{
-											if (((UnityEngine.Component)nearbyEnemy).tag == "Guard")
+											if (nearbyEnemy.tag == "Guard")
 											{
-												gc = (GuardControl)((UnityEngine.Component)nearbyEnemy).gameObject.GetComponent(typeof(GuardControl));
+												gc = (GuardControl)nearbyEnemy.gameObject.GetComponent(typeof(GuardControl));
 												gc.stunTimer = 10;
 												InterfaceControl.AddTimer(nearbyEnemy, gc);
 											}
@@ -434,7 +434,7 @@ public partial class GodControl : MonoBehaviour
 													}
 												}
 												trapTriggered += 1;
-												tc = (ThiefControl)((UnityEngine.Component)nearbyEnemy).gameObject.GetComponent(typeof(ThiefControl));
+												tc = (ThiefControl)nearbyEnemy.gameObject.GetComponent(typeof(ThiefControl));
 												tc.hitTrap = true;
 												if (tc.superMode)
 												{
@@ -466,7 +466,7 @@ public partial class GodControl : MonoBehaviour
 								// A trap that blows up on a floor-trap tile, outside the alpha
 								// build, unlocks the combo and turns on TileTrapControl.superMode;
 								// whiteSuper is set as well if any thief caught was in super mode.
-								if (TileTrapControl.trapTiles.IndexOf(new UnityEngine.Vector2(Mathf.Floor(((UnityEngine.Component)newTrap).transform.position.x), Mathf.Floor(((UnityEngine.Component)newTrap).transform.position.z))) != -1)
+								if (TileTrapControl.trapTiles.IndexOf(new UnityEngine.Vector2(Mathf.Floor(newTrap.transform.position.x), Mathf.Floor(newTrap.transform.position.z))) != -1)
 								{
 									if (!(AlphaVersionControl.alphaVersion))
 									{
@@ -479,7 +479,7 @@ public partial class GodControl : MonoBehaviour
 									}
 								}
 								
-								UnityEngine.Object.Destroy(((UnityEngine.Component)newTrap).gameObject);
+								UnityEngine.Object.Destroy(newTrap.gameObject);
 							}
 						}
 					}
@@ -522,7 +522,7 @@ public partial class GodControl : MonoBehaviour
 						if (truePosition == sequenceSpawnPositions[sequenceSpawnPositions.Count - 1])
 						{
 							TutorialControl.CloseTutorial("sequence start");
-							((SequencePadControl)((UnityEngine.Component)sequenceTargets[sequenceTargets.Count - 1]).GetComponent(typeof(SequencePadControl))).mode = "off";
+							((SequencePadControl)sequenceTargets[sequenceTargets.Count - 1].GetComponent(typeof(SequencePadControl))).mode = "off";
 							sequenceTargets.RemoveAt(sequenceTargets.Count - 1);
 							sequenceSpawnPositions.RemoveAt(sequenceSpawnPositions.Count - 1);
 							if (sequenceSpawnPositions.Count == 0)
@@ -531,7 +531,7 @@ public partial class GodControl : MonoBehaviour
 							}
 							else
 							{
-								((SequencePadControl)((UnityEngine.Component)sequenceTargets[sequenceTargets.Count - 1]).GetComponent(typeof(SequencePadControl))).mode = "red";
+								((SequencePadControl)sequenceTargets[sequenceTargets.Count - 1].GetComponent(typeof(SequencePadControl))).mode = "red";
 							}
 						}
 					}
