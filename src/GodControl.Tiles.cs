@@ -497,7 +497,7 @@ public partial class GodControl : MonoBehaviour
         {
             return false;
         }
-        List<GameObject> list = new List<GameObject>();
+        List<GameObject> movingObjects = new List<GameObject>();
         TileTracker tileTracker = null;
         int index = default(int);
         int index2 = default(int);
@@ -519,14 +519,14 @@ public partial class GodControl : MonoBehaviour
             // exist.
             if (tileObjects[(int)tile.x, (int)tile.y, 1] != null)
             {
-                list.Add(tileObjects[(int)tile.x, (int)tile.y, 1]);
-                tileTracker = (TileTracker)list[0].GetComponent(typeof(TileTracker));
+                movingObjects.Add(tileObjects[(int)tile.x, (int)tile.y, 1]);
+                tileTracker = (TileTracker)movingObjects[0].GetComponent(typeof(TileTracker));
                 tiles = tileTracker.tiles;
             }
             else if (tileObjects[(int)tile.x, (int)tile.y, 0] != null && tileObjects[(int)tile.x, (int)tile.y, 0].tag != "PlacedBlock" && tileObjects[(int)tile.x, (int)tile.y, 0].tag != "Permawall")
             {
-                list.Add(tileObjects[(int)tile.x, (int)tile.y, 0]);
-                tileTracker = (TileTracker)list[0].GetComponent(typeof(TileTracker));
+                movingObjects.Add(tileObjects[(int)tile.x, (int)tile.y, 0]);
+                tileTracker = (TileTracker)movingObjects[0].GetComponent(typeof(TileTracker));
                 if (tileTracker != null)
                 {
                     tiles = tileTracker.tiles;
@@ -534,7 +534,7 @@ public partial class GodControl : MonoBehaviour
                     {
                         if (tileObjects[(int)tiles[index].x, (int)tiles[index].y, 1] != null)
                         {
-                            list.Add(tileObjects[(int)tiles[index].x, (int)tiles[index].y, 1]);
+                            movingObjects.Add(tileObjects[(int)tiles[index].x, (int)tiles[index].y, 1]);
                         }
                     }
                 }
@@ -542,18 +542,18 @@ public partial class GodControl : MonoBehaviour
                 {
                     // An untracked piece of furniture is treated as a single tile at the floor of
                     // its world x and z position.
-                    origin = new Vector2(Mathf.Floor(list[0].transform.position.x), Mathf.Floor(list[0].transform.position.z));
+                    origin = new Vector2(Mathf.Floor(movingObjects[0].transform.position.x), Mathf.Floor(movingObjects[0].transform.position.z));
                     tiles = new Vector2[1]
                     {
                         origin
                     };
                 }
             }
-            if (list.Count > 0 && openTiles.Count > 0)
+            if (movingObjects.Count > 0 && openTiles.Count > 0)
             {
                 // The destination is a random open tile. The offset moves the whole footprint, so
                 // every shifted tile is checked below.
-                origin = new Vector2(Mathf.Floor(list[0].transform.position.x), Mathf.Floor(list[0].transform.position.z));
+                origin = new Vector2(Mathf.Floor(movingObjects[0].transform.position.x), Mathf.Floor(movingObjects[0].transform.position.z));
                 destination = openTiles[UnityEngine.Random.Range(0, openTiles.Count)];
                 offset = destination - origin;
                 canMove = true;
@@ -603,10 +603,8 @@ public partial class GodControl : MonoBehaviour
                         }
                         for (index2 = 0; index2 < enemies.Count; index2++)
                         {
-                            Vector3 position = enemies[index2].position;
-                            float x = position.x;
-                            Vector3 position2 = enemies[index2].position;
-                            distance = new Vector2(x - (tiles[index].x + 0.5f + offset.x), position2.z - (tiles[index].y + 0.5f + offset.y));
+                            Vector3 enemyPosition = enemies[index2].position;
+                            distance = new Vector2(enemyPosition.x - (tiles[index].x + 0.5f + offset.x), enemyPosition.z - (tiles[index].y + 0.5f + offset.y));
                             if (!(distance.magnitude >= 1.5f))
                             {
                                 canMove = false;
@@ -618,8 +616,8 @@ public partial class GodControl : MonoBehaviour
                             break;
                         }
                         float heroOffsetX = myScript.hero.transform.position.x - (tiles[index].x + 0.5f + offset.x);
-                        Vector3 position3 = myScript.hero.transform.position;
-                        distance = new Vector2(heroOffsetX, position3.z - (tiles[index].y + 0.5f + offset.y));
+                        Vector3 heroPosition = myScript.hero.transform.position;
+                        distance = new Vector2(heroOffsetX, heroPosition.z - (tiles[index].y + 0.5f + offset.y));
                         if (!(distance.magnitude >= 1.5f))
                         {
                             canMove = false;
@@ -634,7 +632,7 @@ public partial class GodControl : MonoBehaviour
                     {
                         // The "from" effect faces opposite the "to" effect below: -90 versus +90
                         // degrees about the same atan2 angle.
-                        UnityEngine.Object.Instantiate(myScript.teleportFromEffect, new Vector3(tiles[index].x + 0.5f, 1f, tiles[index].y + 0.5f), Quaternion.Euler(0f, Mathf.Atan2(offset.y, 0f - offset.x) * 180f / (float)Math.PI - 90f, 0f));
+                        UnityEngine.Object.Instantiate(myScript.teleportFromEffect, new Vector3(tiles[index].x + 0.5f, 1f, tiles[index].y + 0.5f), Quaternion.Euler(0f, Mathf.Atan2(offset.y, 0f - offset.x) * 180f / Mathf.PI - 90f, 0f));
                         // Tile types are saved before the source tiles are cleared, because the
                         // source and destination footprints can overlap.
                         tileTypes[index] = map[(int)tiles[index].x, (int)tiles[index].y];
@@ -644,7 +642,7 @@ public partial class GodControl : MonoBehaviour
                         }
                         // A raised object (y of 1 or more) is an item on top of furniture. Its
                         // source tile keeps its map type and its layer-0 object.
-                        if (!(list[0].transform.position.y >= 1f))
+                        if (!(movingObjects[0].transform.position.y >= 1f))
                         {
                             openTiles.Add(tiles[index]);
                             map[(int)tiles[index].x, (int)tiles[index].y] = "air";
@@ -657,15 +655,15 @@ public partial class GodControl : MonoBehaviour
                     for (index = 0; index < tiles.Length; index++)
                     {
                         map[(int)(tiles[index].x + offset.x), (int)(tiles[index].y + offset.y)] = tileTypes[index];
-                        UnityEngine.Object.Instantiate(myScript.teleportToEffect, new Vector3(tiles[index].x + offset.x + 0.5f, 1f, tiles[index].y + offset.y + 0.5f), Quaternion.Euler(0f, Mathf.Atan2(offset.y, 0f - offset.x) * 180f / 3.14159274f + 90f, 0f));
+                        UnityEngine.Object.Instantiate(myScript.teleportToEffect, new Vector3(tiles[index].x + offset.x + 0.5f, 1f, tiles[index].y + offset.y + 0.5f), Quaternion.Euler(0f, Mathf.Atan2(offset.y, 0f - offset.x) * 180f / Mathf.PI + 90f, 0f));
                     }
-                    for (index = 0; index < list.Count; index++)
+                    for (index = 0; index < movingObjects.Count; index++)
                     {
                         TeleportBlockControl teleportBlockControl;
                         // A ghost copy is spawned at the old position before the real object
                         // jumps. A second copy is spawned at the new position further down.
-                        teleportBlock = (GameObject)UnityEngine.Object.Instantiate(myScript.teleportBlockPrefab, new Vector3(list[index].transform.position.x, list[index].transform.position.y, list[index].transform.position.z), list[index].transform.rotation);
-                        MeshFilter meshFilter = (MeshFilter)list[index].GetComponentInChildren(typeof(MeshFilter));
+                        teleportBlock = (GameObject)UnityEngine.Object.Instantiate(myScript.teleportBlockPrefab, new Vector3(movingObjects[index].transform.position.x, movingObjects[index].transform.position.y, movingObjects[index].transform.position.z), movingObjects[index].transform.rotation);
+                        MeshFilter meshFilter = (MeshFilter)movingObjects[index].GetComponentInChildren(typeof(MeshFilter));
                         // Meshes named "Combined" already have the right orientation. Other meshes
                         // need the ghost tilted by -90 degrees on x to match.
                         if (meshFilter.mesh.name.Contains("Combined"))
@@ -690,8 +688,8 @@ public partial class GodControl : MonoBehaviour
                             meshFilters[index2].gameObject.transform.localScale = meshFilter.transform.localScale;
                         }
                         ((TeleportBlockControl)teleportBlock.GetComponent(typeof(TeleportBlockControl))).targetOffset = new Vector3(offset.x, 0f, offset.y);
-                        list[index].transform.position += new Vector3(offset.x, 0f, offset.y);
-                        BreakCluster(list[index]);
+                        movingObjects[index].transform.position += new Vector3(offset.x, 0f, offset.y);
+                        BreakCluster(movingObjects[index]);
                         if (index == 0)
                         {
                             for (index2 = 0; index2 < tiles.Length; index2++)
@@ -705,16 +703,16 @@ public partial class GodControl : MonoBehaviour
                                 // A raised object moved on its own is dropped to floor height. Its
                                 // ghost is lowered to match, and the map is marked "low wall" at
                                 // the source tile index, not at the destination.
-                                if (!(list[0].transform.position.y <= 1f))
+                                if (!(movingObjects[0].transform.position.y <= 1f))
                                 {
-                                    list[0].transform.position = new Vector3(list[0].transform.position.x, 0.5f, list[0].transform.position.z);
+                                    movingObjects[0].transform.position = new Vector3(movingObjects[0].transform.position.x, 0.5f, movingObjects[0].transform.position.z);
                                     map[(int)tiles[0].x, (int)tiles[0].y] = "low wall";
                                     teleportBlockControl = (TeleportBlockControl)teleportBlock.GetComponent(typeof(TeleportBlockControl));
                                     teleportBlockControl.targetOffset.y = teleportBlockControl.targetOffset.y - 1f;
                                 }
                                 // Every footprint tile at the destination points to the main
                                 // object on layer 0.
-                                tileObjects[(int)(tiles[index2].x + offset.x), (int)(tiles[index2].y + offset.y), 0] = list[index];
+                                tileObjects[(int)(tiles[index2].x + offset.x), (int)(tiles[index2].y + offset.y), 0] = movingObjects[index];
                                 if (tileTracker != null)
                                 {
                                     tileTracker.tiles[index2] = tiles[index2] + offset;
@@ -724,16 +722,16 @@ public partial class GodControl : MonoBehaviour
                         else
                         {
                             // Riding items are assumed to track a single tile, at tiles[0].
-                            TileTracker childTracker = (TileTracker)list[index].GetComponent(typeof(TileTracker));
+                            TileTracker childTracker = (TileTracker)movingObjects[index].GetComponent(typeof(TileTracker));
                             childTracker.tiles[0] = childTracker.tiles[0] + offset;
-                            tileObjects[(int)Mathf.Floor(list[index].transform.position.x), (int)Mathf.Floor(list[index].transform.position.z), 1] = list[index];
+                            tileObjects[(int)Mathf.Floor(movingObjects[index].transform.position.x), (int)Mathf.Floor(movingObjects[index].transform.position.z), 1] = movingObjects[index];
                         }
-                        teleportBlock = (GameObject)UnityEngine.Object.Instantiate(myScript.teleportBlockPrefab, new Vector3(list[index].transform.position.x, list[index].transform.position.y, list[index].transform.position.z), list[index].transform.rotation);
+                        teleportBlock = (GameObject)UnityEngine.Object.Instantiate(myScript.teleportBlockPrefab, new Vector3(movingObjects[index].transform.position.x, movingObjects[index].transform.position.y, movingObjects[index].transform.position.z), movingObjects[index].transform.rotation);
                         if (!combined)
                         {
-                            Vector3 localEulerAngles2 = teleportBlock.transform.localEulerAngles;
-                            localEulerAngles2.x = teleportBlock.transform.localEulerAngles.x - 90f;
-                            teleportBlock.transform.localEulerAngles = localEulerAngles2;
+                            Vector3 localEulerAngles = teleportBlock.transform.localEulerAngles;
+                            localEulerAngles.x = teleportBlock.transform.localEulerAngles.x - 90f;
+                            teleportBlock.transform.localEulerAngles = localEulerAngles;
                         }
                         meshFilters = teleportBlock.GetComponentsInChildren<MeshFilter>();
                         for (index2 = 0; index2 < meshFilters.Length; index2++)
