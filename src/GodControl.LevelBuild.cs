@@ -34,7 +34,7 @@ public partial class GodControl : MonoBehaviour {
 				int i = 0, j = 0, k = 0, l = 0;
 				Vector2 pos = Vector2.zero;
 				float angle = 0;
-				GameObject obj = null;
+				GameObject tileObject = null;
 
 				// The volume stays at zero while the floor is being built.
 				AudioListener.volume = 0;
@@ -589,11 +589,11 @@ public partial class GodControl : MonoBehaviour {
 						else if (neighbours.Count == 4) {
 							permawallPiece = fills.Count == 0 ? owner.permawallCrossPrefab : owner.permawallPrefab;
 						}
-						obj = (GameObject)Object.Instantiate(permawallPiece, new Vector3(i + 0.5f, 1, j + 0.5f), rotation);
-						Transform[] children = obj.GetComponentsInChildren<Transform>();
+						tileObject = (GameObject)Object.Instantiate(permawallPiece, new Vector3(i + 0.5f, 1, j + 0.5f), rotation);
+						Transform[] children = tileObject.GetComponentsInChildren<Transform>();
 						for (k = 0; k < children.Length; k++) {
 							if (children[k].gameObject.name != "Wall Doodad") continue;
-							Vector2 facing = (new Vector2(children[k].position.x, children[k].position.z) - new Vector2(obj.transform.position.x, obj.transform.position.z)).normalized;
+							Vector2 facing = (new Vector2(children[k].position.x, children[k].position.z) - new Vector2(tileObject.transform.position.x, tileObject.transform.position.z)).normalized;
 							// Wall doodads are placed only on faces whose next tile is not a wall,
 							// and only with probability wallDoodadSpawnChance. The facing is the
 							// child's offset from the wall centre.
@@ -602,7 +602,7 @@ public partial class GodControl : MonoBehaviour {
 							Vector3 doodadPosition = doodad.transform.position;
 							doodadPosition.y = doodadPosition.y + Random.Range(-0.2f, 0.2f);
 							doodad.transform.position = doodadPosition;
-							doodad.transform.parent = obj.transform;
+							doodad.transform.parent = tileObject.transform;
 							// The doodad is turned to face outward from the wall centre, plus a
 							// random tilt of up to 15°.
 							angle = Mathf.Atan2(-doodad.transform.localPosition.z, doodad.transform.localPosition.x) * 180f / Mathf.PI;
@@ -613,10 +613,10 @@ public partial class GodControl : MonoBehaviour {
 							euler.z = Random.Range(-15f, 15f);
 							doodad.transform.localEulerAngles = euler;
 						}
-						obj.AddComponent(typeof(CombineChildren));
-						obj.AddComponent(typeof(NoShadows));
-						obj.transform.parent = owner.obstacleContainer.transform;
-						GodControl.tileObjects[i, j, 0] = obj;
+						tileObject.AddComponent(typeof(CombineChildren));
+						tileObject.AddComponent(typeof(NoShadows));
+						tileObject.transform.parent = owner.obstacleContainer.transform;
+						GodControl.tileObjects[i, j, 0] = tileObject;
 					}
 				}
 
@@ -1245,12 +1245,12 @@ public partial class GodControl : MonoBehaviour {
 						}
 						GodControl.map[(int)pos.x, (int)pos.y] = "gadget";
 						if (building) {
-							obj = (GameObject)Object.Instantiate(owner.gadgetBoxPrefab, new Vector3(pos.x + 0.5f, 0.5f, pos.y + 0.5f), Quaternion.identity);
-							TileTracker gadgetTracker = obj.AddComponent<TileTracker>();
+							tileObject = (GameObject)Object.Instantiate(owner.gadgetBoxPrefab, new Vector3(pos.x + 0.5f, 0.5f, pos.y + 0.5f), Quaternion.identity);
+							TileTracker gadgetTracker = tileObject.AddComponent<TileTracker>();
 							gadgetTracker.tiles = new Vector2[] { pos };
 							gadgetTracker.value = 0;
-							obj.transform.parent = owner.obstacleContainer.transform;
-							GadgetBoxControl box = obj.GetComponent<GadgetBoxControl>();
+							tileObject.transform.parent = owner.obstacleContainer.transform;
+							GadgetBoxControl box = tileObject.GetComponent<GadgetBoxControl>();
 							if (LevelControl.gameType == "challenge" || LevelControl.gameType == "single") {
 								if (ChallengeControl.selectedChallenge.items.Count > i && ChallengeControl.selectedChallenge.items[i] != "random") {
 									box.myItem = ChallengeControl.selectedChallenge.items[i];
@@ -1261,21 +1261,21 @@ public partial class GodControl : MonoBehaviour {
 								box.myItem = ChallengeControl.selectedOperation.cLevel.items[i];
 								box.SetMaterial();
 							}
-							GadgetScannerControl scanner = obj.GetComponent<GadgetScannerControl>();
+							GadgetScannerControl scanner = tileObject.GetComponent<GadgetScannerControl>();
 							// The first gadget box becomes the tagger and is always scanned; the
 							// rest use up the scanner budget.
 							if (GodControl.objective == "tag" && i == 0) {
 								box.myItem = "tagger";
 								box.SetMaterial();
 								scanner.activated = true;
-								GodControl.tagBox = obj.transform;
+								GodControl.tagBox = tileObject.transform;
 							}
 							else if (scannersLeft > 0) {
 								scanner.activated = true;
 								scannedGadgets.Add(scanner);
 								scannersLeft--;
 							}
-							GodControl.tileObjects[(int)pos.x, (int)pos.y, 0] = obj;
+							GodControl.tileObjects[(int)pos.x, (int)pos.y, 0] = tileObject;
 						}
 						else layout.gadgetPositions.Add(pos);
 					}
@@ -1299,12 +1299,12 @@ public partial class GodControl : MonoBehaviour {
 						}
 						GodControl.map[(int)pos.x, (int)pos.y] = "health";
 						if (building) {
-							obj = (GameObject)Object.Instantiate(owner.healthPackPrefab, new Vector3(pos.x + 0.5f, 0.5f, pos.y + 0.5f), Quaternion.identity);
-							obj.transform.parent = owner.obstacleContainer.transform;
-							TileTracker healthTracker = obj.AddComponent<TileTracker>();
+							tileObject = (GameObject)Object.Instantiate(owner.healthPackPrefab, new Vector3(pos.x + 0.5f, 0.5f, pos.y + 0.5f), Quaternion.identity);
+							tileObject.transform.parent = owner.obstacleContainer.transform;
+							TileTracker healthTracker = tileObject.AddComponent<TileTracker>();
 							healthTracker.tiles = new Vector2[] { pos };
 							healthTracker.value = 0;
-							GodControl.tileObjects[(int)pos.x, (int)pos.y, 0] = obj;
+							GodControl.tileObjects[(int)pos.x, (int)pos.y, 0] = tileObject;
 						}
 						else layout.healthPositions.Add(pos);
 					}
@@ -1347,18 +1347,18 @@ public partial class GodControl : MonoBehaviour {
 							GodControl.openTiles.RemoveAt(openIndex);
 							if (building) {
 								LevelControl.cCampaign.totalUpgrades = LevelControl.cCampaign.totalUpgrades + 1;
-								obj = (GameObject)Object.Instantiate(upgrade.myPrefab, new Vector3(pos.x + 0.5f, 0.5f, pos.y + 0.5f), Quaternion.identity);
-								TileTracker upgradeTracker = obj.AddComponent<TileTracker>();
+								tileObject = (GameObject)Object.Instantiate(upgrade.myPrefab, new Vector3(pos.x + 0.5f, 0.5f, pos.y + 0.5f), Quaternion.identity);
+								TileTracker upgradeTracker = tileObject.AddComponent<TileTracker>();
 								upgradeTracker.tiles = new Vector2[] { pos };
 								upgradeTracker.value = 0;
-								obj.transform.parent = owner.obstacleContainer.transform;
-								GodControl.tileObjects[(int)pos.x, (int)pos.y, 0] = obj;
+								tileObject.transform.parent = owner.obstacleContainer.transform;
+								GodControl.tileObjects[(int)pos.x, (int)pos.y, 0] = tileObject;
 								if (scannersLeft > 0) {
-									obj.GetComponent<GadgetScannerControl>().activated = true;
+									tileObject.GetComponent<GadgetScannerControl>().activated = true;
 									scannersLeft--;
 								}
 								else if (scannedGadgets.Count > i && Random.value < 0.5f) {
-									obj.GetComponent<GadgetScannerControl>().activated = true;
+									tileObject.GetComponent<GadgetScannerControl>().activated = true;
 									scannedGadgets[i].activated = false;
 								}
 							}
@@ -1443,12 +1443,12 @@ public partial class GodControl : MonoBehaviour {
 							float height = replaying ? piece.myPosition.y : 0.5f;
 							TileTracker furnitureTracker = null;
 							if (building) {
-								obj = (GameObject)Object.Instantiate(obstacle.graphic, new Vector3(i + 0.5f, height, j + 0.5f), Quaternion.Euler(0, -angle * 180 / Mathf.PI - 90, 0));
-								obj.transform.parent = owner.obstacleContainer.transform;
-								furnitureTracker = obj.AddComponent<TileTracker>();
+								tileObject = (GameObject)Object.Instantiate(obstacle.graphic, new Vector3(i + 0.5f, height, j + 0.5f), Quaternion.Euler(0, -angle * 180 / Mathf.PI - 90, 0));
+								tileObject.transform.parent = owner.obstacleContainer.transform;
+								furnitureTracker = tileObject.AddComponent<TileTracker>();
 								if (obstacle == owner.storyPedestal) {
 									furnitureTracker.storyPedestal = true;
-									TutorialControl.ShowTutorial("story pedestal", obj.transform);
+									TutorialControl.ShowTutorial("story pedestal", tileObject.transform);
 								}
 								furnitureTracker.tiles = new Vector2[obstacle.tiles.Length];
 								furnitureTracker.value = obstacle.value;
@@ -1532,14 +1532,14 @@ public partial class GodControl : MonoBehaviour {
 								}
 								else if (obstacle.height == 2) GodControl.map[tx, ty] = "high wall";
 								if (replaying) {
-									if (height == 0.5f) GodControl.tileObjects[tx, ty, 0] = obj;
-									else if (height > 1f) GodControl.tileObjects[tx, ty, 1] = obj;
+									if (height == 0.5f) GodControl.tileObjects[tx, ty, 0] = tileObject;
+									else if (height > 1f) GodControl.tileObjects[tx, ty, 1] = tileObject;
 								}
-								else GodControl.tileObjects[tx, ty, 0] = obj;
+								else GodControl.tileObjects[tx, ty, 0] = tileObject;
 							}
 
 							if (!building) continue;
-							DoodadControl[] surfaces = obj.GetComponentsInChildren<DoodadControl>();
+							DoodadControl[] surfaces = tileObject.GetComponentsInChildren<DoodadControl>();
 							if (surfaces.Length <= 0) continue;
 							for (l = 0; l < surfaces.Length; l++) {
 								if (Time.realtimeSinceStartup - frameStart > 0.02f) {
@@ -1582,7 +1582,7 @@ public partial class GodControl : MonoBehaviour {
 										}
 										if (clear) {
 											placedBounds.Add(dressing.collider.bounds);
-											dressing.transform.parent = obj.transform;
+											dressing.transform.parent = tileObject.transform;
 											dressing.collider.enabled = false;
 										}
 										else Object.DestroyImmediate(dressing);
@@ -1590,8 +1590,8 @@ public partial class GodControl : MonoBehaviour {
 								}
 								surfaces[l].gameObject.collider.enabled = false;
 							}
-							obj.AddComponent(typeof(CombineChildren));
-							obj.AddComponent(typeof(NoShadows));
+							tileObject.AddComponent(typeof(CombineChildren));
+							tileObject.AddComponent(typeof(NoShadows));
 						}
 					}
 
