@@ -80,8 +80,7 @@ public class TransitionControl : MonoBehaviour
 	/// </summary>
 	public virtual void  PickProtip()
 	{
-		List<Protip> availableProtips;
-		availableProtips = new List<Protip>();
+		List<Protip> availableProtips = new List<Protip>();
 		for (var i = 0; i < allProtips.Count; i++)
 		{
 			if (allProtips[i].CheckAvailability())
@@ -490,7 +489,7 @@ public class TransitionControl : MonoBehaviour
 			// Sprite sheet is 16 columns by 8 rows, each cell 1/16 wide and 1/8 tall, indexed from
 			// the top row down. Example: loadingTime 0.5 gives index 64, row 4, column 0, so y =
 			// 0.875 - 0.5 = 0.375 and x stays 0.
-			clipAnimAxis.y -= UnityEngine.Mathf.Floor((int)(clipAnimIndex / 16)) / 8;
+			clipAnimAxis.y -= UnityEngine.Mathf.Floor(clipAnimIndex / 16) / 8;
 			clipAnimAxis.x += clipAnimIndex % 16 / 16f;
 			if (loadingText == "loading" || loadingText == "shuffling")
 			{
