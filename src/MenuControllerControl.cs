@@ -78,8 +78,7 @@ public class MenuControllerControl : MonoBehaviour
 	
 	public static void RemoveButton(blindGUIParentElement target)
 	{
-		int index;
-		index = currentButtons.IndexOf(target);
+		int index = currentButtons.IndexOf(target);
 		if (index != -1)
 			currentButtons.RemoveAt(index);
 	}
@@ -110,7 +109,6 @@ public class MenuControllerControl : MonoBehaviour
 	/// before the label. Unknown names get no shift.
 	/// </summary>
 	public virtual Vector2 FindButtonPosition (blindGUIParentElement target, bool offset) {
-		float conversionRate;
 		Vector2 newLocation = new Vector2(0,0);
 		
 		// Alpha is forced to 1 while measuring and restored afterwards, presumably because
@@ -120,7 +118,7 @@ public class MenuControllerControl : MonoBehaviour
 		
 		// Scale factor to 1080-line units. Screens taller than 1080 are capped at 1, so a 720-tall
 		// screen gives 1.5.
-		conversionRate = 1080.0F / Mathf.Min (Screen.height, 1080.0F);
+		float conversionRate = 1080.0F / Mathf.Min (Screen.height, 1080.0F);
 		
 		blindGUITexturedContainer parent = null;
 		if (target != null)
@@ -144,92 +142,92 @@ public class MenuControllerControl : MonoBehaviour
 			
 			if (offset)
 			{
-				string n = target.gameObject.name;
-				if (n=="Campaign Button")
+				string buttonName = target.gameObject.name;
+				if (buttonName=="Campaign Button")
 					forwardMod = -140;
-				else if (n=="Operations Button")
+				else if (buttonName=="Operations Button")
 					forwardMod = -165;
-				else if (n=="Challenges Button")
+				else if (buttonName=="Challenges Button")
 					forwardMod = -165;
-				else if (n=="Custom Button")
+				else if (buttonName=="Custom Button")
 					forwardMod = -65;
-				else if (n=="Story Button")
+				else if (buttonName=="Story Button")
 					forwardMod = -240;
-				else if (n=="Options Button")
+				else if (buttonName=="Options Button")
 					forwardMod = -70;
-				else if (n=="Credits Button")
+				else if (buttonName=="Credits Button")
 					forwardMod = -60;
-				else if (n=="Full Game Button")
+				else if (buttonName=="Full Game Button")
 					forwardMod = -230;
-				else if (n=="Challenge List Button") {
+				else if (buttonName=="Challenge List Button") {
 					sibling = (blindGUIText)target.transform.parent.GetComponent(typeof(blindGUIText));
 					forwardMod = -240;
 					}
-				else if (n=="Play Challenge Button")
+				else if (buttonName=="Play Challenge Button")
 					forwardMod = -55;
-				else if (n=="Button Sub Item(Clone)")
+				else if (buttonName=="Button Sub Item(Clone)")
 					forwardMod = -65;
-				else if (n=="Custom Button Sub Item(Clone)")
+				else if (buttonName=="Custom Button Sub Item(Clone)")
 					forwardMod = -65;
-				else if (n=="I/O Button")
+				else if (buttonName=="I/O Button")
 					forwardMod = -85;
-				else if (n=="Controls Button")
+				else if (buttonName=="Controls Button")
 					forwardMod = -115;
-				else if (n=="Video Button")
+				else if (buttonName=="Video Button")
 					forwardMod = -85;
-				else if (n=="Audio Button")
+				else if (buttonName=="Audio Button")
 					forwardMod = -85;
-				else if (n=="Progress Button")
+				else if (buttonName=="Progress Button")
 					forwardMod = -115;
-				else if (n=="Overscan Button")
+				else if (buttonName=="Overscan Button")
 					forwardMod = -115;
-				else if (n=="Movement Button")
+				else if (buttonName=="Movement Button")
 					forwardMod = -90;
-				else if (n=="Actions Button")
+				else if (buttonName=="Actions Button")
 					forwardMod = -70;
-				else if (n=="Camera Button")
+				else if (buttonName=="Camera Button")
 					forwardMod = -70;
-				else if (n=="Misc Button")
+				else if (buttonName=="Misc Button")
 					forwardMod = -115;
-				else if (n=="Options Back Button")
+				else if (buttonName=="Options Back Button")
 					forwardMod = -60;
-				else if ((n=="Primary Button" || n=="Secondary Button"))
+				else if ((buttonName=="Primary Button" || buttonName=="Secondary Button"))
 					forwardMod = -50;
-				else if (n=="Defaults Button")
+				else if (buttonName=="Defaults Button")
 					forwardMod = -70;
-				else if (n=="Apply Button")
+				else if (buttonName=="Apply Button")
 					forwardMod = -60;
-				else if (n=="Sparse Button")
+				else if (buttonName=="Sparse Button")
 					forwardMod = -60;
-				else if (n=="Simple Button")
+				else if (buttonName=="Simple Button")
 					forwardMod = -60;
-				else if (n=="Standard Button")
+				else if (buttonName=="Standard Button")
 					forwardMod = -80;
-				else if (n=="Stellar Button")
+				else if (buttonName=="Stellar Button")
 					forwardMod = -60;
-				else if (n=="Advanced Options Button")
+				else if (buttonName=="Advanced Options Button")
 					forwardMod = -75;
-				else if (n=="Basic Options Button")
+				else if (buttonName=="Basic Options Button")
 					forwardMod = -60;
-				else if (n=="Fullscreen Button")
+				else if (buttonName=="Fullscreen Button")
 					forwardMod = -40;
-				else if (n=="Forfeit Button")
+				else if (buttonName=="Forfeit Button")
 					forwardMod = -100;
-				else if (n=="Forfeit Confirm Button")
+				else if (buttonName=="Forfeit Confirm Button")
 					forwardMod = -100;
-				else if (n=="Restart Button")
+				else if (buttonName=="Restart Button")
 					forwardMod = -115;
-				else if (n=="Resume Button")
+				else if (buttonName=="Resume Button")
 					forwardMod = -100;
-				else if (n=="Slider Bar")
+				else if (buttonName=="Slider Bar")
 					forwardMod = -200 * ((blindGUIText)target.transform.parent.gameObject.GetComponent(typeof(blindGUIText))).m_scale;
-				else if (n=="Erase Progress")
+				else if (buttonName=="Erase Progress")
 					forwardMod = -120;
-				else if (n=="Yes Button")
+				else if (buttonName=="Yes Button")
 					forwardMod = -40;
-				else if (n=="No Button")
+				else if (buttonName=="No Button")
 					forwardMod = -30;
-				else if (n=="Story Entry Button") {
+				else if (buttonName=="Story Entry Button") {
 					// Width-to-height ratio divided by 16:9, capped at 1. On a 4:3 screen it is
 					// 0.75, so the shift becomes -45 instead of -60.
 					float ratioMod = (((float)Screen.width) + ((float)0))/(((float)Screen.height) + ((float)0))/(16.0F/9.0F);
@@ -237,13 +235,13 @@ public class MenuControllerControl : MonoBehaviour
 						ratioMod = 1.0F;
 					forwardMod = -60 * ratioMod;
 					}
-				else if (n=="Items Entry Button" || n=="Enemies Entry Button" || n=="Draw Map Button" || n=="Title Entry Box")
+				else if (buttonName=="Items Entry Button" || buttonName=="Enemies Entry Button" || buttonName=="Draw Map Button" || buttonName=="Title Entry Box")
 					forwardMod = -100;
-				else if (n=="Infinite Charge Button" || n=="Infinite Scan Button" || n=="Infinite Sprint Button")
+				else if (buttonName=="Infinite Charge Button" || buttonName=="Infinite Scan Button" || buttonName=="Infinite Sprint Button")
 					forwardMod = -30;
-				else if (n=="Done Button")
+				else if (buttonName=="Done Button")
 					forwardMod = -40;
-				else if (n=="Plus Button" || n=="Minus Button")
+				else if (buttonName=="Plus Button" || buttonName=="Minus Button")
 					forwardMod = -20;
 				newLocation.x += forwardMod;
 			}
@@ -429,7 +427,7 @@ public class MenuControllerControl : MonoBehaviour
 			// position.
 			if (currentButtons[selectedButton].anchorPointOnScreen() != Vector2.zero)
 			{
-				cButtonPosition = FindButtonPosition(((blindGUIParentElement)currentButtons[selectedButton]), true);
+				cButtonPosition = FindButtonPosition(currentButtons[selectedButton], true);
 				currentIconPosition = cButtonPosition;
 				arrowIcon.m_alpha = 1;
 			}
@@ -482,10 +480,9 @@ public class MenuControllerControl : MonoBehaviour
 			bounceTimer -= Mathf.PI*2.0F;
 		}
 		arrowIcon.m_offset = currentIconPosition;
-		float scale;
 		// Sine mapped to 0..1 and eased by a power of 0.85. Offsets below 10 units squash the
 		// arrow instead of moving it: at 0 it is 40 tall and 90 wide.
-		scale = Mathf.Sin(bounceTimer);
+		float scale = Mathf.Sin(bounceTimer);
 		scale = scale * 0.5F + 0.5F;
 		scale = Mathf.Pow (scale, 0.85F);
 		arrowIcon.m_offset.x -= Mathf.Max (scale*bounceDistance-10.0F,0);
@@ -507,8 +504,7 @@ public class MenuControllerControl : MonoBehaviour
 			scale = Time.deltaTime * 12;
 		instantIcon.m_offset = Vector2.Lerp(instantIcon.m_offset, currentIconPosition, scale);
 		
-		bool sideButtonsOnly;
-		sideButtonsOnly = false;
+		bool sideButtonsOnly = false;
 
 		nudgePower = 0;
 		nudgeTarget = null;
@@ -521,8 +517,7 @@ public class MenuControllerControl : MonoBehaviour
 			if (currentButtons.Count > 1 && holdingDirection == false)
 			if (cInput.GetAxisRaw("Horizontal")!=0 || cInput.GetAxisRaw("Vertical")!=0 || Input.GetKey(KeyCode.DownArrow) || Input.GetKey(KeyCode.UpArrow) || Input.GetKey(KeyCode.LeftArrow) || Input.GetKey(KeyCode.RightArrow))
 			{
-				Vector2 currentButtonPos;
-				currentButtonPos = FindButtonPosition((blindGUIParentElement)currentButtons[selectedButton], false);
+				Vector2 currentButtonPos = FindButtonPosition(currentButtons[selectedButton], false);
 				
 				Vector2 inputVector = Vector2.zero;
 				if (cInput.GetAxisRaw("Horizontal")!=0 || cInput.GetAxisRaw("Vertical")!=0)
@@ -536,29 +531,20 @@ public class MenuControllerControl : MonoBehaviour
 				else if (Input.GetKey(KeyCode.RightArrow))
 					inputVector = new Vector2(1,0);
 				
-				Vector2 traceVector;
-				float angle;
-				float bestPotential;
-				int bestIndex;
-				float frontPotential;
-				int frontIndex;
-				float potential;
-
-				traceVector = Vector2.zero;
-				angle = 0;
-				bestPotential = 999999999;
-				bestIndex = -1;
-				frontPotential = 0;
-				frontIndex = -1;
-				potential = 0;
+				Vector2 traceVector = Vector2.zero;
+				float angle = 0;
+				float bestPotential = 999999999;
+				int bestIndex = -1;
+				float frontPotential = 0;
+				int frontIndex = -1;
+				float potential = 0;
 				
 				// A horizontal press on an entry with a textured container, such as a slider,
 				// becomes a nudge instead of a move. Vertical presses still move.
 				sideButtonsOnly = true;
 				if (currentButtons[selectedButton].gameObject != null)
 				{
-					blindGUITexturedContainer container;
-					container = (blindGUITexturedContainer)((Component)currentButtons[selectedButton]).gameObject.GetComponent(typeof(blindGUITexturedContainer));
+					blindGUITexturedContainer container = (blindGUITexturedContainer)currentButtons[selectedButton].gameObject.GetComponent(typeof(blindGUITexturedContainer));
 					if (container != null)
 					if (Mathf.Abs(Vector2.Dot (inputVector, Vector2.right)) > 0.75f)
 					{
@@ -573,7 +559,7 @@ public class MenuControllerControl : MonoBehaviour
 							if (Input.GetKey(KeyCode.RightArrow))
 								nudgePower++;
 						}
-						nudgeTarget = (blindGUIButton)((Component)currentButtons[selectedButton]).gameObject.GetComponentInChildren(typeof(blindGUIButton));
+						nudgeTarget = (blindGUIButton)currentButtons[selectedButton].gameObject.GetComponentInChildren(typeof(blindGUIButton));
 					}
 				}
 				if (sideButtonsOnly)
@@ -582,7 +568,7 @@ public class MenuControllerControl : MonoBehaviour
 					{
 						if (i != selectedButton)
 						{
-							traceVector = (FindButtonPosition((blindGUIParentElement)currentButtons[i], false) - currentButtonPos).normalized;
+							traceVector = (FindButtonPosition(currentButtons[i], false) - currentButtonPos).normalized;
 							angle = Vector2.Dot (traceVector, inputVector);
 							// Candidates within about 63 degrees of the press are scored by
 							// distance to the power 1.3, weighted so that well-aligned entries
@@ -593,7 +579,7 @@ public class MenuControllerControl : MonoBehaviour
 								angle = Mathf.Pow(angle, 1.8F);
 								angle = 1.0F - (angle*0.97F);
 
-								potential = angle * Mathf.Pow ((FindButtonPosition((blindGUIParentElement)currentButtons[i], false) - currentButtonPos).magnitude, 1.3F);
+								potential = angle * Mathf.Pow ((FindButtonPosition(currentButtons[i], false) - currentButtonPos).magnitude, 1.3F);
 								if (potential < bestPotential)
 								{
 									bestPotential = potential;
@@ -604,7 +590,7 @@ public class MenuControllerControl : MonoBehaviour
 							{
 								angle = (-angle-0.75F)*4;
 
-								potential = angle * (FindButtonPosition((blindGUIParentElement)currentButtons[i], false) - currentButtonPos).magnitude;
+								potential = angle * (FindButtonPosition(currentButtons[i], false) - currentButtonPos).magnitude;
 								if (potential > frontPotential)
 								{
 									frontPotential = potential;
@@ -647,8 +633,7 @@ public class MenuControllerControl : MonoBehaviour
 				{
 					if (currentButtons.Count > 0 && currentButtons[selectedButton] != null)
 					{
-						blindGUIButton button;
-						button = (blindGUIButton)currentButtons[selectedButton].GetComponent(typeof(blindGUIButton));
+						blindGUIButton button = (blindGUIButton)currentButtons[selectedButton].GetComponent(typeof(blindGUIButton));
 						if (button != null)
 						{
 							if (button.m_buttonType == blindGUIButton.BUTTON_TYPE.BUTTON_TYPE_PRESS)
