@@ -272,7 +272,7 @@ public class GuardControl : MonoBehaviour {
 									
 									// The facing angle uses a negated x difference, which matches
 									// the flipped atan2 used for the hero at the chase heading.
-									if(cPath.Count > 0 && overdriveTimer == 0)goalRot = Mathf.Atan2(cPath[0].y - cTile.y,cTile.x - cPath[0].x) * 180 / 3.1415927f;
+									if(cPath.Count > 0 && overdriveTimer == 0)goalRot = Mathf.Atan2(cPath[0].y - cTile.y,cTile.x - cPath[0].x) * 180 / Mathf.PI;
 								}else{
 									
 									float thing = Mathf.Atan2(_ver,_hor);
@@ -309,7 +309,7 @@ public class GuardControl : MonoBehaviour {
 						
 						if(!(overdriveTimer<=0)){
 							if(!(PlayerControl.teleporting) && CheckLineOfSight(hero) && PlayerControl.invisibility == 0){
-								goalRot = Mathf.Atan2(hero.position.z - transform.position.z,transform.position.x - hero.position.x) * 180 / 3.1415927f;
+								goalRot = Mathf.Atan2(hero.position.z - transform.position.z,transform.position.x - hero.position.x) * 180 / Mathf.PI;
 							}else{
 								// Without a clear view during overdrive, the guard keeps turning
 								// 20 degrees past its current heading, so it sweeps around looking
@@ -420,12 +420,12 @@ public class GuardControl : MonoBehaviour {
 									// This is the hero's bearing relative to the guard's facing,
 									// wrapped into -pi..pi so it can be compared against plus or
 									// minus lineOfSightAngle.
-									float _an = Mathf.Atan2(z,x) - 3.1415927f / 2 + transform.localEulerAngles.y * 3.1415927f / 180;
+									float _an = Mathf.Atan2(z,x) - Mathf.PI / 2 + transform.localEulerAngles.y * Mathf.PI / 180;
 									
-									if(_an > 3.1415927f)_an -= 2*3.1415927f;
-									if(_an < -3.1415927f)_an += 2*3.1415927f;
+									if(_an > Mathf.PI)_an -= 2*Mathf.PI;
+									if(_an < -Mathf.PI)_an += 2*Mathf.PI;
 									
-									if(_an > -lineOfSightAngle*3.1415927f/180 && _an < lineOfSightAngle*3.1415927f/180){
+									if(_an > -lineOfSightAngle*Mathf.PI/180 && _an < lineOfSightAngle*Mathf.PI/180){
 										if(CheckLineOfSight(hero) && PlayerControl.invisibility == 0){
 											float mag = (hero.position - transform.position).magnitude / 20;
 											// A visible hero adds 2 at point-blank range, falling
@@ -536,14 +536,14 @@ public class GuardControl : MonoBehaviour {
 										else gunPosition = new Vector3(lowerTurret.position.x,lowerTurret.position.y,lowerTurret.position.z);
 										
 										//Looking Randomized for when these point somewhere the player left
-										float gunAngle = Mathf.Atan2(lastSightPoint.z - gunPosition.z,gunPosition.x - lastSightPoint.x) * 180 / 3.1415927f + 180f;
+										float gunAngle = Mathf.Atan2(lastSightPoint.z - gunPosition.z,gunPosition.x - lastSightPoint.x) * 180 / Mathf.PI + 180f;
 										// The spread is plus or minus 4 degrees. The direction
 										// uses cos and -sin because the angle was built with a
 										// flipped x axis.
 										gunAngle += Random.Range(-4f,4f);
 										
 										RaycastHit hit;
-										if(Physics.Raycast(gunPosition, new Vector3(Mathf.Cos(gunAngle*3.1415927f/180),0,-Mathf.Sin(gunAngle*3.1415927f/180)), out hit,Mathf.Infinity)){
+										if(Physics.Raycast(gunPosition, new Vector3(Mathf.Cos(gunAngle*Mathf.PI/180),0,-Mathf.Sin(gunAngle*Mathf.PI/180)), out hit,Mathf.Infinity)){
 											PlayerControl.takingFireTimer = 1f;
 											
 											GameObject masta = null;
@@ -670,7 +670,7 @@ public class GuardControl : MonoBehaviour {
 								if(cPath.Count < thingy && cPath.Count < 6)confined = true;
 								
 								if(cPath.Count > 0){
-									if(overdriveTimer == 0)goalRot = Mathf.Atan2(cPath[0].y - cTile.y,cPath[0].x - cTile.x) * 180 / 3.1415927f;
+									if(overdriveTimer == 0)goalRot = Mathf.Atan2(cPath[0].y - cTile.y,cPath[0].x - cTile.x) * 180 / Mathf.PI;
 								}
 								else goalRot = 90 * Random.Range(0,4);
 							}else{

@@ -524,8 +524,8 @@ public class LaserControl : MonoBehaviour
                     // the hero when the rise ends.
                     float delY = transform.position.z - hero.position.z;
                     float delX = hero.position.x - transform.position.x;
-                    float angleRad = Mathf.Atan2(delY, delX) + 3.1415927f;
-                    float angleDeg = angleRad * 180f / 3.1415927f;
+                    float angleRad = Mathf.Atan2(delY, delX) + Mathf.PI;
+                    float angleDeg = angleRad * 180f / Mathf.PI;
                     Vector3 facingAngles = transform.eulerAngles;
                     facingAngles.y = angleDeg;
                     transform.eulerAngles = facingAngles;

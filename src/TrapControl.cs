@@ -76,7 +76,7 @@ public class TrapControl : MonoBehaviour
 		{
 			// Turns the shield to face the hit direction on the ground plane and rolls it by the
 			// running spinner angle.
-			myShield.rotation = Quaternion.Euler(0, Mathf.Atan2(-hitVector.z, hitVector.x)*180/3.1415927f + 90, spinner);
+			myShield.rotation = Quaternion.Euler(0, Mathf.Atan2(-hitVector.z, hitVector.x)*180/Mathf.PI + 90, spinner);
 			
 			float alpha = hitTimer;
 			
