@@ -275,26 +275,26 @@ public class GuardControl : MonoBehaviour {
 									if(cPath.Count > 0 && overdriveTimer == 0)goalRot = Mathf.Atan2(cPath[0].y - cTile.y,cTile.x - cPath[0].x) * 180 / Mathf.PI;
 								}else{
 									
-									float thing = Mathf.Atan2(_ver,_hor);
+									float heading = Mathf.Atan2(_ver,_hor);
 									
 									if(overdriveTimer == 0 && !hasSpottedPlayer){
-										float ush;
+										float theftProgress;
 										
 										if(GodControl.totalObstacles * godScript.burglaryGoal>0){
 											// Patrol speed scales with theft progress. For
 											// example, 3 stolen out of 10 with a goal of 0.5 gives
 											// 0.6, so the speed is 60% of the way to aggro speed.
 											// Lerp clamps values above 1.
-											ush = GodControl.stolenObstacles / (GodControl.totalObstacles * godScript.burglaryGoal);
+											theftProgress = GodControl.stolenObstacles / (GodControl.totalObstacles * godScript.burglaryGoal);
 										}else{
-											ush = 0;
+											theftProgress = 0;
 										}
 										
-										movementVelocity.x += Mathf.Cos(thing) * Mathf.Lerp(movementAccel,aggroMovementAccel,ush) * Time.deltaTime;
-										movementVelocity.y += Mathf.Sin(thing) * Mathf.Lerp(movementAccel,aggroMovementAccel,ush) * Time.deltaTime;
+										movementVelocity.x += Mathf.Cos(heading) * Mathf.Lerp(movementAccel,aggroMovementAccel,theftProgress) * Time.deltaTime;
+										movementVelocity.y += Mathf.Sin(heading) * Mathf.Lerp(movementAccel,aggroMovementAccel,theftProgress) * Time.deltaTime;
 									}else{
-										movementVelocity.x += Mathf.Cos(thing) * aggroMovementAccel * Time.deltaTime;
-										movementVelocity.y += Mathf.Sin(thing) * aggroMovementAccel * Time.deltaTime;
+										movementVelocity.x += Mathf.Cos(heading) * aggroMovementAccel * Time.deltaTime;
+										movementVelocity.y += Mathf.Sin(heading) * aggroMovementAccel * Time.deltaTime;
 										
 										// The overdrive countdown only ticks while the guard is
 										// moving toward a waypoint.
@@ -324,18 +324,18 @@ public class GuardControl : MonoBehaviour {
 						if(LevelControl.gameType=="operation" && ChallengeControl.selectedOperation.teleportFestival)forceBombs=true;
 						
 						if(overdriveTimer>0 || hasSpottedPlayer || forceBombs){
-							float gayy;
+							float flingChance;
 							
 							// These are per-second chances of flinging an obstacle: 0.4 while only
 							// spotted, 0.2 while overdriving, and 1 on teleport-festival
 							// operations. Comparing Random.value with rate*deltaTime spreads that
 							// chance across steps.
-							if(overdriveTimer <= 0)gayy = 0.4f;
-							else gayy = 0.2f;
+							if(overdriveTimer <= 0)flingChance = 0.4f;
+							else flingChance = 0.2f;
 							
-							if(forceBombs)gayy=1;
+							if(forceBombs)flingChance=1;
 							
-							if(!(PlayerControl.teleporting) && Random.value < gayy * Time.deltaTime){
+							if(!(PlayerControl.teleporting) && Random.value < flingChance * Time.deltaTime){
 								bool attackTile = true;
 								
 								List<Vector2I> choices = new List<Vector2I>();
@@ -347,27 +347,27 @@ public class GuardControl : MonoBehaviour {
 								// The four neighbours are tried in random order without repeats
 								// until one obstacle moves or all four fail.
 								while(attackTile && choices.Count>0){
-									Vector2I tartile = new Vector2I(
+									Vector2I targetTile = new Vector2I(
 										(int)Mathf.Floor(transform.position.x),
 										(int)Mathf.Floor(transform.position.z)
 									);
 									
-									int annoyingInt = Random.Range(0,choices.Count);
+									int choiceIndex = Random.Range(0,choices.Count);
 									
-									tartile += choices[annoyingInt];
+									targetTile += choices[choiceIndex];
 									
-									choices.RemoveAt(annoyingInt);
+									choices.RemoveAt(choiceIndex);
 									
-									if(GodControl.MoveObstacle(new Vector2(tartile.x,tartile.y))){
-										LineConnectorControl l = (LineConnectorControl)ParticleGod.Instantiate(tagLinePrefab,transform.position,Quaternion.identity).GetComponent(typeof(LineConnectorControl));
+									if(GodControl.MoveObstacle(new Vector2(targetTile.x,targetTile.y))){
+										LineConnectorControl connector = (LineConnectorControl)ParticleGod.Instantiate(tagLinePrefab,transform.position,Quaternion.identity).GetComponent(typeof(LineConnectorControl));
 									
 										// The line connector's target is the flung tile's centre
 										// at height 1, relative to the guard.
-										l.targetOffset = new Vector3(tartile.x + 0.5f, 1, tartile.y + 0.5f) - transform.position;
+										connector.targetOffset = new Vector3(targetTile.x + 0.5f, 1, targetTile.y + 0.5f) - transform.position;
 										
-										l.targetOffset.y = 1 - transform.position.y;
+										connector.targetOffset.y = 1 - transform.position.y;
 										
-										l.transform1 = transform;
+										connector.transform1 = transform;
 										
 										attackTile = false;
 										confined = false;
@@ -546,8 +546,8 @@ public class GuardControl : MonoBehaviour {
 										if(Physics.Raycast(gunPosition, new Vector3(Mathf.Cos(gunAngle*Mathf.PI/180),0,-Mathf.Sin(gunAngle*Mathf.PI/180)), out hit,Mathf.Infinity)){
 											PlayerControl.takingFireTimer = 1f;
 											
-											GameObject masta = null;
-											if(losIndicatorPrivate!=null)masta = ParticleGod.Instantiate(losIndicatorPrivate,gunPosition,Quaternion.Euler(0,gunAngle,0));
+											GameObject tracer = null;
+											if(losIndicatorPrivate!=null)tracer = ParticleGod.Instantiate(losIndicatorPrivate,gunPosition,Quaternion.Euler(0,gunAngle,0));
 											if(muzzleFlashPrivate!=null)ParticleGod.Instantiate(muzzleFlashPrivate, gunPosition, Quaternion.Euler(0,gunAngle+90,0));
 											
 											if(hit.transform.tag == "PlayerTrap"){
@@ -578,11 +578,11 @@ public class GuardControl : MonoBehaviour {
 											
 											float guardDistance = (gunPosition-hit.point).magnitude;
 											
-											Vector3 mastaScale = masta.transform.localScale;
+											Vector3 tracerScale = tracer.transform.localScale;
 											// The tracer is stretched along x to the hit distance.
-											mastaScale.x = guardDistance;
-											mastaScale.z = 0.05f;
-											masta.transform.localScale = mastaScale;
+											tracerScale.x = guardDistance;
+											tracerScale.z = 0.05f;
+											tracer.transform.localScale = tracerScale;
 										}
 									}
 								}
@@ -617,12 +617,12 @@ public class GuardControl : MonoBehaviour {
 					if(Time.deltaTime!=0){
 						alertLightTimer++;
 						
-						int ledida = 5;
+						int flashFrames = 5;
 						
-						if(alertLightTimer == ledida || alertLightTimer == ledida*2 || alertLightTimer == ledida*3)alertLight.enabled = true;
+						if(alertLightTimer == flashFrames || alertLightTimer == flashFrames*2 || alertLightTimer == flashFrames*3)alertLight.enabled = true;
 						else alertLight.enabled = false;
 						
-						if(alertLightTimer==ledida*4)alertLightTimer=0;
+						if(alertLightTimer==flashFrames*4)alertLightTimer=0;
 					}
 				}
 				
@@ -657,17 +657,17 @@ public class GuardControl : MonoBehaviour {
 						if(goalTile == null)goalTile = cPath[0];
 					}else{
 						if(!pathSearching)if(cState=="patrol" && GodControl.endingLevel!=3){
-							int thingy = 0;
+							int pathLength = 0;
 							
 							if(investigationCount==0){
 								// Random.Range with int arguments excludes the maximum, so patrol
 								// lengths are 15 to 21 tiles.
-								thingy = Random.Range(15,22);
+								pathLength = Random.Range(15,22);
 								
-								cPath = Pathfinding.FindPath(cTile,new Vector2I(-10,-10),thingy);
+								cPath = Pathfinding.FindPath(cTile,new Vector2I(-10,-10),pathLength);
 								
 								// A patrol shorter than 6 tiles marks the guard as confined.
-								if(cPath.Count < thingy && cPath.Count < 6)confined = true;
+								if(cPath.Count < pathLength && cPath.Count < 6)confined = true;
 								
 								if(cPath.Count > 0){
 									if(overdriveTimer == 0)goalRot = Mathf.Atan2(cPath[0].y - cTile.y,cPath[0].x - cTile.x) * 180 / Mathf.PI;
@@ -679,9 +679,9 @@ public class GuardControl : MonoBehaviour {
 								investigationCount--;
 								
 								if(cTile == rememberedPlayerPosition){
-									thingy = Random.Range(4,12);
+									pathLength = Random.Range(4,12);
 									
-									cPath = Pathfinding.FindPathDirection(cTile,new Vector2I(-10,-10),thingy,rememberedPlayerPosition,lastPlayerDirection);
+									cPath = Pathfinding.FindPathDirection(cTile,new Vector2I(-10,-10),pathLength,rememberedPlayerPosition,lastPlayerDirection);
 								}else{
 									Pathfinding.FastPath (
 										cTile,
@@ -712,11 +712,11 @@ public class GuardControl : MonoBehaviour {
 					}
 					
 					if(overdriveTimer > 0  || hasSpottedPlayer){
-						Vector3 lookDirectionOMG1 = (new Vector3(turretTarget.x,upperTurret.position.y,turretTarget.y) - upperTurret.position).normalized;
-						Vector3 lookDirectionOMG2 = (new Vector3(turretTarget.x,lowerTurret.position.y,turretTarget.y) - lowerTurret.position).normalized;
+						Vector3 upperLookDirection = (new Vector3(turretTarget.x,upperTurret.position.y,turretTarget.y) - upperTurret.position).normalized;
+						Vector3 lowerLookDirection = (new Vector3(turretTarget.x,lowerTurret.position.y,turretTarget.y) - lowerTurret.position).normalized;
 						
-						upperTurret.rotation = Quaternion.Lerp(upperTurret.rotation,Quaternion.LookRotation(lookDirectionOMG1), turretSmooth * Time.deltaTime);
-						lowerTurret.rotation = Quaternion.Lerp(lowerTurret.rotation,Quaternion.LookRotation(lookDirectionOMG2), turretSmooth * Time.deltaTime);
+						upperTurret.rotation = Quaternion.Lerp(upperTurret.rotation,Quaternion.LookRotation(upperLookDirection), turretSmooth * Time.deltaTime);
+						lowerTurret.rotation = Quaternion.Lerp(lowerTurret.rotation,Quaternion.LookRotation(lowerLookDirection), turretSmooth * Time.deltaTime);
 					}
 				
 					if(questionMarkTimer > 0){
