@@ -226,12 +226,11 @@ public class LaserControl : MonoBehaviour
             RaycastHit whatHit = default(RaycastHit);
 
             bool damagedPlayer;
-            bool otherCondition;
+            bool heroInView;
             Vector3 endPoint;
             Vector3 strikePoint;
-            RaycastHit emptyHit;
             float humDist;
-            Vector2 normalized;
+            Vector2 humOffset;
             Vector2 beamDir;
             float rad;
             Vector2 toHero;
@@ -288,7 +287,7 @@ public class LaserControl : MonoBehaviour
                         transform.eulerAngles = spinAngles;
                         whatHit = default(RaycastHit);
                         damagedPlayer = false;
-                        otherCondition = false;
+                        heroInView = false;
                         // superOscillator flips every unpaused frame; the texture scale below uses
                         // it to mirror the texture on alternate frames.
                         if (!GodControl.paused)
@@ -305,11 +304,11 @@ public class LaserControl : MonoBehaviour
                             damageSounds[j].volume = (float)0;
                             if ((j == easyBeam) || (easyMode == false))
                             {
-                                // otherCondition notes that at least one beam has a clear line to
+                                // heroInView notes that at least one beam has a clear line to
                                 // the player's head within maxDist and points toward it (dot above
                                 // 0.15); it only feeds the music intensity, scaled by how close
                                 // the head is.
-                                if (!otherCondition && PlayerControl.spawned)
+                                if (!heroInView && PlayerControl.spawned)
                                 {
                                     endPoint = new Vector3(PlayerControl.headLocation.position.x, beams[j].position.y, PlayerControl.headLocation.position.z);
                                     if ((beams[j].position - endPoint).magnitude < maxDist)
@@ -320,14 +319,13 @@ public class LaserControl : MonoBehaviour
                                             // that layer block the line of sight.
                                             if (!Physics.Linecast(beams[j].position, endPoint, 256))
                                             {
-                                                otherCondition = true;
+                                                heroInView = true;
                                                 MusicControl.ReportIntensity(0.4f * (1f - (beams[j].position - endPoint).magnitude / maxDist) * Time.deltaTime, 0.4f);
                                             }
                                         }
                                     }
                                 }
-                                emptyHit = default(RaycastHit);
-                                whatHit = emptyHit;
+                                whatHit = default(RaycastHit);
                                 Physics.Raycast(beams[j].position, beams[j].right, out whatHit, maxDist);
                                 // A zero distance means the ray hit nothing, because the
                                 // RaycastHit was reset just above.
@@ -436,18 +434,18 @@ public class LaserControl : MonoBehaviour
                                     flares[j].enabled = false;
                                     deferredLights[j].enabled = false;
                                 }
-                                float ts1 = (float)1;
-                                int ts2 = 0;
+                                float mirrorScale = (float)1;
+                                int mirrorOffset = 0;
                                 if (superOscillator)
                                 {
-                                    ts1 = -1;
-                                    ts2 = 1;
+                                    mirrorScale = -1;
+                                    mirrorOffset = 1;
                                 }
                                 // The V scale and offset crop the texture to the beam's share of
                                 // maxDist, so a shortened beam shows the end of the texture rather
                                 // than a squashed copy.
-                                renderers[j].material.mainTextureScale = new Vector2(ts1, beams[j].localScale.x / maxDist);
-                                renderers[j].material.mainTextureOffset = new Vector2(ts2, 1 - beams[j].localScale.x / maxDist);
+                                renderers[j].material.mainTextureScale = new Vector2(mirrorScale, beams[j].localScale.x / maxDist);
+                                renderers[j].material.mainTextureOffset = new Vector2(mirrorOffset, 1 - beams[j].localScale.x / maxDist);
                                 // The height and width jitter stops while time is frozen, so a
                                 // paused beam holds still.
                                 if (Time.timeScale != (float)0)
@@ -550,8 +548,8 @@ public class LaserControl : MonoBehaviour
                         humDist = whatHit.distance;
                     if (humDist > maxDist)
                         humDist = maxDist;
-                    normalized = new Vector2(beams[j].right.x, beams[j].right.z) * humDist;
-                    Vector3 playPosition = new Vector3(normalized.x, 0, normalized.y);
+                    humOffset = new Vector2(beams[j].right.x, beams[j].right.z) * humDist;
+                    Vector3 playPosition = new Vector3(humOffset.x, 0, humOffset.y);
                     humSounds[j].transform.position = transform.position + playPosition;
                     Debug.DrawRay(transform.position + playPosition, Vector3.up, Color.white);
                 }
