@@ -133,10 +133,10 @@ public class ThiefControl : MonoBehaviour
 
                 if (cPath.Count > 0)
                 {
-                    // Any target tile or last-visited tile that is no longer "air" throws away the
+                    // A target tile that is no longer "air" throws away the
                     // whole path, so the guard stops steering until a new one is found, rather
                     // than walking into a blocked tile.
-                    if (GodControl.map[cPath[0].x, cPath[0].y] != "air" || GodControl.map[lastTile.x, lastTile.y] != "air")
+                    if (GodControl.map[cPath[0].x, cPath[0].y] != "air")
                         cPath = new List<Vector2I>();
                     else
                     {
@@ -156,8 +156,7 @@ public class ThiefControl : MonoBehaviour
                         yDist = (float)cPath[0].y + 0.5f - this.transform.position.z;
 
                         // A waypoint counts as reached within 0.3 of the tile centre, compared
-                        // squared to avoid a square root. The reached tile becomes lastTile, which
-                        // the "air" check above reads on the next step.
+                        // squared to avoid a square root. The reached tile becomes lastTile.
                         if (xDist * xDist + yDist * yDist < 0.30f * 0.30f)
                         {
                             lastTile = cPath[0];
