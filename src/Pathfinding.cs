@@ -347,10 +347,10 @@ public class Pathfinding : MonoBehaviour
         Vector2I cur = null;
         TilePath temp = null;
         TilePath tempB = null;
-        // An endpoint outside the level ends the search without touching targetPath.
+        // An endpoint outside the level ends the search with targetPath empty.
         if (Mathf.Floor(endPoint.x) < 0 || Mathf.Floor(endPoint.x) >= GodControl.levelWidth || Mathf.Floor(endPoint.y) < 0 || Mathf.Floor(endPoint.y) >= GodControl.levelHeight)
         {
-            targetPath = new List<Vector2I>();
+            targetPath.Clear();
             yield break;
         }
         else if (GodControl.map[(int) Mathf.Floor(endPoint.x), (int) Mathf.Floor(endPoint.y)] != "air")

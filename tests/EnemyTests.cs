@@ -86,6 +86,36 @@ public class EnemyTests : PlayHarness
         Assert.Equal("defeat", GodControl.levelStatus);
     }
 
+    // A sensor bomb of "Pawn Endgame" keeps to its paths: with a block set down on the tile it has just left (its last
+    // waypoint) it goes on finding and following paths over the floor, not drifting off it; and a search for a point
+    // off the floor leaves it the path it had. (The bomb farthest from the hero, who stands still at the elevator, given
+    // the health to outlast the floor's sentry.)
+    [Fact]
+    public void SensorBombKeepsToItsPathsWhenABlockLandsWhereItWasOrItSeeksAPointOffTheFloor()
+    {
+        Challenge(12);
+        Assert.True(Arrive());
+        Spawn();
+        GodControl.heroScript.maxHealth = PlayerControl.health = 100f;
+        ThiefControl bomb = null;
+        foreach (GameObject go in Engine.Objects)
+            if (go.GetComponent<ThiefControl>() != null && (bomb == null || (go.transform.position - Hero.position).magnitude > (bomb.transform.position - Hero.position).magnitude))
+                bomb = go.GetComponent<ThiefControl>();
+        Vector2I was = TileOf(bomb.transform.position);
+        Assert.True(RunUntil(() => TileOf(bomb.transform.position) != was, 300) >= 0);
+        GodControl.map[was.x, was.y] = "high wall";
+        for (int f = 0; f < 450 && bomb.gameObject.activeSelf; f++)
+        {
+            Engine.Step();
+            Vector2I at = TileOf(bomb.transform.position);
+            Assert.True(at.x >= 0 && at.y >= 0 && at.x < GodControl.levelWidth && at.y < GodControl.levelHeight, "the bomb left the floor at " + at.x + "," + at.y);
+        }
+        Assert.True(RunUntil(() => !bomb.pathSearching && bomb.cPath.Count > 1, 300) >= 0);
+        List<Vector2I> had = bomb.cPath;
+        for (IEnumerator run = Pathfinding.instance.FastPathInstance(TileOf(bomb.transform.position), new Vector2I(-10, -10), bomb); run.MoveNext(); ) { }
+        Assert.Same(had, bomb.cPath);
+    }
+
     // A sentry's sight (its casts) stops at a wall: over three open tiles it sees the hero standing still; a wall piece
     // of the floor's own set down between them hides him.
     [Fact]
