@@ -706,6 +706,7 @@ public class BossControl : MonoBehaviour
                                         {
                                             mowerTimer -= Time.deltaTime;
                                             mowerBroken = true;
+                                            mowerPowerdownSound.Play();
                                             vacuumBreakSound.Play();
                                             ParticleGod.Instantiate(mowerBreakEffect, transform.position - transform.right + Vector3.up, Quaternion.Euler(0, transform.eulerAngles.y + 90, 0));
                                             extendPosition = Vector2.Lerp(attackStartTile, attackTile, mowerTimer / mowerAttackTime);
@@ -755,7 +756,6 @@ public class BossControl : MonoBehaviour
             if (mowerBroken)
             {
                 mowerPowerupSound.Stop();
-                mowerPowerdownSound.Play();
                 if (!(mowerBreakTimer >= 2))
                 {
                     mowerBreakTimer += Time.deltaTime;

@@ -37,7 +37,10 @@ public class BossTests : PlayHarness
         Assert.False(PlayerControl.dead);
 
         // the mower charges at ten tiles a second: the hero keeps six tiles off it and steps aside from each charge;
-        // with the blocks, he sets one down in its way first
+        // with the blocks, he sets one down in its way first; the mower's powerdown (given a ten-second clip) plays once
+        // when it breaks and runs on, not restarted each frame
+        AudioSource powerdown = BossControl.myScript.mowerPowerdownSound;
+        powerdown.clip = AudioClip.Create("powerdown", 441000, 1, 44100, false, false);
         Discard();
         TakeBox(() => new[] { boss.position }, 6f, () => StepAside(boss, 15, null));
         Assert.Equal("blocks", PlayerControl.inventory[0].type);
@@ -47,6 +50,7 @@ public class BossTests : PlayHarness
             else StepAside(boss, 15, () => Press(KeyCode.Mouse0));
         }
         Assert.Equal(2, BossControl.currentStage);
+        Assert.True(powerdown.isPlaying && powerdown.time > 0f);
 
         // the oven: it blasts out of its turning door, two tiles long; the hero keeps away from it and from whoever
         // comes, and stands off it (the stun between himself and whoever comes nearest) once the stun is down
