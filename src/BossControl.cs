@@ -1239,7 +1239,7 @@ public class BossControl : MonoBehaviour
                 }
                 forwardPercent = 1 - (i / ((float)vacuumSegments - 1));
                 forwardPercent = Mathf.Pow(forwardPercent, 0.5f);
-                if (currentStage < 1) thisVacuumVelocity += moveDelta * vacuumForceDiffusion;
+                if (currentStage < 1) thisVacuumVelocity += moveDelta * vacuumForceDiffusion * forwardPercent;
                 vacuumVelocities[i] = thisVacuumVelocity;
             }
         }
