@@ -380,8 +380,7 @@ public class SlidingWallControl : MonoBehaviour
                 if (moveDir == dirMult)
                 {
                     // The direction reverses when the next step would overshoot the obstacle, or
-                    // when the timer is not above zero. The timer is never counted down here, so
-                    // once set only the obstacle check triggers the turn.
+                    // when the timer is not above zero.
                     if (distance1 < moveSpeed * speedFactor * Time.deltaTime || !(changeDirectionTimer > 0))
                     {
                         changeDirectionTimer = Random.Range(0.4f, 10f);
@@ -459,6 +458,7 @@ public class SlidingWallControl : MonoBehaviour
                 if (!movedDirection)
                 {
                     transform.position += direction * moveDir * moveSpeed * speedFactor * Time.deltaTime;
+                    changeDirectionTimer -= Time.deltaTime;
                     textureOffset = wall2Renderer.material.mainTextureOffset;
                     // wall2's offset moves against the body's motion so its texture holds still in
                     // world space while the beam resizes.

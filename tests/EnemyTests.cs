@@ -116,6 +116,30 @@ public class EnemyTests : PlayHarness
         Assert.Same(had, bomb.cPath);
     }
 
+    // A sliding wall of the challenge of easy walls turns when its timer runs out, not only at an obstacle: the wall
+    // with the most room on both sides, its timer set to 0.3 s, is sliding back the other way half a second later.
+    [Fact]
+    public void SlidingWallTurnsWhenItsTimerRunsOutWithRoomAhead()
+    {
+        Challenge(2);
+        Assert.True(Arrive());
+        Spawn();
+        SlidingWallControl wall = null;
+        Func<SlidingWallControl, float> room = w => Mathf.Min(w.wall1.localScale.x, w.wall2.localScale.x);
+        foreach (GameObject go in Engine.Objects)
+            if (go.GetComponent<SlidingWallControl>() != null && (wall == null || room(go.GetComponent<SlidingWallControl>()) > room(wall)))
+                wall = go.GetComponent<SlidingWallControl>();
+        Assert.True(room(wall) > 1.5f);
+        Vector3 was = wall.transform.position;
+        Engine.Step();
+        Vector3 heading = wall.transform.position - was;
+        wall.changeDirectionTimer = 0.3f;
+        Engine.Run(15);
+        was = wall.transform.position;
+        Engine.Step();
+        Assert.True(Vector3.Dot(wall.transform.position - was, heading) < 0f);
+    }
+
     // A sentry's sight (its casts) stops at a wall: over three open tiles it sees the hero standing still; a wall piece
     // of the floor's own set down between them hides him.
     [Fact]
