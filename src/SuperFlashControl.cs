@@ -28,6 +28,7 @@ public class SuperFlashControl : MonoBehaviour
         startPosition = transform.position;
         timer = 0;
         oscillator = false;
+        renderer.enabled = true;
     }
 
     public void Update()
@@ -72,9 +73,9 @@ public class SuperFlashControl : MonoBehaviour
                 oscillator = true;
             if (timer > 0.5f)
             {
-                // The chance of hiding falls from 1 to 0 between 0.5 s and 1 s, so the flash
-                // flickers and then steadies before it is released.
-                a = 1 - (timer - 0.5f) / 0.5f;
+                // The chance of hiding rises from 0 to 1 between 0.5 s and 1 s, so the flash
+                // flickers out before it is released.
+                a = (timer - 0.5f) / 0.5f;
                 if (Random.value < a)
                     renderer.enabled = false;
                 else
