@@ -240,9 +240,10 @@ public class InterfaceControl : MonoBehaviour
 		}
 
 		// The food just eaten shows for a second after each bite.
-		if (lastFood != shownFood)
+		if (lastFood != 0)
 		{
 			shownFood = lastFood;
+			lastFood = 0;
 			foodTimer = 1;
 		}
 		foodTimer -= Time.deltaTime;

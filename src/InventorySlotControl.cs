@@ -132,6 +132,7 @@ public class InventorySlotControl : MonoBehaviour
 		if (encounteredItems.IndexOf(myItem) == -1 && myItem != string.Empty && myItem != null)
 		{
 			showHint = true;
+			hintTimer = 15f;
 			hintDisplay.m_text = myHint;
 			encounteredItems.Add(myItem);
 			JSONPlayerPrefs.SetInt("Item_" + myItem, 1);

@@ -68,6 +68,7 @@ public abstract class Harness : IDisposable
         AudioOptionsControl.musicVolume = 1f;
         KongAPIControl.isKongregate = false;
         AchievementManagerControl.spawnedMyself = false;
+        InventorySlotControl.encounteredItems = null;
     }
 
     // the live component of this type, as a script finds it in the scene

@@ -147,6 +147,46 @@ public class PlayTests : PlayHarness
         Assert.Equal("high wall", GodControl.map[(int)GodControl.lastBlock.x, (int)GodControl.lastBlock.y]);
     }
 
+    // ---- the HUD ----
+
+    // each bite shows its "+N" for about a second, a bite as big as the one before too; a gadget never seen before shows
+    // its hint, and the next one never seen, picked up into the same slot after the first hint has gone, shows its own
+    [Fact]
+    public void EachBiteShowsItsFoodAndEachNewGadgetItsHint()
+    {
+        Campaign();
+        InterfaceControl hud = Find<InterfaceControl>();
+        Func<Vector2, TileTracker> piece = t => GodControl.tileObjects[(int)t.x, (int)t.y, 0].GetComponent<TileTracker>();
+        List<Vector2> bites = Tiles((x, y) => GodControl.map[x, y].EndsWith(" wall") && GodControl.tileObjects[x, y, 1] == null && GodControl.tileObjects[x, y, 0] != null)
+            .GroupBy(piece).Select(p => p.First()).GroupBy(t => piece(t).value).First(v => v.Count() > 1).Take(2).ToList();
+        foreach (Vector2 bite in bites)
+        {
+            string food = "+" + piece(bite).value;
+            GodControl.StealTile(bite);
+            Engine.Run(2);
+            Assert.Equal(food, hud.foodDisplay.m_text);
+            Assert.True(hud.foodDisplay.m_alpha > 0.9f);
+            Engine.Run(40);
+            Assert.Equal(0f, hud.foodDisplay.m_alpha);
+        }
+
+        InventorySlotControl slot = InterfaceControl.inventorySlots[0];
+        GodControl.heroScript.pickupGadget("sprint");
+        Engine.Run(30);
+        Assert.Equal(PlayerControl.inventory[0].tip, slot.hintDisplay.m_text);
+        Assert.True(slot.hintDisplay.m_alpha > 0.9f);
+        Engine.Run(16 * 30);
+        Assert.Equal(0f, slot.hintDisplay.m_alpha);
+        Engine.SetKey(KeyCode.F, true);
+        Engine.Run(40);
+        Engine.SetKey(KeyCode.F, false);
+        Assert.Empty(PlayerControl.inventory);
+        GodControl.heroScript.pickupGadget("dig");
+        Engine.Run(30);
+        Assert.Equal(PlayerControl.inventory[0].tip, slot.hintDisplay.m_text);
+        Assert.True(slot.hintDisplay.m_alpha > 0.9f);
+    }
+
     // ---- gadgets ----
 
     // food eaten charges every gadget by its own speed: mandatory ones twice as fast, and each quickcharge held adds
