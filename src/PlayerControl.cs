@@ -1841,7 +1841,7 @@ public class PlayerControl : MonoBehaviour
 										}
 										else if (GodControl.map[(int)tile.x, (int)tile.y] == "inventory" || GodControl.map[(int)tile.x, (int)tile.y] == "scanner" || GodControl.map[(int)tile.x, (int)tile.y] == "multiplier")
 										{
-											if (!GodControl.objectiveComplete || !(GodControl.stolenObstacles >= GodControl.totalObstacles * godScript.burglaryGoal))
+											if ((!GodControl.objectiveComplete && GodControl.objective != "none") || !(GodControl.stolenObstacles >= GodControl.totalObstacles * godScript.burglaryGoal))
 											{
 												flag = false;
 											}
@@ -2292,7 +2292,7 @@ public class PlayerControl : MonoBehaviour
 							}
 							else if (GodControl.map[(int)teleportTile.x, (int)teleportTile.y] == "inventory" || GodControl.map[(int)teleportTile.x, (int)teleportTile.y] == "scanner" || GodControl.map[(int)teleportTile.x, (int)teleportTile.y] == "multiplier")
 							{
-								if (GodControl.objectiveComplete && GodControl.stolenObstacles >= GodControl.totalObstacles * godScript.burglaryGoal)
+								if ((GodControl.objectiveComplete || GodControl.objective == "none") && GodControl.stolenObstacles >= GodControl.totalObstacles * godScript.burglaryGoal)
 								{
 									canTeleport = true;
 								}

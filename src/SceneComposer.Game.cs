@@ -33,6 +33,8 @@ public static partial class SceneComposer
 		tutorial.tutorialLayer = Layer("Tutorial Layer", gui);
 		Hud(gui);
 		Navigator(gui);
+		// the white screen of a teleport, faded out in half a second
+		Add<TeleportFlashControl>("Teleport Flash").fadeSpeed = 2f;
 
 		// the floor traps of the level switch on and off together, glowing in three heats
 		TileTrapControl traps = Add<TileTrapControl>("Floor Traps");

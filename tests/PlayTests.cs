@@ -262,6 +262,56 @@ public class PlayTests : PlayHarness
         Assert.Equal("defeat", GodControl.levelStatus);
     }
 
+    // ---- teleports ----
+
+    // on a campaign floor (its objective "none") with the quota met, a teleport aimed at an upgrade box (the view turned
+    // square to the map, the key pointing at it held) lands on it and takes it; teleport+ whites out the screen, which
+    // fades in half a second, and its landing on the other box takes that one, with another flash
+    [Fact]
+    public void TeleportsLandOnUpgradeBoxesOnceTheQuotaIsMetAndTeleportPlusFlashes()
+    {
+        Menu();
+        blindMenuControl menu = blindMenuControl.myScript;
+        menu.campaignButton.m_buttonClickDelegate(menu.campaignButton);
+        LevelControl.cLevel.upgradeBoxes = 2;
+        Assert.True(Arrive());
+        Spawn();
+        Assert.Equal("none", GodControl.objective);
+        float goal = GodControl.totalObstacles * GodControl.myScript.burglaryGoal;
+        foreach (Vector2 tile in Tiles((x, y) => GodControl.map[x, y].EndsWith(" wall")))
+            if (GodControl.stolenObstacles < goal) GodControl.StealTile(tile);
+        List<Vector2> boxes = Tiles((x, y) => new[] { "inventory", "scanner", "multiplier" }.Contains(GodControl.map[x, y]));
+        Assert.Equal(2, boxes.Count);
+        PlayerControl.inventorySlots = 2;
+        GodControl.heroScript.pickupGadget("teleport");
+        GodControl.heroScript.pickupGadget("teleport+");
+
+        GodControl.heroScript.cameraScript.goalRot = 0f;
+        Vector2[] ways = { Vector2.right, Vector2.up, -Vector2.right, -Vector2.up };
+        int way = Array.FindIndex(ways, w => Tiles((x, y) => GodControl.map[x, y] == "air").Contains(boxes[0] - 4f * w));
+        KeyCode aim = new[] { KeyCode.D, KeyCode.W, KeyCode.A, KeyCode.S }[way];
+        Vector2 stand = boxes[0] - 4f * ways[way];
+        Assert.True(GoTo(stand.x + 0.5f, stand.y + 0.5f, 0.2f));
+        Engine.SetKey(aim, true);
+        Engine.Step();
+        Press(KeyCode.Mouse0);
+        Engine.SetKey(aim, false);
+        Assert.Equal("air", GodControl.map[(int)boxes[0].x, (int)boxes[0].y]);
+        Assert.Equal(boxes[0], new Vector2(Mathf.Floor(Hero.position.x), Mathf.Floor(Hero.position.z)));
+
+        Press(KeyCode.Alpha2);
+        Press(KeyCode.Mouse0);
+        Assert.True(PlayerControl.teleporting);
+        Assert.True(TeleportFlashControl.flashAlpha > 0.8f);
+        Engine.Run(15);
+        Assert.Equal(0f, TeleportFlashControl.flashAlpha);
+        Assert.True(WalkTo(boxes[1].x + 0.5f, boxes[1].y + 0.5f, 0.2f));
+        Press(KeyCode.Mouse0);
+        Assert.False(PlayerControl.teleporting);
+        Assert.Equal("air", GodControl.map[(int)boxes[1].x, (int)boxes[1].y]);
+        Assert.True(TeleportFlashControl.flashAlpha > 0.8f);
+    }
+
     // ---- tiles ----
 
     // a steal takes a whole piece of furniture and scores its value, twice over once the floor's burglary goal is
