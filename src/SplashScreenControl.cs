@@ -344,7 +344,7 @@ public class SplashScreenControl : MonoBehaviour
 			
 			startingGravity = Physics.gravity;
 			// Gravity and solver iterations are global physics settings; the originals are stored
-			// first so they can be put back later.
+			// first so they can be put back when the game level loads.
 			Physics.gravity = new Vector3(0,-11,0);
 			
 			startingPhysicsIterations = Physics.solverIterationCount;
@@ -773,6 +773,11 @@ public class SplashScreenControl : MonoBehaviour
 		if(fadeOutTimer > 7.5f) 
 		{
 			performingPreload = true;
+			if(introType == "nunchucks")
+			{
+				Physics.gravity = startingGravity;
+				Physics.solverIterationCount = startingPhysicsIterations;
+			}
 			Application.LoadLevel("game");
 		}
 	}
