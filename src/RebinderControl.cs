@@ -81,6 +81,10 @@ public class RebinderControl : MonoBehaviour {
 		{
 			myDeltaTime = GodControl.realDeltaTime;
 		}
+		else if (Application.loadedLevelName == "ending")
+		{
+			myDeltaTime = EndingCutsceneControl.realDeltaTime;
+		}
 		else
 		{
 			myDeltaTime = Time.deltaTime;
