@@ -699,9 +699,9 @@ public class StatScreenControl : MonoBehaviour {
 
 		var hintCorrection = 0.0f;
 		
-		// The score is rebuilt only when it changes at tenths precision, so the score shake fires
-		// only on a real change.
-		if (Mathf.Round(displayScore*10) != Mathf.Round(((displayBuildings + displayBonuses) * displayMultiplier + hintCorrection) * 10)){
+		// The score is rebuilt only when it changes at the hundredths it shows, so the score
+		// shake fires only on a real change.
+		if (Mathf.Round(displayScore*100) != Mathf.Round(((displayBuildings + displayBonuses) * displayMultiplier + hintCorrection) * 100)){
 			displayScore = hintCorrection + (displayBuildings + displayBonuses) * displayMultiplier;
 			scoreShake = 1;
 			scoreDisplay.m_text = ((Mathf.Round(displayScore*100))/100.0f) + "";

@@ -85,6 +85,26 @@ public class ScreensTests : Harness
         Assert.Equal("menu", TransitionControl.transitionAction);
     }
 
+    // the score follows every change it can show: no floor, three bonuses, x1.1 is 0.825, shown as 0.83
+    [Fact]
+    public void StatScreenShowsTheScoreToTheHundredth()
+    {
+        LevelControl.gameType = "campaign";
+        LevelControl.cCampaign = new Campaign(0.1f);
+        LevelControl.cCampaign.bonuses = 0.75f;
+        LevelControl.cCampaign.collectedBonuses.AddRange(new[] { "gluttony", "max food", "no damage" });
+        LevelControl.cCampaign.multiplier = 1.1f;
+        Engine.Start("stats");
+        Engine.Step();
+        StatScreenControl stats = Find<StatScreenControl>();
+        for (int f = 0; f < 900 && TransitionControl.transitionAction == ""; f++)
+        {
+            Engine.Step();
+            if (f % 10 == 9) Press(KeyCode.Space);
+        }
+        Assert.Equal("0.83", stats.scoreDisplay.m_text);
+    }
+
     // a bonus tick that runs over the bar leaves a hollow tick under its own name on the next bar, and the bonuses
     // after it keep theirs
     [Fact]
