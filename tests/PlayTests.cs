@@ -147,6 +147,46 @@ public class PlayTests : PlayHarness
         Assert.Equal("high wall", GodControl.map[(int)GodControl.lastBlock.x, (int)GodControl.lastBlock.y]);
     }
 
+    // ---- the HUD ----
+
+    // each bite shows its "+N" for about a second, a bite as big as the one before too; a gadget never seen before shows
+    // its hint, and the next one never seen, picked up into the same slot after the first hint has gone, shows its own
+    [Fact]
+    public void EachBiteShowsItsFoodAndEachNewGadgetItsHint()
+    {
+        Campaign();
+        InterfaceControl hud = Find<InterfaceControl>();
+        Func<Vector2, TileTracker> piece = t => GodControl.tileObjects[(int)t.x, (int)t.y, 0].GetComponent<TileTracker>();
+        List<Vector2> bites = Tiles((x, y) => GodControl.map[x, y].EndsWith(" wall") && GodControl.tileObjects[x, y, 1] == null && GodControl.tileObjects[x, y, 0] != null)
+            .GroupBy(piece).Select(p => p.First()).GroupBy(t => piece(t).value).First(v => v.Count() > 1).Take(2).ToList();
+        foreach (Vector2 bite in bites)
+        {
+            string food = "+" + piece(bite).value;
+            GodControl.StealTile(bite);
+            Engine.Run(2);
+            Assert.Equal(food, hud.foodDisplay.m_text);
+            Assert.True(hud.foodDisplay.m_alpha > 0.9f);
+            Engine.Run(40);
+            Assert.Equal(0f, hud.foodDisplay.m_alpha);
+        }
+
+        InventorySlotControl slot = InterfaceControl.inventorySlots[0];
+        GodControl.heroScript.pickupGadget("sprint");
+        Engine.Run(30);
+        Assert.Equal(PlayerControl.inventory[0].tip, slot.hintDisplay.m_text);
+        Assert.True(slot.hintDisplay.m_alpha > 0.9f);
+        Engine.Run(16 * 30);
+        Assert.Equal(0f, slot.hintDisplay.m_alpha);
+        Engine.SetKey(KeyCode.F, true);
+        Engine.Run(40);
+        Engine.SetKey(KeyCode.F, false);
+        Assert.Empty(PlayerControl.inventory);
+        GodControl.heroScript.pickupGadget("dig");
+        Engine.Run(30);
+        Assert.Equal(PlayerControl.inventory[0].tip, slot.hintDisplay.m_text);
+        Assert.True(slot.hintDisplay.m_alpha > 0.9f);
+    }
+
     // ---- gadgets ----
 
     // food eaten charges every gadget by its own speed: mandatory ones twice as fast, and each quickcharge held adds
@@ -220,6 +260,56 @@ public class PlayTests : PlayHarness
         PlayerControl.health = -5f;
         Engine.Step();
         Assert.Equal("defeat", GodControl.levelStatus);
+    }
+
+    // ---- teleports ----
+
+    // on a campaign floor (its objective "none") with the quota met, a teleport aimed at an upgrade box (the view turned
+    // square to the map, the key pointing at it held) lands on it and takes it; teleport+ whites out the screen, which
+    // fades in half a second, and its landing on the other box takes that one, with another flash
+    [Fact]
+    public void TeleportsLandOnUpgradeBoxesOnceTheQuotaIsMetAndTeleportPlusFlashes()
+    {
+        Menu();
+        blindMenuControl menu = blindMenuControl.myScript;
+        menu.campaignButton.m_buttonClickDelegate(menu.campaignButton);
+        LevelControl.cLevel.upgradeBoxes = 2;
+        Assert.True(Arrive());
+        Spawn();
+        Assert.Equal("none", GodControl.objective);
+        float goal = GodControl.totalObstacles * GodControl.myScript.burglaryGoal;
+        foreach (Vector2 tile in Tiles((x, y) => GodControl.map[x, y].EndsWith(" wall")))
+            if (GodControl.stolenObstacles < goal) GodControl.StealTile(tile);
+        List<Vector2> boxes = Tiles((x, y) => new[] { "inventory", "scanner", "multiplier" }.Contains(GodControl.map[x, y]));
+        Assert.Equal(2, boxes.Count);
+        PlayerControl.inventorySlots = 2;
+        GodControl.heroScript.pickupGadget("teleport");
+        GodControl.heroScript.pickupGadget("teleport+");
+
+        GodControl.heroScript.cameraScript.goalRot = 0f;
+        Vector2[] ways = { Vector2.right, Vector2.up, -Vector2.right, -Vector2.up };
+        int way = Array.FindIndex(ways, w => Tiles((x, y) => GodControl.map[x, y] == "air").Contains(boxes[0] - 4f * w));
+        KeyCode aim = new[] { KeyCode.D, KeyCode.W, KeyCode.A, KeyCode.S }[way];
+        Vector2 stand = boxes[0] - 4f * ways[way];
+        Assert.True(GoTo(stand.x + 0.5f, stand.y + 0.5f, 0.2f));
+        Engine.SetKey(aim, true);
+        Engine.Step();
+        Press(KeyCode.Mouse0);
+        Engine.SetKey(aim, false);
+        Assert.Equal("air", GodControl.map[(int)boxes[0].x, (int)boxes[0].y]);
+        Assert.Equal(boxes[0], new Vector2(Mathf.Floor(Hero.position.x), Mathf.Floor(Hero.position.z)));
+
+        Press(KeyCode.Alpha2);
+        Press(KeyCode.Mouse0);
+        Assert.True(PlayerControl.teleporting);
+        Assert.True(TeleportFlashControl.flashAlpha > 0.8f);
+        Engine.Run(15);
+        Assert.Equal(0f, TeleportFlashControl.flashAlpha);
+        Assert.True(WalkTo(boxes[1].x + 0.5f, boxes[1].y + 0.5f, 0.2f));
+        Press(KeyCode.Mouse0);
+        Assert.False(PlayerControl.teleporting);
+        Assert.Equal("air", GodControl.map[(int)boxes[1].x, (int)boxes[1].y]);
+        Assert.True(TeleportFlashControl.flashAlpha > 0.8f);
     }
 
     // ---- tiles ----
