@@ -256,9 +256,9 @@ public class TransitionControl : MonoBehaviour
 					}
 				}
 			}
-			// Ending level 3 slows any outgoing transition to 0.15 per second, about 6.7 seconds
-			// to cover.
-			if (GodControl.endingLevel == 3 && transitionAction != string.Empty)
+			// Ending level 3 slows the floor's outgoing transition to 0.15 per second, about 6.7
+			// seconds to cover.
+			if (GodControl.endingLevel == 3 && transitionAction != string.Empty && UnityEngine.Application.loadedLevelName == "game")
 			{
 				transitionSpeed = 0.15f;
 			}
@@ -533,15 +533,15 @@ public class TransitionControl : MonoBehaviour
 						{
 							wordcount++;
 							wordwise = RuntimeServices.op_Addition(wordwise, protip_splat[i].Substring(wordmark, j + 1 - wordmark));
-							// Wraps every 7 words. Substrings start at the previous space, so each
-							// line after the first starts with a space.
+							// Wraps every 7 words. Substrings start after the previous space, so
+							// words are one space apart.
 							if (wordcount == 7)
 							{
 								wordcount = 0;
 								finalProtip.Add(wordwise);
 								wordwise = string.Empty;
 							}
-							wordmark = j;
+							wordmark = j + 1;
 						}
 						else if (protip_splat[i][j] == "\n"[0])
 						{

@@ -42,10 +42,17 @@ public class StartTests : Harness
         Assert.True(RunUntil(() => TransitionControl.transitionAlpha <= 0f, 120) >= 0);
         Assert.NotNull(TransitionControl.currentProtip);
 
+        // a fade-out showing a tip (as on the way to a floor) wraps it at seven words, one space apart; the ending
+        // level 3 the campaign's last floor leaves behind does not slow a fade-out elsewhere
         JSONPlayerPrefs.SetInt("probe", 7);
+        TransitionControl.currentProtip = TransitionControl.allProtips.Find(p => p.name == "Superbomb");
+        TransitionControl.loadingText = "loading";
+        GodControl.endingLevel = 3;
         TransitionControl.transitionAction = "menu";
         Engine.Run(10);
         Assert.InRange(TransitionControl.transitionAlpha, 0.1f, 0.9f);
+        Assert.Contains("Sensor Bombs enter Super Mode when struck ", Engine.GUITexts);
+        Assert.Contains("by a Laser... ", Engine.GUITexts);
         Assert.True(RunUntil(() => Application.loadedLevelName != "congrats", 60) >= 0);
         Assert.Contains("probe", File.ReadAllText(Path.Combine(dataPath, "save data.txt")));
 
