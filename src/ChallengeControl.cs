@@ -465,6 +465,8 @@ public class ChallengeControl : MonoBehaviour {
 			
 			c9.scanItems = true;
 			
+			c9.burglaryGoal = 0.9f;
+			
 			c9.SetDimensions();
 			
 			c9.description = "Tank.";
@@ -474,8 +476,6 @@ public class ChallengeControl : MonoBehaviour {
 			c9.altVersion.enemies = new List<string> {"guard", "guard", "guard", "guard", "guard"};
 			// Only the variant gets the higher density of 0.15; the base keeps 0.08.
 			c9.altVersion.density = 0.15f;
-			// This assigns to c9 itself, after altVersion has already been created from it.
-			c9.burglaryGoal = 0.9f;
 			
 			allChallenges.Add(c9);
 			

@@ -295,6 +295,24 @@ public class MenuTests : Harness
         Assert.DoesNotContain("Play Challenge Button", Entries());
     }
 
+    // the secret code on the challenge list turns it to the B-sides: a B-side plays with its own enemies and density
+    // and its base's goal
+    [Fact]
+    public void SecretCodeTurnsTheChallengesToBSidesThatKeepTheirBasesGoal()
+    {
+        OpenMenu(190f);
+        Choose("Challenges Button");
+        Run(30);
+        Konami();
+        Assert.Contains("Challenges:  The B-Sides", Texts());
+        Choose("Challenge List Button", 8);
+        Run(5);
+        Choose("Play Challenge Button");
+        Assert.True(PlayedFloor("challenge"));
+        Assert.Same(ChallengeControl.allChallenges[8].altVersion, ChallengeControl.selectedChallenge);
+        Assert.Equal(0.9f, Find<GodControl>().burglaryGoal);
+    }
+
     // with no difficulty unlocked the campaign starts at once; later the slider goes as far as the unlocks allow, and
     // the chosen difficulty sets the start and the score multiplier
     [Theory]
