@@ -92,13 +92,13 @@ public class MenuControl : MonoBehaviour
 				singleMode = "manual";
 			}
 		}
-		if (JSONPlayerPrefs.HasKey("buildingsCompleted"))
+		if (PlayerPrefs.HasKey("SavedGameExists"))
 		{
 			// Saved counters are zero-based while the label shows them one-based: a stored
 			// building 0 and floor 2 read as "Building 1, Floor 3". This re-reads the prefs every
 			// frame, so the label follows any save written while the menu is open.
-			loadedBuilding = JSONPlayerPrefs.GetInt("buildingsCompleted") + 1;
-			loadedFloor = JSONPlayerPrefs.GetInt("currentFloor") + 1;
+			loadedBuilding = PlayerPrefs.GetInt("SG_buildingsCompleted") + 1;
+			loadedFloor = PlayerPrefs.GetInt("SG_currentFloor") + 1;
 		}
 	}
 
@@ -335,9 +335,9 @@ public class MenuControl : MonoBehaviour
 			{
 				menuState = "main";
 			}
-			// CONTINUE shows when a difficulty is saved or a load is pending, even if
-			// "buildingsCompleted" is absent; in that case the label still shows -1.
-			if (JSONPlayerPrefs.HasKey("currentDifficulty") || PlayerControl.loading)
+			// CONTINUE shows when a campaign is saved or a load is pending; with no save left the
+			// label keeps what it last read (-1 at first).
+			if (PlayerPrefs.HasKey("SavedGameExists") || PlayerControl.loading)
 			{
 				GUILayout.Label("Building " + loadedBuilding + ", Floor " + loadedFloor);
 				if (GUILayout.Button("CONTINUE") && TransitionControl.transitionAction == string.Empty)

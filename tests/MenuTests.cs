@@ -223,18 +223,26 @@ public class MenuTests : Harness
     }
 
     // the old debug menu, its own scene: each mode's buttons (Tab first for the manual sliders) build its first floor at
-    // the width the sliders hold; a lost automatic single floor is shuffled into another, a won tutorial floor leads to the
-    // next with its hint, a two-floor building's last floor back to the menu
+    // the width the sliders hold, or go on with the campaign the game saved; a lost automatic single floor is shuffled
+    // into another, a won tutorial floor leads to the next with its hint, a two-floor building's last floor back to the menu
     [Theory]
     [InlineData("Tutorial", null, "tutorial")]
     [InlineData("Single Level", "START", "single")]
     [InlineData("Single Level", "Tab", "single")]
     [InlineData("Single Building", "START", "building")]
     [InlineData("Campaign", "NEW GAME", "campaign")]
+    [InlineData("Campaign", "CONTINUE", "campaign")]
     public void DebugMenuStartsEachModeAndWonFloorsLeadOn(string choice, string start, string mode)
     {
         MenuControl.widthValue = 14;
         MenuControl.floorsValue = 2;
+        if (start == "CONTINUE")                     // saved on building 3, floor 2
+        {
+            PlayerPrefs.SetInt("SavedGameExists", 1);
+            PlayerPrefs.SetInt("SG_buildingsCompleted", 2);
+            PlayerPrefs.SetInt("SG_currentFloor", 1);
+            PlayerPrefs.SetFloat("SG_health", 1f);
+        }
         Engine.Start("debug menu");
         Run(60);
         Click(choice);
@@ -244,7 +252,9 @@ public class MenuTests : Harness
             start = "START";
         }
         if (start != null) Click(start);
+        if (start == "CONTINUE") Assert.Contains("Building 3, Floor 2", Engine.GUITexts);
         Assert.True(PlayedFloor(mode));
+        if (start == "CONTINUE") Assert.Equal(new[] { 2, 1 }, new[] { LevelControl.cCampaign.buildingsCompleted, LevelControl.cBuilding.currentFloor });
         if (mode != "campaign") Assert.Equal(mode == "tutorial" ? 12 : 14, GodControl.map.GetLength(0));
         if (mode == "single") Assert.Equal(MenuControl.singleMode == "auto", LevelControl.cLevel.autoDifficulty);
         if (mode == "single" && MenuControl.singleMode == "auto")
