@@ -183,9 +183,10 @@ public class BrickControl : MonoBehaviour {
 			}
 			
 			// A flip of the shared switch since Start tells every existing brick to finish
-			// instantly and start shrinking away.
+			// instantly, adding its value if the fill has not yet, and start shrinking away.
 			if (StatScreenControl.brickSwitch != brickSwitch) { // DELETE ME!
 				if (mode == "building") {
+					if (fillTimer <= 1) StatScreenControl.displayBuildings += value;
 					myBrick.m_size.x = startSize;
 					myBrick.m_offset.x = startPosition + myBrick.m_size.x * 0.5f;
 					
@@ -193,6 +194,7 @@ public class BrickControl : MonoBehaviour {
 					// bricks.
 					deleteTimer = Random.Range(-1.0f,0f);
 				} else if (mode == "bonus") {
+					if (!hasTicked) StatScreenControl.displayBonuses += value;
 					myBrick.m_size.y = startSize;
 					deleteTimer = Random.Range(-0.5f,0f);
 				} else if (mode == "multiplier") {

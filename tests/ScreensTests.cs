@@ -440,6 +440,26 @@ public class ScreensTests : Harness
         Assert.Equal("Space", PlayerPrefs.GetString("cInput_Steal_1"));
     }
 
+    // at the top level a key moves past a full bar at once, while its last brick or tick still fills: the buildings
+    // and bonuses shown still come to what was earned
+    [Theory]
+    [InlineData(20)]                                         // the last building brick fills the bar
+    [InlineData(19)]                                         // the second bonus tick fills it
+    public void BricksSkippedMidFillStillCountTheirValue(int floors)
+    {
+        ProgressControl.experiencePoints = 190f;
+        UnlockControl.currentLevel = 21;
+        LevelControl.gameType = "campaign";
+        LevelControl.cCampaign = new Campaign(0.1f);
+        LevelControl.cCampaign.floorsCompleted = floors;
+        LevelControl.cCampaign.bonuses = 3f;
+        LevelControl.cCampaign.collectedBonuses.AddRange(Enumerable.Repeat("gluttony", 12));
+        LevelControl.cCampaign.multiplier = 3.5f;
+        Engine.Start("stats");
+        for (int f = 0; f < 2000 && TransitionControl.transitionAction == ""; f++) Press(KeyCode.Space);
+        Assert.Equal(new[] { floors * 0.5f, 3f }, new[] { StatScreenControl.displayBuildings, StatScreenControl.displayBonuses });
+    }
+
     // ---- helpers ----
 
     // a save as a player this far along would have it, then the menu, ready for keys
