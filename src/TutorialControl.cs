@@ -214,9 +214,6 @@ public class TutorialControl : MonoBehaviour
                 }
                 if (freshTip)
                 {
-                    // Saved as read as soon as it appears, so a topic cut off mid-display is not
-                    // shown again in later sessions.
-                    JSONPlayerPrefs.SetInt("tutorial_" + topic, 1);
                     TutorialControl.currentTooltips.Add(new Tooltip(topic, targetTransform));
                 }
             }
@@ -378,6 +375,7 @@ public class TutorialControl : MonoBehaviour
                             if (TutorialControl.allTopics[stackIndex] == myTooltip.topic)
                             {
                                 TutorialControl.seenTopics[stackIndex] = true;
+                                JSONPlayerPrefs.SetInt("tutorial_" + myTooltip.topic, 1);
                             }
                         }
                     }

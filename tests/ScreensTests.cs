@@ -25,13 +25,14 @@ public class ScreensTests : Harness
         Tooltip start = TutorialControl.currentTooltips.First(t => t.topic == "player start");
         Assert.Equal("Roll around with \nW, S,\nA, and D.", start.text);
         Assert.False(TutorialControl.canCrouch);
-        Assert.True(JSONPlayerPrefs.HasKey("tutorial_player start"));
+        Assert.False(JSONPlayerPrefs.HasKey("tutorial_player start"));   // saved as read only once it has faded
 
         Engine.SetKey(KeyCode.W, true);
         Assert.True(RunUntil(() => Tips().Contains("player move"), 300) >= 0);
         Assert.True(start.deleteMe);
         Assert.True(TutorialControl.canCrouch);
         Assert.False(TutorialControl.canEat);
+        Assert.True(RunUntil(() => JSONPlayerPrefs.HasKey("tutorial_player start"), 60) > 0);
     }
 
     [Fact]
