@@ -45,8 +45,9 @@ public class StoryColumnControl : MonoBehaviour {
 			t = 3*t*t - 2*t*t*t; ///pretty slides!
 			
 			myButtons[i].m_alpha = t;
-			// Slides up 120 units into its row, with rows 140 apart.
-			myButtons[i].m_offset.y = 140*i + (t-1)*120;
+			// Slides up 120 units into its row, with rows 140 apart, scaled as the window is on a
+			// screen narrower than 16:9.
+			myButtons[i].m_offset.y = (140*i + (t-1)*120) * wideScreenFactor;
 			
 		}
 	}
