@@ -140,12 +140,12 @@ public class CampusControl : MonoBehaviour
 		
 		// Fog thins between heights 20 and 80; at y=50, t=0.5 gives density 0.0025.
 		throttle = (cam.transform.position.y-20)/60;
-		throttle = (3*throttle*throttle)-(2*throttle*throttle*throttle);
-		// Clamping after smoothstep because the polynomial goes outside 0..1 for t outside it.
+		// Clamped before the smoothstep, as the polynomial goes outside 0..1 for t outside it.
 		if(throttle > 1)
 			throttle = 1;
 		if(throttle < 0)
 			throttle = 0;
+		throttle = (3*throttle*throttle)-(2*throttle*throttle*throttle);
 		RenderSettings.fogDensity = Mathf.Lerp(.0035f, .0015f, throttle);
 	}
 }
