@@ -422,6 +422,7 @@ public class ScreensTests : Harness
     public void DefaultControlsRestoreTheKeysAndSensitivityAndNumberKeysCannotBeBound()
     {
         OpenMenu();
+        JSONPlayerPrefs.SetFloat("Mouse Sensitivity", 0.5f);
         Choose("Options Button");
         Engine.Run(5);
         Choose("Controls Button");
@@ -438,6 +439,9 @@ public class ScreensTests : Harness
         Assert.Equal("Space", cInput.GetText("Steal", 1));
         Assert.True(JSONPlayerPrefs.HasKey("Mouse Sensitivity"));
         Assert.Equal(0f, JSONPlayerPrefs.GetFloat("Mouse Sensitivity"));
+        CustomVideoSlider sensitivity = Find<OptionsMenuControl>().mouseSensitivitySlider;   // its slider shows it too
+        Assert.Equal("0", sensitivity.valueDisplay.m_text);
+        Assert.Equal(0f, sensitivity.handle.m_offset.x);
         Assert.Equal("Space", PlayerPrefs.GetString("cInput_Steal_1"));
     }
 
