@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Runtime.CompilerServices;
 using Boo.Lang.Runtime;
 using UnityEngine;
@@ -132,7 +133,7 @@ public class ImportExportToolControl : MonoBehaviour
 			{
 				UnityEngine.Debug.Log(2);
 			}
-			else if (!float.TryParse(fields[3], out floatValue))
+			else if (!float.TryParse(fields[3], NumberStyles.Float, CultureInfo.InvariantCulture, out floatValue))
 			{
 				UnityEngine.Debug.Log(3);
 			}
@@ -148,7 +149,7 @@ public class ImportExportToolControl : MonoBehaviour
 			{
 				UnityEngine.Debug.Log(6);
 			}
-			else if (!float.TryParse(fields[7], out floatValue))
+			else if (!float.TryParse(fields[7], NumberStyles.Float, CultureInfo.InvariantCulture, out floatValue))
 			{
 				UnityEngine.Debug.Log(7);
 			}
@@ -187,7 +188,7 @@ public class ImportExportToolControl : MonoBehaviour
 					return false;
 				}
 				blindMenuControl.objectiveValue = intValue;
-				if (!float.TryParse(fields[3], out floatValue))
+				if (!float.TryParse(fields[3], NumberStyles.Float, CultureInfo.InvariantCulture, out floatValue))
 				{
 					return false;
 				}
@@ -207,7 +208,7 @@ public class ImportExportToolControl : MonoBehaviour
 					return false;
 				}
 				blindMenuControl.inventoryValue = intValue;
-				if (!float.TryParse(fields[7], out floatValue))
+				if (!float.TryParse(fields[7], NumberStyles.Float, CultureInfo.InvariantCulture, out floatValue))
 				{
 					return false;
 				}
@@ -242,11 +243,11 @@ public class ImportExportToolControl : MonoBehaviour
 		text += RuntimeServices.op_Addition(blindMenuControl.objectiveValue.ToString(), separator);
 		// Both floats are written with two decimals, so precision beyond 0.01 is lost on a round
 		// trip.
-		text += RuntimeServices.op_Addition(blindMenuControl.objectSpawnValue.ToString("0.00"), separator);
+		text += RuntimeServices.op_Addition(blindMenuControl.objectSpawnValue.ToString("0.00", CultureInfo.InvariantCulture), separator);
 		text += RuntimeServices.op_Addition(blindMenuControl.wallsValue.ToString(), separator);
 		text += RuntimeServices.op_Addition(blindMenuControl.healthValue.ToString("0"), separator);
 		text += RuntimeServices.op_Addition(blindMenuControl.inventoryValue.ToString(), separator);
-		text += RuntimeServices.op_Addition(blindMenuControl.burglaryValue.ToString("0.00"), separator);
+		text += RuntimeServices.op_Addition(blindMenuControl.burglaryValue.ToString("0.00", CultureInfo.InvariantCulture), separator);
 		text = ((!blindMenuControl.myScript.infiniteChargeBox.m_pushed) ? (text + RuntimeServices.op_Addition("0", separator)) : (text + RuntimeServices.op_Addition("1", separator)));
 		text = ((!blindMenuControl.myScript.infiniteScannerBox.m_pushed) ? (text + RuntimeServices.op_Addition("0", separator)) : (text + RuntimeServices.op_Addition("1", separator)));
 		text = ((!blindMenuControl.myScript.infiniteSprintBox.m_pushed) ? (text + RuntimeServices.op_Addition("0", separator)) : (text + RuntimeServices.op_Addition("1", separator)));

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using Boomlagoon.JSON;
@@ -129,7 +130,7 @@ public class JSONPlayerPrefs : MonoBehaviour {
     public static void SetFloat(string key, float value)
     {
         // save the data
-        var floatValue = value.ToString("#.0000");
+        var floatValue = value.ToString("#.0000", CultureInfo.InvariantCulture);
         if (HasKey(key))
             saveData[key] = new JSONValue(floatValue);
         else
@@ -145,7 +146,7 @@ public class JSONPlayerPrefs : MonoBehaviour {
         }
         else if (saveData.GetString(key) != null)
         {
-            return float.Parse(saveData.GetString(key));
+            return float.Parse(saveData.GetString(key), CultureInfo.InvariantCulture);
         }
         else
         {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -207,13 +208,20 @@ public class MenuTests : Harness
         Press(KeyCode.Escape);
         Run(60);
 
-        Import(Vault);
-        Assert.Equal("The Vault", blindMenuControl.myScript.titleBox.m_text);
-        Assert.Contains("150%", Texts());
-        Assert.Contains("Custom", Texts());  // a drawn map stands for the walls
-        OpenIO().exportButton.Press();
-        Run(2);
-        Assert.Contains(Vault, Engine.GUITexts);
+        // a code reads and writes the same where the decimal mark is a comma
+        CultureInfo machine = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Import(Vault);
+            Assert.Equal("The Vault", blindMenuControl.myScript.titleBox.m_text);
+            Assert.Contains("150%", Texts());
+            Assert.Contains("Custom", Texts());  // a drawn map stands for the walls
+            OpenIO().exportButton.Press();
+            Run(2);
+            Assert.Contains(Vault, Engine.GUITexts);
+        }
+        finally { CultureInfo.CurrentCulture = machine; }
         Press(KeyCode.Escape);
         Run(40);
         Go();

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -8,7 +9,10 @@ public class SaveDataTests : Harness
     {
         new GameObject("save").AddComponent<JSONPlayerPrefs>();
         JSONPlayerPrefs.SetInt("xp", 1250);
+        CultureInfo machine = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");   // written where the decimal mark is a comma, read where it is a point
         JSONPlayerPrefs.SetFloat("volume", 0.75f);
+        CultureInfo.CurrentCulture = machine;
         JSONPlayerPrefs.SetString("Last Prefix", "Prefix A");
         JSONPlayerPrefs.SetInt("gone", 3);
         JSONPlayerPrefs.DeleteKey("gone");
