@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -207,13 +208,20 @@ public class MenuTests : Harness
         Press(KeyCode.Escape);
         Run(60);
 
-        Import(Vault);
-        Assert.Equal("The Vault", blindMenuControl.myScript.titleBox.m_text);
-        Assert.Contains("150%", Texts());
-        Assert.Contains("Custom", Texts());  // a drawn map stands for the walls
-        OpenIO().exportButton.Press();
-        Run(2);
-        Assert.Contains(Vault, Engine.GUITexts);
+        // a code reads and writes the same where the decimal mark is a comma
+        CultureInfo machine = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Import(Vault);
+            Assert.Equal("The Vault", blindMenuControl.myScript.titleBox.m_text);
+            Assert.Contains("150%", Texts());
+            Assert.Contains("Custom", Texts());  // a drawn map stands for the walls
+            OpenIO().exportButton.Press();
+            Run(2);
+            Assert.Contains(Vault, Engine.GUITexts);
+        }
+        finally { CultureInfo.CurrentCulture = machine; }
         Press(KeyCode.Escape);
         Run(40);
         Go();
@@ -223,18 +231,26 @@ public class MenuTests : Harness
     }
 
     // the old debug menu, its own scene: each mode's buttons (Tab first for the manual sliders) build its first floor at
-    // the width the sliders hold; a lost automatic single floor is shuffled into another, a won tutorial floor leads to the
-    // next with its hint, a two-floor building's last floor back to the menu
+    // the width the sliders hold, or go on with the campaign the game saved; a lost automatic single floor is shuffled
+    // into another, a won tutorial floor leads to the next with its hint, a two-floor building's last floor back to the menu
     [Theory]
     [InlineData("Tutorial", null, "tutorial")]
     [InlineData("Single Level", "START", "single")]
     [InlineData("Single Level", "Tab", "single")]
     [InlineData("Single Building", "START", "building")]
     [InlineData("Campaign", "NEW GAME", "campaign")]
+    [InlineData("Campaign", "CONTINUE", "campaign")]
     public void DebugMenuStartsEachModeAndWonFloorsLeadOn(string choice, string start, string mode)
     {
         MenuControl.widthValue = 14;
         MenuControl.floorsValue = 2;
+        if (start == "CONTINUE")                     // saved on building 3, floor 2
+        {
+            PlayerPrefs.SetInt("SavedGameExists", 1);
+            PlayerPrefs.SetInt("SG_buildingsCompleted", 2);
+            PlayerPrefs.SetInt("SG_currentFloor", 1);
+            PlayerPrefs.SetFloat("SG_health", 1f);
+        }
         Engine.Start("debug menu");
         Run(60);
         Click(choice);
@@ -244,7 +260,9 @@ public class MenuTests : Harness
             start = "START";
         }
         if (start != null) Click(start);
+        if (start == "CONTINUE") Assert.Contains("Building 3, Floor 2", Engine.GUITexts);
         Assert.True(PlayedFloor(mode));
+        if (start == "CONTINUE") Assert.Equal(new[] { 2, 1 }, new[] { LevelControl.cCampaign.buildingsCompleted, LevelControl.cBuilding.currentFloor });
         if (mode != "campaign") Assert.Equal(mode == "tutorial" ? 12 : 14, GodControl.map.GetLength(0));
         if (mode == "single") Assert.Equal(MenuControl.singleMode == "auto", LevelControl.cLevel.autoDifficulty);
         if (mode == "single" && MenuControl.singleMode == "auto")
@@ -293,6 +311,24 @@ public class MenuTests : Harness
         Choose("Challenge List Button", challenges);
         Run(5);
         Assert.DoesNotContain("Play Challenge Button", Entries());
+    }
+
+    // the secret code on the challenge list turns it to the B-sides: a B-side plays with its own enemies and density
+    // and its base's goal
+    [Fact]
+    public void SecretCodeTurnsTheChallengesToBSidesThatKeepTheirBasesGoal()
+    {
+        OpenMenu(190f);
+        Choose("Challenges Button");
+        Run(30);
+        Konami();
+        Assert.Contains("Challenges:  The B-Sides", Texts());
+        Choose("Challenge List Button", 8);
+        Run(5);
+        Choose("Play Challenge Button");
+        Assert.True(PlayedFloor("challenge"));
+        Assert.Same(ChallengeControl.allChallenges[8].altVersion, ChallengeControl.selectedChallenge);
+        Assert.Equal(0.9f, Find<GodControl>().burglaryGoal);
     }
 
     // with no difficulty unlocked the campaign starts at once; later the slider goes as far as the unlocks allow, and

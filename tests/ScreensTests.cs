@@ -25,13 +25,14 @@ public class ScreensTests : Harness
         Tooltip start = TutorialControl.currentTooltips.First(t => t.topic == "player start");
         Assert.Equal("Roll around with \nW, S,\nA, and D.", start.text);
         Assert.False(TutorialControl.canCrouch);
-        Assert.True(JSONPlayerPrefs.HasKey("tutorial_player start"));
+        Assert.False(JSONPlayerPrefs.HasKey("tutorial_player start"));   // saved as read only once it has faded
 
         Engine.SetKey(KeyCode.W, true);
         Assert.True(RunUntil(() => Tips().Contains("player move"), 300) >= 0);
         Assert.True(start.deleteMe);
         Assert.True(TutorialControl.canCrouch);
         Assert.False(TutorialControl.canEat);
+        Assert.True(RunUntil(() => JSONPlayerPrefs.HasKey("tutorial_player start"), 60) > 0);
     }
 
     [Fact]
@@ -441,6 +442,7 @@ public class ScreensTests : Harness
     public void DefaultControlsRestoreTheKeysAndSensitivityAndNumberKeysCannotBeBound()
     {
         OpenMenu();
+        JSONPlayerPrefs.SetFloat("Mouse Sensitivity", 0.5f);
         Choose("Options Button");
         Engine.Run(5);
         Choose("Controls Button");
@@ -457,7 +459,30 @@ public class ScreensTests : Harness
         Assert.Equal("Space", cInput.GetText("Steal", 1));
         Assert.True(JSONPlayerPrefs.HasKey("Mouse Sensitivity"));
         Assert.Equal(0f, JSONPlayerPrefs.GetFloat("Mouse Sensitivity"));
+        CustomVideoSlider sensitivity = Find<OptionsMenuControl>().mouseSensitivitySlider;   // its slider shows it too
+        Assert.Equal("0", sensitivity.valueDisplay.m_text);
+        Assert.Equal(0f, sensitivity.handle.m_offset.x);
         Assert.Equal("Space", PlayerPrefs.GetString("cInput_Steal_1"));
+    }
+
+    // at the top level a key moves past a full bar at once, while its last brick or tick still fills: the buildings
+    // and bonuses shown still come to what was earned
+    [Theory]
+    [InlineData(20)]                                         // the last building brick fills the bar
+    [InlineData(19)]                                         // the second bonus tick fills it
+    public void BricksSkippedMidFillStillCountTheirValue(int floors)
+    {
+        ProgressControl.experiencePoints = 190f;
+        UnlockControl.currentLevel = 21;
+        LevelControl.gameType = "campaign";
+        LevelControl.cCampaign = new Campaign(0.1f);
+        LevelControl.cCampaign.floorsCompleted = floors;
+        LevelControl.cCampaign.bonuses = 3f;
+        LevelControl.cCampaign.collectedBonuses.AddRange(Enumerable.Repeat("gluttony", 12));
+        LevelControl.cCampaign.multiplier = 3.5f;
+        Engine.Start("stats");
+        for (int f = 0; f < 2000 && TransitionControl.transitionAction == ""; f++) Press(KeyCode.Space);
+        Assert.Equal(new[] { floors * 0.5f, 3f }, new[] { StatScreenControl.displayBuildings, StatScreenControl.displayBonuses });
     }
 
     // ---- helpers ----
