@@ -885,6 +885,7 @@ public partial class GodControl : MonoBehaviour {
 				for (int layoutTrial = 0; layoutTrial < 5; layoutTrial++) {
 					tileTraps = 0;
 					guardsPlaced = 0;
+					floorTrapGroups = 0;
 					List<EnemyPosition> placements = new List<EnemyPosition>();
 					List<Vector2> taken = new List<Vector2>();
 					List<int> usedColumns = new List<int>();
@@ -1317,8 +1318,8 @@ public partial class GodControl : MonoBehaviour {
 						if (GodControl.openTiles.Count == 0) continue;
 						int attempts = 0;
 						int openIndex;
+						bool nearWall = false;
 						if (!replaying) {
-							bool nearWall;
 							do {
 								attempts++;
 								nearWall = false;
@@ -1342,7 +1343,7 @@ public partial class GodControl : MonoBehaviour {
 						UpgradeBox upgrade;
 						if (LevelControl.gameType == "tutorial") upgrade = owner.upgrades[0];
 						else upgrade = owner.upgrades[Random.Range(0, owner.upgrades.Length)];
-						if (attempts < 20 || LevelControl.gameType == "tutorial") {
+						if (!nearWall || LevelControl.gameType == "tutorial") {
 							GodControl.map[(int)pos.x, (int)pos.y] = upgrade.type;
 							GodControl.openTiles.RemoveAt(openIndex);
 							if (building) {
@@ -1535,7 +1536,7 @@ public partial class GodControl : MonoBehaviour {
 									if (height == 0.5f) GodControl.tileObjects[tx, ty, 0] = tileObject;
 									else if (height > 1f) GodControl.tileObjects[tx, ty, 1] = tileObject;
 								}
-								else GodControl.tileObjects[tx, ty, 0] = tileObject;
+								else if (building) GodControl.tileObjects[tx, ty, 0] = tileObject;
 							}
 
 							if (!building) continue;
