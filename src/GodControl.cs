@@ -496,7 +496,6 @@ public partial class GodControl : MonoBehaviour
 		}
 		if (LevelControl.gameType == "story" || LevelControl.gameType == "tutorial" || LevelControl.gameType == "campaign" || LevelControl.gameType == "operation" || (LevelControl.endless2 && LevelControl.currentLevel % 5 == 1 && LevelControl.currentLevel > 5))
 		{
-			storyLevel = true;
 			// Ending floors turn off the upgrade prompt, apply the red filter and swap every floor
 			// texture for the thief tiles.
 			if (endingLevel == 1 || (LevelControl.gameType == "story" && LevelControl.cStory == 19) || (LevelControl.gameType == "campaign" && LevelControl.cCampaign.buildingsCompleted == 6))
@@ -539,7 +538,8 @@ public partial class GodControl : MonoBehaviour
 				west = t;
 				east = t;
 				// Extends the span west and east along the row, then queues the rows above and
-				// below for every tile in the span.
+				// below for every tile in the span, and the tiles past its ends (doors there get
+				// the room number).
 				while (checkRoomlessTile(west - Vector2.right, map))
 				{
 					west -= Vector2.right;
@@ -548,16 +548,18 @@ public partial class GodControl : MonoBehaviour
 				{
 					east += Vector2.right;
 				}
+				roomTiles.Add(west - Vector2.right);
+				roomTiles.Add(east + Vector2.right);
 				for (x = (int) west.x; x <= east.x; x++)
 				{
 					map[x, (int) t.y] = "air";
 					l.Add(new Vector2(x, t.y));
 					roomMap[x, (int) t.y] = room;
-					if (checkRoomlessTile(new Vector2(x, t.y + 1), map))
+					if (checkRoomlessTile(new Vector2(x, t.y + 1), map) || checkDoorTile(new Vector2(x, t.y + 1), map))
 					{
 						roomTiles.Add(new Vector2(x, t.y + 1));
 					}
-					if (checkRoomlessTile(new Vector2(x, t.y - 1), map))
+					if (checkRoomlessTile(new Vector2(x, t.y - 1), map) || checkDoorTile(new Vector2(x, t.y - 1), map))
 					{
 						roomTiles.Add(new Vector2(x, t.y - 1));
 					}
