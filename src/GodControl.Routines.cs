@@ -618,9 +618,9 @@ public partial class GodControl : global::UnityEngine.MonoBehaviour
                         }
                         tries++;
                         flag = false;
-                        j = global::UnityEngine.Random.Range(0, openCandidates.Count);
                         if (tries < 40)
                         {
+                            j = global::UnityEngine.Random.Range(0, openCandidates.Count);
                             tile = openCandidates[j];
                             for (x = (int)(tile.x - 1f); x <= tile.x + 1f; x++)
                             {
