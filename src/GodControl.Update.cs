@@ -451,9 +451,8 @@ public partial class GodControl : MonoBehaviour
 								{
 									UnlockControl.UnlockOperation("MANDATORY: Stun");
 								}
-								// The trap is removed from the list but the loop goes on to i+1,
-								// so the next trap is skipped for this enemy this frame.
 								traps.RemoveAt(i);
+								i--;
 								ParticleGod.Instantiate(TrapControl.explodeEffect, newTrap.position, Quaternion.identity);
 								if (endingLevel == 2 && BossControl.currentStage == 2)
 								{
