@@ -424,8 +424,8 @@ public partial class GodControl : MonoBehaviour
                     return false;
                 }
                 tileTracker = (TileTracker)tileObjects[(int)tile.x, (int)tile.y, 0].GetComponent(typeof(TileTracker));
-                // tileTracker is dereferenced without a null check when the tile is a wall type.
-                if (map[(int)tile.x, (int)tile.y] == "low wall" || map[(int)tile.x, (int)tile.y] == "high wall" || map[(int)tile.x, (int)tile.y] == "double wall")
+                // A placed block is a wall tile with no tracker, so it adds no food.
+                if (tileTracker != null && (map[(int)tile.x, (int)tile.y] == "low wall" || map[(int)tile.x, (int)tile.y] == "high wall" || map[(int)tile.x, (int)tile.y] == "double wall"))
                 {
                     smashedFood = (int)(smashedFood + tileTracker.value);
                     if (smashedFood == totalFood)
