@@ -77,11 +77,13 @@ public class LevelBuildTests : Harness
 
         string[,] map = GodControl.map;
         Assert.Equal(new[] { LevelControl.cLevel.levelWidth, LevelControl.cLevel.levelHeight }, new[] { map.GetLength(0), map.GetLength(1) });
-        // one start, with the hero on it; furniture; every wall tile holds a wall piece and no piece stands elsewhere
+        // one start, with the hero on it; furniture, and no piece kept on open floor; every wall tile holds a wall piece
+        // and no piece stands elsewhere
         Vector2 start = Assert.Single(Tiles(map, "player"));
         Vector3 hero = GodControl.staticHero.transform.position;
         Assert.Equal(start, new Vector2(Mathf.Floor(hero.x), Mathf.Floor(hero.z)));
         Assert.Contains(map.Cast<string>(), t => t == "low wall" || t == "high wall" || t == "double wall");
+        Assert.DoesNotContain(Tiles(map, "air"), t => GodControl.tileObjects[(int)t.x, (int)t.y, 0] != null);
         Assert.Equal(Tiles(map, "permawall"), WallPieces().Keys.OrderBy(t => t.x).ThenBy(t => t.y));
         // a drawn map is laid as drawn
         if (drawn != null)
@@ -167,7 +169,7 @@ public class LevelBuildTests : Harness
         Assert.True(Build() >= 0);
 
         // room a is a U with a pocket, reached from the pocket only by going down one arm and up the other;
-        // room b lies behind a door (D)
+        // room b lies behind a door (D), which the fill that reaches it last numbers but does not cross
         string[] rows = {
             "aaaaaaa|bbbb",
             "a|||||a|bbbb",
@@ -191,6 +193,7 @@ public class LevelBuildTests : Harness
         Assert.Equal("door", GodControl.map[7, 2]);
         Assert.All(Room(rows, 'b'), t => Assert.Equal("roomless", GodControl.map[(int)t.x, (int)t.y]));
         Assert.Equal(Room(rows, 'b'), god.FloodFill(new Vector2(11, 9), 1).OrderBy(t => t.x).ThenBy(t => t.y));
+        Assert.Equal(1, ((int[,])typeof(GodControl).GetField("roomMap", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(god))[7, 2]);
     }
 
     // the building's seed picks the floor's outline; the walls inside differ from floor to floor

@@ -10,7 +10,8 @@ public class PlayTests : PlayHarness
 {
     // ---- the jobs ----
 
-    // a campaign floor, from the menu's Campaign button to the next floor: out of the elevator, a walk (which
+    // a campaign floor, from the menu's Campaign button to the next floor (a new player's, with no story pedestal: no
+    // story is due before his first level): out of the elevator, a walk (which
     // opens the crouch tip, and crouching opens eating), furniture eaten up to the burglary goal, back at the
     // start flag Steal wins, and three seconds later the building's next floor is built.
     [Fact]
@@ -21,6 +22,7 @@ public class PlayTests : PlayHarness
         menu.campaignButton.m_buttonClickDelegate(menu.campaignButton);
         Assert.True(Arrive());
         Spawn();
+        Assert.Empty(Tiles(Pedestal));
         LearnToCrouch();
 
         float goal = GodControl.totalObstacles * GodControl.myScript.burglaryGoal;
@@ -278,8 +280,7 @@ public class PlayTests : PlayHarness
         Assert.Equal(40f, PlayerControl.inventory[0].charge);
         Assert.Equal(0, PlayerControl.droppedMandatories);
 
-        Vector2 pedestal = Tiles((x, y) => GodControl.tileObjects[x, y, 0] != null && GodControl.tileObjects[x, y, 0].GetComponent<TileTracker>() != null
-            && GodControl.tileObjects[x, y, 0].GetComponent<TileTracker>().storyPedestal)[0];
+        Vector2 pedestal = Tiles(Pedestal)[0];
         GodControl.StealTile(pedestal);
         Assert.Equal(1, UnlockControl.storiesFound);
         Assert.Equal(1, JSONPlayerPrefs.GetInt("Stories Found"));
@@ -287,7 +288,7 @@ public class PlayTests : PlayHarness
 
     // a thrown bomb shows and bursts when its fuse has burnt, and so does the next, the first one back from the pool; a
     // bomb smashes a whole piece into smashed food and open floor; a teleport tag moves a piece to an open tile (not in
-    // the first frames of a floor); a block settling on a hologram removes it.
+    // the first frames of a floor); a block settling on a hologram removes it, and a bomb beside the block breaks it.
     [Fact]
     public void SmashingMovingAndBlocksOverHologramsChangeTheFloor()
     {
@@ -330,6 +331,11 @@ public class PlayTests : PlayHarness
         GodControl.myScript.MakeHologram(GodControl.lastBlock);
         Assert.True(RunUntil(() => GodControl.holograms.Count == 0, 30) > 0);
         Assert.Equal("high wall", GodControl.map[(int)GodControl.lastBlock.x, (int)GodControl.lastBlock.y]);
+        GodControl.heroScript.ThrowBomb();
+        Engine.Run(3);
+        BombControl last = Find<BombControl>();
+        Assert.InRange(RunUntil(() => !last.gameObject.activeSelf, 400), 55, 65);
+        Assert.Equal("air", GodControl.map[(int)GodControl.lastBlock.x, (int)GodControl.lastBlock.y]);
     }
 
     // the elevator waits below the floor until Steal, carries the hero up, opens, and the floor is on; the
@@ -368,5 +374,12 @@ public class PlayTests : PlayHarness
         Engine.SetKey(KeyCode.Alpha6, false);
         Engine.Step();
         Assert.False(CameraControl.tripodMode);
+    }
+
+    // the story pedestal's tile
+    static bool Pedestal(int x, int y)
+    {
+        return GodControl.tileObjects[x, y, 0] != null && GodControl.tileObjects[x, y, 0].GetComponent<TileTracker>() != null
+            && GodControl.tileObjects[x, y, 0].GetComponent<TileTracker>().storyPedestal;
     }
 }
