@@ -394,8 +394,7 @@ public class OptionsMenuControl : UnityEngine.MonoBehaviour
                         ControllerControl.mouseSensitivity = 0.0F;
                         JSONPlayerPrefs.SetFloat("Mouse Sensitivity", 0.0F);
                         mouseSensitivitySlider.currentValue = 0.0F;
-                        mouseSensitivitySlider.handle.m_offset.x = UnityEngine.Mathf.Lerp(-150.0F, 150.0F, (0.0F - mouseSensitivitySlider.minValue) / (mouseSensitivitySlider.maxValue - mouseSensitivitySlider.minValue));
-                        mouseSensitivitySlider.valueDisplay.m_text = "0";
+                        SetupSliders();
                     }
                     for (i = 0; i < controlGroupButtons.Length; i++)
                     {
