@@ -97,10 +97,8 @@ public class EnemyTests : PlayHarness
         Assert.True(Arrive());
         Spawn();
         GodControl.heroScript.maxHealth = PlayerControl.health = 100f;
-        ThiefControl bomb = null;
-        foreach (GameObject go in Engine.Objects)
-            if (go.GetComponent<ThiefControl>() != null && (bomb == null || (go.transform.position - Hero.position).magnitude > (bomb.transform.position - Hero.position).magnitude))
-                bomb = go.GetComponent<ThiefControl>();
+        ThiefControl bomb = Engine.Objects.Select(go => go.GetComponent<ThiefControl>()).Where(t => t != null)
+            .OrderByDescending(t => (t.transform.position - Hero.position).magnitude).First();
         Vector2I was = TileOf(bomb.transform.position);
         Assert.True(RunUntil(() => TileOf(bomb.transform.position) != was, 300) >= 0);
         GodControl.map[was.x, was.y] = "high wall";
@@ -124,11 +122,8 @@ public class EnemyTests : PlayHarness
         Challenge(2);
         Assert.True(Arrive());
         Spawn();
-        SlidingWallControl wall = null;
         Func<SlidingWallControl, float> room = w => Mathf.Min(w.wall1.localScale.x, w.wall2.localScale.x);
-        foreach (GameObject go in Engine.Objects)
-            if (go.GetComponent<SlidingWallControl>() != null && (wall == null || room(go.GetComponent<SlidingWallControl>()) > room(wall)))
-                wall = go.GetComponent<SlidingWallControl>();
+        SlidingWallControl wall = Engine.Objects.Select(go => go.GetComponent<SlidingWallControl>()).Where(w => w != null).OrderByDescending(room).First();
         Assert.True(room(wall) > 1.5f);
         Vector3 was = wall.transform.position;
         Engine.Step();
