@@ -1192,7 +1192,7 @@ public partial class GodControl : MonoBehaviour
 								tempFilters = tempObj.GetComponentsInChildren<MeshFilter>();
 								for (j = 0; j < tempFilters.Length; j++)
 								{
-									if (tempFilters[j].gameObject.name != "Furniture Shiner")
+									if (tempFilters[j] != tempFilter && tempFilters[j].gameObject.name != "Furniture Shiner")
 									{
 										tempFilter = tempFilters[j];
 										break;

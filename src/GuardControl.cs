@@ -228,6 +228,12 @@ public class GuardControl : MonoBehaviour {
 						stunnedSparks.enableEmission = false;
 						
 						if(cPath.Count>0){
+							// These lines clamp the next waypoint into the level bounds so
+							// that the map lookups stay in range.
+							if(cPath[0].x < 0)cPath = new List<Vector2I>(new Vector2I[]{new Vector2I(0,cPath[0].y)});
+							if(cPath[0].x >= GodControl.levelWidth)cPath = new List<Vector2I>(new Vector2I[]{new Vector2I(GodControl.levelWidth-1,cPath[0].y)});
+							if(cPath[0].y < 0)cPath = new List<Vector2I>(new Vector2I[]{new Vector2I(cPath[0].x,0)});
+							if(cPath[0].y >= GodControl.levelHeight)cPath = new List<Vector2I>(new Vector2I[]{new Vector2I(cPath[0].x,GodControl.levelHeight-1)});
 							// If the next path tile is no longer "air" (for example an obstacle
 							// was moved onto it), the path is dropped and the guard steps back to
 							// the tile it came from.
@@ -252,12 +258,6 @@ public class GuardControl : MonoBehaviour {
 								
 								movementVelocity = Vector3.zero;
 							}else{
-								// These lines clamp the next waypoint into the level bounds so
-								// that later map lookups stay in range.
-								if(cPath[0].x < 0)cPath = new List<Vector2I>(new Vector2I[]{new Vector2I(0,cPath[0].y)});
-								if(cPath[0].x >= GodControl.levelWidth)cPath = new List<Vector2I>(new Vector2I[]{new Vector2I(GodControl.levelWidth-1,cPath[0].y)});
-								if(cPath[0].y < 0)cPath = new List<Vector2I>(new Vector2I[]{new Vector2I(cPath[0].x,0)});
-								if(cPath[0].y >= GodControl.levelHeight)cPath = new List<Vector2I>(new Vector2I[]{new Vector2I(cPath[0].x,GodControl.levelHeight-1)});
 								
 								float _hor = Mathf.Floor((float)cPath[0].x) + 0.5f - transform.position.x;
 								float _ver = Mathf.Floor((float)cPath[0].y) + 0.5f - transform.position.z;

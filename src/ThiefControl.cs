@@ -133,6 +133,17 @@ public class ThiefControl : MonoBehaviour
 
                 if (cPath.Count > 0)
                 {
+                    // A first step outside the grid is swapped for a one-tile path on the
+                    // nearest edge tile. The four checks run in sequence, so a corner overflow
+                    // is clamped on both axes before the map is read.
+                    if (cPath[0].x < 0)
+                        cPath = new List<Vector2I>(new Vector2I[] { new Vector2I(0, cPath[0].y) });
+                    if (cPath[0].x >= GodControl.levelWidth)
+                        cPath = new List<Vector2I>(new Vector2I[] { new Vector2I(GodControl.levelWidth - 1, cPath[0].y) });
+                    if (cPath[0].y < 0)
+                        cPath = new List<Vector2I>(new Vector2I[] { new Vector2I(cPath[0].x, 0) });
+                    if (cPath[0].y >= GodControl.levelHeight)
+                        cPath = new List<Vector2I>(new Vector2I[] { new Vector2I(cPath[0].x, GodControl.levelHeight - 1) });
                     // A target tile that is no longer "air" throws away the
                     // whole path, so the guard stops steering until a new one is found, rather
                     // than walking into a blocked tile.
@@ -140,18 +151,6 @@ public class ThiefControl : MonoBehaviour
                         cPath = new List<Vector2I>();
                     else
                     {
-                        // A first step outside the grid is swapped for a one-tile path on the
-                        // nearest edge tile. The four checks run in sequence, so a corner overflow
-                        // is clamped on both axes before the map is read again.
-                        if (cPath[0].x < 0)
-                            cPath = new List<Vector2I>(new Vector2I[] { new Vector2I(0, cPath[0].y) });
-                        if (cPath[0].x >= GodControl.levelWidth)
-                            cPath = new List<Vector2I>(new Vector2I[] { new Vector2I(GodControl.levelWidth - 1, cPath[0].y) });
-                        if (cPath[0].y < 0)
-                            cPath = new List<Vector2I>(new Vector2I[] { new Vector2I(cPath[0].x, 0) });
-                        if (cPath[0].y >= GodControl.levelHeight)
-                            cPath = new List<Vector2I>(new Vector2I[] { new Vector2I(cPath[0].x, GodControl.levelHeight - 1) });
-
                         xDist = (float)cPath[0].x + 0.5f - this.transform.position.x;
                         yDist = (float)cPath[0].y + 0.5f - this.transform.position.z;
 

@@ -55,6 +55,9 @@ public class EnemyTests : PlayHarness
         }
         Assert.True(RunUntil(() => (guard.transform.position - Hero.position).magnitude < 1.5f, 300) >= 0);
         Assert.True(RunUntil(() => PlayerControl.health < 5f, 150) >= 0);
+        guard.cPath = new List<Vector2I> { new Vector2I(from.x, GodControl.levelHeight) };
+        Engine.Step();
+        Assert.True(guard.cPath.TrueForAll(t => t.y < GodControl.levelHeight), "a first step off the floor is kept");
     }
 
     // in "Pawn Endgame" the hero goes for the nearest sensor bomb; within four tiles a bomb finds a path to him,
@@ -112,6 +115,9 @@ public class EnemyTests : PlayHarness
         List<Vector2I> had = bomb.cPath;
         for (IEnumerator run = Pathfinding.instance.FastPathInstance(TileOf(bomb.transform.position), new Vector2I(-10, -10), bomb); run.MoveNext(); ) { }
         Assert.Same(had, bomb.cPath);
+        bomb.cPath = new List<Vector2I> { new Vector2I(-1, TileOf(bomb.transform.position).y) };
+        Engine.Step();
+        Assert.True(bomb.cPath.TrueForAll(t => t.x >= 0), "a first step off the floor is kept");
     }
 
     // A sliding wall of the challenge of easy walls turns when its timer runs out, not only at an obstacle: the wall
