@@ -14,7 +14,7 @@ public class EnemyTests : PlayHarness
     // from where it stands to the hero's tile, and it walks it up to him. The floor is random and the sentry sees
     // only ahead, so it may spot him at arm's length: then he runs for the open tile farthest from it (by the
     // game's own path) to make it chase him. It shoots him as it goes: his health falls (he is given enough to
-    // outlast the chase).
+    // outlast the chase). A path whose first step lies off the floor is clamped onto it, not kept.
     [Fact]
     public void SentryThatSpotsTheHeroChasesHimAlongAPathAndWalksIt()
     {
@@ -91,7 +91,8 @@ public class EnemyTests : PlayHarness
 
     // A sensor bomb of "Pawn Endgame" keeps to its paths: with a block set down on the tile it has just left (its last
     // waypoint) it goes on finding and following paths over the floor, not drifting off it; and a search for a point
-    // off the floor leaves it the path it had. (The bomb farthest from the hero, who stands still at the elevator, given
+    // off the floor leaves it the path it had; a path whose first step lies off the floor is clamped onto it, not
+    // kept. (The bomb farthest from the hero, who stands still at the elevator, given
     // the health to outlast the floor's sentry.)
     [Fact]
     public void SensorBombKeepsToItsPathsWhenABlockLandsWhereItWasOrItSeeksAPointOffTheFloor()
